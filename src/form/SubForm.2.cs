@@ -1,0 +1,1607 @@
+using System;
+using app;
+using data;
+using game;
+using game.farm;
+using java.lang;
+using java.util;
+using bririlin.unity.form;
+using bririlin.unity.ui;
+using main;
+using surface;
+namespace form
+{
+	public partial class SubForm : MyFormBase
+	{
+		private void _draw(Graphics g)
+		{
+			try
+			{
+				if (wait_ > 0 && waitArg_ == 1)
+				{
+					int formIndex = formMan_.GetFormIndex(this);
+					if (0 < formIndex)
+					{
+						FormBase form = formMan_.GetForm(formIndex - 1);
+						SubForm subForm = null;
+						if (form.GetId() == 5)
+						{
+							subForm = (SubForm)form;
+						}
+						if (subForm != null)
+						{
+							subForm.waitArg_ = 1;
+						}
+						subForm.untilActiveHide_ = false;
+						form.Draw(g);
+						if (subForm != null)
+						{
+							subForm.waitArg_ = 0;
+						}
+					}
+				}
+			}
+			catch (System.Exception)
+			{
+			}
+			if (untilActiveHide_ || wait_ > 0)
+			{
+				return;
+			}
+			if (IsMenu() && type_ != 2)
+			{
+				if (!Active())
+				{
+					return;
+				}
+			}
+			else if (waitArg_ == 0 && !IsMenu() && !apdat_.IsTopForm(this))
+			{
+				FormBase topForm = formMan_.GetTopForm();
+				if (topForm.GetId() != 5)
+				{
+					return;
+				}
+				SubForm subForm2 = (SubForm)topForm;
+				if (!subForm2.IsMenu() && subForm2.type_ != type_)
+				{
+					return;
+				}
+				for (int num = formMan_.GetFormsNum() - 2; 0 <= num; num--)
+				{
+					topForm = formMan_.GetForm(num);
+					if (topForm == this)
+					{
+						break;
+					}
+					if (topForm.GetId() != 5 || !((SubForm)topForm).IsMenu())
+					{
+						return;
+					}
+				}
+			}
+			Font font = g.GetFont(null);
+			if (type_ == 1 || type_ == 11 || type_ == 16)
+			{
+				apdat_.DrawWindow(g, 210, 110, 0, "メッセージ");
+				apdat_.DrawBox(g, 26, 90, 213, 148);
+				TextLayout.Draw(g, text_, 26f, 105f, 187f, 32f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 6, 34);
+				if (type_ != 11 || saveState_ == 2)
+				{
+					float num2 = 0f;
+					for (int i = 0; i < selectButtons_.Length; i++)
+					{
+						float num3 = font.StringWidthF(selectButtons_[i]);
+						if (num2 < num3)
+						{
+							num2 = num3;
+						}
+					}
+					num2 += 2f;
+					int num4 = TYPE_POWERUP_FACIITEM;
+					for (int j = 0; j < selectButtons_.Length; j++)
+					{
+						int num5 = 120 - (selectButtons_.Length - 1) * num4 / 2 + j * num4;
+						if (j == select_)
+						{
+							g.SetColor(Graphics.GetColorOfRGB(255, 157, 187));
+							g.FillRect((float)num5 - num2 / 2f - 5f - 4f, 153f, num2 + 10f + 8f, 16f);
+						}
+						g.SetColor(Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE));
+						g.DrawString(selectButtons_[j], (float)num5, 155f, 2);
+						if (selectButtons_.Length == 1)
+						{
+							GameView.AddTouch(2);
+						}
+						else
+						{
+							GameView.AddTouch(g, 2, (int)((float)num5 - num2 / 2f - 5f), 154, (int)(num2 + 10f), 14, 131072 | j);
+						}
+					}
+				}
+			}
+			else if (type_ == 2)
+			{
+				if (apdat_.IsTopForm(this))
+				{
+					int num7 = -1;
+					int num8 = -1;
+					int num9 = -1;
+					for (int k = 0; k < menus_.Length; k++)
+					{
+						if (menus_[k][0] == 13)
+						{
+							num7 = k;
+						}
+						if (menus_[k][0] == 24)
+						{
+							num8 = k;
+						}
+						if (menus_[k][0] == 39)
+						{
+							num9 = k;
+						}
+					}
+					int num11 = TYPE_UPKEEP;
+					if (view_.GetGameWidth() > 240)
+					{
+						num11 += 5;
+					}
+					int num12 = AppData.ClampMax(161, view_.GetGameWidth() - num11 - 8);
+					int size = font.GetSize();
+					font.SetSize(10, true);
+					int num13 = menuHeight_ - 1;
+					if (num7 != -1 && apdat_.save_.ints[19] != -1)
+					{
+						int num14 = 8 + num13 * num7;
+						EntryData entryData = apdat_.entryData_[apdat_.save_.ints[19]];
+						apdat_.DrawSebScale(g, num11, num14 - 4, apdat_.resFarm_.seb[33], 0, num12, -1);
+						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
+						string text = string.Empty;
+						if (entryData.raceMonth_[0] == apdat_.save_.ints[1])
+						{
+							text = LT("今月");
+						}
+						else if (entryData.raceMonth_[0] == (apdat_.save_.ints[1] + 1) % 12)
+						{
+							text = LT("来月");
+						}
+						else
+						{
+							text = LT("<0>月", (long)(entryData.raceMonth_[0] + 1));
+						}
+						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
+						TextLayout.Draw(LF("10"), g, entryData.name_ + " " + text, (float)(num11 + 4), (float)num14, (float)(num12 - 8), 12f, g.GetColor(), 0, 34);
+					}
+					if (num8 != -1 && apdat_.save_.ints[36] != -1)
+					{
+						int num15 = 8 + num13 * num8;
+						BloodData bloodData = apdat_.bloodData_[apdat_.save_.ints[36]];
+						apdat_.DrawSebScale(g, num11, num15 - 4, apdat_.resFarm_.seb[33], 0, num12, -1);
+						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
+						TextLayout.Draw(LF("10"), g, bloodData.name_ + " " + apdat_.save_.ints[37] * 100 / apdat_.save_.ints[38] + "%", (float)(num11 + 4), (float)num15, (float)(num12 - 8), 12f, g.GetColor(), 0, 34);
+					}
+					if (num9 != -1)
+					{
+						int num16 = 8 + num13 * num9;
+						int[] researchNowList = apdat_.GetResearchNowList();
+						int num17 = 0;
+						if (0 < researchNowList.Length)
+						{
+							num17++;
+						}
+						if (apdat_.save_.ints[42] != -1)
+						{
+							num17++;
+						}
+						if (1 < num17)
+						{
+							num16 -= (num17 - 1) * 20;
+						}
+						if (0 < researchNowList.Length)
+						{
+							int num18 = -1;
+							int num19 = int.MaxValue;
+							for (int l = 0; l < researchNowList.Length; l++)
+							{
+								ItemData itemData = apdat_.itemData_[researchNowList[l]];
+								if (itemData.researchingTimeMax_ - itemData.researchingTime_ < num19)
+								{
+									num19 = itemData.researchingTimeMax_ - itemData.researchingTime_;
+									num18 = itemData.id_;
+								}
+							}
+							apdat_.DrawSebScale(g, num11, num16 - 4, apdat_.resFarm_.seb[33], 0, num12, -1);
+							g.SetColor(255, 255, 255);
+							ItemData itemData2 = apdat_.itemData_[num18];
+							if (researchNowList.Length == 1)
+							{
+								TextLayout.Draw(LF("10"), g, itemData2.name_ + " " + itemData2.researchingTime_ * 100 / itemData2.researchingTimeMax_ + "%", (float)(num11 + 4), (float)num16, (float)(num12 - 8), 12f, g.GetColor(), 0, 34);
+							}
+							else
+							{
+								TextLayout.Draw(LF("10"), g, itemData2.name_ + " " + itemData2.researchingTime_ * 100 / itemData2.researchingTimeMax_ + "% " + LT("<0>件", (long)researchNowList.Length), (float)(num11 + 4), (float)num16, (float)(num12 - 8), 12f, g.GetColor(), 0, 34);
+							}
+							num16 += 20;
+						}
+						if (apdat_.save_.ints[42] != -1)
+						{
+							AbilityData abilityData = apdat_.abilityData_[apdat_.save_.ints[42]];
+							apdat_.DrawSebScale(g, num11, num16 - 4, apdat_.resFarm_.seb[33], 0, num12, -1);
+							g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
+							TextLayout.Draw(LF("10"), g, abilityData.name_ + " " + apdat_.save_.ints[43] * 100 / apdat_.save_.ints[TYPE_HORSEBUYLIST] + "%", (float)(num11 + 4), (float)num16, (float)(num12 - 8), 12f, g.GetColor(), 0, 34);
+							num16 += 20;
+						}
+					}
+					font.SetSize(size, true);
+					int sideSoftWidth = view_.GetSideSoftWidth();
+					int num20 = AppData.ClampMin(view_.GetGameWidth(), 240 + sideSoftWidth * 2);
+					int num21 = sideSoftWidth;
+					int num22 = num21 + num20 - sideSoftWidth * 2;
+					int num23 = num22 - num21;
+					float num24 = (float)num23 / 240f;
+					int originX = g.GetOriginX();
+					int originY = g.GetOriginY();
+					g.SetOrigin(0, 0);
+					int num25 = view_.GetGameHeight() - 22;
+					g = apdat_.BeginTempRender(g);
+					apdat_.DrawSebScale(g, num21, num25, apdat_.resFarm_.seb[12], 0, num23, -1);
+					int num26 = 0;
+					int num27 = 0;
+					int num28 = 0;
+					int num29 = 0;
+					int num30 = 0;
+					for (int m = 0; m < apdat_.horseData_.Size(); m++)
+					{
+						HorseData horseData = (HorseData)apdat_.horseData_.ElementAt(m);
+						if (horseData.state_ == 2)
+						{
+							if (horseData.foal_)
+							{
+								num30++;
+								continue;
+							}
+							num27++;
+							if (horseData.CheckMating())
+							{
+								num26++;
+							}
+						}
+					}
+					num28 = apdat_.stockFarm_.modelTable_[TYPE_HORSE_COMMAND].Size() * 2;
+					num29 = apdat_.GetInsideCustomers();
+					apdat_.DrawNumImage(g, 104, (long)num27, (float)num21 + 39f * num24, (float)num25 + 8, 0, 4);
+					apdat_.DrawNumImage(g, 104, (long)num28, (float)num21 + 63f * num24, (float)num25 + 8, 0, 4);
+					apdat_.DrawNumImage(g, 104, (long)num30, (float)num21 + 129f * num24, (float)num25 + 8, 0, 4);
+					apdat_.DrawNumImage(g, 104, (long)num29, (float)num21 + 181f * num24, (float)num25 + 8, 0, 4);
+					apdat_.DrawNumImage(g, 104, (long)num26, (float)num21 + 236f * num24, (float)num25 + 8, 0, 4);
+					g = apdat_.EndTempRender(g, 22);
+					g.SetOrigin(originX, originY);
+				}
+				DrawMenu(g, 0, mode_ == 0);
+				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 5)
+			{
+				DrawMenu(g, 1);
+				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 6)
+			{
+				DrawMenu(g, 1);
+				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 3)
+			{
+				DrawMenu(g, 1);
+				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 4)
+			{
+				DrawMenu(g, 1);
+				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 23)
+			{
+				DrawMenu(g, 1);
+				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 25)
+			{
+				DrawMenu(g, 1);
+				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 7)
+			{
+				DrawMenu(g, 1);
+				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 41)
+			{
+				DrawMenu(g, 1);
+				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 17)
+			{
+				DrawMenu(g, 1);
+				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == TYPE_SORT_MENU)
+			{
+				DrawMenu(g, 2);
+				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 0)
+			{
+				data.Character character = null;
+				if (humanCharaIndex_ != -1)
+				{
+					character = apdat_.characters_[humanCharaIndex_];
+				}
+				apdat_.DrawWindow(g, 204, 132, 0, "会話ウィンドウ");
+				apdat_.DrawBox(g, 26, TYPE_NEW_BLOOD, 213, 158);
+				apdat_.resCom_.seb[3].Draw(g, 166f, 157f, apdat_.resCom_.img, -1);
+				textLay_.Draw(g, 36f, 90f);
+				if (textLay_.IsEnd())
+				{
+					apdat_.resCom_.seb[4].Draw(g, 201f, 151f, apdat_.resCom_.img, -1);
+				}
+				string s = string.Empty;
+				if (talkType_ == 1)
+				{
+					if (horse_ != null)
+					{
+						s = horse_.name_;
+					}
+				}
+				else if (character != null)
+				{
+					s = character.name_;
+				}
+				g.SetColor(Graphics.GetColorOfRGB(7, 7, 7));
+				g.DrawString(s, 104f, 166f, 2);
+				int rightDir = 2;
+				int loopCounter = loopCounter_;
+				if (talkType_ == 0)
+				{
+					if (character.talk_ == -1)
+					{
+						apdat_.DrawHuman(g, 186, 179, rightDir, apdat_.GetBodyFrame(rightDir, loopCounter), character.id_);
+					}
+					else
+					{
+						apdat_.DrawResident(g, 186, 179, 0, loopCounter_ % apdat_.resResident_.seb[0].GetMaxFrame(), character.talk_);
+					}
+				}
+				else if (talkType_ == 1 && horse_ != null)
+				{
+					apdat_.DrawHorse(g, 190, 179, horse_, 0, apdat_.GetHorseFrame(0, loopCounter_, 5));
+					apdat_.DrawHorse(g, 190, 179, horse_, rightDir, apdat_.GetHorseFrame(rightDir, loopCounter_, 5));
+				}
+				else if (talkType_ == 2 && horse_ != null)
+				{
+					apdat_.DrawHorse(g, 190, 179, horse_, 0, apdat_.GetHorseFrame(0, loopCounter_, 5));
+					apdat_.DrawHorse(g, 190, 179, horse_, rightDir, apdat_.GetHorseFrame(rightDir, loopCounter_, 5), humanCharaIndex_);
+				}
+				GameView.AddTouch(2);
+			}
+			else if (type_ == 8)
+			{
+				if (!apdat_.IsTopForm(this))
+				{
+					return;
+				}
+				apdat_.DrawWindow(g, 200, 170, 0, "イベント");
+				apdat_.DrawBox(g, 26, TYPE_MATE_MARE, 212, 199);
+				int eventIndex = eventIds_[page_];
+				int num31 = TYPE_BIRTH_FOAL;
+				resEvents_[eventIndex].seb[0].DrawFrame(g, 29f, num31 + 2, resEvents_[eventIndex].img, frame2_, -1);
+				resEvents_[eventIndex].seb[2].Draw(g, 29f, (float)(num31 + 2), resEvents_[eventIndex].img, -1);
+				frame2_ = (frame2_ + 1) % resEvents_[eventIndex].seb[0].GetMaxFrame();
+				frame_++;
+				int num32 = frame_ * 3;
+				if (TYPE_FACILITY_SELECT <= num32)
+				{
+					num32 = TYPE_FACILITY_SELECT;
+				}
+				g.SetClip(28f, num31 + 90, 182f, num32);
+				TextLayout.Draw(g, eventTexts_[page_], 28f, (float)(num31 + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+				g.SetClip(30f, num31 + 2 + 1, 178f, 79f);
+				int num33 = TYPE_MATE_MARE;
+				if (eventIndex == 0 || eventIndex == 1)
+				{
+					int[] array;
+					if (eventIndex == 0)
+					{
+						array = new int[25]
+						{
+							10,
+							9,
+							8,
+							7,
+							6,
+							5,
+							4,
+							3,
+							2,
+							1,
+							0,
+							0,
+							0,
+							0,
+							0,
+							0,
+							1,
+							2,
+							3,
+							4,
+							4,
+							3,
+							2,
+							1,
+							0
+						};
+					}
+					else
+					{
+						array = new int[25]
+						{
+							0,
+							0,
+							1,
+							1,
+							2,
+							2,
+							3,
+							4,
+							4,
+							5,
+							5,
+							6,
+							6,
+							7,
+							7,
+							6,
+							5,
+							4,
+							3,
+							2,
+							1,
+							1,
+							1,
+							2,
+							3
+						};
+					}
+					num32 = 0;
+					for (; num32 < eventAnim_.Length; num32++)
+					{
+						int num34 = array[0];
+						if (0 <= eventAnim_[num32])
+						{
+							num34 = ((array.Length <= eventAnim_[num32] / 2) ? array[array.Length - 1] : array[eventAnim_[num32] / 2]);
+						}
+						resEvents_[eventIndex].seb[1].DrawFrame(g, 120 - num33 + num32 * num33, num31 + TYPE_ENTRY_LIST + num34, resEvents_[eventIndex].img, num32, -1);
+						eventAnim_[num32]++;
+					}
+				}
+				g.ClearClip();
+				if (17 <= frame_)
+				{
+					apdat_.resCom_.seb[4].Draw(g, 203f, (float)(num31 + 138), apdat_.resCom_.img, -1);
+				}
+				GameView.AddTouch(2);
+			}
+			else if (type_ == 24)
+			{
+				if (!apdat_.IsTopForm(this))
+				{
+					return;
+				}
+				string empty = string.Empty;
+				if (list1_[0] == 0)
+				{
+					empty = "新しい馬";
+				}
+				else if (list1_[0] == 1)
+				{
+					empty = "新しい技能";
+				}
+				apdat_.DrawWindow(g, 200, 170, 0, empty);
+				apdat_.DrawBox(g, 26, TYPE_MATE_MARE, 212, 199);
+				int eventIndex2 = eventIds_[page_];
+				int num35 = TYPE_BIRTH_FOAL;
+				resEvents_[eventIndex2].seb[0].DrawFrame(g, 29f, num35 + 2, resEvents_[eventIndex2].img, 0, -1);
+				g.SetClip(30f, num35 + 2 + 1, 178f, 79f);
+				if (list1_[0] == 0)
+				{
+					horse_ = (HorseData)apdat_.horseData_.ElementAt(list1_[1]);
+					int num36 = 1;
+					int num37 = 2;
+					int num38 = 3;
+					int num39 = loopCounter_;
+					int num40 = 4;
+					int[] array2 = list5_;
+					int num41 = 1;
+					if (num40 == 4)
+					{
+						num41 = 3;
+					}
+					if (array2[num38] != 0)
+					{
+						num41 = 1;
+					}
+					if (array2[num36] < num41)
+					{
+						array2[num36]++;
+					}
+					else if (array2[num36] > num41)
+					{
+						array2[num36]--;
+					}
+					if (array2[num38] > 0)
+					{
+						array2[num38]++;
+						if (array2[num38] > 5)
+						{
+							array2[num38] = 0;
+							array2[num37] = (array2[num37] + 1) % 2;
+						}
+					}
+					int num42 = array2[0];
+					if (array2[num37] == 0)
+					{
+						array2[0] += array2[num36];
+						if (array2[num38] == 0 && num42 < TYPE_NEWGAME && TYPE_NEWGAME <= array2[0])
+						{
+							array2[num38] = 1;
+						}
+					}
+					else
+					{
+						array2[0] -= array2[num36];
+						if (array2[num38] == 0 && array2[0] <= -60 && -60 < num42)
+						{
+							array2[num38] = 1;
+						}
+					}
+					int num43 = 0;
+					int num44 = 1;
+					if (array2[num37] == 0)
+					{
+						num44 = 1;
+						if (1 <= array2[num38])
+						{
+							num44 = 3;
+							num43 -= 4;
+						}
+					}
+					else if (array2[num37] == 1)
+					{
+						num44 = 5;
+						if (1 <= array2[num38])
+						{
+							num44 = 7;
+						}
+					}
+					apdat_.DrawHorse(g, 120 + array2[0], num35 + TYPE_HORSE_ABILITY + num43, horse_, 0, apdat_.GetHorseFrame(0, num39, num44));
+					apdat_.DrawHorse(g, 120 + array2[0], num35 + TYPE_HORSE_ABILITY + num43, horse_, num40, apdat_.GetHorseFrame(num40, num39, num44));
+				}
+				if (list1_[0] == 1)
+				{
+					resEvents_[eventIndex2].DrawSeb(g, 120f, (float)(num35 + 42), 3);
+					HorseData horseData = (HorseData)apdat_.horseData_.ElementAt(0);
+					int num45 = 115;
+					int num46 = num35 + TYPE_HORSE_ABILITY;
+					int num47 = apdat_.GetHorseFrame(9, loopCounter_, 1);
+					int num48 = num45 + 2;
+					int num49 = num46 - 12;
+					apdat_.DrawHorse(g, num45, num46, horseData, 0, apdat_.GetHorseFrame(0, loopCounter_, 1), 0);
+					apdat_.DrawHorse(g, num45, num46, horseData, 9, num47, 0);
+					int num50 = 2;
+					int num51 = -7;
+					if (num47 % 2 == 1)
+					{
+						num51 -= 5;
+					}
+					int x = num48 + 1 + num50;
+					int num52 = num49 + 2 + num51;
+					apdat_.DrawAbilityIcon(g, x - 17, num52 - 19, apdat_.abilityData_[list1_[1]], false);
+					g.ClearClip();
+					resEvents_[eventIndex2].DrawSeb(g, 60f, (float)(num35 + TYPE_RESEARCH_PETIGREE), 4, loopCounter_ % resEvents_[eventIndex2].seb[4].GetMaxFrame());
+					resEvents_[eventIndex2].DrawSeb(g, 180f, (float)(num35 + TYPE_RESEARCH_PETIGREE), 5, loopCounter_ % resEvents_[eventIndex2].seb[5].GetMaxFrame());
+				}
+				frame_++;
+				int num53 = frame_ * 3;
+				if (TYPE_FACILITY_SELECT <= num53)
+				{
+					num53 = TYPE_FACILITY_SELECT;
+				}
+				if (list1_[0] == 0)
+				{
+					resEvents_[eventIndex2].seb[2].Draw(g, 29f, (float)(num35 + 2), resEvents_[eventIndex2].img, -1);
+				}
+				g.SetClip(28f, num35 + 90, 182f, num53);
+				string text2 = null;
+				if (list1_[0] == 0)
+				{
+					text2 = LT("新しい競走馬<br><co=3c64c8><0></co>を<br>獲得しました!!", ((HorseData)apdat_.horseData_.ElementAt(list1_[1])).name_);
+				}
+				else if (list1_[0] == 1)
+				{
+					text2 = LT("新しい技能<br>『<co=3c64c8><0></co>』が<br>使用可能になりました!!", apdat_.abilityData_[list1_[1]].name_);
+				}
+				TextLayout.Draw(g, text2, 28f, (float)(num35 + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+				g.ClearClip();
+				if (17 <= frame_)
+				{
+					apdat_.resCom_.seb[4].Draw(g, 203f, (float)(num35 + 138), apdat_.resCom_.img, -1);
+				}
+				GameView.AddTouch(2);
+			}
+			else if (type_ == 9)
+			{
+				int[] array3 = DrawWindow(g, 210, 210, "設定", 4, 4, 39, WNDFLAG_BOX);
+				int num55 = array3[WNDRET_BOX_LEFT] + 10;
+				int num56 = array3[WNDRET_BOX_TOP] + 10;
+				int num57 = 24;
+				int valueLeft = num55 + TYPE_POWERUP_FACIITEM;
+				int valueRight = array3[WNDRET_BOX_RIGHT] - 15;
+				for (int configIndex = 0; configIndex < CONFIG_NAMES.Length; configIndex++)
+				{
+					int nameWidth = 36;
+					if (configIndex == CONFIG_BGM || configIndex == CONFIG_SE)
+					{
+						nameWidth = TYPE_MATE_MARE;
+					}
+					else if (configIndex == CONFIG_ORIENTATION)
+					{
+						nameWidth = TYPE_TRAINER_SELECT;
+					}
+					else if (configIndex == CONFIG_FRAMESKIP)
+					{
+						nameWidth = TYPE_MATE_MARE;
+					}
+					if (select_ == configIndex)
+					{
+						g.SetColor(159, 189, 255);
+						if (Jp())
+						{
+							g.FillRect(num55 - 1, num56 - 1, nameWidth + 2, 14f);
+						}
+						else
+						{
+							g.FillRect(num55 - 1, num56 - 1, 56f, 14f);
+						}
+					}
+					int touchLeft = num55 + 30;
+					GameView.AddTouch(g, 6, -120, num56 - 6, 120 + touchLeft, num57, 131072 | configIndex);
+					g.SetColor(30, 30, 30);
+					g.DrawString(CONFIG_NAMES[configIndex], (float)num55, (float)num56);
+					int configValue = GetTouchValue(CONFIG_VALUES[configIndex], 0);
+					if (CONFIG_VALUE_REVERSE[configIndex])
+					{
+						configValue = (configValue + 1) % 2;
+					}
+					if (configIndex == CONFIG_BGM || configIndex == CONFIG_SE)
+					{
+						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+						g.DrawString((long)configValue, (float)(valueLeft - 12), (float)num56, 4);
+						GameView.AddTouch(g, 21, touchLeft, num56 - 6, valueLeft + 20 - touchLeft, num57, 131072 | configIndex, bririlin.unity.surface.TouchOption.Create().ExtendValues(65552));
+						GameView.AddTouch(g, 20, valueRight - 20, num56 - 6, 240, num57, 131072 | configIndex, bririlin.unity.surface.TouchOption.Create().ExtendValues(65554));
+						GameView.AddTouch(g, 19, valueLeft + 25, num56 - 6, valueRight - valueLeft - TYPE_CANDIDACY_VOTE, num57, CONFIG_VALUES[configIndex], bririlin.unity.surface.TouchOption.Drag(g.GetOriginX() + valueLeft + 25, g.GetOriginY(), valueRight - valueLeft - TYPE_CANDIDACY_VOTE, 0, 6, 0).Flag(4).ExtendValues(131072 | configIndex));
+					}
+					else
+					{
+						for (int valueIndex = 0; valueIndex < CONFIG_VALUE_NAMES[configIndex].Length; valueIndex++)
+						{
+							int[] area = apdat_.GetEvenlyDivisionArea(valueLeft, valueRight, 2, valueIndex, AppData.ClampMin(CONFIG_VALUE_NAMES[configIndex].Length, 2));
+							bool selected = false;
+							if (configIndex == CONFIG_ORIENTATION)
+							{
+								if (valueIndex == 0 && configValue == -1)
+								{
+									selected = true;
+								}
+								if (valueIndex == 1 && configValue != -1)
+								{
+									selected = true;
+								}
+							}
+							else if (configValue == valueIndex)
+							{
+								selected = true;
+							}
+							if (selected)
+							{
+								int markWidth = TYPE_TRAINER_SELECT;
+								if (CONFIG_VALUE_NAMES[configIndex].Length == 3)
+								{
+									markWidth = 24;
+								}
+								g.SetColor(159, 189, 255);
+								g.FillRect(area[0] + (area[1] - area[0]) / 2 - (markWidth + 4) / 2 - 1, num56 - 1, markWidth + 4 + 2, 14f);
+							}
+							bool locked = configIndex == CONFIG_SPEED && valueIndex == 0 && apdat_.sysSave_.ints[11] == 0;
+							g.SetColor(30, 30, 30);
+							if (locked)
+							{
+								g.SetColor(128, 128, 128);
+							}
+							g.DrawString(CONFIG_VALUE_NAMES[configIndex][valueIndex], (float)(area[0] + (area[1] - area[0]) / 2), (float)num56, 2);
+							if (locked)
+							{
+								continue;
+							}
+							int touchValue;
+							if (configIndex == CONFIG_ORIENTATION)
+							{
+								touchValue = (valueIndex == 0) ? -1 : app_.GetOrientation();
+							}
+							else
+							{
+								touchValue = valueIndex;
+								if (CONFIG_VALUE_REVERSE[configIndex])
+								{
+									touchValue = (touchValue + 1) % 2;
+								}
+							}
+							if (valueIndex == 0)
+							{
+								GameView.AddTouch(g, 6, touchLeft, num56 - 6, area[1] + 2 - touchLeft, num57, Tv(CONFIG_VALUES[configIndex], touchValue), bririlin.unity.surface.TouchOption.Create().ExtendValues(131072 | configIndex));
+							}
+							else if (valueIndex == CONFIG_VALUE_NAMES[configIndex].Length - 1)
+							{
+								GameView.AddTouch(g, 6, area[0] - 2, num56 - 6, 240, num57, Tv(CONFIG_VALUES[configIndex], touchValue), bririlin.unity.surface.TouchOption.Create().ExtendValues(131072 | configIndex));
+							}
+							else
+							{
+								GameView.AddTouch(g, 6, area[0] - 2, num56 - 6, area[1] - area[0] + 4, num57, Tv(CONFIG_VALUES[configIndex], touchValue), bririlin.unity.surface.TouchOption.Create().ExtendValues(131072 | configIndex));
+							}
+						}
+						apdat_.resCom_.DrawSeb(g, (float)(valueLeft - 7 - loopCounter_ % 20 / 5), (float)(num56 + 4), 5, 3);
+						apdat_.resCom_.DrawSeb(g, (float)(valueRight + loopCounter_ % 20 / 5), (float)(num56 + 4), 5, 1);
+					}
+					num56 += num57;
+				}
+				num56 = GetBoxFooterY(array3[WNDRET_BOX_BOTTOM]);
+				int footerX = array3[WNDRET_BOX_LEFT] + 15;
+				if (select_ == CONFIG_QUALITY)
+				{
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+					g.DrawString("速度優先にすると一部の演出や", (float)footerX, (float)num56, 17);
+					g.DrawString("表示が削除されます", (float)footerX, (float)(num56 + 18), 17);
+				}
+				else if (select_ == CONFIG_FRAMESKIP)
+				{
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+					g.DrawString("ゲーム動作が遅い場合は", (float)footerX, (float)num56, 17);
+					g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
+					g.DrawString("有効にして下さい", (float)footerX, (float)(num56 + 18));
+				}
+				else if (select_ == CONFIG_SPEED)
+				{
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+					g.DrawString("ゲームの動作速度を変更します", (float)footerX, (float)num56, 17);
+					g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
+					g.DrawString("ｹﾞｰﾑをｸﾘｱすると変更できます", (float)footerX, (float)(num56 + 18));
+				}
+				else if (select_ == CONFIG_BGM || select_ == CONFIG_SE)
+				{
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+					g.DrawString("ゲーム中のボリュームを", (float)footerX, (float)num56, 17);
+					g.DrawString("設定します", (float)footerX, (float)(num56 + 18), 17);
+				}
+			}
+			else if (type_ == 10)
+			{
+				int num58 = 0;
+				if (!Jp())
+				{
+					num58 = 40;
+				}
+				apdat_.DrawWindow(g, 180 + num58, 180, 0, string.Concat((object)"遊び方 ", (object)((int)(page_ + 1)), "/", (object)apdat_.manualTexts_.Length));
+				GameView.AddTouch(g, 1, TYPE_HORSEBUYLIST - frame_ % 20 / 5 - num58 / 2, 37, apdat_.resCom_.seb[5], 3, 16);
+				GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5 + num58 / 2, 37, apdat_.resCom_.seb[5], 1, 18);
+				apdat_.DrawBox(g, 37 - num58 / 2, TYPE_MATE_START, 203 + num58 / 2, 202);
+				if (page_ == apdat_.manualTexts_.Length - 1)
+				{
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+					g.DrawString("このゲームについて", 120f, (float)70, 2);
+					HorseData horseData = (HorseData)apdat_.horseData_.ElementAt(1);
+					apdat_.DrawHorse(g, 120, 145, horseData, 0, apdat_.GetHorseFrame(0, loopCounter_, 5), 0);
+					apdat_.DrawHorse(g, 120, 145, horseData, 3, apdat_.GetHorseFrame(3, loopCounter_, 5), 0);
+					g.DrawString(LT("G1牧場ｽﾃｰｸｽ") + (bririlin.common.cfg.Config.TRIAL_VERSION ? (" " + LT("Lite")) : string.Empty), 120f, (float)162, 2);
+					g.DrawString("(C)ミナトゲームス", 120f, (float)178, 2);
+				}
+				else
+				{
+					textLay_.Draw(g, (float)(TYPE_TRAINER_SELECT - num58 / 2), 70f);
+				}
+				GameView.AddTouch(2, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 12)
+			{
+				int[] array4 = DrawWindow(g, 180, 180, "うまなり新聞", 8, 37, 8, WNDFLAG_BOX, page_, pagesNum_);
+				int num59 = GetBoxHeaderY(array4[WNDRET_BOX_TOP]);
+				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+				string text3 = LT("<0>月", (long)(apdat_.save_.ints[1] + 1));
+				g.DrawString(LF("10,+13,+5"), text3, 158f, (float)num59, 4);
+				apdat_.resCom_.seb[9].DrawFrame(g, 40f, num59 + 14, apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[9].DrawFrame(g, 200f, num59 + 12, apdat_.resCom_.img, 1, -1);
+				textLay_.Draw(g, 47f, (float)(array4[WNDRET_BOX_TOP] + 9), page_ * 18 * 6);
+				GameView.AddTouch(2, bririlin.unity.surface.TouchOption.Create(2));
+			}
+			else if (type_ == 14)
+			{
+				int[] array5 = DrawWindow(g, 228, 156, "クリアポイント", 8, 24, 21, WNDFLAG_BOX);
+				int num61 = 0;
+				int num62 = array5[WNDRET_BOX_LEFT] + 10;
+				int num63 = array5[WNDRET_BOX_RIGHT] - 10;
+				num61 = GetBoxHeaderY(array5[WNDRET_BOX_TOP]);
+				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+				g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算") + " " + (char)(TYPE_POWERUP_FACIITEM + page_), 120f, (float)num61, 2);
+				num61 = array5[WNDRET_BOX_TOP] + 10;
+				int num64 = 16;
+				int num65 = 0;
+				int num66 = 0;
+				if (0 < page_)
+				{
+					num66 = POINT_PAGE[page_ - 1];
+				}
+				while (num66 <= select_ && num66 < POINT_PAGE[page_])
+				{
+					if (num66 == POINT_PAGE[page_] - 1)
+					{
+						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+						g.DrawString(edItems_[num66], 120f, (float)GetBoxFooterY(array5[WNDRET_BOX_BOTTOM]), 2);
+						break;
+					}
+					g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+					g.DrawString(edItems_[num66], (float)num62, (float)(num61 + num65 * num64));
+					if (POINT_LINES[num66] == 2)
+					{
+						num65++;
+					}
+					g.SetColor(Graphics.GetColorOfRGB(0, 0, TYPE_NEWGAME));
+					g.DrawString(LT("= + <0>P", AppData.CommaSeparate(edEffectPoints_[num66])), (float)num63, (float)(num61 + num65 * num64), 4);
+					num65++;
+					num66++;
+				}
+				num61 = GetBoxFooterY(array5[WNDRET_BOX_BOTTOM]);
+				if (select_ == POINT_PAGE[page_])
+				{
+					DrawCommand(g, "次へ", array5[WNDRET_BOX_RIGHT] - 1, num61, 4, true, 1, false);
+				}
+				GameView.AddTouch(2);
+			}
+			else if (type_ == 27)
+			{
+				int num67 = 164;
+				int num68 = 187;
+				int num69 = 3;
+				int num70 = 120 - num67 / 2 - TYPE_HORSE_COMMAND;
+				int num71 = 4;
+				frame_++;
+				if (frame_ > num69)
+				{
+					frame_ = num69;
+				}
+				int num72 = num70 + TYPE_HORSE_COMMAND;
+				int num73 = num71 + 24;
+				int val = frame_;
+				g.SetColor(0, 0, 0);
+				g.DrawRect(num72 - 1, num73 - 1, (num67 + 4) * val / num69, ((num68 - 1 + 2) * val) / num69);
+				g.SetColor(203, 135, TYPE_FACILITY_SELECT);
+				g.DrawRect(num72, num73, (num67 + 2) * val / num69, ((num68 - 1) * val) / num69);
+				g.SetColor(209, 164, 10);
+				g.DrawRect(num72, num73, (num67 + 2) * val / num69 - 1, ((num68 - 1) * val) / num69 - 1);
+				int num74 = TYPE_MATE_MARE_LIST;
+				string[] array6 = new string[3] { "環境", "調教", "お店" };
+				int[] array7 = new int[3] { 0, 1, 2 };
+				for (int m = 0; m < array6.Length; m++)
+				{
+					int num75 = 1000 * frame_ / num69;
+					int num76 = num70 + TYPE_POWERUP_FACIEXEC + num74 * m;
+					int[] array8 = apdat_.DrawSeb((Graphics)null, num76, num71 + 20 + 6, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, num75, num75);
+					if (m == 2)
+					{
+						array8[2] += 5;
+					}
+					g.SetColor(231, 206, 87);
+					g.FillRect(array8[0] - 1, array8[1] - 1, array8[2] + 2, array8[3] + 2);
+					apdat_.DrawSeb(g, num76, num71 + 20 + 6, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, num75, num75);
+					if (m == buildCategory_)
+					{
+						g.SetColor(0, 0, 0);
+						g.DrawString(array6[m], (float)(num76 + num74 / 2), (float)(num71 + 31 - 2), 2);
+					}
+					else
+					{
+						g.SetColor(233, 233, 233);
+						g.DrawString(array6[m], (float)(num76 + num74 / 2), (float)(num71 + 31 - 2), 2);
+					}
+					bool flag = false;
+					for (int n = 0; n < apdat_.chipModels_.Length; n++)
+					{
+						if (apdat_.chipModels_[n] != null && apdat_.chipModels_[n].new_ && apdat_.chipModels_[n].category_ == array7[m])
+						{
+							flag = true;
+							break;
+						}
+					}
+					if (flag)
+					{
+						int num77 = num71 + 29 + ((!Jp()) ? (-5) : 0);
+						if (apdat_.isKC())
+						{
+							num77 -= 7;
+						}
+						apdat_.resCom_.DrawSeb(g, (float)(num76 + 3), (float)num77, 16);
+					}
+				}
+				int num78 = TYPE_CUSTOMER_INFO;
+				int num79 = TYPE_MATE_MARE;
+				for (int num80 = 0; num80 < 6; num80++)
+				{
+					int num81 = num80 % 2;
+					int num82 = num80 / 2;
+					int num83 = 1000 * frame_ / num69;
+					int num84 = ((num82 != 2) ? 2 : 4);
+					int[] array9 = apdat_.DrawSeb((Graphics)null, num70 + TYPE_HORSE_RECOVER + num78 * num81 - 2, num71 + TYPE_FACILITY_SELECT + num79 * num82 - 3, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + num80) ? num84 : (num84 + 1), num83, num83);
+					if (num81 == 0)
+					{
+						array9[0]--;
+						array9[2]++;
+					}
+					if (num81 == 1)
+					{
+						array9[2] += 7;
+					}
+					if (num82 == 2)
+					{
+						array9[3]++;
+					}
+					g.SetColor(231, 206, 87);
+					g.FillRect(array9[0] - 1, array9[1] - 1, array9[2] + 2, array9[3] + 2);
+					apdat_.DrawSeb(g, num70 + TYPE_HORSE_RECOVER + num78 * num81 - 2, num71 + TYPE_FACILITY_SELECT + num79 * num82 - 3, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + num80) ? num84 : (num84 + 1), num83, num83);
+					GameView.AddTouch(g, 11, num70 + TYPE_POWERUP_FACIEXEC + num78 * num81, num71 + TYPE_HORSE_SALE + num79 * num82, (num78 + 1) * val / num69, (num79 + 2) * val / num69, 131072 | (scrollValue_ * 2 + num80), bririlin.unity.surface.TouchOption.Create(16).Margin((num81 != 0) ? 0 : 10, 0, 0, 0));
+					int num85 = scrollValue_ * 2 + num80;
+					if (num85 < buildList_[buildCategory_].Length)
+					{
+						g.SetClip(num70 + TYPE_HORSE_RECOVER + num78 * num81, num71 + TYPE_FACILITY_SELECT + num79 * (num80 / 2) - 1, ((num78 - 5) * val) / num69, ((num79 - 4) * val) / num69);
+						int num86 = num70 + TYPE_HORSE_RECOVER + num78 * num81 + (num78 - TYPE_NEWGAME) / 2 - 2;
+						int num87 = num71 + TYPE_FACILITY_SELECT + num79 * num82 + TYPE_HORSEBUYLIST - 2 - 25;
+						int[] array10 = buildList_[buildCategory_][num85];
+						if (array10[0] == -1)
+						{
+							apdat_.resFarm_.seb[39].Draw(g, (float)num86, (float)num87, apdat_.resFarm_.img, -1);
+						}
+						else if (array10[0] == -2)
+						{
+							apdat_.resFarm_.seb[41].Draw(g, (float)(num86 - 6), (float)(num87 + 10), apdat_.resFarm_.img, -1);
+						}
+						else
+						{
+							ChipModel chipModel = apdat_.chipModels_[array10[1]];
+							int num88 = chipModel.GetWidthNum(chipModel.frame_) - 1;
+							int num89 = chipModel.GetHeightNum(chipModel.frame_) - 1;
+							int cx = num86 - (-num88 + num89) * 30 / 2;
+							int cy = num87 - (-num88 - num89) * 15 / 4;
+							apdat_.DrawChipModel(g, chipModel, cx, cy + chipModel.viewOffset_, false, chipModel.frame_, true, (data.Character)null, (game.Human)null, loopCounter_);
+							if (apdat_.chipModels_[chipModel.id_].new_)
+							{
+								apdat_.resCom_.DrawSeb(g, (float)(num70 + TYPE_HORSE_RECOVER + num78 * num81 + 2), (float)(num71 + TYPE_FACILITY_SELECT + num79 * (num80 / 2) + 3), 16);
+							}
+							if (chipModel.Check(512))
+							{
+								num86 = num70 + TYPE_HORSE_RECOVER + num78 * num81 + (num78 - 5);
+								num87 = num71 + (TYPE_FACILITY_SELECT + num79 * (num80 / 2));
+								apdat_.DrawNumImage(g, 20, ":" + array10[0], (float)(num86 - 2), (float)(num87 + 3), 2, 4);
+							}
+						}
+						g.ClearClip();
+					}
+				}
+				for (int num90 = 0; num90 < 3; num90++)
+				{
+					int num91 = num70 + TYPE_POWERUP_FACIEXEC + num74 * num90;
+					GameView.AddTouch(g, 3, num91, num71 + 20 + 6, TYPE_MATE_MARE, 20, 327680 | num90, bririlin.unity.surface.TouchOption.Create().Margin(0, 0, 30, 0));
+				}
+				GameView.AddTouch(g, 14, num70 + TYPE_HORSE_COMMAND + num67 - 6 + 1, num71 + TYPE_HORSE_SALE + 1, 3, 163, 262144, bririlin.unity.surface.TouchOption.Create(new int[3]
+				{
+					((buildList_[buildCategory_].Length + 1) / 2),
+					3,
+					131072
+				}));
+				GameView.AddTouch(g, 18, num70 + TYPE_HORSE_COMMAND + 10 - loopCounter_ % 20 / 5 - 5, num71 + 31 + 4, apdat_.resCom_.seb[5], 3, 16, bririlin.unity.surface.TouchOption.Create().Margin(TYPE_CANDIDACY_VOTE, 5, 20, 5));
+				GameView.AddTouch(g, 18, num70 + TYPE_HORSE_COMMAND + num67 - 10 + loopCounter_ % 20 / 5, num71 + 31 + 4, apdat_.resCom_.seb[5], 1, 18, bririlin.unity.surface.TouchOption.Create().Margin(5, TYPE_CANDIDACY_VOTE, 20, 5));
+				int sideSoftWidth2 = view_.GetSideSoftWidth();
+				int num92 = sideSoftWidth2 + view_.GetGameWidth() - view_.GetSideSoftWidth() * 2;
+				int num93 = num92 - sideSoftWidth2;
+				float num94 = (float)num93 / 240f;
+				int originX2 = g.GetOriginX();
+				int originY2 = g.GetOriginY();
+				g.SetOrigin(0, 0);
+				g = apdat_.BeginTempRender(g);
+				int num95 = view_.GetGameHeight() - 22;
+				apdat_.DrawSebScale(g, sideSoftWidth2, num95, apdat_.resFarm_.seb[42], 0, num93, -1);
+				if (select_ < buildList_[buildCategory_].Length)
+				{
+					int[] array11 = buildList_[buildCategory_][select_];
+					string text4 = string.Empty;
+					int num96 = -1;
+					ChipModel chipModel2 = null;
+					if (array11[0] == -1)
+					{
+						text4 = "撤去";
+					}
+					else if (array11[0] == -2)
+					{
+						text4 = "配置替え";
+						num96 = 5000;
+					}
+					else
+					{
+						chipModel2 = apdat_.chipModels_[array11[1]];
+						text4 = chipModel2.name_;
+						num96 = chipModel2.price_;
+					}
+					g.SetColor(255, 255, 255);
+					g.DrawString(text4, (float)sideSoftWidth2 + 8f * num94, (float)(num95 + 6));
+					if (num96 != -1)
+					{
+						g.SetColor(255, 255, 255);
+						if (!apdat_.CheckMoney(num96))
+						{
+							g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
+						}
+						g.DrawString(YEN((long)num96), (float)num92 - 8f * num94, (float)(num95 + 6), 4);
+					}
+				}
+				g = apdat_.EndTempRender(g, 22);
+				g.SetOrigin(originX2, originY2);
+				int num98 = (select_ - scrollValue_ * 2) % 2;
+				int num99 = (select_ - scrollValue_ * 2) / 2;
+				apdat_.resCom_.seb[0].Draw(g, (float)(num70 + 135 + num78 * num98), (float)(TYPE_RESEARCH_PETIGREE + num79 * num99 - 2), apdat_.resCom_.img, -1);
+			}
+			else if (type_ == 28 || type_ == TYPE_FACILITY_SELECT)
+			{
+				int num100 = 218;
+				int num101 = 186;
+				string text5 = "施設情報";
+				if (type_ == TYPE_FACILITY_SELECT)
+				{
+					num100 = 218;
+					num101 = 186;
+					text5 = "利用する施設を選択";
+				}
+				Building building = building_;
+				if (building == null && mapchip_ != null)
+				{
+					building = mapchip_.GetBuilding();
+				}
+				int num102 = 0;
+				if (type_ == 28)
+				{
+					num102 = tabs_.Length;
+					if (mapchips_ != null)
+					{
+						num102 = mapchips_.Length;
+					}
+				}
+				else if (type_ == TYPE_FACILITY_SELECT)
+				{
+					num102 = list1_.Length;
+				}
+				int[] array12 = DrawWindow(g, num100, num101, text5, 8, 24, 21, WNDFLAG_BOX, page_, num102);
+				int num103 = array12[WNDRET_BOX_LEFT] + 10;
+				int num104 = GetBoxHeaderY(array12[WNDRET_BOX_TOP]);
+				num104 = GetBoxHeaderY(array12[WNDRET_BOX_TOP]);
+				int num105 = array12[WNDRET_BOX_LEFT] + 10;
+				int num106 = num104 + 10;
+				int num107 = tabs_[0];
+				ChipModel chipModel3 = chipModel_;
+				if (type_ == 28 && mapchips_ != null)
+				{
+					num107 = tabs_[0];
+				}
+				else if (type_ == TYPE_FACILITY_SELECT)
+				{
+					chipModel3 = apdat_.chipModels_[list1_[page_]];
+				}
+				else
+				{
+					num107 = tabs_[page_];
+				}
+				string text6 = chipModel3.name_;
+				if (chipModel3.upkeep_ != 0)
+				{
+					g.SetColor(30, 30, 30);
+					g.DrawString(text6, (float)(array12[WNDRET_BOX_LEFT] + (140 - array12[WNDRET_BOX_LEFT]) / 2), (float)num104, 2);
+					g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+					g.DrawString(LF("10,,+1"), "維持費", 130f, (float)num104);
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+					g.DrawString(LF("10,,+1"), (chipModel3.upkeep_ != 0) ? YEN((long)chipModel3.upkeep_) : "--", (float)array12[WNDRET_BOX_RIGHT], (float)num104, 4);
+				}
+				else
+				{
+					g.SetColor(30, 30, 30);
+					g.DrawString(text6, 120f, (float)num104, 2);
+				}
+				int[] array13 = new int[3];
+				int[] array14 = new int[3];
+				int[] array15 = new int[3];
+				for (int num108 = 0; num108 < 3; num108++)
+				{
+					array13[num108] = chipModel3.GetInitialSpec(num108);
+					if (building == null)
+					{
+						array14[num108] = chipModel3.GetBonusSpec(num108);
+						array15[num108] = chipModel3.GetSpec(num108);
+					}
+					else
+					{
+						array14[num108] = building.GetBonusSpec(num108);
+						array15[num108] = building.GetSpec(num108);
+						if (num108 == 0)
+						{
+							array14[num108] = building.attractive_ - array13[num108];
+							array15[num108] = building.attractive_;
+						}
+					}
+				}
+				if (num107 == 0)
+				{
+					bool flag2 = chipModel3.Check(524288);
+					bool flag3 = chipModel3.CheckUse() && chipModel3.CheckEnableSpec();
+					int num109 = num103 + TYPE_HORSE_ABILITY;
+					num104 = array12[WNDRET_BOX_TOP] + 10;
+					if (chipModel3.specTable_[1] == -1)
+					{
+						num109 += TYPE_MATE_MALE;
+					}
+					int num110 = array15[0];
+					if (flag3)
+					{
+						num104 += 8;
+						num106 = num109 + 34;
+						int num111 = array12[WNDRET_BOX_RIGHT] - 10 - (num109 - 2) + 5;
+						int num112 = TYPE_FACILITY_SELECT;
+						g.SetColor(Graphics.GetColorOfRGB(206, 187, 153));
+						g.DrawRect(num109 - 5, num104 + 13, (float)(num111 - 1 + 2), 16f);
+						g.DrawRect(num109 - 5, num104 + 13 + 16, (float)(num111 - 1 + 2), 16f);
+						g.DrawRect(num109 + 32, num104 - 3, 31f, (float)(num112 - 1));
+						g.DrawRect(num109 + 32 + 31, num104 - 3, (float)(num111 - TYPE_HORSE_ACCIDENT), (float)(num112 - 1));
+						int num113 = chipModel3.specTable_[0];
+						int num114 = chipModel3.specTable_[1];
+						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						if (num113 != -1)
+						{
+							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[num113], (float)(num106 + 14), (float)num104, 2);
+						}
+						if (num114 != -1)
+						{
+							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[num114], (float)(num106 + 28 + (array12[WNDRET_BOX_RIGHT] - 10 - (num106 + 28)) / 2 + 2), (float)num104, 2);
+						}
+						num104 += 16;
+						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.DrawString(LF("10,,+1"), "基本", (float)num109, (float)num104, 17);
+						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						if (num113 != -1)
+						{
+							g.DrawString(LF("10,,+1"), JString.ValueOf(array13[num113]), (float)(num106 + 28 - 2), (float)num104, 4);
+						}
+						if (num114 != -1)
+						{
+							g.DrawString(LF("10,,+1"), YEN("\\", (long)array13[num114]), (float)(array12[WNDRET_BOX_RIGHT] - 10), (float)num104, 4);
+						}
+						num104 += 16;
+						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.DrawString(LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)num109, (float)num104, 17);
+						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						if (num113 != -1)
+						{
+							g.DrawString(LF("10,,+1"), JString.ValueOf(array14[num113]), (float)(num106 + 28 - 2), (float)num104, 4);
+						}
+						if (num114 != -1)
+						{
+							g.DrawString(LF("10,,+1"), YEN("\\", (long)array14[num114]), (float)(array12[WNDRET_BOX_RIGHT] - 10), (float)num104, 4);
+						}
+						num104 += 20;
+						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.DrawString(LF("10,,+1"), "合計", (float)num109, (float)num104, 17);
+						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+						if (num113 != -1)
+						{
+							g.DrawString(LF("10,,+1"), JString.ValueOf(array15[num113]), (float)(num106 + 28 - 2), (float)num104, 4);
+						}
+						if (num114 != -1)
+						{
+							g.DrawString(LF("10,,+1"), YEN("\\", (long)array15[num114]), (float)(array12[WNDRET_BOX_RIGHT] - 10), (float)num104, 4);
+						}
+						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], (float)(array12[WNDRET_BOX_LEFT] + 10), (float)num104, 17);
+						if (array13[0] == 0)
+						{
+							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+							g.DrawString(LF("10,,+1"), "--", (float)(num109 - 13), (float)num104, 4);
+						}
+						else
+						{
+							apdat_.DrawNumImage(g, 88, (long)num110, (float)(num109 - 13), (float)num104, 0, 4);
+						}
+						num104 += 16;
+					}
+					int num115 = array12[WNDRET_BOX_LEFT] + 2;
+					int num116 = array12[WNDRET_BOX_TOP] + 2;
+					int num117 = num109 - 5 - 2 - num115;
+					int num118 = TYPE_NEWGAME;
+					if (!flag3)
+					{
+						num115 = array12[WNDRET_BOX_LEFT];
+						num117 = array12[WNDRET_BOX_WIDTH];
+						num118 = TYPE_NEWGAME;
+						if (!chipModel3.specEnables_[0])
+						{
+							num118 += 16;
+						}
+					}
+					g.SetClip(num115, num116, num117, num118);
+					int num119 = chipModel3.GetWidthNum(buildFrame_) - 1;
+					int num120 = chipModel3.GetHeightNum(buildFrame_) - 1;
+					int cx2 = num115 + num117 / 2 - 30 + (num119 - num120) * 30 / 2;
+					int cy2 = num116 + num118 - 29 + chipModel3.viewOffset_;
+					if (flag2)
+					{
+						cy2 += 10;
+					}
+					apdat_.DrawChipModel(g, chipModel3, cx2, cy2, true, buildFrame_, true, (data.Character)null, humans_, mapchip_, loopCounter_);
+					g.ClearClip();
+					if (chipModel3.specEnables_[0] && !flag3)
+					{
+						num106 = array12[WNDRET_BOX_BOTTOM] - TYPE_MATE_MARE;
+						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, (float)num106, 4);
+						apdat_.DrawNumImage(g, 88, ":", (long)array15[0], string.Empty, 125f, (float)num106, 0);
+					}
+					int num121 = array12[WNDRET_BOX_BOTTOM] - 5 - 28 - 2;
+					int num122 = 28;
+					if (chipModel3.Check(1048576) || chipModel3.Check(524288))
+					{
+						num122 = 12;
+						num121 -= 3;
+					}
+					string text7 = chipModel3.explain_;
+					TextLayout.Draw(g, text7, (float)(array12[WNDRET_BOX_LEFT] + 8), (float)num121, (float)(array12[WNDRET_BOX_RIGHT] - array12[WNDRET_BOX_LEFT] - 16), (float)num122, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+					if (link_)
+					{
+						if (chipModel3.Check(1048576))
+						{
+							g.SetColor(TYPE_NEWGAME, 100, 200);
+							if (chipModel3.getType_ == 0)
+							{
+								g.DrawString(LF("10,,+1"), "見学者の評価もあがりやすい", 120f, (float)(num121 + 20), 2);
+							}
+							else
+							{
+								apdat_.resCom_.DrawSeb(g, (float)(array12[WNDRET_BOX_LEFT] + 10), (float)(num121 + 20 - 3), TYPE_CHARALIST, 0);
+								g.DrawString(LF("10,,+1"), LT("<0>も入手可能", "馬メダル"), 130f, (float)(num121 + 20), 2);
+							}
+						}
+					}
+					else
+					{
+						TextLayout.Draw(g, "入口から辿りつけません", (float)(array12[WNDRET_BOX_LEFT] + 8), (float)(num121 + 20), (float)(array12[WNDRET_BOX_RIGHT] - array12[WNDRET_BOX_LEFT] - 16), 12f, Graphics.GetColorOfRGB(255, 0, 0), 4, 34);
+					}
+					if (chipModel3.Check(524288))
+					{
+						num104 = array12[WNDRET_BOX_BOTTOM] - 18;
+						g.SetColor(TYPE_NEWGAME, 100, 200);
+						g.DrawString(LF("10,,+1"), "影響", (float)(array12[WNDRET_BOX_LEFT] + 10), (float)num104);
+						int num123 = 2;
+						for (int num124 = 0; num124 < num123; num124++)
+						{
+							int[] array16 = apdat_.GetEvenlyDivisionArea(array12[WNDRET_BOX_LEFT] + 40, array12[WNDRET_BOX_RIGHT] - 6, 0, num124, num123);
+							int num125 = -1;
+							int num126 = 0;
+							if (num124 < chipModel3.useEffectList_.Length)
+							{
+								num125 = chipModel3.useEffectList_[num124][0];
+								num126 = chipModel3.useEffectList_[num124][1];
+							}
+							g.SetColor(206, 187, 153);
+							g.DrawRectPoint(array16[0] - 1, num104 - 3, array16[1], num104 + 12 + 2 - 1);
+							if (num125 != -1)
+							{
+								int statusIcon = HorseData.GetStatusIcon(num125);
+								apdat_.resCom_.DrawSeb(g, (float)array16[0], (float)(num104 - 2), TYPE_BUYHORSE_BLOOD, statusIcon);
+								g.SetColor(TYPE_NEWGAME, 100, 200);
+								g.DrawString(LF("10,,+1"), HorseData.STATUSNAME_OMIT[num125], (float)(array16[0] + 20), (float)num104);
+								num106 = array16[0] + 20 + 24;
+								int num127 = array16[1] - num106;
+								int num128 = JMath.Abs(num126);
+								int num129 = 10;
+								num106 = num106 + num127 / 2 - (num128 - 1) * num129 / 2;
+								for (int num130 = 0; num130 < num128; num130++)
+								{
+									int cw = 24;
+									int num131 = 11;
+									if (HorseData.STATUSPARAMS[num125][0] == 1)
+									{
+										num131++;
+									}
+									apdat_.resCom_.DrawSebAnchor(g, (float)num106, (float)num104, cw, num131, 2);
+									num106 += num129;
+								}
+							}
+						}
+					}
+					num104 = GetBoxFooterY(array12[WNDRET_BOX_BOTTOM]);
+					if (type_ == TYPE_FACILITY_SELECT)
+					{
+						int[] array17 = null;
+						g.SetColor(0, 0, 0);
+						array17 = ((chipModel3 != chipModel_) ? DrawCommand(g, "設定する", 120, num104, 2, true, 10, true) : DrawCommand(g, "解除する", 120, num104, 2, true, 10, true));
+						GameView.AddTouch(g, 2, array17[0], array17[1], array17[2], array17[3]);
+					}
+					else if (chipModel_.Check(65536))
+					{
+						bool flag4 = false;
+						for (int num132 = 0; num132 < apdat_.itemData_.Length; num132++)
+						{
+							ItemData itemData = apdat_.itemData_[num132];
+							if (itemData.Check(TYPE_HORSE_COMMAND) && 0 < itemData.stock_)
+							{
+								flag4 = true;
+							}
+						}
+						g.SetColor((!flag4) ? 128 : 0, (!flag4) ? 128 : 0, (!flag4) ? 128 : 0);
+						int[] array18 = DrawCommand(g, "ﾀｯﾁでｱｲﾃﾑを使う", 120, num104, 2, true, 1, true);
+						GameView.AddTouch(g, 2, array18[0], array18[1], array18[2], array18[3]);
+					}
+				}
+				else if (num107 == 1)
+				{
+					int num133 = 100;
+					int num134 = array12[WNDRET_BOX_LEFT] + 5;
+					int num135 = array12[WNDRET_BOX_TOP] + 2;
+					int num136 = num133 - num134;
+					int num137 = 86;
+					g.SetClip(num134, num135, num136, num137 + 10);
+					int num138 = chipModel3.GetWidthNum(buildFrame_) - 1;
+					int num139 = chipModel3.GetHeightNum(buildFrame_) - 1;
+					int cx3 = num134 + num136 / 2 - 30 + (num138 - num139) * 30 / 2 - 2;
+					int cy3 = num135 + num137 - 29 + chipModel3.viewOffset_;
+					Vector vector = apdat_.DrawChipModel(g, chipModel3, cx3, cy3, true, buildFrame_, true, (data.Character)null, humans_, mapchip_, loopCounter_);
+					if ((object)vector != null)
+					{
+						for (int num140 = 0; num140 < vector.Size(); num140++)
+						{
+							int[] array19 = (int[])vector.ElementAt(num140);
+							GameView.AddTouch(g, 27, array19[1] - 25, array19[2] - 40, 30, TYPE_RESEARCH_PETIGREE, array19[0]);
+						}
+					}
+					g.ClearClip();
+					int num141 = list2_[select_] / 2;
+					int num142 = (list2_[select_] % 2 != 0) ? 1 : 0;
+					int[] array20 = chipModel3.GetNode(num141, num142);
+					num105 = cx3 + array20[0] - 10;
+					num106 = cy3 + array20[1] - 10;
+					if (num142 == 1)
+					{
+						num105++;
+						num106++;
+					}
+					apdat_.resCom_.DrawSeb(g, (float)num105, (float)(num106 + loopCounter_ / 8 % 2), TYPE_NEW_CUSTOMER);
+					num105 = num133 + 10;
+					num106 = array12[WNDRET_BOX_TOP] + 10;
+					g.SetColor(TYPE_NEWGAME, 100, 200);
+					g.DrawString(LF("10,,+1"), "管理中の馬", (float)num105, (float)num106);
+					g.SetColor(153, 153, 153);
+					g.DrawLine(num105 - 5, num106 + 13, num105 + 96, num106 + 13, 1f);
+					num106 += 18;
+					for (int num143 = 0; num143 < humans_.Length; num143++)
+					{
+						int num144 = num105 + 12 + 4;
+						int num145 = array12[WNDRET_BOX_RIGHT] - 10 - num144;
+						g.SetColor(TYPE_NEWGAME, 100, 200);
+						g.DrawString(LF("10,,+1"), (num143 + 1) + ".", (float)num105, (float)num106);
+						game.Human human = humans_[num143];
+						bool select = list2_[select_] == num143 * 2;
+						g.SetColor(30, 30, 30);
+						int[] array21 = DrawSelect(LF("10,,+1"), g, (human != null) ? human.horse_.name_ : "------------", num144, num106, num145, 2, select, select);
+						bririlin.unity.surface.TouchOption touchOption = bririlin.unity.surface.TouchOption.Create(256);
+						if (human != null && human.horse_.GetFoal() == null)
+						{
+							touchOption.Margin(16, 16, 8, 17);
+						}
+						int num146 = Util.Search(list2_, num143 * 2);
+						if (num146 != -1)
+						{
+							GameView.AddTouch(g, 3, array21[0], array21[1], array21[2], array21[3], 131072 | num146, touchOption);
+						}
+						num106 += 17;
+						HorseData horseData2 = null;
+						if (human != null)
+						{
+							horseData2 = human.horse_.GetFoal();
+						}
+						if (horseData2 == null)
+						{
+							int[] array22 = new int[2] { 2, 3 };
+							for (int num147 = 0; num147 < array22.Length; num147++)
+							{
+								int[] array23 = apdat_.GetEvenlyDivisionArea(num105, array12[WNDRET_BOX_RIGHT] - 10, 12, num147, array22.Length);
+								int num148 = array22[num147];
+								int statusIcon2 = HorseData.GetStatusIcon(num148);
+								if (statusIcon2 != -1)
+								{
+									apdat_.resCom_.DrawSeb(g, (float)array23[0], (float)(num106 - 1), TYPE_BUYHORSE_BLOOD, statusIcon2);
+								}
+								if (human != null)
+								{
+									if (human.horse_.foal_)
+									{
+										g.SetColor(30, 30, 30);
+										g.DrawString(LF("10,,+1"), "--", (float)array23[1], (float)(num106 + 1), 4);
+									}
+									else
+									{
+										apdat_.DrawNumImage(g, TYPE_NEWGAME, (long)human.horse_.GetStatus(num148), (float)array23[1], (float)(num106 + 1), 0, 4);
+									}
+								}
+							}
+						}
+						else
+						{
+							select = (horseData2 != null && horseData2.id_ == list1_[list2_[select_]]);
+							g.SetColor(30, 30, 30);
+							array21 = DrawSelect(LF("10,,+1"), g, horseData2.name_, num144, num106, num145, 2, select, select);
+							num146 = Util.Search(list1_, horseData2.id_);
+							if (num146 != -1)
+							{
+								num146 = Util.Search(list2_, num146);
+							}
+							if (num146 != -1)
+							{
+								GameView.AddTouch(g, 3, array21[0], array21[1], array21[2], array21[3], 131072 | num146, bririlin.unity.surface.TouchOption.Create(256));
+							}
+						}
+						num106 += 21;
+					}
+					int num150 = array12[WNDRET_BOX_BOTTOM] - 5 - 12 - 2;
+					int num151 = 12;
+					string text8 = chipModel3.explain_;
+					if (text8 != null)
+					{
+						TextLayout.Draw(g, text8, (float)(array12[WNDRET_BOX_LEFT] + 8), (float)num150, (float)(array12[WNDRET_BOX_RIGHT] - array12[WNDRET_BOX_LEFT] - 16), (float)num151, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+					}
+					num104 = GetBoxFooterY(array12[WNDRET_BOX_BOTTOM]);
+					g.SetColor(TYPE_NEWGAME, 100, 200);
+					if (list1_[list2_[select_]] == -1)
+					{
+						g.DrawString("この厩舎は空いています", 120f, (float)num104, 2);
+					}
+					else
+					{
+						HorseData horseData3 = (HorseData)apdat_.horseData_.ElementAt(list1_[list2_[select_]]);
+						if (horseData3.foal_)
+						{
+							g.DrawString(horseData3.GetGrowthTimeText(), 120f, (float)num104, 2);
+						}
+						else
+						{
+							g.DrawString(LT("<0>歳 <1>クラス", horseData3.age_ + "\t" + EntryData.GRADENAMES[horseData3.grade_]), 120f, (float)num104, 2);
+						}
+					}
+				}
+			}
+			else if (type_ == 29)
+			{
+				int num152 = 186;
+				int num153 = 21;
+				int[] array24 = DrawWindow(g, 218, num152, "パンプキン邸", 8, 24, num153, WNDFLAG_BOX);
+				int num154 = array24[WNDRET_BOX_LEFT] + 10;
+				int num155 = GetBoxHeaderY(array24[WNDRET_BOX_TOP]);
+				DrawScroll(g, array24, list1_.Length, 5, 0, 131072);
+				g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+				g.DrawString("価格", (float)(array24[WNDRET_BOX_RIGHT] - 10), (float)num155, 4);
+				g.DrawString("在庫", (float)(array24[WNDRET_BOX_RIGHT] - TYPE_RESEARCH_PETIGREE + 9), (float)num155, 4);
+				g.DrawString("合計", (float)num154, (float)num155, 17);
+				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+				g.DrawString(LT("<0>種類", (long)list1_.Length), (float)(num154 + TYPE_POWERUP_FACIITEM), (float)num155, 4);
+				num155 = array24[WNDRET_BOX_TOP] + 7;
+				for (int num156 = scrollValue_; num156 < scrollValue_ + 5; num156++)
+				{
+					if (num156 >= list1_.Length)
+					{
+						break;
+					}
+					int num157 = list1_[num156];
+					int color = ((select_ != num156) ? Graphics.GetColorOfRGB(30, 30, 30) : AppData.COLOR_SELECT_TEXT);
+					if (select_ == num156)
+					{
+						int num158 = num154 + 20;
+						g.SetColor(AppData.COLOR_SELECT_BG);
+						g.FillRect(num158 - 1, num155 - 1, array24[WNDRET_BOX_RIGHT] - 10 - num158 + 2, 14f);
+					}
+					int num159 = num154 + 20;
+					GameView.AddTouch(g, 11, num159 - 1, num155 - 1, array24[WNDRET_BOX_RIGHT] - 10 - num159 + 2, 14, 131072 | num156, bririlin.unity.surface.TouchOption.Create(16));
+					ItemData itemData2 = apdat_.itemData_[num157];
+					g.SetColor(color);
+					g.DrawString(LF("10,,+1"), itemData2.name_, (float)(num154 + 20), (float)num155, 17);
+					g.SetColor((!apdat_.CheckMoney(itemData2.price_)) ? Graphics.GetColorOfRGB(255, 0, 0) : color);
+					g.DrawString(LF("10,,+1"), YEN((long)itemData2.price_), (float)array24[WNDRET_BOX_RIGHT] - 10, (float)num155, 4);
+					apdat_.DrawIcon(g, num154, num155 - 3, itemData2.GetIcon());
+					if (itemData2.new_)
+					{
+						apdat_.resCom_.DrawSeb(g, (float)(num154 - 6), (float)(num155 - 2), 16);
+					}
+					if (itemData2.saleNum_ != -1 && !itemData2.Check(8) && type_ == 29)
+					{
+						int val = itemData2.saleNum_;
+						if (99 < val)
+						{
+							val = 99;
+						}
+						apdat_.DrawNumImage(g, 23, (long)val, (float)(array24[WNDRET_BOX_RIGHT] - TYPE_RESEARCH_PETIGREE), (float)(num155 + 2), 0, 4);
+					}
+					if (select_ == num156)
+					{
+						apdat_.resCom_.seb[1].Draw(g, (float)(num154 - 10), (float)(num155 + 6), apdat_.resCom_.img, -1);
+					}
+					num155 += 16;
+					list2_[itemData2.id_]++;
+				}
+				if (list1_.Length == 0)
+				{
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+					g.DrawString(LF("10,,+1"), "在庫切れです", 120f, (float)num155, 2);
+				}
+				num155 = array24[WNDRET_BOX_BOTTOM] - 21 - 16;
+				g.SetColor(AppData.COLOR_RULED_LINE);
+				g.DrawLine(array24[WNDRET_BOX_LEFT] + 2, num155, array24[WNDRET_BOX_RIGHT] - 3, num155, 1f);
+				num155 += 4;
+				if (select_ < list1_.Length)
+				{
+					ItemData itemData3 = apdat_.itemData_[list1_[select_]];
+					bool flag5 = itemData3.Check(8) || itemData3.category_ == 6;
+					num152 = 12;
+					if (flag5)
+					{
+						num152 += 16;
+					}
+					if (itemData3.Check(TYPE_HORSE_COMMAND))
+					{
+						TextLayout.Draw(LF("10,,+1"), g, itemData3.explain_, (float)(array24[WNDRET_BOX_LEFT] + 10), (float)num155, (float)(array24[WNDRET_BOX_RIGHT] - array24[WNDRET_BOX_LEFT] - 20), (float)num152, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+					}
+					else
+					{
+						TextLayout.Draw(LF("10,,+1"), g, itemData3.explain_, (float)(array24[WNDRET_BOX_LEFT] + 10), (float)num155, (float)(array24[WNDRET_BOX_RIGHT] - array24[WNDRET_BOX_LEFT] - 20), (float)num152, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+					}
+					if (!flag5)
+					{
+						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.DrawString("所有数", 130f, (float)(num155 + 16), 17);
+						int haveNum = itemData3.stock_;
+						if (itemData3.category_ == 2)
+						{
+							haveNum = apdat_.chipModels_[itemData3.purchaseScript_[0][1]].haveNum_;
+						}
+						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+						g.DrawString(LT("", (long)haveNum), (float)(array24[WNDRET_BOX_RIGHT] - 10), (float)(num155 + 16), 4);
+					}
+				}
+				num154 = array24[WNDRET_BOX_LEFT] + 5;
+				num155 = GetBoxFooterY(array24[WNDRET_BOX_BOTTOM]);
+				g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+				g.DrawString("タッチで購入します", 120f, (float)num155, 2);
+			}
+			else if (type_ != 13 && type_ != 15)
+			{
+				_draw2(g);
+			}
+		}
+	}
+}
