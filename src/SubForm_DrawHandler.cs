@@ -632,7 +632,7 @@ namespace form {
 
 		            // 建設予定の施設
 	                g.SetClip(box[WNDRET_BOX_LEFT] + 2 + 1, box[WNDRET_BOX_TOP] + 2 + 1, box[WNDRET_BOX_WIDTH] - 7, box[WNDRET_BOX_BOTTOM] - 40 - (box[WNDRET_BOX_TOP] + 2 + 1));
-	                apdat_.DrawChipModel(g, chipModel_, 120 + offsetY2, y5 + offsetX2, false, building == null ? chipModel_.frame_ : building.frame_, true, null, null, mapchip_);
+	                apdat_.DrawChipModel(g, chipModel_, 120 + offsetY2, y5 + offsetX2, false, building == null ? chipModel_.frame_ : building.frame_, true, null, (game.Human) null, mapchip_, 0);
 	                g.ClearClip();
 
 					chipModel_.SetBonusSpec(2, specBuf2);
@@ -760,7 +760,7 @@ namespace form {
 	                    int[] pt = (int[]) ary1_.ElementAt(1);
 	                    int py = y1 + 30;
 	                    g.SetClip(box[WNDRET_BOX_LEFT] + 2 + 1, box[WNDRET_BOX_TOP] + 2 + 1, box[WNDRET_BOX_WIDTH] - 7, box[WNDRET_BOX_BOTTOM] - 40 - (box[WNDRET_BOX_TOP] + 2 + 1));
-	                    apdat_.DrawChipModel(g, chipModel_, 120 + offsetY2, py + offsetX2, false, building == null ? chipModel_.frame_ : building.frame_, true, null, null, mapchip_);
+	                    apdat_.DrawChipModel(g, chipModel_, 120 + offsetY2, py + offsetX2, false, building == null ? chipModel_.frame_ : building.frame_, true, null, (game.Human) null, mapchip_, 0);
 	                    g.ClearClip();
 
 	                    int px = TYPE_FARM_INFO;

@@ -1,9 +1,7 @@
 using System.Linq;
 using bririlin.unity.ui;
-using message;
 using bririlin.unity.graph;
 using main;
-using bririlin.framework;
 using bririlin.unity.util;
 
 namespace form

@@ -1,5 +1,4 @@
 using System;
-using app;
 using data;
 using game;
 using game.farm;

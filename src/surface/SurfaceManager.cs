@@ -8,7 +8,6 @@ using bririlin.unity.surface;
 using bririlin.unity.util;
 using game;
 using game.farm;
-using game.town;
 using game.race;
 using data;
 using form;

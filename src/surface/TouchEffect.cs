@@ -17,6 +17,8 @@ namespace surface
 		public const int ID_BUILDTAB = 1;
 		public const int ID_HUMAN = 2;
 		public const int ID_MAPCHIP = 3;
+		public const int TYPE_BUILD_FINISH = 4;
+		public const int TYPE_TRACKING_MODE = 5;
 		public SurfaceBase surface_;
 		public float x_, y_;
 		public float vx_, vy_;

@@ -10,14 +10,12 @@ using bririlin.unity.system;
 using main;
 using system;
 using system.billing;
-using system.billing.ui;
 using system.form;
 using system.friend;
 using system.friend.ui;
 using system.lineup;
 using form;
 using data;
-using game.town;
 
 namespace system
 {

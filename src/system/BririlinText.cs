@@ -1,4 +1,3 @@
-using bririlin.common;
 using bririlin.unity.util;
 
 namespace system

@@ -7,7 +7,7 @@ using bririlin.common.cfg;
 using bririlin.unity.graph;
 using bririlin.unity.ui;
 using bririlin.unity.util;
-using kfw.panel;
+using panel;
 using main;
 using appmain = bririlin.common.cfg.Config;
 

@@ -1,28 +1,14 @@
 using UnityEngine;
 using form;
-using script;
 using main;
 using java.lang;
-using bririlin.unity;
 using bririlin.unity.graph;
 using java.util;
-using bririlin.unity.input;
-using bririlin.unity.map;
-using UnityEngine.SceneManagement;
 using game.farm;
 using data;
-using st;
 using game;
-using game.tou;
-using game.ui.widget;
-using data.race;
 using c = UnityEngine.Color;
-using Color = bririlin.unity.Color;
-using Graphics = bririlin.unity.Graphics;
 using Graph = bririlin.unity.graph.Graph;
-using Event = bririlin.unity.Event;
-using gutil = main.gameutil.GUtil;
-using jp.co.cyberagent.android.gpuimage;
 
 namespace form
 {

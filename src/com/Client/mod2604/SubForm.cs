@@ -1,8 +1,6 @@
 using form;
 using java.util;
-using bririlin.unity.audio;
 using bririlin.unity.io;
-using bririlin.unity.json;
 using bririlin.unity.surface;
 using bririlin.unity.ui;
 using bririlin.unity.util;
@@ -94,7 +92,7 @@ namespace form
 			}
 			else if (pageId == 5)
 			{
-				g.DrawString2(MyFormBase.LT("あと <co=30,30,30><0>頭</co> 飼育可能です", (long)this.apdat_.GetStableSpace(), new object[0]), (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)num2);
+				g.DrawString2(MyFormBase.LT("あと <co=30,30,30><0>頭</co> 飼育可能です", (long)this.apdat_.GetStableSpace()), (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)num2);
 				g.DrawString("金額", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 			}
 			else if (pageId == 6)
@@ -227,11 +225,11 @@ namespace form
 				g.SetColor(num11);
 				if (pageId == 0)
 				{
-					TextLayout.Draw(this.LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
+					TextLayout.Draw(LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
 					if (horseData2.foal_)
 					{
 						g.SetColor(30, 30, 30);
-						g.DrawString(this.LF("10,,+1"), "----", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60), (float)num2, 2);
+						g.DrawString(LF("10,,+1"), "----", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60), (float)num2, 2);
 					}
 					else if (horseData2.state_ != 3)
 					{
@@ -240,15 +238,15 @@ namespace form
 					g.SetColor(num11);
 					if (horseData2.state_ == 3)
 					{
-						g.DrawString(this.LF("10,,+1"), "引退 ", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+						g.DrawString(LF("10,,+1"), "引退 ", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 					}
 					else if (horseData2.foal_)
 					{
-						g.DrawString(this.LF("10,,+1"), "仔馬 ", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+						g.DrawString(LF("10,,+1"), "仔馬 ", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 					}
 					else
 					{
-						g.DrawString(this.LF("10,,+1"), MyFormBase.LT("<0>歳", (long)horseData2.age_, new object[0]), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+						g.DrawString(LF("10,,+1"), MyFormBase.LT("<0>歳", (long)horseData2.age_), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 					}
 				}
 				else if (pageId == 1)
@@ -284,7 +282,7 @@ namespace form
 						if (horseData2.foal_)
 						{
 							g.SetColor(30, 30, 30);
-							g.DrawString(this.LF("10,,+1"), "--", (float)evenlyDivisionArea6[2], (float)num2, 2);
+							g.DrawString(LF("10,,+1"), "--", (float)evenlyDivisionArea6[2], (float)num2, 2);
 						}
 						else if (HorseData.STATUSPARAMS[num18][3] == 1)
 						{
@@ -299,7 +297,7 @@ namespace form
 						else
 						{
 							g.SetColor(30, 30, 30);
-							g.DrawString(this.LF("10,,+1"), (long)horseData2.GetStatus(num18), (float)evenlyDivisionArea6[2], (float)num2, 2);
+							g.DrawString(LF("10,,+1"), (long)horseData2.GetStatus(num18), (float)evenlyDivisionArea6[2], (float)num2, 2);
 						}
 					}
 				}
@@ -338,28 +336,28 @@ namespace form
 						else
 						{
 							g.SetColor(30, 30, 30);
-							g.DrawString(this.LF("10,,+1"), (long)horseData2.GetStatus(num23), (float)evenlyDivisionArea8[2], (float)num2, 2);
+							g.DrawString(LF("10,,+1"), (long)horseData2.GetStatus(num23), (float)evenlyDivisionArea8[2], (float)num2, 2);
 						}
 					}
 				}
 				else if (pageId == 5)
 				{
-					TextLayout.Draw(this.LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
+					TextLayout.Draw(LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
 					if (!this.apdat_.CheckMoney(horseData2.price_))
 					{
 						g.SetColor(255, 0, 0);
 					}
-					g.DrawString(this.LF("10,,+1"), MyFormBase.YEN((long)horseData2.price_), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+					g.DrawString(LF("10,,+1"), MyFormBase.YEN((long)horseData2.price_), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 				}
 				else if (pageId == 6)
 				{
 					BloodData bloodData = this.apdat_.bloodData_[horseData2.blood_];
-					g.DrawString(this.LF("10,,+1"), bloodData.name_, (float)(num + 20), (float)num2);
-					g.DrawString(this.LF("10,,+1"), MyFormBase.LT("約 <0>", MyFormBase.YEN((long)bloodData.purchase_), new object[0]), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+					g.DrawString(LF("10,,+1"), bloodData.name_, (float)(num + 20), (float)num2);
+					g.DrawString(LF("10,,+1"), MyFormBase.LT("約 <0>", MyFormBase.YEN((long)bloodData.purchase_)), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 				}
 				else if (pageId == 7)
 				{
-					g.DrawString(this.LF("10,,+1"), this.apdat_.bloodData_[horseData2.blood_].name_, (float)(num + 20), (float)num2);
+					g.DrawString(LF("10,,+1"), this.apdat_.bloodData_[horseData2.blood_].name_, (float)(num + 20), (float)num2);
 					int num24 = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10;
 					for (int num25 = horseData2.factors_.Length - 1; num25 >= 0; num25--)
 					{
@@ -370,7 +368,7 @@ namespace form
 				else if (pageId == 8)
 				{
 					BloodData bloodData2 = this.apdat_.bloodData_[horseData2.blood_];
-					TextLayout.Draw(this.LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
+					TextLayout.Draw(LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
 					int num26 = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 48;
 					for (int num27 = horseData2.factors_.Length - 1; num27 >= 0; num27--)
 					{
@@ -381,11 +379,11 @@ namespace form
 					{
 						g.SetColor(255, 0, 0);
 					}
-					g.DrawString(this.LF("10,,+1"), MyFormBase.YEN((long)bloodData2.fee_, "万"), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+					g.DrawString(LF("10,,+1"), MyFormBase.YEN((long)bloodData2.fee_, "万"), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 				}
 				else if (pageId == 9)
 				{
-					TextLayout.Draw(this.LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
+					TextLayout.Draw(LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
 					this.apdat_.DrawStatusGauge(g, num + 105, num2, 45, horseData2.GetStatus(1), 1, horseData2);
 					if (horseData2.healthState_ == 0)
 					{
@@ -399,7 +397,7 @@ namespace form
 					{
 						g.SetColor(255, 0, 0);
 					}
-					g.DrawString(this.LF("10,,+1"), HorseData.HEALTHNAMES[(int)horseData2.healthState_], (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+					g.DrawString(LF("10,,+1"), HorseData.HEALTHNAMES[(int)horseData2.healthState_], (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 				}
 				if (!flag && this.apdat_.IsTopForm(this) && this.select_ == num9 && this.list1_.Length > 0 && this.list1_[this.select_] > -10)
 				{
@@ -435,8 +433,8 @@ namespace form
 								g.FillRect((float)(evenlyDivisionArea9[2] - num29 / 2 - 1), (float)(num2 - 1), (float)(num29 + 2), 14f);
 								g.SetColor(main.AppData.COLOR_SELECT_TEXT);
 							}
-							g.DrawString(this.LF("10,+2,+1"), p_text, (float)evenlyDivisionArea9[2], (float)num2, 2);
-							this.DrawSelect(this.LF("10,,+1"), g, string.Empty, evenlyDivisionArea9[2] - num29 / 2, num2, num29, 2, false, flag2);
+							g.DrawString(LF("10,+2,+1"), p_text, (float)evenlyDivisionArea9[2], (float)num2, 2);
+							this.DrawSelect(LF("10,,+1"), g, string.Empty, evenlyDivisionArea9[2] - num29 / 2, num2, num29, 2, false, flag2);
 							if (horseData2.trainer_ != -1)
 							{
 								this.apdat_.DrawHuman(g, evenlyDivisionArea9[0] + 8, num2 + 13, 0, 0, horseData2.trainer_);
@@ -444,7 +442,7 @@ namespace form
 						}
 						else
 						{
-							this.DrawSelect(this.LF("10,,+1"), g, p_text, evenlyDivisionArea9[2] - num29 / 2, num2, num29, 2, flag2, flag2);
+							this.DrawSelect(LF("10,,+1"), g, p_text, evenlyDivisionArea9[2] - num29 / 2, num2, num29, 2, flag2, flag2);
 						}
 						surface.GameView.AddTouch(g, 11, evenlyDivisionArea9[2] - num29 / 2 - 1, num2 - 1, num29 + 2, 14, 1310720 | BitUtil.Join((sbyte)num9, (sbyte)num28), TouchOption.Create(258).Margin(30, 30, 26, 6));
 					}

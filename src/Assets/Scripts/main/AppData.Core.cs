@@ -1,0 +1,810 @@
+using System;
+using java.util;
+using java.io;
+using bririlin.unity.form;
+using bririlin.unity.io;
+using bririlin.unity.m3d4.util3d;
+using bririlin.unity.ui;
+using data;
+using form;
+using game;
+using game.farm;
+using game.race;
+
+namespace main
+{
+	public partial class AppData
+	{
+		private static AppData instance_;
+
+		//------------------------------------------------------------
+		//	定数
+		//------------------------------------------------------------
+		/// <summary>アプリのバージョン</summary>
+		public const int APPLI_VERSION = 100;
+		/// <summary>1時間(秒)</summary>
+		public const int TIME_HOUR = 60 * 60;
+		/// <summary>ゲームフラグ: 出走可能</summary>
+		public const int FLAG_ENTRY = 1;
+		/// <summary>画面の幅(ウィンドウの中央の2倍)</summary>
+		public const int EVENT_FATIGUE_RACE_ASK = 240;
+		/// <summary>save_.ints: 購入できる馬の数の基準</summary>
+		public const int PROP_IDX_CTL_POS = 43;
+
+		public const int COLOR_FONT_BLACK = (30 << 16) | (30 << 8) | 30;
+		public const int COLOR_SELECT_TEXT = (255 << 16) | (255 << 8) | 255;
+		public const int COLOR_SELECT_BG = (60 << 16) | (100 << 8) | 200;
+		public const int COLOR_RULED_LINE = (200 << 16) | (200 << 8) | 200;
+
+		// resCom_ のSEB
+		public const int RESCOM_SEB_TEX_GAUGE = 2;
+		public const int RESCOM_SEB_NOTABILITY_GAUGE = 83;
+		public const int RESCOM_SEB_ABILITY_BG = 55;
+		public const int RES_SEB_ICON = 35;
+		public const int RES_SEB_GAUGE_FATIGUE = 87;
+		public const int RES_SEB_DIGIT5_NUM_CB = 104;
+		// resFarm_ のSEB
+		public const int RESFARM_SEB_CALC_RESULT = 18;
+		public const int FARM_SEB_REND_NUM_BEIGE = 57;
+		public const int FARM_SEB_MARK_HEROE = 37;
+		public const int FARM_SEB_MARK_GUTS = 38;
+		public const int FARM_SEB_MARK_LUCK = 39;
+		public const int FARM_SEB_MARK_TRICK = 41;
+		public const int FARM_SEB_MARK_WONDER = 42;
+		public const int FARM_SEB_MARK_TEMP = 43;
+		public const int FARM_SEB_MARK_INTELLIGENCE = 48;
+		public const int FARM_SEB_MARK_HEROE_FOAL = 49;
+		public const int FARM_SEB_MARK_GUTS_FOAL = 50;
+		public const int FARM_SEB_MARK_LUCK_FOAL = 51;
+		public const int FARM_SEB_MARK_TRICK_FOAL = 52;
+		public const int FARM_SEB_MARK_WONDER_FOAL = 55;
+		public const int FARM_SEB_MARK_TEMP_FOAL = 57;
+		public const int FARM_SEB_MARK_INTELLIGENCE_FOAL = 63;
+
+		/// <summary>BGMとして鳴らすサウンド番号</summary>
+		public static readonly int[] BGM = {0, 1, 2, 3, 4, 20};
+		/// <summary>上下左右(DIR_UP, DIR_RIGHT, DIR_DOWN, DIR_LEFT)</summary>
+		public static readonly int[][] DIRECT4 = {new int[] {0, -1}, new int[] {1, 0}, new int[] {0, 1}, new int[] {-1, 0}};
+		public static readonly int[][] DIRECT1 = DIRECT4;
+		/// <summary>16方向の単位ベクトル</summary>
+		public static readonly float[][] ROTATE16VECTOR = MakeRotate16Vector();
+		/// <summary>疲労ゲージの色(通常、中間、危険)</summary>
+		public static readonly int[][] FATIGUE_RGB = {new int[] {60, 160, 240}, new int[] {240, 200, 60}, new int[] {240, 60, 60}};
+		/// <summary>馬のモーション毎の{フレーム幅, 方向毎のフレーム数}</summary>
+		public static readonly int[][] HORSE_PARAMS = MakeHorseParams();
+		public static readonly string[] NUMBER_WIDE = {"０", "１", "２", "３", "４", "５", "６", "７", "８", "９"};
+		public static readonly string[] TRACKNAME = {"芝", "ダート"};
+		/// <summary>コース種類のアイコン(resCom_ seb74 のフレーム)</summary>
+		public static readonly int[] TRACKICON = {20, 21};
+		public static readonly string[] FUKIDASHITEXT = {"!", "?", "♪", "…", "♥", "zzz", "$", "+", "-", "×"};
+		/// <summary>収支レポートの項目</summary>
+		public static readonly string[] REPORTTEXT = {"賞金", "入場料", "売却", "購入", "建築", "維持費", "給料"};
+		/// <summary>収支レポートの項目で表示する欄(1: 収入, 2: 支出)</summary>
+		public static readonly int[] REPORTFLAGS = {1, 1, 1, 2, 2, 2, 2};
+		/// <summary>人の体のパーツ(レコード15)</summary>
+		public static readonly string[] RESBPARTSNAME = {"body0.inf", "body1.inf"};
+		/// <summary>馬のパーツ(レコード21)</summary>
+		public static readonly string[] RESHPARTSNAME = {"head.inf", "body.inf"};
+		/// <summary>サウンドファイル名([ストア][レコード])</summary>
+		public static readonly string[][] RSFILENAMESS = {new string[0], new string[] {"", "", "", "", "1/4"}};
+		/// <summary>ソフトキーのラベル</summary>
+		public static string[] softLabels_ = {"", "メニュー", "戻る", "決定", "終了", "サイト", "はい", "いいえ", "次へ", "閉じる", "設定", "スキップ", "早送り", "中止"};
+
+		public static Property[] defSaveP_ = {new Property(null, new int[300], null, null, null)};
+		public static int[] defSaveI_ = new int[80];
+		public static long[] defSaveL_ = new long[3];
+		public static string[] defSaveS_ = {"", ""};
+		public static byte[][] defSaveB_ = new byte[22][];
+		public static Property[] defSysSaveP_ = null;
+		public static int[] defSysSaveI_ = new int[19];
+		public static long[] defSysSaveL_ = null;
+		public static string[] defSysSaveS_ = new string[11];
+		public static byte[][] defSysSaveB_ = new byte[7][];
+
+		/// <summary>救助アイテムのID</summary>
+		public static int ITEMID_RESCUE = -1;
+		public static string[] talks_;
+
+		//------------------------------------------------------------
+		//	フォーム
+		//------------------------------------------------------------
+		public BootForm frmBoot_;
+		public TitleForm frmTitle_;
+		public FarmForm frmFarm_;
+		public RaceForm frmRace_;
+
+		//------------------------------------------------------------
+		//	セーブデータ
+		//------------------------------------------------------------
+		public Property save_;
+		public Property sysSave_;
+		public int currentSaveSlot_;
+		public int saveLine_;
+		public string platform_ = "U";
+
+		//------------------------------------------------------------
+		//	マスターデータ
+		//------------------------------------------------------------
+		public Character[] characters_;
+		public string[] characterSource_;
+		public ChipModel[] chipModels_;
+		public ChipModel[] chipModelsTraining_;
+		public int[] modelIdToTraining;
+		public int[] customerChipModels_;
+		public RaceTrackData[] circuitData_;
+		public EntryData[] entryData_;
+		public BloodData[] bloodData_;
+		public ItemData[] itemData_;
+		public TrainingData[] trainingData_;
+		public AbilityData[] abilityData_;
+		public EstEventData[] estEventData_;
+		public TripleCrownData[] tripleCrownData_;
+		public HorseData[] horseDataBase_;
+		public EventData[] eventData_;
+		public EventData[] updateEventData_;
+		public string[] manualTexts_;
+		public string[] newsTitles_;
+		public string[] newsTexts_;
+		public int[] newsTypes_;
+		public string[] eventMsgs_;
+		public int[][] mapInfo_;
+		public byte[][] mapImageSource_;
+		public Image mapImage_;
+		public int[] mapDistRound_;
+		public int[][] mapDistGateToGoal_;
+		public int[] bodyHeadHeight_;
+
+		//------------------------------------------------------------
+		//	ゲームの状態
+		//------------------------------------------------------------
+		public Vector horseData_;
+		public Vector allHumans_;
+		public Vector[] humans_;
+		public StockFarm stockFarm_;
+		public RaceTrack raceTrack_;
+		public int[] eventNum_;
+		public BaseData[][] checkScriptData_;
+		public int[] checkScriptIndex_;
+		public int checkScriptWait_;
+		public Vector delayEvents_;
+		public Vector popupScriptBuffer_;
+		public Vector popupMessages_;
+		public Vector customerTask_;
+		public Vector mateTask_;
+		public Vector strTable_;
+		public Vector objects_;
+		public Vector effect_;
+		public int[][] candidacyVotes_;
+		public int[][] lastCandidacyVotes_;
+		public long[][][] recordReports_;
+		public int loadedChipResourceSeason_;
+		public int scriptArgCharacter_;
+		public EntryData scriptArgEntry_;
+		public HorseData scriptArgHorse_;
+		public FarmMapChip scriptArgMapChip_;
+		public int scriptArgVisitMoney_;
+		public int scriptArgVisitSatisfaction_;
+
+		//------------------------------------------------------------
+		//	リソース
+		//------------------------------------------------------------
+		public ResourceManager resCom_;
+		public ResourceManager resTitle_;
+		public ResourceManager resFarm_;
+		public ResourceManager resFarmEx_;
+		public ResourceManager resRace_;
+		public ResourceManager resPrize_;
+		public ResourceManager resResident_;
+		public ResourceManager resBody_;
+		public ResourceManager resHead_;
+		public ResourceManager resHorse_;
+		public ResourceManager resAudience_;
+		public ResourceManager resEntrance_;
+		public ResourceManager resTransport_;
+		public ResourceManager resSound_;
+		public ResourceManager[] resChip_;
+		public ResourceManager[] resBodyParts_;
+		public ResourceManager[] resHorseParts_;
+
+		// 作業用
+		public int[][][] gameObjects_;
+		public int[] gameObjectSize_;
+		public Human[] drawChipModel_tmp = new Human[1];
+		public int[] getNearNeighborNode_list = new int[4];
+		public int[] convertHorseSeb_result = new int[2];
+		public int[] getSebSegmentLines_tmp1 = new int[4];
+		public int[] getSebSegmentLines_tmp2 = new int[8];
+		public int[] getSebZExtLines_tmp1 = new int[4];
+		public int[] getSebZExtLines_tmp2 = new int[8];
+
+		public static int Clamp(int v, int min, int max) {
+			return (v < min) ? min : ((v > max) ? max : v);
+		}
+
+		public static long Clamp(long v, long min, long max) {
+			return (v < min) ? min : ((v > max) ? max : v);
+		}
+
+		public static float Clamp(float v, float min, float max) {
+			return (v < min) ? min : ((v > max) ? max : v);
+		}
+
+		public static int ClampMax(int v, int max) {
+			return (v > max) ? max : v;
+		}
+
+		public static long ClampMax(long v, long max) {
+			return (v > max) ? max : v;
+		}
+
+		public static float ClampMax(float v, float max) {
+			return (v > max) ? max : v;
+		}
+
+		public static int ClampMin(int v, int min) {
+			return (v < min) ? min : v;
+		}
+
+		public static long ClampMin(long v, long min) {
+			return (v < min) ? min : v;
+		}
+
+		public static float ClampMin(float v, float min) {
+			return (v < min) ? min : v;
+		}
+
+		public static int Max(int a, int b) {
+			return (a > b) ? a : b;
+		}
+
+		public static int Min(int a, int b) {
+			return (a < b) ? a : b;
+		}
+
+		/// <summary>
+		/// 3桁毎にカンマで区切ります.
+		/// </summary>
+		public static string CommaSeparate(long value) {
+			return MyFormBase.Comma(value);
+		}
+
+		public static void Gc() {
+			GC.Collect();
+		}
+
+		public static AppData GetInstance() {
+			if (instance_ == null) {
+				instance_ = new AppData();
+			}
+			return instance_;
+		}
+
+		public string Replace(string text, string arg) {
+			return MyFormBase.Replace(text, arg);
+		}
+
+		private static float[][] MakeRotate16Vector() {
+			float[][] v = new float[16][];
+			for (int i = 0; i < v.Length; i++) {
+				v[i] = new float[] {FastMath.Sin(i * 22.5f), FastMath.Cos(i * 22.5f)};
+			}
+			return v;
+		}
+
+		private static int[][] MakeHorseParams() {
+			int[][] p = new int[23][];
+			for (int i = 0; i < p.Length; i++) {
+				p[i] = new int[] {1, 4};
+			}
+			return p;
+		}
+
+		public void AddDelayScript(int[][] p0, string name, object p2, int p3) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void AddEffectFarmPoint(int headCenterX, int y, int value) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void AddEffectKick(float addPosX, float addPosY, int p2, float addSpdX, float addSpdY, float addSpdZ, int p6, int p7, int kickType) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void AddEffectSmoke(int p0, int p1, int p2, float vx, float vy, int p5) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void AddEffectSurplus(int headCenterX, int y, int money) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void AddErrorLog(string p0) {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public void AddMoney(int salePrice, int type) {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public void AddPoint(int value) {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public void AddPopupMessage(int popupType, string text) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void AddPopupMessage(int popupType, string text, int p2, int p3, int p4, int p5, bool p6, int p7) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void AddPopupScriptBuffer(int[] p0, int p1, string message) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void AddPopupScriptBuffer(int[] p0, int p1, object p2, int p3, int p4) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public BaseData[] AdjustDataList(BaseData[] list, int kind) {
+			throw new NotImplementedException("data tables");
+		}
+
+		public byte[] CgiRegist(string p0, string p1) {
+			throw new NotImplementedException("system save, licence check, resources and sound");
+		}
+
+		public bool CheckAlreadyEvent(int id) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public bool CheckFukidashiPriority(int id, int drawFukidashiNo) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public bool CheckMoney(long cost) {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public bool CheckNightTime() {
+			throw new NotImplementedException("time and seasons");
+		}
+
+		public bool CheckNightTime(int oldClock) {
+			throw new NotImplementedException("time and seasons");
+		}
+
+		public bool CheckTermScript(int[][] termsScript) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void ClearPopupMessages() {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void ClearZSortObjects() {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void ClearZSortObjects(int p0) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public short[] CompositeRect(short[] rect, short[] other) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public ChipModel ConvertRotateModel(ChipModel model) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public Human CreateHuman(int p0, int id) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public Vector DeserializeHumans(ByteArrayInputStream dis) {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public void DrawArcRect(Graphics g, int left, int top, int p3, int p4, int p5) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void DrawEffect(Graphics g, int p1, int p2) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void DrawEffect3D(int num, int num2, int[] i4) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void DrawFukidashi(Graphics g, int tx3, int p2, int fukiId, int frame) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void DrawFukidashiWindow(Graphics g, int px, int p2, int p3) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void DrawHorse(Graphics g, int cx2, int horsePosY, HorseData horse, int parentPranceFrame, int frameSpeed) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void DrawHorse(Graphics g, int num16, int py, HorseData horse, int frameHuman, int horseFrame, int id) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void DrawHorse(Graphics g, int px, int py, HorseData horse, int p4, int p5, int p6, int direction) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void DrawHorse(Graphics g, int cx2, int cy2, HorseData horse, int msx, int p5, int alf, int p7, int slf) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void DrawHuman(Graphics g, int hx, int py, int rightDir, int p4, object id ) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void DrawHuman(Graphics g, int objX, int objY, int motion, int anim, int id, int aura) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void DrawHuman(Graphics g, int p1, int p2, int p3, int p4, int id, int p6, int p7, int color) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void DrawNumImage(Graphics g, int sprt, object value , float px2, float y, int p5, int p6) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void DrawNumImage(Graphics g, int p1, string p2, long p3, string empty, float p5, float p6, int p7) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void DrawNumImage(Graphics g, int p1, string empty, long courseMeter, string empty4, float x1, float nextY, int p7, int p8) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void DrawPopupMessage(Graphics g, int separateY) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void DrawPopupMessage(Graphics g, int softLabelY, object luna ) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void DrawPopupMessage(Graphics g, int softLabelY, bool p2, int luna) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void DrawResident(Graphics g, int p1, int p2, int p3, int p4, int talk) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public int[] DrawSeb(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int scaleX, int scaleY) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public int[] DrawSeb(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int scaleX, int scaleY, int width, int p9) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void DrawBox(Graphics g, int x1, int y1, int x2, int y2, int type) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void DrawSebScale(Graphics g, int x, int y, Seb seb, int frame, int width, int height) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void DrawZSortObjects(Graphics g, int p1, int p2) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void EndEvent(int p0) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void ExecEvent(int p0) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void ExecEvent(int p0, string name) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void ExecEvent(int id, string name, object money ) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void ExecEvent(int p0, string p1, int prizeMoney, int prizePoint) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public SubForm ExecuteScript(int[][] purchaseScript, bool p1) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public SubForm ExecuteScript(int[][] script, bool preserve, string args) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public SubForm ExecuteScript(int[] p0, bool p1, object p2, object p3) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public SubForm ExecuteScript(int[][] findsScript, bool popup, string name, int[] argi, int line) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void FillArcRect(Graphics g, int p1, int p2, int p3, int p4, int p5) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public int GetBodyFrame(int motion, int frame) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public int[] GetBRectSeb(Seb seb, int x, int y, int frame) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public int[] GetCellCenter(int p0, int p1) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public int[] GetCellCenter(int xi, int yi, int ofsX, int ofsY) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public int[][] GetCrossPoint(int x1, int y1, int x2, int y2) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public int GetDelayId(int[][] script) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public int[][] GetDelayScript(int delayId) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public static float[] GetEscribedCircle(float x0, float z0, float x1, float z1, float x2, float z2, int mode) {
+			throw new NotImplementedException("race day and the race");
+		}
+
+		public int[] GetEvenlyDivisionArea(int left, int right, int p2, int i, int length) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public int[] GetFreeVisitSpace(Building towardBuilding) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public int GetFreeVisitSpaceNum(Building towardBuilding) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public int GetFukidashiY(int iy, int fukidashiNo, int fukidashiTime) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public long GetHighScore() {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public int GetHorseFrame(int parentPranceFrame, int loopCounter, int rot) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public string GetHttpErrorText() {
+			throw new NotImplementedException("system save, licence check, resources and sound");
+		}
+
+		public static float[] GetInscribedCircle(float x0, float z0, float x1, float z1, float x2, float z2) {
+			throw new NotImplementedException("race day and the race");
+		}
+
+		public int[] GetIsometric(int xi, int yi) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public int GetIsometricX(int x, int y) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public int GetIsometricY(int x, int y) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public int GetLastQueueIndex(Building towardBuilding, int towardQueueSide) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public int GetNewlyQueueIndex(Building towardBuilding, int towardQueueSide) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public Human GetQueueHuman(Building building, int side, int index) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public int GetQueueNum(Building get) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public int GetSeason() {
+			throw new NotImplementedException("time and seasons");
+		}
+
+		public int GetSeason(int p0) {
+			throw new NotImplementedException("time and seasons");
+		}
+
+		public string GetTimeString(int time) {
+			throw new NotImplementedException("time and seasons");
+		}
+
+		public void InitSystemSaveData() {
+			throw new NotImplementedException("system save, licence check, resources and sound");
+		}
+
+		public int InsertGameObject(int p0, int p1, int i, int depth, int w, int frame, int ax, int ay) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public int InsertGameObject(int p0, int p1, int p2, int cz, int seb, int frame, int cx, int cy, int num19) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public int InsertGameObject(int i, int type, int id, int depth, int seb, int frame, int x, int y, int flag, int fukidashiTime) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public bool IsPushSoftLabel(int p0) {
+			throw new NotImplementedException("forms and soft keys");
+		}
+
+		public bool IsPushSoftLabel(int p0, int p1) {
+			throw new NotImplementedException("forms and soft keys");
+		}
+
+		public bool IsTimeEffectEnable() {
+			throw new NotImplementedException("time and seasons");
+		}
+
+		public bool IsTopForm(FormBase form) {
+			throw new NotImplementedException("forms and soft keys");
+		}
+
+		public void LoadChartMapInfo(string csv) {
+			throw new NotImplementedException("system save, licence check, resources and sound");
+		}
+
+		public bool LoadSystem() {
+			throw new NotImplementedException("system save, licence check, resources and sound");
+		}
+
+		public void NewGame(int selectSave, string text, int value1, int value2, int[] p4) {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public void PlayBgm(int bgmMode) {
+			throw new NotImplementedException("system save, licence check, resources and sound");
+		}
+
+		public void PlayJingle(int jingle) {
+			throw new NotImplementedException("system save, licence check, resources and sound");
+		}
+
+		public void PlaySe(int p0) {
+			throw new NotImplementedException("system save, licence check, resources and sound");
+		}
+
+		public void PlaySeFinal() {
+			throw new NotImplementedException("system save, licence check, resources and sound");
+		}
+
+		public void Push(SubForm form) {
+			throw new NotImplementedException("forms and soft keys");
+		}
+
+		public void RemoveAllHumans() {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public bool RemoveAllMenuForms() {
+			throw new NotImplementedException("forms and soft keys");
+		}
+
+		public void RemoveHuman(Human horseHuman) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void RemovePopupMessages(int p0) {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void RemoveStableHorse(HorseData horse) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void SaveSystem() {
+			throw new NotImplementedException("system save, licence check, resources and sound");
+		}
+
+		public Human SearchHorse(HorseData horse) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public Human SearchHuman(int id) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void SerializeHumans(ByteArrayOutputStream dos, Vector allHumans) {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public void SetHighScore(long p0) {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public void SubMoney(long price, int p1) {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public void SubPoint(int cost) {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public static int[] TransformTopView(int tx, int ty) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public static int TransformTopViewX(int p0, int p1) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public static int TransformTopViewY(int p0, int p1) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public static int[] TransormIsometricView(int moveX, int moveY) {
+			throw new NotImplementedException("farm map");
+		}
+
+		public void UpdateEffect() {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void UpdateEffect3D() {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void UpdateOfferList(int p0) {
+			throw new NotImplementedException("people and horses on the farm");
+		}
+
+		public void UpdatePopupMessage() {
+			throw new NotImplementedException("events and scripts");
+		}
+
+		public void UpdateResource(Vector ary3) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void UpdateTakeData() {
+			throw new NotImplementedException("new game, save and load, money");
+		}
+
+		public void Zsort(int p0) {
+			throw new NotImplementedException("effects and drawing");
+		}
+
+		public void Zsort(int x, int p1) {
+			throw new NotImplementedException("effects and drawing");
+		}
+	}
+}

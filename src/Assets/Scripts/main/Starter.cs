@@ -1,0 +1,11 @@
+using System;
+
+namespace main
+{
+	public class Starter
+	{
+		public static void CreateGlobalScript() {
+			throw new NotImplementedException("forms and soft keys");
+		}
+	}
+}

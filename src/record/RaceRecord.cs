@@ -1,0 +1,9 @@
+namespace record
+{
+	public class RaceRecord
+	{
+		public RaceRecord() {
+		}
+		public int[][] horses_;
+	}
+}

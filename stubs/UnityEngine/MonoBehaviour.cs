@@ -1,0 +1,25 @@
+// Stand-in for Unity's MonoBehaviour: a coroutine started here runs to its end at once.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour
+	{
+		public void StartCoroutine(IEnumerator routine) {
+			Stack<IEnumerator> running = new Stack<IEnumerator>();
+			running.Push(routine);
+			while (running.Count > 0) {
+				IEnumerator top = running.Peek();
+				if (!top.MoveNext()) {
+					running.Pop();
+					continue;
+				}
+				IEnumerator nested = top.Current as IEnumerator;
+				if (nested != null) {
+					running.Push(nested);
+				}
+			}
+		}
+	}
+}
