@@ -6,12 +6,9 @@ namespace form
 {
 	public partial class SubForm : MyFormBase
 	{
-		public const int FORMID_SUBFORM = 0;
-		public const int TYPE_RACE_SPEAK = 0;
+		/// <summary>サブフォームのフォームID</summary>
+		public const int FORMID_SUBFORM = 5;
 		public void AddMenu(int p0, int p1) {
-			throw new NotImplementedException("menus and dialogs");
-		}
-		public bool CheckUsable() {
 			throw new NotImplementedException("menus and dialogs");
 		}
 		public static SubForm CreateReinforceAbilityEnd(AbilityData ability) {

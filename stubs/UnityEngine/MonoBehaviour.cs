@@ -1,4 +1,5 @@
-// Stand-in for Unity's MonoBehaviour: a coroutine started here runs to its end at once.
+// Stand-in for Unity's MonoBehaviour: a coroutine started here runs to its end at once; as in Unity, an exception
+// stops the coroutine and is logged, not thrown to the caller.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -11,7 +12,15 @@ namespace UnityEngine
 			running.Push(routine);
 			while (running.Count > 0) {
 				IEnumerator top = running.Peek();
-				if (!top.MoveNext()) {
+				bool next;
+				try {
+					next = top.MoveNext();
+				}
+				catch (System.Exception e) {
+					Debug.LogWarning("coroutine stopped: " + e);
+					return;
+				}
+				if (!next) {
 					running.Pop();
 					continue;
 				}

@@ -1,23 +1,41 @@
-using System;
-
+// Stand-in for the store's billing (in-app purchase) manager: there is no store here, so nothing is ever bought,
+// nothing waits to be consumed and no purchase is registered.
 namespace system.billing
 {
 	public class BillingManager
 	{
-		public bool CheckNextConsume() {
-			throw new NotImplementedException("other forms and services");
+		public static BillingManager GetInstance()
+		{
+			return MyBilling.GetInstance();
 		}
-		public void ConnectRegistMarketPurchase() {
-			throw new NotImplementedException("other forms and services");
+
+		/// <summary>
+		/// 消費待ちの購入があるか.
+		/// </summary>
+		public bool CheckNextConsume()
+		{
+			return false;
 		}
-		public static BillingManager GetInstance() {
-			throw new NotImplementedException("other forms and services");
+
+		/// <summary>
+		/// ストアでの購入をサーバーに登録します(購入は無い).
+		/// </summary>
+		public void ConnectRegistMarketPurchase()
+		{
 		}
-		public void RegistApplyTask(bool p0) {
-			throw new NotImplementedException("other forms and services");
+
+		/// <summary>
+		/// 購入の反映を予約します(購入は無い).
+		/// </summary>
+		public void RegistApplyTask(bool connect)
+		{
 		}
-		public void UpdateApplyTask(bool p0) {
-			throw new NotImplementedException("other forms and services");
+
+		/// <summary>
+		/// 予約された購入を反映します(購入は無い).
+		/// </summary>
+		public void UpdateApplyTask(bool connect)
+		{
 		}
 	}
 }

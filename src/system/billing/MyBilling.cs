@@ -1,44 +1,67 @@
-using System;
-
+// Stand-in for the game's billing service: the items it sells (only the full version, item 0) are never bought here;
+// it answers unpaid, and keeps the items' states in the service data.
 namespace system.billing
 {
 	public class MyBilling : BillingManager
 	{
-		public bool CheckNextConsume() {
-			throw new NotImplementedException("other forms and services");
+		private static MyBilling instance_;
+		private BillingItem[] items_ = {new BillingItem()};
+
+		public static new MyBilling GetInstance()
+		{
+			if (instance_ == null) {
+				instance_ = new MyBilling();
+			}
+			return instance_;
 		}
-		public void Finish() {
-			throw new NotImplementedException("other forms and services");
+
+		public void Init()
+		{
 		}
-		public static MyBilling GetInstance() {
-			throw new NotImplementedException("other forms and services");
+
+		public void Finish()
+		{
 		}
-		public BillingItem GetItem(int p0) {
-			throw new NotImplementedException("other forms and services");
+
+		public BillingItem GetItem(int index)
+		{
+			return items_[index];
 		}
-		public void Init() {
-			throw new NotImplementedException("other forms and services");
+
+		/// <summary>
+		/// ストアから購入状態を取り直します(購入は無い).
+		/// </summary>
+		public void UpdateBillingItems(bool connect)
+		{
 		}
-		public void Load(byte[] data) {
-			throw new NotImplementedException("other forms and services");
+
+		public void Load(byte[] data)
+		{
+			for (int i = 0; data != null && i < data.Length && i < items_.Length; i++) {
+				items_[i].state_ = data[i];
+			}
 		}
-		public void LoadGame(byte[] data) {
-			throw new NotImplementedException("other forms and services");
+
+		public byte[] Write()
+		{
+			byte[] data = new byte[items_.Length];
+			for (int i = 0; i < items_.Length; i++) {
+				data[i] = (byte)items_[i].state_;
+			}
+			return data;
 		}
-		public void NewGame(bool take) {
-			throw new NotImplementedException("other forms and services");
+
+		public void NewGame(bool take)
+		{
 		}
-		public void UpdateApplyTask(bool p0) {
-			throw new NotImplementedException("other forms and services");
+
+		public void LoadGame(byte[] data)
+		{
 		}
-		public void UpdateBillingItems(bool p0) {
-			throw new NotImplementedException("other forms and services");
-		}
-		public byte[] Write() {
-			throw new NotImplementedException("other forms and services");
-		}
-		public byte[] WriteGame() {
-			throw new NotImplementedException("other forms and services");
+
+		public byte[] WriteGame()
+		{
+			return new byte[0];
 		}
 	}
 }

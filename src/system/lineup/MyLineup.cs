@@ -1,26 +1,47 @@
-using System;
-
+// Stand-in for the game's line-up (cross-promotion of the maker's other apps): there is nothing to show here.
 namespace system.lineup
 {
 	public class MyLineup
 	{
-		public bool CheckShowableLineup() {
-			throw new NotImplementedException("other forms and services");
+		private static MyLineup instance_;
+		private bool started_;
+
+		public static MyLineup GetInstance()
+		{
+			if (instance_ == null) {
+				instance_ = new MyLineup();
+			}
+			return instance_;
 		}
-		public static MyLineup GetInstance() {
-			throw new NotImplementedException("other forms and services");
+
+		public void Init()
+		{
 		}
-		public void Init() {
-			throw new NotImplementedException("other forms and services");
+
+		/// <summary>
+		/// 紹介を始めます.
+		/// </summary>
+		public void Start()
+		{
+			started_ = true;
 		}
-		public void Load(byte[] data) {
-			throw new NotImplementedException("other forms and services");
+
+		/// <summary>
+		/// 紹介する画面があるか(紹介するアプリは無い).
+		/// </summary>
+		public bool CheckShowableLineup()
+		{
+			return false;
 		}
-		public void Start() {
-			throw new NotImplementedException("other forms and services");
+
+		public void Load(byte[] data)
+		{
+			started_ = data != null && data.Length > 0 && data[0] == 1;
 		}
-		public byte[] Write() {
-			throw new NotImplementedException("other forms and services");
+
+		public byte[] Write()
+		{
+			return new byte[] {(byte)(started_ ? 1 : 0)};
 		}
 	}
 }

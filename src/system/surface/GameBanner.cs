@@ -1,18 +1,18 @@
-using System;
+// Stand-in for the ad banner surface under the game view: this build shows no ads, so it stays empty.
 using bririlin.unity.surface;
 
 namespace system.surface
 {
 	public class GameBanner : SurfaceBase
 	{
-		public static GameBanner GetInstance() {
-			throw new NotImplementedException("forms and soft keys");
-		}
-		public void SetLocation(int p0, int viewHeight) {
-			throw new NotImplementedException("forms and soft keys");
-		}
-		public void SetSize(int curWidth, int adHeight) {
-			throw new NotImplementedException("forms and soft keys");
+		private static GameBanner instance_;
+
+		public static GameBanner GetInstance()
+		{
+			if (instance_ == null) {
+				instance_ = new GameBanner();
+			}
+			return instance_;
 		}
 	}
 }

@@ -1,10 +1,13 @@
 using System;
+using java.lang;
 using java.util;
 using java.io;
+using bririlin.common.cfg;
 using bririlin.unity.form;
 using bririlin.unity.io;
 using bririlin.unity.m3d4.util3d;
 using bririlin.unity.ui;
+using bririlin.unity.util;
 using data;
 using form;
 using game;
@@ -22,6 +25,8 @@ namespace main
 		//------------------------------------------------------------
 		/// <summary>アプリのバージョン</summary>
 		public const int APPLI_VERSION = 100;
+		/// <summary>ユーザー登録(認証)の送り先</summary>
+		public const string REGIST_URL = "http://localhost/regist.cgi";
 		/// <summary>1時間(秒)</summary>
 		public const int TIME_HOUR = 60 * 60;
 		/// <summary>ゲームフラグ: 出走可能</summary>
@@ -88,7 +93,9 @@ namespace main
 		/// <summary>サウンドファイル名([ストア][レコード])</summary>
 		public static readonly string[][] RSFILENAMESS = {new string[0], new string[] {"", "", "", "", "1/4"}};
 		/// <summary>ソフトキーのラベル</summary>
-		public static string[] softLabels_ = {"", "メニュー", "戻る", "決定", "終了", "サイト", "はい", "いいえ", "次へ", "閉じる", "設定", "スキップ", "早送り", "中止"};
+		public static string[] softLabels_ = {"", "終了", "戻る", "ｼｽﾃﾑ", "ﾒﾆｭｰ", "ｻｲﾄ", "詳細", "名前", "決定", "回転", "切替", "ｽﾀｰﾄ", "情報", "やめる", "並替", "診断", "完了"};
+		/// <summary>ソフトキー1, 2</summary>
+		private static readonly int[] SOFT_KEYS = {1 << 21, 1 << 22};
 
 		public static Property[] defSaveP_ = {new Property(null, new int[300], null, null, null)};
 		public static int[] defSaveI_ = new int[80];
@@ -206,6 +213,9 @@ namespace main
 		public ResourceManager[] resBodyParts_;
 		public ResourceManager[] resHorseParts_;
 
+		private int bgm_ = -1;
+		private int se_ = -1;
+
 		// 作業用
 		public int[][][] gameObjects_;
 		public int[] gameObjectSize_;
@@ -277,6 +287,19 @@ namespace main
 				instance_ = new AppData();
 			}
 			return instance_;
+		}
+
+		private AppData() {
+			resChip_ = new ResourceManager[2];
+			resBodyParts_ = new ResourceManager[RESBPARTSNAME.Length];
+			resHorseParts_ = new ResourceManager[RESHPARTSNAME.Length];
+			humans_ = new Vector[Human.TYPE_END];
+			allHumans_ = new Vector();
+			objects_ = new Vector();
+			effect_ = new Vector();
+			popupMessages_ = new Vector();
+			frmBoot_ = new BootForm();
+			frmTitle_ = new TitleForm();
 		}
 
 		public string Replace(string text, string arg) {
@@ -351,8 +374,15 @@ namespace main
 			throw new NotImplementedException("data tables");
 		}
 
-		public byte[] CgiRegist(string p0, string p1) {
-			throw new NotImplementedException("system save, licence check, resources and sound");
+		/// <summary>
+		/// ユーザー登録(認証)を行います. 失敗したら例外.
+		/// </summary>
+		public byte[] CgiRegist(string userId, string friendId) {
+			byte[] result = Http.Post(REGIST_URL, System.Text.Encoding.UTF8.GetBytes("ver=" + APPLI_VERSION + "&uid=" + userId + "&fid=" + friendId));
+			if (result == null) {
+				throw new Exception("regist error " + Http.GetErrorCode());
+			}
+			return result;
 		}
 
 		public bool CheckAlreadyEvent(int id) {
@@ -599,8 +629,14 @@ namespace main
 			throw new NotImplementedException("people and horses on the farm");
 		}
 
+		/// <summary>
+		/// 通信エラーの説明.
+		/// </summary>
 		public string GetHttpErrorText() {
-			throw new NotImplementedException("system save, licence check, resources and sound");
+			if (Http.GetErrorCode() == -1) {
+				return MyFormBase.LT("認証できませんでした。<br>正規版をお使いください。");
+			}
+			return MyFormBase.LT("通信に失敗しました。(<0>)", JString.ValueOf(Http.GetErrorCode()));
 		}
 
 		public static float[] GetInscribedCircle(float x0, float z0, float x1, float z1, float x2, float z2) {
@@ -647,8 +683,24 @@ namespace main
 			throw new NotImplementedException("time and seasons");
 		}
 
+		/// <summary>
+		/// システムデータを初期化します.
+		/// </summary>
 		public void InitSystemSaveData() {
-			throw new NotImplementedException("system save, licence check, resources and sound");
+			sysSave_ = new Property(defSysSaveP_, defSysSaveI_, defSysSaveL_, defSysSaveS_, defSysSaveB_);
+			sysSave_.ints[3] = 3;
+			sysSave_.ints[4] = 3;
+			sysSave_.ints[5] = 30;
+			for (int i = 6; i <= 9; i++) {
+				sysSave_.ints[i] = -1;
+			}
+			sysSave_.ints[18] = 1;
+			for (int i = 0; i < sysSave_.strs.Length; i++) {
+				sysSave_.strs[i] = "";
+			}
+			for (int i = 0; i < sysSave_.bins.Length; i++) {
+				sysSave_.bins[i] = new byte[0];
+			}
 		}
 
 		public int InsertGameObject(int p0, int p1, int i, int depth, int w, int frame, int ax, int ay) {
@@ -663,12 +715,28 @@ namespace main
 			throw new NotImplementedException("effects and drawing");
 		}
 
-		public bool IsPushSoftLabel(int p0) {
-			throw new NotImplementedException("forms and soft keys");
+		/// <summary>
+		/// そのラベルのソフトキーが押されたか.
+		/// </summary>
+		public bool IsPushSoftLabel(int label) {
+			return IsPushSoftLabel(label, 0);
 		}
 
-		public bool IsPushSoftLabel(int p0, int p1) {
-			throw new NotImplementedException("forms and soft keys");
+		/// <summary>
+		/// そのラベルのソフトキー、または指定のキーが押されたか.
+		/// </summary>
+		public bool IsPushSoftLabel(int label, int key) {
+			Canvas canvas = Canvas.GetInstance();
+			if (key != 0 && canvas.CheckKeyPulse(key)) {
+				return true;
+			}
+			string[] labels = canvas.GetSoftLabels();
+			for (int i = 0; i < SOFT_KEYS.Length; i++) {
+				if (softLabels_[label].Equals(labels[i]) && canvas.CheckKeyPulse(SOFT_KEYS[i])) {
+					return true;
+				}
+			}
+			return false;
 		}
 
 		public bool IsTimeEffectEnable() {
@@ -676,47 +744,102 @@ namespace main
 		}
 
 		public bool IsTopForm(FormBase form) {
-			throw new NotImplementedException("forms and soft keys");
+			return FormManager.GetInstance().GetTopForm() == form;
 		}
 
+		/// <summary>
+		/// コース図の情報(info.csv: 1行に1コース "番号,x,y,幅,高さ")を読み込みます.
+		/// </summary>
 		public void LoadChartMapInfo(string csv) {
-			throw new NotImplementedException("system save, licence check, resources and sound");
+			string[] lines = StringUtil.Split(csv, "\n");
+			mapInfo_ = new int[lines.Length][];
+			for (int i = 0; i < lines.Length; i++) {
+				mapInfo_[i] = Util.GetIntArray(lines[i].Trim());
+			}
 		}
 
+		/// <summary>
+		/// システムデータを読み込みます. 無ければfalse.
+		/// </summary>
 		public bool LoadSystem() {
-			throw new NotImplementedException("system save, licence check, resources and sound");
+			InitSystemSaveData();
+			try {
+				sysSave_.Load(RecordStore.ReadRecord(0, 0));
+			}
+			catch (Exception e) {
+				if (Config.PRINT) {
+					Log.Info("LoadSystem", e);
+				}
+				return false;
+			}
+			return true;
 		}
 
 		public void NewGame(int selectSave, string text, int value1, int value2, int[] p4) {
 			throw new NotImplementedException("new game, save and load, money");
 		}
 
-		public void PlayBgm(int bgmMode) {
-			throw new NotImplementedException("system save, licence check, resources and sound");
+		/// <summary>
+		/// BGMを鳴らします(-1: 止める).
+		/// </summary>
+		public void PlayBgm(int bgm) {
+			if (bgm == bgm_) {
+				return;
+			}
+			SoundPlayer player = SoundPlayer.GetInstance();
+			if (bgm_ != -1) {
+				player.Stop(resSound_.sound[bgm_]);
+			}
+			bgm_ = bgm;
+			if (bgm != -1) {
+				player.Play(resSound_.sound[bgm]);
+			}
 		}
 
+		/// <summary>
+		/// ジングルを鳴らします(鳴っている間BGMは消音).
+		/// </summary>
 		public void PlayJingle(int jingle) {
-			throw new NotImplementedException("system save, licence check, resources and sound");
+			SoundBase sound = resSound_.sound[jingle];
+			SoundPlayer.GetInstance().Play(sound);
+			Main.SetJingle(sound, 20);
 		}
 
-		public void PlaySe(int p0) {
-			throw new NotImplementedException("system save, licence check, resources and sound");
+		/// <summary>
+		/// 効果音を予約します(フレームの終わりに鳴らす).
+		/// </summary>
+		public void PlaySe(int se) {
+			se_ = se;
 		}
 
+		/// <summary>
+		/// 予約された効果音を鳴らします.
+		/// </summary>
 		public void PlaySeFinal() {
-			throw new NotImplementedException("system save, licence check, resources and sound");
+			if (se_ == -1) {
+				return;
+			}
+			SoundPlayer.GetInstance().Play(resSound_.sound[se_]);
+			se_ = -1;
 		}
 
 		public void Push(SubForm form) {
-			throw new NotImplementedException("forms and soft keys");
+			FormManager.GetInstance().Push(form);
 		}
 
 		public void RemoveAllHumans() {
 			throw new NotImplementedException("people and horses on the farm");
 		}
 
+		/// <summary>
+		/// 一番下のフォームの上に開いているサブフォームを全て閉じます.
+		/// </summary>
 		public bool RemoveAllMenuForms() {
-			throw new NotImplementedException("forms and soft keys");
+			FormManager mgr = FormManager.GetInstance();
+			while (mgr.GetFormsNum() > 1 && mgr.GetTopForm().GetId() == SubForm.FORMID_SUBFORM) {
+				mgr.Pop();
+			}
+			return true;
 		}
 
 		public void RemoveHuman(Human horseHuman) {
@@ -731,8 +854,17 @@ namespace main
 			throw new NotImplementedException("people and horses on the farm");
 		}
 
+		/// <summary>
+		/// システムデータを書き込みます.
+		/// </summary>
 		public void SaveSystem() {
-			throw new NotImplementedException("system save, licence check, resources and sound");
+			RecordStore rs = RecordStore.OpenRecordStore(0);
+			try {
+				rs.WriteRecord(0, sysSave_.ToByteArray());
+			}
+			finally {
+				rs.CloseRecordStore();
+			}
 		}
 
 		public Human SearchHorse(HorseData horse) {

@@ -1,11 +1,15 @@
-using System;
+using surface;
 
 namespace main
 {
+	/// <summary>
+	/// 起動時に、ゲームの間ずっと動く部分を作ります.
+	/// </summary>
 	public class Starter
 	{
-		public static void CreateGlobalScript() {
-			throw new NotImplementedException("forms and soft keys");
+		public static void CreateGlobalScript()
+		{
+			SurfaceManager.Setup();
 		}
 	}
 }
