@@ -18,6 +18,10 @@ namespace surface
 		public const int GAME_SIZE = 240;
 		/// <summary>キーを押すタッチの値(キー番号): 決定キー</summary>
 		private const int KEY_SELECT = 20;
+		/// <summary>タッチ範囲のID: フォームのメニューの項目(値は項目の番号)</summary>
+		private const int ID_MENU = 0;
+		/// <summary>メニューの項目の値の種類</summary>
+		private const int TYPE_MENU = 0x00030000;
 		/// <summary>優先して判定するタッチ(TouchOption)</summary>
 		private const int OPTION_PRIORITY = 4;
 
@@ -267,12 +271,15 @@ namespace surface
 
 		/// <summary>
 		/// タップ: 値の種類(上位16bit)があればその値をフォームに渡し、選ばれている値をもう一度タップすると決定.
-		/// 種類がなければ値はキー番号.
+		/// 種類がなければ値はキー番号(メニューの項目なら項目の番号).
 		/// </summary>
 		private void Tap(FormBase form, Touch touch)
 		{
 			Canvas canvas = Canvas.GetInstance();
 			int value = touch.component_.value;
+			if (touch.component_.id == ID_MENU) {
+				value |= TYPE_MENU;
+			}
 			if (touch.option_ != null && touch.option_.extendValue != 0) {
 				form.SetTouchValue(touch.option_.extendValue, touch.option_.extendValue & 0xffff);
 			}

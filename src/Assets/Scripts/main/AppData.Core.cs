@@ -75,7 +75,7 @@ namespace main
 		public static readonly float[][] ROTATE16VECTOR = MakeRotate16Vector();
 		/// <summary>疲労ゲージの色(通常、中間、危険)</summary>
 		public static readonly int[][] FATIGUE_RGB = {new int[] {60, 160, 240}, new int[] {240, 200, 60}, new int[] {240, 60, 60}};
-		/// <summary>馬のモーション毎の{フレーム幅, 方向毎のフレーム数}</summary>
+		/// <summary>馬のモーション毎の{1コマのフレーム数, 方向毎のコマ数}</summary>
 		public static readonly int[][] HORSE_PARAMS = MakeHorseParams();
 		public static readonly string[] NUMBER_WIDE = {"０", "１", "２", "３", "４", "５", "６", "７", "８", "９"};
 		public static readonly string[] TRACKNAME = {"芝", "ダート"};
@@ -227,6 +227,54 @@ namespace main
 		public int[] getSebZExtLines_tmp1 = new int[4];
 		public int[] getSebZExtLines_tmp2 = new int[8];
 
+		//===================================================================================================
+		// クォータービュー: マップのマス(xi, yi)は幅60高さ30のひし形で、左上が((xi - yi) * 30, (xi + yi) * 15)
+
+		public int[] GetIsometric(int xi, int yi) {
+			return new int[] {GetIsometricX(xi, yi), GetIsometricY(xi, yi)};
+		}
+
+		public int GetIsometricX(int xi, int yi) {
+			return (xi - yi) * 30;
+		}
+
+		public int GetIsometricY(int xi, int yi) {
+			return (xi + yi) * 15;
+		}
+
+		/// <summary>
+		/// マスの中心の座標.
+		/// </summary>
+		public int[] GetCellCenter(int xi, int yi) {
+			return GetCellCenter(xi, yi, 0, 0);
+		}
+
+		public int[] GetCellCenter(int xi, int yi, int ofsX, int ofsY) {
+			return new int[] {GetIsometricX(xi, yi) + 30 + ofsX, GetIsometricY(xi, yi) + 15 + ofsY};
+		}
+
+		/// <summary>
+		/// クォータービューの座標を真上から見た座標(ひし形を正方形に)に変えます.
+		/// </summary>
+		public static int[] TransformTopView(int x, int y) {
+			return new int[] {TransformTopViewX(x, y), TransformTopViewY(x, y)};
+		}
+
+		public static int TransformTopViewX(int x, int y) {
+			return x + y * 2;
+		}
+
+		public static int TransformTopViewY(int x, int y) {
+			return y * 2 - x;
+		}
+
+		/// <summary>
+		/// 真上から見た座標をクォータービューの座標に戻します.
+		/// </summary>
+		public static int[] TransormIsometricView(int x, int y) {
+			return new int[] {(x - y) / 2, (x + y) / 4};
+		}
+
 		public static int Clamp(int v, int min, int max) {
 			return (v < min) ? min : ((v > max) ? max : v);
 		}
@@ -317,13 +365,9 @@ namespace main
 		private static int[][] MakeHorseParams() {
 			int[][] p = new int[23][];
 			for (int i = 0; i < p.Length; i++) {
-				p[i] = new int[] {1, 4};
+				p[i] = new int[] {5, 4};
 			}
 			return p;
-		}
-
-		public void AddDelayScript(int[][] p0, string name, object p2, int p3) {
-			throw new NotImplementedException("events and scripts");
 		}
 
 		public void AddEffectFarmPoint(int headCenterX, int y, int value) {
@@ -354,24 +398,44 @@ namespace main
 			throw new NotImplementedException("new game, save and load, money");
 		}
 
-		public void AddPopupMessage(int popupType, string text) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public void AddPopupMessage(int popupType, string text, int p2, int p3, int p4, int p5, bool p6, int p7) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public void AddPopupScriptBuffer(int[] p0, int p1, string message) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public void AddPopupScriptBuffer(int[] p0, int p1, object p2, int p3, int p4) {
-			throw new NotImplementedException("events and scripts");
-		}
-
+		/// <summary>
+		/// データリストをIDで引けるように並べ直します(長さ = 最大ID + 1, 欠番はnull).
+		/// kind: 0 キャラクター, 1 チップ, 2 イベント, 3 サーキット, 4 エントリー.
+		/// </summary>
 		public BaseData[] AdjustDataList(BaseData[] list, int kind) {
-			throw new NotImplementedException("data tables");
+			int max = -1;
+			for (int i = 0; i < list.Length; i++) {
+				if (list[i] != null && list[i].id_ > max) {
+					max = list[i].id_;
+				}
+			}
+			BaseData[] result;
+			switch (kind) {
+			case 0:
+				result = new Character[max + 1];
+				break;
+			case 1:
+				result = new ChipModel[max + 1];
+				break;
+			case 2:
+				result = new EventData[max + 1];
+				break;
+			case 3:
+				result = new RaceTrackData[max + 1];
+				break;
+			case 4:
+				result = new EntryData[max + 1];
+				break;
+			default:
+				result = (BaseData[]) Array.CreateInstance(list.GetType().GetElementType(), max + 1);
+				break;
+			}
+			for (int i = 0; i < list.Length; i++) {
+				if (list[i] != null) {
+					result[list[i].id_] = list[i];
+				}
+			}
+			return result;
 		}
 
 		/// <summary>
@@ -383,10 +447,6 @@ namespace main
 				throw new Exception("regist error " + Http.GetErrorCode());
 			}
 			return result;
-		}
-
-		public bool CheckAlreadyEvent(int id) {
-			throw new NotImplementedException("events and scripts");
 		}
 
 		public bool CheckFukidashiPriority(int id, int drawFukidashiNo) {
@@ -403,14 +463,6 @@ namespace main
 
 		public bool CheckNightTime(int oldClock) {
 			throw new NotImplementedException("time and seasons");
-		}
-
-		public bool CheckTermScript(int[][] termsScript) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public void ClearPopupMessages() {
-			throw new NotImplementedException("events and scripts");
 		}
 
 		public void ClearZSortObjects() {
@@ -457,34 +509,6 @@ namespace main
 			throw new NotImplementedException("people and horses on the farm");
 		}
 
-		public void DrawHorse(Graphics g, int cx2, int horsePosY, HorseData horse, int parentPranceFrame, int frameSpeed) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public void DrawHorse(Graphics g, int num16, int py, HorseData horse, int frameHuman, int horseFrame, int id) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public void DrawHorse(Graphics g, int px, int py, HorseData horse, int p4, int p5, int p6, int direction) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public void DrawHorse(Graphics g, int cx2, int cy2, HorseData horse, int msx, int p5, int alf, int p7, int slf) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public void DrawHuman(Graphics g, int hx, int py, int rightDir, int p4, object id ) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public void DrawHuman(Graphics g, int objX, int objY, int motion, int anim, int id, int aura) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public void DrawHuman(Graphics g, int p1, int p2, int p3, int p4, int id, int p6, int p7, int color) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
 		public void DrawNumImage(Graphics g, int sprt, object value , float px2, float y, int p5, int p6) {
 			throw new NotImplementedException("effects and drawing");
 		}
@@ -497,22 +521,6 @@ namespace main
 			throw new NotImplementedException("effects and drawing");
 		}
 
-		public void DrawPopupMessage(Graphics g, int separateY) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public void DrawPopupMessage(Graphics g, int softLabelY, object luna ) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public void DrawPopupMessage(Graphics g, int softLabelY, bool p2, int luna) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public void DrawResident(Graphics g, int p1, int p2, int p3, int p4, int talk) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
 		public int[] DrawSeb(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int scaleX, int scaleY) {
 			throw new NotImplementedException("effects and drawing");
 		}
@@ -521,8 +529,14 @@ namespace main
 			throw new NotImplementedException("effects and drawing");
 		}
 
+		/// <summary>
+		/// ウィンドウの中の枠付きの箱を描画します(type 0: 白地).
+		/// </summary>
 		public void DrawBox(Graphics g, int x1, int y1, int x2, int y2, int type) {
-			throw new NotImplementedException("effects and drawing");
+			g.SetColor(255, 255, 255);
+			g.FillRect(x1, y1, x2 - x1 + 1, y2 - y1 + 1);
+			g.SetColor(42, 42, 42);
+			g.DrawRect2(x1 - 1, y1 - 1, x2 - x1 + 3, y2 - y1 + 3);
 		}
 
 		public void DrawSebScale(Graphics g, int x, int y, Seb seb, int frame, int width, int height) {
@@ -533,72 +547,14 @@ namespace main
 			throw new NotImplementedException("effects and drawing");
 		}
 
-		public void EndEvent(int p0) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public void ExecEvent(int p0) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public void ExecEvent(int p0, string name) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public void ExecEvent(int id, string name, object money ) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public void ExecEvent(int p0, string p1, int prizeMoney, int prizePoint) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public SubForm ExecuteScript(int[][] purchaseScript, bool p1) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public SubForm ExecuteScript(int[][] script, bool preserve, string args) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public SubForm ExecuteScript(int[] p0, bool p1, object p2, object p3) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public SubForm ExecuteScript(int[][] findsScript, bool popup, string name, int[] argi, int line) {
-			throw new NotImplementedException("events and scripts");
-		}
-
 		public void FillArcRect(Graphics g, int p1, int p2, int p3, int p4, int p5) {
 			throw new NotImplementedException("effects and drawing");
 		}
 
-		public int GetBodyFrame(int motion, int frame) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
 
-		public int[] GetBRectSeb(Seb seb, int x, int y, int frame) {
-			throw new NotImplementedException("effects and drawing");
-		}
-
-		public int[] GetCellCenter(int p0, int p1) {
-			throw new NotImplementedException("farm map");
-		}
-
-		public int[] GetCellCenter(int xi, int yi, int ofsX, int ofsY) {
-			throw new NotImplementedException("farm map");
-		}
 
 		public int[][] GetCrossPoint(int x1, int y1, int x2, int y2) {
 			throw new NotImplementedException("farm map");
-		}
-
-		public int GetDelayId(int[][] script) {
-			throw new NotImplementedException("events and scripts");
-		}
-
-		public int[][] GetDelayScript(int delayId) {
-			throw new NotImplementedException("events and scripts");
 		}
 
 		public static float[] GetEscribedCircle(float x0, float z0, float x1, float z1, float x2, float z2, int mode) {
@@ -625,10 +581,6 @@ namespace main
 			throw new NotImplementedException("new game, save and load, money");
 		}
 
-		public int GetHorseFrame(int parentPranceFrame, int loopCounter, int rot) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
 		/// <summary>
 		/// 通信エラーの説明.
 		/// </summary>
@@ -643,17 +595,8 @@ namespace main
 			throw new NotImplementedException("race day and the race");
 		}
 
-		public int[] GetIsometric(int xi, int yi) {
-			throw new NotImplementedException("farm map");
-		}
 
-		public int GetIsometricX(int x, int y) {
-			throw new NotImplementedException("farm map");
-		}
 
-		public int GetIsometricY(int x, int y) {
-			throw new NotImplementedException("farm map");
-		}
 
 		public int GetLastQueueIndex(Building towardBuilding, int towardQueueSide) {
 			throw new NotImplementedException("people and horses on the farm");
@@ -846,10 +789,6 @@ namespace main
 			throw new NotImplementedException("people and horses on the farm");
 		}
 
-		public void RemovePopupMessages(int p0) {
-			throw new NotImplementedException("events and scripts");
-		}
-
 		public void RemoveStableHorse(HorseData horse) {
 			throw new NotImplementedException("people and horses on the farm");
 		}
@@ -891,21 +830,9 @@ namespace main
 			throw new NotImplementedException("new game, save and load, money");
 		}
 
-		public static int[] TransformTopView(int tx, int ty) {
-			throw new NotImplementedException("farm map");
-		}
 
-		public static int TransformTopViewX(int p0, int p1) {
-			throw new NotImplementedException("farm map");
-		}
 
-		public static int TransformTopViewY(int p0, int p1) {
-			throw new NotImplementedException("farm map");
-		}
 
-		public static int[] TransormIsometricView(int moveX, int moveY) {
-			throw new NotImplementedException("farm map");
-		}
 
 		public void UpdateEffect() {
 			throw new NotImplementedException("effects and drawing");
@@ -917,10 +844,6 @@ namespace main
 
 		public void UpdateOfferList(int p0) {
 			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public void UpdatePopupMessage() {
-			throw new NotImplementedException("events and scripts");
 		}
 
 		public void UpdateResource(Vector ary3) {

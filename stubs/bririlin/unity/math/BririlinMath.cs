@@ -70,6 +70,13 @@ namespace bririlin.unity.math
 			float dy2 = y4 - y3;
 			float den = dx1 * dy2 - dy1 * dx2;
 			if (den == 0) {
+				// a point for a line of no length or lines on one another; null for distinct parallel lines
+				if (dx2 == 0 && dy2 == 0) {
+					return new Vector3D(x3, 0, y3);
+				}
+				if (dx1 == 0 && dy1 == 0 || (x3 - x1) * dy1 - (y3 - y1) * dx1 == 0) {
+					return new Vector3D(x1, 0, y1);
+				}
 				return null;
 			}
 			float t = ((x3 - x1) * dy2 - (y3 - y1) * dx2) / den;

@@ -25,6 +25,11 @@ namespace bririlin.unity.util
 			return language_;
 		}
 
+		public static void Set(int language)
+		{
+			language_ = language;
+		}
+
 		public static bool Japanese()
 		{
 			return language_ == JAPANESE;

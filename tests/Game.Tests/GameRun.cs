@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using bririlin.unity.form;
+using form;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	// Starts the game the way the player does, with saves in a folder of the test's own (or a given one).
+	public class GameRun : IDisposable
+	{
+		public readonly player.Program Player = new player.Program();
+		public readonly string SaveDir;
+		private readonly bool ownDir_;
+
+		public GameRun() : this(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), true) {
+		}
+
+		public GameRun(string saveDir, bool ownDir) {
+			SaveDir = saveDir;
+			ownDir_ = ownDir;
+			Directory.CreateDirectory(SaveDir);
+			Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
+			Player.Start();
+		}
+
+		public FormBase Top {
+			get { return FormManager.GetInstance().GetTopForm(); }
+		}
+
+		// runs frames until the top form is of type T (at most max frames)
+		public T RunUntil<T>(int max = 200) where T : FormBase {
+			for (int i = 0; i < max && !(Top is T); i++) {
+				Player.Frames(1);
+			}
+			Assert.IsType<T>(Top);
+			return (T)Top;
+		}
+
+		public void Dispose() {
+			if (ownDir_) {
+				Directory.Delete(SaveDir, true);
+			}
+		}
+	}
+}

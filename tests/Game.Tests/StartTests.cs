@@ -1,0 +1,63 @@
+using bririlin.unity.ui;
+using form;
+using main;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void StartReachesTheBootForm() {
+			using (GameRun run = new GameRun()) {
+				run.Player.Frames(1);
+				Assert.Same(AppData.GetInstance().frmBoot_, run.Top);
+				Assert.StartsWith("== BootForm", run.Player.Screen());
+			}
+		}
+
+		[Fact]
+		public void HeldKeyPulsesOnceThenRepeatsAtTheIntervalsTheBootSet() {
+			using (GameRun run = new GameRun()) {
+				run.RunUntil<TitleForm>();
+				run.Player.Command("key select");
+				Canvas canvas = Canvas.GetInstance();
+				string pulses = "", repeats = "";
+				canvas.SetHeldKeys(1 << 19);
+				for (int frame = 0; frame < 24; frame++) {
+					run.Player.Frames(1);
+					pulses += canvas.CheckKeyPulse(1 << 19) ? "P" : ".";
+					repeats += canvas.CheckKeyRepeat(1 << 19) ? "R" : ".";
+				}
+				canvas.SetHeldKeys(0);
+				Assert.Equal("P.......................", pulses);
+				Assert.Equal("R.........R...R...R...R.", repeats);
+			}
+		}
+
+		[Fact]
+		public void TapOnATouchAreaGivesItsValueToTheForm() {
+			using (GameRun run = new GameRun()) {
+				run.RunUntil<TitleForm>();
+				run.Player.Command("key select");
+				run.Player.Frames(10);
+				Assert.Contains(") 正式版へ", run.Player.Screen());
+				string before = Line(run.Player.Screen(), "正式版へ");
+				run.Player.Tap(180, 232);
+				Assert.NotEqual(before, Line(run.Player.Screen(), "正式版へ"));
+				Assert.Null(Canvas.GetOpenedUrl());
+				run.Player.Tap(180, 232);
+				Assert.StartsWith("market://details?id=", Canvas.GetOpenedUrl());
+			}
+		}
+
+		private static string Line(string screen, string text) {
+			foreach (string line in screen.Split('\n')) {
+				if (line.EndsWith(") " + text)) {
+					return line;
+				}
+			}
+			return null;
+		}
+	}
+}
