@@ -39,7 +39,9 @@ namespace Game.Tests
 			return (T)Top;
 		}
 
+		// the app ends, as when the player closes it
 		public void Dispose() {
+			FormManager.GetInstance().RemoveAllForms();
 			if (ownDir_) {
 				Directory.Delete(SaveDir, true);
 			}
