@@ -42,6 +42,7 @@ namespace Game.Tests
 		// the app ends, as when the player closes it
 		public void Dispose() {
 			FormManager.GetInstance().RemoveAllForms();
+			java.lang.JThread.JoinAll();
 			if (ownDir_) {
 				Directory.Delete(SaveDir, true);
 			}

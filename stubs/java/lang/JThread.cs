@@ -11,6 +11,9 @@ namespace java.lang
 
 	public class JThread
 	{
+		// the threads started and not yet joined: the app's end waits for them, as a phone's process end stops them
+		private static readonly System.Collections.Generic.List<Thread> started_ = new System.Collections.Generic.List<Thread>();
+
 		private Thread thread_;
 
 		public JThread(JRunnable runnable) : this(runnable.Run)
@@ -25,7 +28,25 @@ namespace java.lang
 
 		public void Start()
 		{
+			lock (started_)
+			{
+				started_.Add(thread_);
+			}
 			thread_.Start();
+		}
+
+		public static void JoinAll()
+		{
+			Thread[] threads;
+			lock (started_)
+			{
+				threads = started_.ToArray();
+				started_.Clear();
+			}
+			foreach (Thread thread in threads)
+			{
+				thread.Join();
+			}
 		}
 
 		public static void Sleep(int millis)
