@@ -29,7 +29,17 @@ namespace main.zext
 			if (!enable_) {
 				return;
 			}
-			lists_[list].AddElement(new object[] {x, y, line, zobj});
+			lists_[list].AddElement(new object[] {x, y, line.Clone(), zobj});
+		}
+
+		public static Vector GetList(int list)
+		{
+			return lists_[list];
+		}
+
+		public static void Clear(int list)
+		{
+			lists_[list].RemoveAllElements();
 		}
 	}
 }

@@ -66,6 +66,16 @@ namespace main
 		public const int FARM_SEB_MARK_TEMP_FOAL = 57;
 		public const int FARM_SEB_MARK_INTELLIGENCE_FOAL = 63;
 
+		/// <summary>Zリストの数</summary>
+		public const int ZLIST_NUM = 5;
+		/// <summary>Zリストの種類: 3Dのエフェクト</summary>
+		public const int ZTYPE_EFFECT3D = 7;
+		/// <summary>エフェクトの種類</summary>
+		public const int EFFECT_SURPLUS = 0;
+		public const int EFFECT_FARMPOINT = 1;
+		public const int EFFECT_KICK = 2;
+		public const int EFFECT_SMOKE = 3;
+
 		/// <summary>BGMとして鳴らすサウンド番号</summary>
 		public static readonly int[] BGM = {0, 1, 2, 3, 4, 20};
 		/// <summary>上下左右(DIR_UP, DIR_RIGHT, DIR_DOWN, DIR_LEFT)</summary>
@@ -370,20 +380,35 @@ namespace main
 			return p;
 		}
 
+		/// <summary>
+		/// 頭の上に獲得した馬メダルを浮かべます(座標はマップ上).
+		/// </summary>
 		public void AddEffectFarmPoint(int headCenterX, int y, int value) {
-			throw new NotImplementedException("effects and drawing");
+			effect_.AddElement(new int[] {EFFECT_FARMPOINT, headCenterX, y, value, 0});
 		}
 
-		public void AddEffectKick(float addPosX, float addPosY, int p2, float addSpdX, float addSpdY, float addSpdZ, int p6, int p7, int kickType) {
-			throw new NotImplementedException("effects and drawing");
+		/// <summary>
+		/// 蹴り上げた土(座標はマップ上、zは高さ、kickTypeは馬場の種類: 3 なら舞い上がらない).
+		/// </summary>
+		public void AddEffectKick(float x, float y, int z, float vx, float vy, float vz, int p6, int p7, int kickType) {
+			if (kickType == 3) {
+				vx = vy = vz = 0;
+			}
+			objects_.AddElement(new float[] {EFFECT_KICK, x, y, z, vx, vy, vz, 0, kickType});
 		}
 
-		public void AddEffectSmoke(int p0, int p1, int p2, float vx, float vy, int p5) {
-			throw new NotImplementedException("effects and drawing");
+		/// <summary>
+		/// 土煙(座標はマップ上、zは高さ).
+		/// </summary>
+		public void AddEffectSmoke(int x, int y, int z, float vx, float vy, int vz) {
+			objects_.AddElement(new float[] {EFFECT_SMOKE, x, y, z, vx, vy, vz, 0, 0});
 		}
 
+		/// <summary>
+		/// 頭の上に収支(マイナスもある)を浮かべます(座標はマップ上).
+		/// </summary>
 		public void AddEffectSurplus(int headCenterX, int y, int money) {
-			throw new NotImplementedException("effects and drawing");
+			effect_.AddElement(new int[] {EFFECT_SURPLUS, headCenterX, y, money, 0});
 		}
 
 		public void AddErrorLog(string p0) {
@@ -457,20 +482,37 @@ namespace main
 			throw new NotImplementedException("new game, save and load, money");
 		}
 
+		/// <summary>
+		/// 夜か(19時から6時まで).
+		/// </summary>
 		public bool CheckNightTime() {
-			throw new NotImplementedException("time and seasons");
+			return CheckNightTime(GetTime());
 		}
 
-		public bool CheckNightTime(int oldClock) {
-			throw new NotImplementedException("time and seasons");
+		public bool CheckNightTime(int time) {
+			int h = time / TIME_HOUR % 24;
+			return h < 6 || 19 <= h;
 		}
 
+		/// <summary>
+		/// 全てのZリストを空にします.
+		/// </summary>
 		public void ClearZSortObjects() {
-			throw new NotImplementedException("effects and drawing");
+			for (int i = 0; i < ZLIST_NUM; i++) {
+				ClearZSortObjects(i);
+			}
 		}
 
-		public void ClearZSortObjects(int p0) {
-			throw new NotImplementedException("effects and drawing");
+		public void ClearZSortObjects(int list) {
+			if (gameObjects_ == null) {
+				gameObjects_ = new int[ZLIST_NUM][][];
+				gameObjectSize_ = new int[ZLIST_NUM];
+				for (int i = 0; i < ZLIST_NUM; i++) {
+					gameObjects_[i] = new int[64][];
+				}
+			}
+			gameObjectSize_[list] = 0;
+			main.zext.ZExtension.Clear(list);
 		}
 
 		public short[] CompositeRect(short[] rect, short[] other) {
@@ -489,44 +531,139 @@ namespace main
 			throw new NotImplementedException("new game, save and load, money");
 		}
 
-		public void DrawArcRect(Graphics g, int left, int top, int p3, int p4, int p5) {
-			throw new NotImplementedException("effects and drawing");
+		/// <summary>
+		/// 角の丸い四角の枠(r: 角の大きさ).
+		/// </summary>
+		public void DrawArcRect(Graphics g, int x, int y, int w, int h, int r) {
+			if (w <= 0 || h <= 0) {
+				return;
+			}
+			g.DrawLine(x + r, y, x + w - r, y, 1f);
+			g.DrawLine(x + r, y + h, x + w - r, y + h, 1f);
+			g.DrawLine(x, y + r, x, y + h - r, 1f);
+			g.DrawLine(x + w, y + r, x + w, y + h - r, 1f);
+			g.DrawLine(x, y + r, x + r, y, 1f);
+			g.DrawLine(x + w - r, y, x + w, y + r, 1f);
+			g.DrawLine(x, y + h - r, x + r, y + h, 1f);
+			g.DrawLine(x + w - r, y + h, x + w, y + h - r, 1f);
 		}
 
-		public void DrawEffect(Graphics g, int p1, int p2) {
-			throw new NotImplementedException("effects and drawing");
+		/// <summary>
+		/// 2Dのエフェクト(収支、馬メダル)を描画します(camX, camY: カメラの位置).
+		/// </summary>
+		public void DrawEffect(Graphics g, int camX, int camY) {
+			for (int i = 0; i < effect_.Size(); i++) {
+				int[] e = (int[]) effect_.ElementAt(i);
+				int x = e[1] - camX;
+				int y = e[2] - camY - bririlin.unity.graph.Graph.Easing(0, 12, 10, e[4], 80);
+				if (e[0] == EFFECT_SURPLUS) {
+					DrawNumImage(g, e[3] < 0 ? 23 : 24, e[3] < 0 ? "" : ";", System.Math.Abs((long) e[3]), "", x, y, 0, 2);
+				} else {
+					resCom_.DrawSeb(g, x - 12, y, 45, 1);
+					DrawNumImage(g, 44, ";", e[3], "", x, y, 0, 0);
+				}
+			}
 		}
 
-		public void DrawEffect3D(int num, int num2, int[] i4) {
-			throw new NotImplementedException("effects and drawing");
+		/// <summary>
+		/// 3Dのエフェクト(土、土煙)をZリスト0に入れます(ofsX, ofsY: 画面の位置へのずらし, clip: 表示範囲).
+		/// </summary>
+		public void DrawEffect3D(int ofsX, int ofsY, int[] clip) {
+			if (resRace_ == null) {
+				return;
+			}
+			for (int i = 0; i < objects_.Size(); i++) {
+				float[] e = objects_.ElementAt(i) as float[];
+				if (e == null) {
+					continue;
+				}
+				int seb = (e[0] == EFFECT_KICK) ? 30 : 36;
+				int frame = ClampMax((int) e[7] / 2, resRace_.seb[seb].GetMaxFrame() - 1);
+				int x = (int) e[1] + ofsX;
+				int y = (int) (e[2] - e[3]) + ofsY;
+				if (x < clip[0] - 30 || clip[0] + clip[2] + 30 < x || y < clip[1] - 30 || clip[1] + clip[3] + 30 < y) {
+					continue;
+				}
+				InsertGameObject(0, ZTYPE_EFFECT3D, i, (int) e[2] * 100 + 50, seb, frame, x, y);
+			}
 		}
 
-		public void DrawFukidashi(Graphics g, int tx3, int p2, int fukiId, int frame) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>
+		/// フキダシ(resCom_ seb30 のコマ fukiId)を描画します. 出てから(frame)数フレームは弾んで出てきます.
+		/// </summary>
+		public void DrawFukidashi(Graphics g, int x, int y, int fukiId, int frame) {
+			int scale = bririlin.unity.graph.Graph.Easing(500, 1000, 4, frame, 80);
+			DrawSeb(g, x, y, resCom_.seb[30], resCom_.img, fukiId, scale, scale);
 		}
 
 		public void DrawFukidashiWindow(Graphics g, int px, int p2, int p3) {
 			throw new NotImplementedException("people and horses on the farm");
 		}
 
-		public void DrawNumImage(Graphics g, int sprt, object value , float px2, float y, int p5, int p6) {
-			throw new NotImplementedException("effects and drawing");
+		/// <summary>
+		/// 数字の画像(resCom_ の seb: コマ = 文字 - '0'、':' は 10、';' は 11)で値を描画します.
+		/// </summary>
+		/// <param name="space">文字の間隔</param>
+		/// <param name="anchor">2: 中央揃え, 4: 右揃え</param>
+		public void DrawNumImage(Graphics g, int seb, object value, float x, float y, int space, int anchor) {
+			DrawNumImage(g, seb, string.Empty, 0, string.Empty, x, y, space, anchor, value.ToString());
 		}
 
-		public void DrawNumImage(Graphics g, int p1, string p2, long p3, string empty, float p5, float p6, int p7) {
-			throw new NotImplementedException("effects and drawing");
+		public void DrawNumImage(Graphics g, int seb, string prefix, long value, string suffix, float x, float y, int anchor) {
+			DrawNumImage(g, seb, prefix, value, suffix, x, y, 0, anchor);
 		}
 
-		public void DrawNumImage(Graphics g, int p1, string empty, long courseMeter, string empty4, float x1, float nextY, int p7, int p8) {
-			throw new NotImplementedException("effects and drawing");
+		public void DrawNumImage(Graphics g, int seb, string prefix, long value, string suffix, float x, float y, int space, int anchor) {
+			DrawNumImage(g, seb, prefix, value, suffix, x, y, space, anchor, null);
 		}
 
+		private void DrawNumImage(Graphics g, int sebNo, string prefix, long value, string suffix, float x, float y, int space, int anchor, string text) {
+			if (text == null) {
+				text = prefix + System.Math.Abs(value) + suffix;
+			}
+			Seb seb = resCom_.seb[sebNo];
+			int[] sp = seb.GetSprite(0, 0);
+			int w = sp[4] + space;
+			int total = text.Length * w - space;
+			if ((anchor & 2) != 0) {
+				x -= total / 2;
+			} else if ((anchor & 4) != 0) {
+				x -= total;
+			}
+			for (int i = 0; i < text.Length; i++) {
+				int frame = text[i] - '0';
+				if (0 <= frame && frame < seb.GetMaxFrame()) {
+					seb.DrawFrame(g, x, y, resCom_.img, frame);
+				}
+				x += w;
+			}
+		}
+
+		/// <summary>
+		/// スプライトを拡大縮小して描画し、描画範囲 {x, y, 幅, 高さ} を返します(g が null なら範囲だけ).
+		/// </summary>
+		/// <param name="scaleX">横の倍率(1000 で等倍)</param>
 		public int[] DrawSeb(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int scaleX, int scaleY) {
-			throw new NotImplementedException("effects and drawing");
+			return DrawSeb(g, x, y, seb, img, frame, scaleX, scaleY, -1, -1);
 		}
 
-		public int[] DrawSeb(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int scaleX, int scaleY, int width, int p9) {
-			throw new NotImplementedException("effects and drawing");
+		/// <param name="width">描画する幅(-1: 倍率どおり)</param>
+		public int[] DrawSeb(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int scaleX, int scaleY, int width, int height) {
+			short[] r = seb.GetBoundingRect(frame);
+			float sx = (width == -1 || r[2] == 0) ? scaleX / 1000f : (float) width / r[2];
+			float sy = (height == -1 || r[3] == 0) ? scaleY / 1000f : (float) height / r[3];
+			int[] rect = {x + (int) (r[0] * sx), y + (int) (r[1] * sy), (int) (r[2] * sx), (int) (r[3] * sy)};
+			if (g != null) {
+				int[][] sprites = seb.GetSprites(frame);
+				for (int i = 0; i < sprites.Length; i++) {
+					int[] sp = sprites[i];
+					if (sp[1] < 0 || sp[1] >= img.Length) {
+						continue;
+					}
+					g.DrawScaledImage(img[sp[1]], (int) (x + sp[6] * sx), (int) (y + sp[7] * sy), (int) (sp[4] * sx), (int) (sp[5] * sy), sp[2], sp[3], sp[4], sp[5]);
+				}
+			}
+			return rect;
 		}
 
 		/// <summary>
@@ -539,16 +676,117 @@ namespace main
 			g.DrawRect2(x1 - 1, y1 - 1, x2 - x1 + 3, y2 - y1 + 3);
 		}
 
+		/// <summary>
+		/// スプライトを幅 width、高さ height(-1: そのまま)に伸ばして描画します.
+		/// </summary>
 		public void DrawSebScale(Graphics g, int x, int y, Seb seb, int frame, int width, int height) {
-			throw new NotImplementedException("effects and drawing");
+			DrawSeb(g, x, y, seb, seb.GetManager().img, frame, 1000, 1000, width, height);
 		}
 
-		public void DrawZSortObjects(Graphics g, int p1, int p2) {
-			throw new NotImplementedException("effects and drawing");
+		/// <summary>
+		/// Zリスト list の物を並んだ順に描画します(mask: 描画する種類のビット).
+		/// </summary>
+		public void DrawZSortObjects(Graphics g, int list, int mask) {
+			for (int i = 0; i < gameObjectSize_[list]; i++) {
+				int[] go = gameObjects_[list][i];
+				if ((mask & (1 << go[0])) != 0) {
+					DrawGameObject(g, go);
+				}
+			}
 		}
 
-		public void FillArcRect(Graphics g, int p1, int p2, int p3, int p4, int p5) {
-			throw new NotImplementedException("effects and drawing");
+		private void DrawGameObject(Graphics g, int[] go) {
+			switch (go[0]) {
+			case 0://フキダシ
+				DrawFukidashi(g, go[5], go[6], go[4], go[8]);
+				break;
+			case 1://人
+				DrawHuman(g, go[5], go[6], go[3], go[4], go[1]);
+				break;
+			case 2://人(自分のリソース)
+				ResourceManager res = ((Human) allHumans_.ElementAt(go[1])).GetResource();
+				res.seb[go[3]].DrawFrame(g, go[5], go[6], res.img, go[4], go[8]);
+				break;
+			case 3://チップ
+				Seb seb = resChip_[go[3] / 1000].seb[go[3] % 1000];
+				int start = 0;
+				int end = seb.GetLayersNum();
+				if (go[8] != -1) {
+					start = go[8] >> 16;
+					end = go[8] & 0xffff;
+				}
+				for (int j = start; j < end; j++) {
+					seb.DrawFrame(g, go[5], go[6], resChip_[go[3] / 1000].img, go[4], j);
+				}
+				break;
+			case 4://レース
+				resRace_.seb[go[3]].DrawFrame(g, go[5], go[6], resRace_.img, go[4], go[8]);
+				break;
+			case 5://牧場
+				resFarm_.seb[go[3]].DrawFrame(g, go[5], go[6], resFarm_.img, go[4], go[8]);
+				break;
+			case 6://共通
+				resCom_.seb[go[3]].DrawFrame(g, go[5], go[6], resCom_.img, go[4], go[8]);
+				break;
+			case 11://馬
+				DrawHorse(g, go[5], go[6], (HorseData) horseData_.ElementAt(go[1]), go[3], go[4]);
+				break;
+			case 13://観客
+				int[][] sprites = resAudience_.seb[go[3]].GetSprites(go[4]);
+				for (int j = 0; j < sprites.Length; j++) {
+					int[] sp = sprites[j];
+					if (go[1] < 0) {
+						resAudience_.seb[go[3]].DrawFrame(g, go[5], go[6], resAudience_.img, go[4], j);
+					} else {
+						g.DrawImage(resAudience_.img[go[1]], go[5] + sp[6], go[6] + sp[7], sp[2], sp[3], sp[4], sp[5]);
+					}
+				}
+				break;
+			case 14://ハロン棒
+				resRace_.seb[go[3]].DrawFrame(g, go[5], go[6], resRace_.img, go[4]);
+				DrawNumImage(g, 0, (long) go[1], go[5], go[6] - 10, 0, 2);
+				break;
+			case 15://チップのスプライト
+				resChip_[go[3] / 1000].seb[go[3] % 1000].DrawFrame(g, go[5], go[6], resChip_[go[3] / 1000].img, go[4], go[8]);
+				break;
+			case 16://調教中
+				resCom_.seb[go[3]].DrawFrame(g, go[5], go[6], resCom_.img, go[4]);
+				break;
+			case 17://馬の能力アップ
+				Human horse = (Human) allHumans_.ElementAt(go[1]);
+				int[] up = (int[]) horse.paramUpTask_.FirstElement();
+				int icon = HorseData.GetStatusIcon(up[0]);
+				if (icon != -1) {
+					resCom_.DrawSeb(g, go[5] - 20, go[6], 74, icon);
+				}
+				DrawNumImage(g, 24, ";", up[1], "", go[5], go[6], 0, 0);
+				break;
+			case 18://家の中
+				DrawFukidashi(g, go[5], go[6], 5, 20);
+				break;
+			case 20://客の満足度
+				resFarm_.DrawSeb(g, go[5], go[6], 63, go[4]);
+				break;
+			case 22://施設の能力アップ
+				Building building = (Building) stockFarm_.buildings_.ElementAt(go[1]);
+				int[] task = (int[]) building.paramUpTask_.FirstElement();
+				DrawNumImage(g, 24, ";", task[1], "", go[5], go[6], 0, 2);
+				break;
+			case ZTYPE_EFFECT3D://土、土煙
+				resRace_.seb[go[3]].DrawFrame(g, go[5], go[6], resRace_.img, go[4]);
+				break;
+			}
+		}
+
+		/// <summary>
+		/// 角の丸い四角の塗りつぶし(r: 角の大きさ).
+		/// </summary>
+		public void FillArcRect(Graphics g, int x, int y, int w, int h, int r) {
+			if (w <= 0 || h <= 0) {
+				return;
+			}
+			g.FillRect(x + r, y, w - r * 2, h);
+			g.FillRect(x, y + r, w, h - r * 2);
 		}
 
 
@@ -561,8 +799,13 @@ namespace main
 			throw new NotImplementedException("race day and the race");
 		}
 
-		public int[] GetEvenlyDivisionArea(int left, int right, int p2, int i, int length) {
-			throw new NotImplementedException("effects and drawing");
+		/// <summary>
+		/// left から right までを間隔 space で count 等分した index 番目の {左, 右, 中央}.
+		/// </summary>
+		public int[] GetEvenlyDivisionArea(int left, int right, int space, int index, int count) {
+			int w = (right - left - space * (count - 1)) / count;
+			int l = left + index * (w + space);
+			return new int[] {l, l + w, l + w / 2};
 		}
 
 		public int[] GetFreeVisitSpace(Building towardBuilding) {
@@ -614,16 +857,24 @@ namespace main
 			throw new NotImplementedException("people and horses on the farm");
 		}
 
+		/// <summary>
+		/// 季節(0: 春 3-5月, 1: 夏, 2: 秋, 3: 冬 12-2月).
+		/// </summary>
 		public int GetSeason() {
-			throw new NotImplementedException("time and seasons");
+			return GetSeason(save_.ints[1]);
 		}
 
-		public int GetSeason(int p0) {
-			throw new NotImplementedException("time and seasons");
+		public int GetSeason(int month) {
+			return (month + 10) % 12 / 3;
 		}
 
+		/// <summary>
+		/// レースのタイム(ミリ秒)を「分:秒.1/10秒」にします.
+		/// </summary>
 		public string GetTimeString(int time) {
-			throw new NotImplementedException("time and seasons");
+			int tenth = time / 100;
+			int sec = tenth / 10 % 60;
+			return (tenth / 600) + ":" + (sec < 10 ? "0" : "") + sec + "." + (tenth % 10);
 		}
 
 		/// <summary>
@@ -646,16 +897,47 @@ namespace main
 			}
 		}
 
-		public int InsertGameObject(int p0, int p1, int i, int depth, int w, int frame, int ax, int ay) {
-			throw new NotImplementedException("effects and drawing");
+		public int InsertGameObject(int list, int type, int id, int depth, int seb, int frame, int x, int y) {
+			return InsertGameObject(list, type, id, depth, seb, frame, x, y, 0, -1);
 		}
 
-		public int InsertGameObject(int p0, int p1, int p2, int cz, int seb, int frame, int cx, int cy, int num19) {
-			throw new NotImplementedException("effects and drawing");
+		public int InsertGameObject(int list, int type, int id, int depth, int seb, int frame, int x, int y, int arg) {
+			return InsertGameObject(list, type, id, depth, seb, frame, x, y, 0, arg);
 		}
 
-		public int InsertGameObject(int i, int type, int id, int depth, int seb, int frame, int x, int y, int flag, int fukidashiTime) {
-			throw new NotImplementedException("effects and drawing");
+		/// <summary>
+		/// Zリスト list に描画する物を入れ、その番号を返します.
+		/// </summary>
+		/// <param name="type">種類(0: フキダシ, 1: 人, 3: チップ, 5: 牧場のスプライト, 11: 馬 ...)</param>
+		/// <param name="depth">奥行き(小さいほど奥)</param>
+		/// <param name="x">画面の位置</param>
+		/// <param name="arg">チップならレイヤーの範囲(開始 &lt;&lt; 16 | 終了)、スプライトならレイヤー、フキダシなら経過時間(-1: 全て)</param>
+		public int InsertGameObject(int list, int type, int id, int depth, int seb, int frame, int x, int y, int flag, int arg) {
+			if (gameObjects_ == null) {
+				ClearZSortObjects(list);
+			}
+			int n = gameObjectSize_[list];
+			if (n == gameObjects_[list].Length) {
+				int[][] grown = new int[n * 2][];
+				JSystem.Arraycopy(gameObjects_[list], 0, grown, 0, n);
+				gameObjects_[list] = grown;
+			}
+			int[] go = gameObjects_[list][n];
+			if (go == null) {
+				go = gameObjects_[list][n] = new int[10];
+			}
+			go[0] = type;
+			go[1] = id;
+			go[2] = depth;
+			go[3] = seb;
+			go[4] = frame;
+			go[5] = x;
+			go[6] = y;
+			go[7] = flag;
+			go[8] = arg;
+			go[9] = n;
+			gameObjectSize_[list] = n + 1;
+			return n;
 		}
 
 		/// <summary>
@@ -682,8 +964,11 @@ namespace main
 			return false;
 		}
 
+		/// <summary>
+		/// 時間の演出(夜)を出すか(設定の画面: 描画優先).
+		/// </summary>
 		public bool IsTimeEffectEnable() {
-			throw new NotImplementedException("time and seasons");
+			return save_.ints[77] == 1;
 		}
 
 		public bool IsTopForm(FormBase form) {
@@ -834,32 +1119,138 @@ namespace main
 
 
 
+		/// <summary>
+		/// 2Dのエフェクトを進めます(30フレームで消える).
+		/// </summary>
 		public void UpdateEffect() {
-			throw new NotImplementedException("effects and drawing");
+			for (int i = effect_.Size() - 1; i >= 0; i--) {
+				int[] e = (int[]) effect_.ElementAt(i);
+				if (++e[4] >= 30) {
+					effect_.RemoveElementAt(i);
+				}
+			}
 		}
 
+		/// <summary>
+		/// 3Dのエフェクトを進めます(土は落ちて地面で、土煙はアニメーションの終わりで消える).
+		/// </summary>
 		public void UpdateEffect3D() {
-			throw new NotImplementedException("effects and drawing");
+			for (int i = objects_.Size() - 1; i >= 0; i--) {
+				float[] e = objects_.ElementAt(i) as float[];
+				if (e == null) {
+					continue;
+				}
+				e[1] += e[4];
+				e[2] += e[5];
+				e[3] += e[6];
+				e[7]++;
+				if (e[0] == EFFECT_KICK) {
+					e[6] -= 0.3f;
+				} else {
+					e[4] *= 0.8f;
+					e[5] *= 0.8f;
+				}
+				int seb = (e[0] == EFFECT_KICK) ? 30 : 36;
+				int frames = (resRace_ == null) ? 0 : resRace_.seb[seb].GetMaxFrame();
+				if (e[3] < 0 || e[7] / 2 >= frames) {
+					objects_.RemoveElementAt(i);
+				}
+			}
 		}
 
 		public void UpdateOfferList(int p0) {
 			throw new NotImplementedException("people and horses on the farm");
 		}
 
-		public void UpdateResource(Vector ary3) {
-			throw new NotImplementedException("effects and drawing");
+		/// <summary>
+		/// 人(と馬)の塗りのパーツを作り直します.
+		/// </summary>
+		public void UpdateResource(Vector humans) {
+			for (int i = 0; i < humans.Size(); i++) {
+				Human h = humans.ElementAt(i) as Human;
+				if (h != null && h.horse_ != null) {
+					h.horse_.UpdatePaintInfo();
+				}
+			}
 		}
 
 		public void UpdateTakeData() {
 			throw new NotImplementedException("new game, save and load, money");
 		}
 
-		public void Zsort(int p0) {
-			throw new NotImplementedException("effects and drawing");
+		public void Zsort(int list) {
+			Zsort(list, 0);
 		}
 
-		public void Zsort(int x, int p1) {
-			throw new NotImplementedException("effects and drawing");
+		/// <summary>
+		/// Zリストを奥から順に並べます(同じ奥行きは入れた順). 奥行きの線分が登録された物(ZExtension)とは、
+		/// 線分の横の範囲にある物を線分の前か後ろかで並べ直します.
+		/// </summary>
+		/// <param name="ofsY100">線分の位置(マップ上のY × 100)を画面の位置にするずらし</param>
+		public void Zsort(int list, int ofsY100) {
+			int n = gameObjectSize_[list];
+			int[][] objs = gameObjects_[list];
+			for (int i = 1; i < n; i++) {
+				int[] go = objs[i];
+				int j = i - 1;
+				while (j >= 0 && objs[j][2] > go[2]) {
+					objs[j + 1] = objs[j];
+					j--;
+				}
+				objs[j + 1] = go;
+			}
+			if (!main.zext.ZExtension.IsEnable()) {
+				return;
+			}
+			Vector lines = main.zext.ZExtension.GetList(list);
+			for (int k = 0; k < lines.Size(); k++) {
+				object[] entry = (object[]) lines.ElementAt(k);
+				int[] owner = null;
+				for (int i = 0; i < n; i++) {
+					if (objs[i][9] == (int) entry[3]) {
+						owner = objs[i];
+					}
+				}
+				if (owner == null) {
+					continue;
+				}
+				int x = (int) entry[0];
+				int y100 = (int) entry[1] + ofsY100;
+				int[] line = (int[]) entry[2];
+				for (int i = 0; i < n; i++) {
+					int[] go = objs[i];
+					if (go == owner || go[0] == 3 || go[0] == 15) {
+						continue;
+					}
+					for (int s = 0; s + 3 < line.Length; s += 4) {
+						int x1 = x + line[s];
+						int x2 = x + line[s + 2];
+						if (go[5] < Min(x1, x2) || Max(x1, x2) < go[5] || x1 == x2) {
+							continue;
+						}
+						int lineY100 = y100 + line[s + 1] + (line[s + 3] - line[s + 1]) * (go[5] - x1) / (x2 - x1);
+						MoveGameObject(objs, i, System.Array.IndexOf(objs, owner, 0, n), go[6] * 100 >= lineY100);
+						break;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// 物 from を、物 to の前(front)か後ろに動かします(既にそうなら動かさない).
+		/// </summary>
+		private void MoveGameObject(int[][] objs, int from, int to, bool front) {
+			if (front ? from > to : from < to) {
+				return;
+			}
+			int[] go = objs[from];
+			if (from < to) {
+				JSystem.Arraycopy(objs, from + 1, objs, from, to - from);
+				objs[to] = go;
+			} else {
+				JSystem.Arraycopy(objs, to, objs, to + 1, from - to);
+				objs[to] = go;
+			}
 		}
 	}
 }
