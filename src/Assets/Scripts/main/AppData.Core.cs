@@ -92,10 +92,16 @@ namespace main
 		/// <summary>コース種類のアイコン(resCom_ seb74 のフレーム)</summary>
 		public static readonly int[] TRACKICON = {20, 21};
 		public static readonly string[] FUKIDASHITEXT = {"!", "?", "♪", "…", "♥", "zzz", "$", "+", "-", "×"};
-		/// <summary>収支レポートの項目</summary>
-		public static readonly string[] REPORTTEXT = {"賞金", "入場料", "売却", "購入", "建築", "維持費", "給料"};
+		/// <summary>収支レポートの項目(AddMoney/SubMoney の type)</summary>
+		public static readonly string[] REPORTTEXT = {"賞金", "建築", "施設", "アイテム", "人件費", "馬", "その他"};
 		/// <summary>収支レポートの項目で表示する欄(1: 収入, 2: 支出)</summary>
-		public static readonly int[] REPORTFLAGS = {1, 1, 1, 2, 2, 2, 2};
+		public static readonly int[] REPORTFLAGS = {1, 2, 3, 2, 3, 3, 3};
+		/// <summary>新しいゲームの所持金、月(4月)、週(6時から)</summary>
+		public const long START_MONEY = 500000;
+		public const int START_MONTH = 3;
+		public const int START_WEEK = 1;
+		/// <summary>馬メダルの上限</summary>
+		public const int POINT_MAX = 999;
 		/// <summary>人の体のパーツ(レコード15)</summary>
 		public static readonly string[] RESBPARTSNAME = {"body0.inf", "body1.inf"};
 		/// <summary>馬のパーツ(レコード21)</summary>
@@ -108,13 +114,13 @@ namespace main
 		private static readonly int[] SOFT_KEYS = {1 << 21, 1 << 22};
 
 		public static Property[] defSaveP_ = {new Property(null, new int[300], null, null, null)};
-		public static int[] defSaveI_ = new int[80];
+		public static int[] defSaveI_ = MakeDefSaveI();
 		public static long[] defSaveL_ = new long[3];
 		public static string[] defSaveS_ = {"", ""};
 		public static byte[][] defSaveB_ = new byte[22][];
 		public static Property[] defSysSaveP_ = null;
 		public static int[] defSysSaveI_ = new int[19];
-		public static long[] defSysSaveL_ = null;
+		public static long[] defSysSaveL_ = new long[1];
 		public static string[] defSysSaveS_ = new string[11];
 		public static byte[][] defSysSaveB_ = new byte[7][];
 
@@ -372,6 +378,15 @@ namespace main
 			return v;
 		}
 
+		/// <summary>
+		/// セーブデータの数値の初期値(ints[14]: セーブデータの形式、1 は馬の数を4バイトで書く).
+		/// </summary>
+		private static int[] MakeDefSaveI() {
+			int[] ints = new int[80];
+			ints[14] = 1;
+			return ints;
+		}
+
 		private static int[][] MakeHorseParams() {
 			int[][] p = new int[23][];
 			for (int i = 0; i < p.Length; i++) {
@@ -411,16 +426,38 @@ namespace main
 			effect_.AddElement(new int[] {EFFECT_SURPLUS, headCenterX, y, money, 0});
 		}
 
-		public void AddErrorLog(string p0) {
-			throw new NotImplementedException("new game, save and load, money");
+		/// <summary>
+		/// エラーの記録(システムデータ)に書き足します(最後の1024文字を残す).
+		/// </summary>
+		public void AddErrorLog(string log) {
+			sysSave_.strs[10] += log;
+			if (StringEx.Length(sysSave_.strs[10]) > 1024) {
+				sysSave_.strs[10] = StringEx.SubstringJ(sysSave_.strs[10], StringEx.Length(sysSave_.strs[10]) - 1024);
+			}
 		}
 
-		public void AddMoney(int salePrice, int type) {
-			throw new NotImplementedException("new game, save and load, money");
+		/// <summary>
+		/// 入金します(type: 収支レポートの項目).
+		/// </summary>
+		public void AddMoney(long money, int type) {
+			save_.lngs[0] += money;
+			AddReport(0, type, money);
 		}
 
+		/// <summary>
+		/// 馬メダルを増やします(999まで).
+		/// </summary>
 		public void AddPoint(int value) {
-			throw new NotImplementedException("new game, save and load, money");
+			save_.ints[17] = ClampMax(save_.ints[17] + value, POINT_MAX);
+		}
+
+		/// <summary>
+		/// 収支レポートの今月と今年に足します(dir 0: 収入, 1: 支出).
+		/// </summary>
+		private void AddReport(int dir, int type, long money) {
+			for (int period = 0; period < recordReports_.Length; period++) {
+				recordReports_[period][dir][type] += money;
+			}
 		}
 
 		/// <summary>
@@ -478,8 +515,11 @@ namespace main
 			throw new NotImplementedException("people and horses on the farm");
 		}
 
+		/// <summary>
+		/// 所持金が足りるか.
+		/// </summary>
 		public bool CheckMoney(long cost) {
-			throw new NotImplementedException("new game, save and load, money");
+			return save_.lngs[0] >= cost;
 		}
 
 		/// <summary>
@@ -515,12 +555,28 @@ namespace main
 			main.zext.ZExtension.Clear(list);
 		}
 
+		/// <summary>
+		/// 二つの範囲 {x, y, 幅, 高さ} を合わせた範囲(null は無し).
+		/// </summary>
 		public short[] CompositeRect(short[] rect, short[] other) {
-			throw new NotImplementedException("farm map");
+			if (rect == null) {
+				return (other == null) ? null : (short[]) other.Clone();
+			}
+			if (other == null) {
+				return rect;
+			}
+			int left = Min(rect[0], other[0]);
+			int top = Min(rect[1], other[1]);
+			int right = Max(rect[0] + rect[2], other[0] + other[2]);
+			int bottom = Max(rect[1] + rect[3], other[1] + other[3]);
+			return new short[] {(short) left, (short) top, (short) (right - left), (short) (bottom - top)};
 		}
 
+		/// <summary>
+		/// 向きを変えたモデル. 向きはコマで持つので、モデルはそのまま.
+		/// </summary>
 		public ChipModel ConvertRotateModel(ChipModel model) {
-			throw new NotImplementedException("farm map");
+			return model;
 		}
 
 		public Human CreateHuman(int p0, int id) {
@@ -791,8 +847,15 @@ namespace main
 
 
 
+		/// <summary>
+		/// 2点をマスの縦横の向き(真上から見た縦横)だけで結ぶ時の曲がり角の2候補 {{x, y}, {x, y}}.
+		/// </summary>
 		public int[][] GetCrossPoint(int x1, int y1, int x2, int y2) {
-			throw new NotImplementedException("farm map");
+			int tx1 = TransformTopViewX(x1, y1);
+			int ty1 = TransformTopViewY(x1, y1);
+			int tx2 = TransformTopViewX(x2, y2);
+			int ty2 = TransformTopViewY(x2, y2);
+			return new int[][] {TransormIsometricView(tx1, ty2), TransormIsometricView(tx2, ty1)};
 		}
 
 		public static float[] GetEscribedCircle(float x0, float z0, float x1, float z1, float x2, float z2, int mode) {
@@ -820,8 +883,11 @@ namespace main
 			throw new NotImplementedException("people and horses on the farm");
 		}
 
+		/// <summary>
+		/// ハイスコア(システムデータ).
+		/// </summary>
 		public long GetHighScore() {
-			throw new NotImplementedException("new game, save and load, money");
+			return sysSave_.lngs[0];
 		}
 
 		/// <summary>
@@ -1003,8 +1069,81 @@ namespace main
 			return true;
 		}
 
-		public void NewGame(int selectSave, string text, int value1, int value2, int[] p4) {
-			throw new NotImplementedException("new game, save and load, money");
+		/// <summary>
+		/// ゲームを始めます(LoadGame の対). 新しい save_ と各データ、牧場の地図、最初からいるスタッフ.
+		/// </summary>
+		/// <param name="name">牧場名</param>
+		/// <param name="bridleColor">馬具色(最初の馬に付ける)</param>
+		/// <param name="silks">勝負服の色</param>
+		/// <param name="takeItems">前のゲームから持ってきたアイテム</param>
+		public void NewGame(int selectSave, string name, int bridleColor, int silks, int[] takeItems) {
+			currentSaveSlot_ = selectSave;
+			sysSave_.ints[10] = selectSave;
+			SaveSystem();
+			save_ = new Property(defSaveP_, defSaveI_, defSaveL_, defSaveS_, defSaveB_);
+			int[] ints = save_.ints;
+			ints[1] = START_MONTH;
+			ints[2] = START_WEEK;
+			ints[10] = 1;
+			ints[14] = defSaveI_[14];
+			ints[30] = 1;
+			ints[35] = silks;
+			ints[45] = 1;
+			ints[47] = 1;
+			ints[65] = 1;
+			ints[77] = 1;
+			foreach (int i in new int[] {18, 19, 20, 21, 36, 42, 60, 68, 69}) {
+				ints[i] = -1;
+			}
+			save_.lngs[0] = START_MONEY;
+			save_.strs[0] = name.Replace("\b", "");
+			NewData();
+			for (int i = 0; i < horseData_.Size(); i++) {
+				((HorseData) horseData_.ElementAt(i)).NewGame();
+			}
+			((HorseData) horseData_.ElementAt(0)).bridleColor_ = bridleColor;
+			for (int i = 0; i < characters_.Length; i++) {
+				if (characters_[i].Check(Character.FLAG_INIT_MEMBER)) {
+					characters_[i].ChangeState(Character.STATE_EMPLOY);
+				}
+			}
+			for (int i = 0; i < takeItems.Length; i++) {
+				GiftItem(itemData_[takeItems[i]], 1, false);
+			}
+			UpdateCoats();
+			characters_[0].body_[1] = characters_[0].body_[0] = silks;
+			JarInflater ji = new JarInflater(RecordStore.ReadRecord(1, 10));
+			try {
+				stockFarm_ = new StockFarm();
+				stockFarm_.LoadMap(ji.GetData("farm00.mab"));
+			}
+			finally {
+				ji.Close();
+			}
+			int[] center = GetCellCenter((stockFarm_.lotLeft_ + stockFarm_.lotRight_) / 2, (stockFarm_.lotTop_ + stockFarm_.lotBottom_) / 2);
+			ints[4] = center[0];
+			ints[5] = center[1];
+			strTable_ = new Vector();
+			popupScriptBuffer_ = new Vector();
+			delayEvents_ = new Vector();
+			mateTask_ = new Vector();
+			customerTask_ = new Vector();
+			allHumans_ = new Vector();
+			humans_ = new Vector[Human.TYPE_END];
+			for (int i = 0; i < humans_.Length; i++) {
+				humans_[i] = new Vector();
+			}
+			eventNum_ = new int[eventData_.Length];
+			recordReports_ = JTool.MakeArray<long[][][]>(new int[] {2, 2, REPORTTEXT.Length});
+			candidacyVotes_ = new int[0][];
+			lastCandidacyVotes_ = new int[0][];
+			objects_.RemoveAllElements();
+			for (int i = 0; i < horseData_.Size(); i++) {
+				((HorseData) horseData_.ElementAt(i)).UpdatePaintInfo();
+			}
+			for (int i = 0; i < save_.bins.Length; i++) {
+				save_.bins[i] = new byte[0];
+			}
 		}
 
 		/// <summary>
@@ -1103,16 +1242,23 @@ namespace main
 			throw new NotImplementedException("new game, save and load, money");
 		}
 
-		public void SetHighScore(long p0) {
-			throw new NotImplementedException("new game, save and load, money");
+		public void SetHighScore(long score) {
+			sysSave_.lngs[0] = score;
 		}
 
-		public void SubMoney(long price, int p1) {
-			throw new NotImplementedException("new game, save and load, money");
+		/// <summary>
+		/// 支払います(足りなくても払い、所持金はマイナスになる. type: 収支レポートの項目).
+		/// </summary>
+		public void SubMoney(long price, int type) {
+			save_.lngs[0] -= price;
+			AddReport(1, type, price);
 		}
 
+		/// <summary>
+		/// 馬メダルを使います.
+		/// </summary>
 		public void SubPoint(int cost) {
-			throw new NotImplementedException("new game, save and load, money");
+			save_.ints[17] = ClampMin(save_.ints[17] - cost, 0);
 		}
 
 
@@ -1174,8 +1320,16 @@ namespace main
 			}
 		}
 
+		/// <summary>
+		/// 次のゲームに持っていけるアイテム(持っているか研究を終えた、引き継ぎフラグのアイテム)をシステムデータに記録します.
+		/// </summary>
 		public void UpdateTakeData() {
-			throw new NotImplementedException("new game, save and load, money");
+			for (int i = 0; i < itemData_.Length; i++) {
+				ItemData item = itemData_[i];
+				if (item.Check(ItemData.FLAG_TAKE) && (item.stock_ > 0 || item.state_ == ItemData.STATE_COMPLETE)) {
+					sysSave_.bins[5][item.id_] = 1;
+				}
+			}
 		}
 
 		public void Zsort(int list) {
