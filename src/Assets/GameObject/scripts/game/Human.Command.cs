@@ -1,5 +1,9 @@
 using System;
+using bririlin.unity.m3d4.util3d;
+using bririlin.unity.util;
+using main;
 using data;
+using game.farm;
 using game.race;
 
 namespace game
@@ -11,104 +15,204 @@ namespace game
 		/// <summary>帰る準備</summary>
 		public const int STATE_CHECK_OUT = 12;
 
+		/// <summary>
+		/// (x, y)へ向かう1フレーム分の移動量を vx_, vy_ に入れます(speed 0 以下は普段の速さ).
+		/// 着いたら位置をそこに合わせて true.
+		/// </summary>
 		public bool Move(int x, int y, float speed) {
-			throw new NotImplementedException("people and horses on the farm");
+			if (speed <= 0) {
+				speed = GetMoveSpeed();
+			}
+			float dx = x - x_;
+			float dy = y - y_;
+			float len = FastMath.Sqrt(dx * dx + dy * dy);
+			if (len <= speed) {
+				x_ = x;
+				y_ = y;
+				vx_ = 0;
+				vy_ = 0;
+				return true;
+			}
+			vx_ = dx * speed / len;
+			vy_ = dy * speed / len;
+			return false;
 		}
 		public static CornerInfo GetCornerInfo(int cornerSection, float x, float y, float clipLine, float inLine, float outLine, CornerInfo info, int cornerCount, float maxRadius) {
 			throw new NotImplementedException("race day and the race");
 		}
+
+		/// <summary>
+		/// スクリプトを足します. スクリプトの実行中は実行中のコマンドのすぐ後ろへ、足した順に入れます.
+		/// </summary>
+		private void AddScript(int[] cmd) {
+			if (insertScriptIndex_ == -1) {
+				script_.AddElement(cmd);
+			}
+			else {
+				script_.InsertElementAt(cmd, insertScriptIndex_);
+				insertScriptIndex_++;
+			}
+		}
+
+		/// <summary>訪問していた施設を離れる(施設の列を詰めさせる)</summary>
 		public void AddCommandClearVisit() {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_CLEAR_VISIT});
 		}
+		/// <summary>草を食べる {id, 経過, 食べる動きの段階(0: まだ, 1-4, -1: 終わり)}</summary>
 		public void AddCommandEat() {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_EAT, 0, 0});
 		}
+		/// <summary>ゲートから入場する</summary>
 		public void AddCommandEnterEvent() {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_ENTER_EVENT});
 		}
+		/// <summary>バスから客を降ろす {id, 次の人までの待ち}</summary>
 		public void AddCommandGetOff() {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_GETOFF, 0});
 		}
-		public void AddCommandMove(int x1, int y1) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>まっすぐ移動(普段の速さ) {id, x, y, 速さ}</summary>
+		public void AddCommandMove(int x, int y) {
+			AddCommandMove(x, y, 0);
 		}
-		public void AddCommandMove(int x2, int y2, int rapid) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>まっすぐ移動(rapid 0: 普段の速さ)</summary>
+		public void AddCommandMove(int x, int y, int rapid) {
+			AddScript(new int[] {SCR_MOVE, x, y, rapid});
 		}
-		public void AddCommandMoveBus(int p0, int p1, int p2, int p3) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>バスの移動 {id, x, y, 速さ, 0: 止まりながら着く 1: 動き出す, 経過}</summary>
+		public void AddCommandMoveBus(int x, int y, int rapid, int keepMode) {
+			AddScript(new int[] {SCR_MOVE_BUS, x, y, rapid, keepMode, 0});
 		}
-		public void AddCommandMoveFloat(int x1, int y1, float p2) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>まっすぐ移動(小数の速さ) {id, x, y, 速さ×100, 1}</summary>
+		public void AddCommandMoveFloat(int x, int y, float rapid) {
+			AddScript(new int[] {SCR_MOVE, x, y, (int) (rapid * 100), 1});
 		}
-		public void AddCommandMoveRoute(int[] partnerMeetPosition) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>道を探して移動 {id, x, y, 速さ, ずらし}</summary>
+		public void AddCommandMoveRoute(int[] pos) {
+			AddScript(new int[] {SCR_MOVE_ROUTE, pos[0], pos[1], 0, 0});
 		}
-		public void AddCommandMoveStep(int p0, int p1) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>マップの縦横に沿って移動(曲がる側は向きしだい) {id, x, y, 速さ, 曲がる側(-1: 向きしだい, 1, 0)}</summary>
+		public void AddCommandMoveStep(int x, int y) {
+			AddCommandMoveStep(x, y, 0);
 		}
-		public void AddCommandMoveStep(int p0, int p1, int rapid) {
-			throw new NotImplementedException("people and horses on the farm");
+		public void AddCommandMoveStep(int x, int y, int rapid) {
+			AddScript(new int[] {SCR_MOVE_STEP, x, y, rapid, -1});
 		}
-		public void AddCommandMoveStep(int p0, int p1, int rapid, bool p3) {
-			throw new NotImplementedException("people and horses on the farm");
+		public void AddCommandMoveStep(int x, int y, int rapid, bool side) {
+			AddScript(new int[] {SCR_MOVE_STEP, x, y, rapid, side ? 1 : 0});
 		}
+		/// <summary>相方を待つ {id, 経過, 相方も待っている間の経過}</summary>
 		public void AddCommandPartnerWait() {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_PARTNER_WAIT, 0, 0});
 		}
+		/// <summary>写真を撮る {id, 経過, 0, 特別な時の延長}</summary>
 		public void AddCommandPhoto() {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_PHOTO, 0, 0, 0});
 		}
+		/// <summary>施設の列に並ぶ {id, 待てる回数(-1: いつまでも), 次に進むまでの待ち}</summary>
 		public void AddCommandQueue(int towardWait) {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_QUEUE, towardWait, 0});
 		}
+		/// <summary>消える</summary>
 		public void AddCommandRemove() {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_REMOVE});
 		}
+		/// <summary>家に帰る</summary>
 		public void AddCommandReturn() {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_RETURN});
 		}
+		/// <summary>騎手を降ろす {id, 経過}</summary>
 		public void AddCommandRideOff() {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_RIDE_OFF, 0});
 		}
+		/// <summary>騎手を乗せる {id, 経過}</summary>
 		public void AddCommandRideOn() {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_RIDE_ON, 0});
 		}
-		public void AddCommandRotate(int p0) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>向きを変える {id, 向き}</summary>
+		public void AddCommandRotate(int dir) {
+			AddScript(new int[] {SCR_ROTATE, dir});
 		}
-		public void AddCommandState(int p0) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>状態を変える {id, 状態, 1: ChangeState で変える}</summary>
+		public void AddCommandState(int state) {
+			AddScript(new int[] {SCR_STATE, state, 1});
 		}
+		/// <summary>待つ {id, フレーム数, 1: 待つ間は動きを止める}</summary>
 		public void AddCommandWait(int wait) {
-			throw new NotImplementedException("people and horses on the farm");
+			AddScript(new int[] {SCR_WAIT, wait, 0});
 		}
-		public void ChangeState(int p0) {
-			throw new NotImplementedException("people and horses on the farm");
+
+		/// <summary>
+		/// 状態を変えます. 動きのフレームと訪問の経過は最初から.
+		/// </summary>
+		public void ChangeState(int state) {
+			state_ = state;
+			frame_ = 0;
+			visitFrame_ = 0;
+			visitCourseFrame_ = 0;
 		}
-		public bool Check(int p0) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>
+		/// フラグ(FLAG_*)のいずれかのビットが立っているか.
+		/// </summary>
+		public bool Check(int bit) {
+			return BitUtil.Check(flag_, bit);
 		}
+		/// <summary>
+		/// スクリプトを全て消します(実行中なら、この後に足すコマンドは先頭から).
+		/// </summary>
 		public void ClearScript() {
-			throw new NotImplementedException("people and horses on the farm");
+			script_.RemoveAllElements();
+			if (insertScriptIndex_ != -1) {
+				insertScriptIndex_ = 0;
+			}
 		}
+		/// <summary>
+		/// 体の高さ(足元から頭の上まで). 馬は HORSE_HEIGHT、人は歩きの体(resBody_ seb 9 + 向き)の頭の高さ.
+		/// </summary>
 		public int GetBodyHeight() {
-			throw new NotImplementedException("people and horses on the farm");
+			if (type_ == TYPE_HORSE) {
+				return HORSE_HEIGHT;
+			}
+			return apdat_.bodyHeadHeight_[9 + dir_];
 		}
+		/// <summary>
+		/// キャラクター(馬とバスには無いのでnull).
+		/// </summary>
 		public Character GetCharacter() {
-			throw new NotImplementedException("people and horses on the farm");
+			if (type_ == TYPE_HORSE || type_ == TYPE_BUS) {
+				return null;
+			}
+			return apdat_.characters_[characterIndex_];
 		}
+		/// <summary>
+		/// 実行中のコマンド(無ければnull).
+		/// </summary>
 		public int[] GetFirstScript() {
-			throw new NotImplementedException("people and horses on the farm");
+			if (script_.Size() == 0) {
+				return null;
+			}
+			return (int[]) script_.FirstElement();
 		}
+		/// <summary>
+		/// 実行中のコマンドのID(無ければ-1).
+		/// </summary>
 		public int GetFirstScriptId() {
-			throw new NotImplementedException("people and horses on the farm");
+			int[] cmd = GetFirstScript();
+			if (cmd == null) {
+				return -1;
+			}
+			return cmd[0];
 		}
+		/// <summary>
+		/// 地面の高さ.
+		/// </summary>
 		public int GetHeight() {
-			throw new NotImplementedException("people and horses on the farm");
+			return (int) GetAltitude();
 		}
+		/// <summary>
+		/// 普段の歩く速さ.
+		/// </summary>
 		public float GetMoveSpeed() {
-			throw new NotImplementedException("people and horses on the farm");
+			return DEFAULT_SPEED;
 		}
 		public float[] GetMovingLine(int thisSection, float x, float y) {
 			throw new NotImplementedException("race day and the race");
@@ -119,20 +223,102 @@ namespace game
 		public void RemakeRouteInCorner() {
 			throw new NotImplementedException("race day and the race");
 		}
-		public void SetFukidashi(int p0, int p1) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>
+		/// フキダシ(resCom_ seb30 のコマ id)を time フレームの間出します.
+		/// </summary>
+		public void SetFukidashi(int id, int time) {
+			SetFukidashi(id, time, 0);
 		}
-		public void SetFukidashi(int p0, int p1, int p2) {
-			throw new NotImplementedException("people and horses on the farm");
+		/// <summary>
+		/// フキダシを delay フレーム後から time フレームの間出します(出ているものより優先度が低ければ出さない).
+		/// </summary>
+		public void SetFukidashi(int id, int time, int delay) {
+			if (!apdat_.CheckFukidashiPriority(id, fukidashiNo_)) {
+				return;
+			}
+			fukidashiNo_ = id;
+			fukidashiTimeMax_ = time;
+			fukidashiTime_ = 0;
+			fukidashiDelay_ = delay;
 		}
 		public void SetTargetSection(int p0) {
 			throw new NotImplementedException("race day and the race");
 		}
-		public void UpdatePaintInfo(int setPaintInfoCamX, int setPaintInfoCamY) {
-			throw new NotImplementedException("people and horses on the farm");
+
+		/// <summary>
+		/// Zソートに入れる描画情報を paintInfo_ に作ります(camX, camY: マップ上から画面の位置へのずらし).
+		/// 1行 = {種類, ID, 奥行き, seb, コマ, x, y, フラグ, 引数}、[0] が本体(当たりの範囲と選択に使う).
+		/// 人: 歩き(resBody_ seb 9 + 向き). 馬: 歩き(resHorse_ seb 3、仔馬 18、騎手が乗れば 2、草を食べる間 5)と影(seb 0)、
+		/// 乗っている騎手は騎乗の体(resBody_ seb 2、AppData.DrawHorse と同じ位置). バス: 自分のリソースの seb 18(コマ = 向き).
+		/// </summary>
+		public void UpdatePaintInfo(int camX, int camY) {
+			paintCalcOffsetX_ = camX;
+			paintCalcOffsetY_ = camY;
+			paintNum_ = 0;
+			int x = drawX_ + camX;
+			int y = drawY_ - h_ - GetHeight() + camY;
+			int depth = drawY_ * 100;
+			if (type_ == TYPE_HORSE) {
+				int id = apdat_.horseData_.IndexOf(horse_);
+				int seb = 3;
+				if (horse_.foal_) {
+					seb = 18;
+				}
+				else if (jockey_ != -1) {
+					seb = 2;
+				}
+				int frame = apdat_.GetHorseFrame(seb, frame_, dir_);
+				int shadow = apdat_.GetHorseFrame(0, frame_, dir_);
+				//レース中は走りのコマ(足跡と合わせる)
+				if (CheckRace() && script_.Size() == 0) {
+					frame = dir_ * AppData.HORSE_PARAMS[seb][1] + runFrame_ % AppData.HORSE_PARAMS[seb][1];
+					shadow = dir_ * AppData.HORSE_PARAMS[0][1] + runFrame_ % AppData.HORSE_PARAMS[0][1];
+				}
+				int[] cmd = GetFirstScript();
+				if (cmd != null && cmd[0] == SCR_EAT && cmd[2] > 0) {
+					seb = 5;
+					frame = dir_ * AppData.HORSE_PARAMS[seb][1] + (cmd[2] - 1) % AppData.HORSE_PARAMS[seb][1];
+				}
+				SetPaintInfo(11, id, depth, seb, frame, x, y);
+				SetPaintInfo(11, id, depth - 1, 0, shadow, x, y);
+				if (jockey_ != -1) {
+					SetPaintInfo(1, jockey_, depth + 1, 2, apdat_.GetBodyFrame(2, frame_), x, y - apdat_.bodyHeadHeight_[2]);
+				}
+			}
+			else if (type_ == TYPE_BUS) {
+				SetPaintInfo(2, -1, depth, 18, dir_, x, y);
+			}
+			else {
+				int seb = 9 + dir_;
+				SetPaintInfo(1, characterIndex_, depth, seb, apdat_.GetBodyFrame(seb, frame_), x, y);
+			}
 		}
+
+		private void SetPaintInfo(int type, int id, int depth, int seb, int frame, int x, int y) {
+			int[] info = paintInfo_[paintNum_];
+			info[0] = type;
+			info[1] = id;
+			info[2] = depth;
+			info[3] = seb;
+			info[4] = frame;
+			info[5] = x;
+			info[6] = y;
+			info[7] = 0;
+			info[8] = -1;
+			paintNum_++;
+		}
+
+		/// <summary>
+		/// 画面に出ているか(隠れている・消えた・騎乗中の人、家の中の人は出ない).
+		/// </summary>
 		public bool Visible() {
-			throw new NotImplementedException("people and horses on the farm");
+			if (state_ == STATE_HIDE || state_ == STATE_ERASE || state_ == STATE_REMOVED || state_ == STATE_RIDE) {
+				return false;
+			}
+			if (type_ != TYPE_HORSE && (state_ == STATE_HOME || state_ == STATE_SLEEP)) {
+				return false;
+			}
+			return true;
 		}
 	}
 }
