@@ -474,10 +474,6 @@ namespace main
 			return result;
 		}
 
-		public bool CheckFukidashiPriority(int id, int drawFukidashiNo) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
 		public bool CheckMoney(long cost) {
 			throw new NotImplementedException("new game, save and load, money");
 		}
@@ -521,10 +517,6 @@ namespace main
 
 		public ChipModel ConvertRotateModel(ChipModel model) {
 			throw new NotImplementedException("farm map");
-		}
-
-		public Human CreateHuman(int p0, int id) {
-			throw new NotImplementedException("people and horses on the farm");
 		}
 
 		public Vector DeserializeHumans(ByteArrayInputStream dis) {
@@ -594,10 +586,6 @@ namespace main
 		public void DrawFukidashi(Graphics g, int x, int y, int fukiId, int frame) {
 			int scale = bririlin.unity.graph.Graph.Easing(500, 1000, 4, frame, 80);
 			DrawSeb(g, x, y, resCom_.seb[30], resCom_.img, fukiId, scale, scale);
-		}
-
-		public void DrawFukidashiWindow(Graphics g, int px, int p2, int p3) {
-			throw new NotImplementedException("people and horses on the farm");
 		}
 
 		/// <summary>
@@ -808,18 +796,6 @@ namespace main
 			return new int[] {l, l + w, l + w / 2};
 		}
 
-		public int[] GetFreeVisitSpace(Building towardBuilding) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public int GetFreeVisitSpaceNum(Building towardBuilding) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public int GetFukidashiY(int iy, int fukidashiNo, int fukidashiTime) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
 		public long GetHighScore() {
 			throw new NotImplementedException("new game, save and load, money");
 		}
@@ -840,22 +816,6 @@ namespace main
 
 
 
-
-		public int GetLastQueueIndex(Building towardBuilding, int towardQueueSide) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public int GetNewlyQueueIndex(Building towardBuilding, int towardQueueSide) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public Human GetQueueHuman(Building building, int side, int index) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public int GetQueueNum(Building get) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
 
 		/// <summary>
 		/// 季節(0: 春 3-5月, 1: 夏, 2: 秋, 3: 冬 12-2月).
@@ -1055,10 +1015,6 @@ namespace main
 			FormManager.GetInstance().Push(form);
 		}
 
-		public void RemoveAllHumans() {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
 		/// <summary>
 		/// 一番下のフォームの上に開いているサブフォームを全て閉じます.
 		/// </summary>
@@ -1068,14 +1024,6 @@ namespace main
 				mgr.Pop();
 			}
 			return true;
-		}
-
-		public void RemoveHuman(Human horseHuman) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public void RemoveStableHorse(HorseData horse) {
-			throw new NotImplementedException("people and horses on the farm");
 		}
 
 		/// <summary>
@@ -1089,14 +1037,6 @@ namespace main
 			finally {
 				rs.CloseRecordStore();
 			}
-		}
-
-		public Human SearchHorse(HorseData horse) {
-			throw new NotImplementedException("people and horses on the farm");
-		}
-
-		public Human SearchHuman(int id) {
-			throw new NotImplementedException("people and horses on the farm");
 		}
 
 		public void SerializeHumans(ByteArrayOutputStream dos, Vector allHumans) {
@@ -1156,10 +1096,6 @@ namespace main
 					objects_.RemoveElementAt(i);
 				}
 			}
-		}
-
-		public void UpdateOfferList(int p0) {
-			throw new NotImplementedException("people and horses on the farm");
 		}
 
 		/// <summary>
