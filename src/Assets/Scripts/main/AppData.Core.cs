@@ -519,10 +519,6 @@ namespace main
 			throw new NotImplementedException("farm map");
 		}
 
-		public Vector DeserializeHumans(ByteArrayInputStream dis) {
-			throw new NotImplementedException("new game, save and load, money");
-		}
-
 		/// <summary>
 		/// 角の丸い四角の枠(r: 角の大きさ).
 		/// </summary>
@@ -1037,10 +1033,6 @@ namespace main
 			finally {
 				rs.CloseRecordStore();
 			}
-		}
-
-		public void SerializeHumans(ByteArrayOutputStream dos, Vector allHumans) {
-			throw new NotImplementedException("new game, save and load, money");
 		}
 
 		public void SetHighScore(long p0) {

@@ -247,5 +247,33 @@ namespace main
 				chara.offerWeek_ = save_.ints[2];
 			}
 		}
+
+		//------------------------------------------------------------
+		//	セーブ
+		//------------------------------------------------------------
+
+		/// <summary>
+		/// 人を並び順のまま書き出します(建物は住人をこの並びの番号で持つ).
+		/// </summary>
+		public void SerializeHumans(ByteArrayOutputStream dos, Vector allHumans) {
+			StreamUtil.WriteInt(dos, allHumans.Size());
+			for (int i = 0; i < allHumans.Size(); i++) {
+				((Human) allHumans.ElementAt(i)).Serialize(dos);
+			}
+		}
+
+		/// <summary>
+		/// SerializeHumans で書いた人を読みます(建物と馬は後で Human.DeserializeFinal).
+		/// </summary>
+		public Vector DeserializeHumans(ByteArrayInputStream dis) {
+			Vector humans = new Vector();
+			int n = StreamUtil.ReadInt(dis);
+			for (int i = 0; i < n; i++) {
+				Human h = new Human();
+				h.Deserialize(dis);
+				humans.AddElement(h);
+			}
+			return humans;
+		}
 	}
 }

@@ -320,5 +320,137 @@ namespace game
 			}
 			return true;
 		}
+
+		/// <summary>
+		/// 続きから動けるように書き出します. 建物は stockFarm_.buildings_ の、馬は horseData_ の番号(-1: なし).
+		/// </summary>
+		public void Serialize(java.io.OutputStream os) {
+			StreamUtil.WriteInt(os, id_);
+			StreamUtil.WriteInt(os, characterIndex_);
+			StreamUtil.WriteByte(os, type_);
+			StreamUtil.WriteFloat(os, x_);
+			StreamUtil.WriteFloat(os, y_);
+			StreamUtil.WriteInt(os, h_);
+			StreamUtil.WriteByte(os, dir_);
+			StreamUtil.WriteByte(os, state_);
+			StreamUtil.WriteInt(os, flag_);
+			StreamUtil.WriteInt(os, jockey_);
+			StreamUtil.WriteInt(os, reservePartner_);
+			StreamUtil.WriteInt(os, GetBuildingIndex(reserveFacility_));
+			StreamUtil.WriteInt(os, (horse_ == null) ? -1 : apdat_.horseData_.IndexOf(horse_));
+			StreamUtil.WriteInt(os, GetBuildingIndex(visit_));
+			StreamUtil.WriteInt(os, visitSide_);
+			StreamUtil.WriteInt(os, visitFrame_);
+			StreamUtil.WriteInt(os, visitCourseFrame_);
+			StreamUtil.WriteInt(os, GetBuildingIndex(house_));
+			StreamUtil.WriteInt(os, houseRoom_);
+			StreamUtil.WriteInt(os, GetBuildingIndex(towardBuilding_));
+			StreamUtil.WriteInt(os, towardAim_);
+			StreamUtil.WriteInt(os, towardSide_);
+			StreamUtil.WriteInt(os, towardNode_);
+			StreamUtil.WriteInt(os, towardWait_);
+			StreamUtil.WriteInt(os, towardQueueSide_);
+			StreamUtil.WriteInt(os, towardQueueIndex_);
+			StreamUtil.WriteInt(os, towardState_);
+			StreamUtil.WriteInt(os, towardFacilityCount_);
+			StreamUtil.WriteInt(os, exitPoint_);
+			StreamUtil.WriteInt(os, satisfaction_);
+			StreamUtil.WriteBoolean(os, special_);
+			StreamUtil.WriteInt(os, stamina_);
+			StreamUtil.WriteInt(os, powerHealDecimal_);
+			StreamUtil.WriteInt(os, actionWaitFrame_);
+			StreamUtil.WriteInt(os, campCount_);
+			StreamUtil.WriteInt(os, script_.Size());
+			for (int i = 0; i < script_.Size(); i++) {
+				int[] cmd = (int[]) script_.ElementAt(i);
+				StreamUtil.WriteByte(os, cmd.Length);
+				for (int j = 0; j < cmd.Length; j++) {
+					StreamUtil.WriteInt(os, cmd[j]);
+				}
+			}
+			if (type_ == TYPE_CUSTOMER) {
+				StreamUtil.WriteShort(os, visitedChipCount_.Length);
+				for (int i = 0; i < visitedChipCount_.Length; i++) {
+					StreamUtil.WriteInt(os, visitedChipCount_[i]);
+				}
+			}
+			if (type_ == TYPE_BUS) {
+				StreamUtil.WriteShort(os, passengers_.Size());
+				for (int i = 0; i < passengers_.Size(); i++) {
+					StreamUtil.WriteInt(os, ((java.lang.JInteger) passengers_.ElementAt(i)).IntValue());
+				}
+			}
+		}
+
+		private static int GetBuildingIndex(Building b) {
+			if (b == null) {
+				return -1;
+			}
+			return apdat_.stockFarm_.buildings_.IndexOf(b);
+		}
+
+		/// <summary>
+		/// Serialize で書いたものを読みます. 建物と馬は DeserializeFinal で番号から戻します.
+		/// </summary>
+		public void Deserialize(java.io.InputStream stream) {
+			id_ = StreamUtil.ReadInt(stream);
+			characterIndex_ = StreamUtil.ReadInt(stream);
+			type_ = StreamUtil.ReadByte(stream);
+			x_ = StreamUtil.ReadFloat(stream);
+			y_ = StreamUtil.ReadFloat(stream);
+			h_ = StreamUtil.ReadInt(stream);
+			dir_ = StreamUtil.ReadByte(stream);
+			state_ = StreamUtil.ReadByte(stream);
+			flag_ = StreamUtil.ReadInt(stream);
+			jockey_ = StreamUtil.ReadInt(stream);
+			reservePartner_ = StreamUtil.ReadInt(stream);
+			deserializeReserveFacility_ = StreamUtil.ReadInt(stream);
+			deserializeHorse_ = StreamUtil.ReadInt(stream);
+			deserializeVisit_ = StreamUtil.ReadInt(stream);
+			visitSide_ = StreamUtil.ReadInt(stream);
+			visitFrame_ = StreamUtil.ReadInt(stream);
+			visitCourseFrame_ = StreamUtil.ReadInt(stream);
+			deserializeHouse_ = StreamUtil.ReadInt(stream);
+			houseRoom_ = StreamUtil.ReadInt(stream);
+			deserializeToward_ = StreamUtil.ReadInt(stream);
+			towardAim_ = StreamUtil.ReadInt(stream);
+			towardSide_ = StreamUtil.ReadInt(stream);
+			towardNode_ = StreamUtil.ReadInt(stream);
+			towardWait_ = StreamUtil.ReadInt(stream);
+			towardQueueSide_ = StreamUtil.ReadInt(stream);
+			towardQueueIndex_ = StreamUtil.ReadInt(stream);
+			towardState_ = StreamUtil.ReadInt(stream);
+			towardFacilityCount_ = StreamUtil.ReadInt(stream);
+			exitPoint_ = StreamUtil.ReadInt(stream);
+			satisfaction_ = StreamUtil.ReadInt(stream);
+			special_ = StreamUtil.ReadBoolean(stream);
+			stamina_ = StreamUtil.ReadInt(stream);
+			powerHealDecimal_ = StreamUtil.ReadInt(stream);
+			actionWaitFrame_ = StreamUtil.ReadInt(stream);
+			campCount_ = StreamUtil.ReadInt(stream);
+			script_ = new java.util.Vector();
+			int n = StreamUtil.ReadInt(stream);
+			for (int i = 0; i < n; i++) {
+				int[] cmd = new int[StreamUtil.ReadByte(stream)];
+				for (int j = 0; j < cmd.Length; j++) {
+					cmd[j] = StreamUtil.ReadInt(stream);
+				}
+				script_.AddElement(cmd);
+			}
+			if (type_ == TYPE_CUSTOMER) {
+				visitedChipCount_ = new int[StreamUtil.ReadShort(stream)];
+				for (int i = 0; i < visitedChipCount_.Length; i++) {
+					visitedChipCount_[i] = StreamUtil.ReadInt(stream);
+				}
+			}
+			if (type_ == TYPE_BUS) {
+				passengers_ = new java.util.Vector();
+				n = StreamUtil.ReadShort(stream);
+				for (int i = 0; i < n; i++) {
+					passengers_.AddElement(new java.lang.JInteger(StreamUtil.ReadInt(stream)));
+				}
+			}
+			_setup();
+		}
 	}
 }
