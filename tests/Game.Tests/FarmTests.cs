@@ -26,14 +26,52 @@ namespace Game.Tests
 				run.Player.Frames(2);
 			}
 			run.Player.Command("key select");
-			FarmForm farm = AppData.GetInstance().frmFarm_;
 			for (int i = 0; i < 10 && !(run.Top is FarmForm); i++) {
 				run.Player.Frames(10);
 				run.Player.Command("key select");
 			}
-			run.Player.Frames(2);
-			Assert.Same(farm, run.Top);
-			return farm;
+			return run.RunUntil<FarmForm>(2);
+		}
+
+		[Fact]
+		public void ASavedGameContinuesWithItsDateMoneyNameAndMap() {
+			string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+			int[] date;
+			using (GameRun first = new GameRun(dir, false)) {
+				StartNewGame(first);
+				AppData app = AppData.GetInstance();
+				FarmMapChip chip = app.stockFarm_.mapchips_[11][8];
+				chip.InsertUnderStack(chip.GetModelId(), chip.GetFrame(), 0);
+				app.stockFarm_.Build(4, 8, 11, true);
+				app.SubMoney(1234, 1);
+				first.Player.Frames(100);
+				first.Player.Command("soft 1");
+				first.Player.Frames(3);
+				Assert.Contains("ゲームセーブ完了", first.Player.Screen());
+				date = new int[] {app.save_.ints[0], app.save_.ints[1], app.save_.ints[2], app.save_.ints[3]};
+				Assert.NotEqual(AppData.START_WEEK * 86400 / 4, date[2] * 86400 / 4 + date[3] / 4);
+			}
+			using (GameRun second = new GameRun(dir, true)) {
+				second.RunUntil<TitleForm>();
+				foreach (string key in new string[] {"select", "select", "select"}) {
+					second.Player.Command("key " + key);
+					second.Player.Frames(10);
+				}
+				string slots = second.Player.Screen();
+				Assert.Contains(") ほがらか倶楽部", slots);
+				Assert.Contains(") 498,766円", slots);
+				Assert.Contains(")  1年 4月", slots);
+				second.Player.Command("key select");
+				second.RunUntil<FarmForm>();
+				AppData app = AppData.GetInstance();
+				Assert.Equal(date, new int[] {app.save_.ints[0], app.save_.ints[1], app.save_.ints[2], app.save_.ints[3]});
+				Assert.Equal(500000 - 1234, app.save_.lngs[0]);
+				Assert.Equal("ほがらか倶楽部", app.save_.strs[0]);
+				FarmMapChip chip = app.stockFarm_.mapchips_[11][8];
+				Assert.Equal(4, chip.GetModelId());
+				Assert.Equal(60, chip.groundModel_);
+				Assert.Equal(65, app.stockFarm_.mapchips_[10][10].GetModelId());
+			}
 		}
 
 		[Fact]
