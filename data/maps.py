@@ -7,7 +7,7 @@
 import random
 import struct
 
-W, H = 16, 15
+W, H = 16, 16
 LOT = (7, 7, 13, 12)
 GRASS, LOT_GROUND, ROAD, FENCE, GATE, STABLE, OFFICE, TREE = 2, 60, 65, 58, 67, 64, 66, 4
 
