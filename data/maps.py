@@ -9,7 +9,7 @@ import struct
 
 W, H = 16, 16
 LOT = (7, 7, 13, 12)
-GRASS, LOT_GROUND, ROAD, FENCE, GATE, STABLE, OFFICE, TREE = 2, 60, 65, 58, 67, 64, 66, 4
+GRASS, LOT_GROUND, ROAD, FENCE, GATE, MAIN_GATE, STABLE, OFFICE, TREE = 2, 60, 65, 58, 67, 70, 64, 66, 4
 
 random.seed(0)
 ground = [[(GRASS, 0)] * W for _ in range(H)]
@@ -18,14 +18,16 @@ for y in range(LOT[1], LOT[3] + 1):
     for x in range(LOT[0], LOT[2] + 1):
         ground[y][x] = (LOT_GROUND, random.randrange(3))
 for x in range(W):
-    built[14][x].append((ROAD, 2))
+    if x != 10:
+        built[14][x].append((ROAD, 2))
 for y in range(8, 12):
     built[y][10].append((ROAD, 1))
 for y in range(LOT[1], LOT[3] + 1):
     built[y][LOT[0] - 1].append((FENCE, 4))
 for x in range(LOT[0], LOT[2] + 1):
     built[LOT[1] - 1][x].append((FENCE, 3))
-built[13][10].append((GATE, 0))
+built[14][10].append((GATE, 0))
+built[12][11].append((MAIN_GATE, 0))
 built[9][9].append((STABLE, 0))
 built[9][12].append((OFFICE, 0))
 for x, y in ((2, 3), (4, 9), (13, 2), (1, 12)):

@@ -567,7 +567,7 @@ namespace form {
 		            g.DrawString("使用回数", box[WNDRET_BOX_RIGHT] - 10 - 42, y1 + 16, 4);
 		            int value2 = chipModel_.itemUseNum_[itemData2.id_];
 		            g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-		            g.DrawString(LT("{0}", (long) value2), box[WNDRET_BOX_RIGHT] - 10, y1 + 16, 4);
+		            g.DrawString(LT("<0>", (long) value2), box[WNDRET_BOX_RIGHT] - 10, y1 + 16, 4);
 		        }
 		        y1 = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
 		        // 注意文

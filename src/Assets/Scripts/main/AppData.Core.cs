@@ -1151,12 +1151,15 @@ namespace main
 		}
 
 		/// <summary>
-		/// 一番下のフォームの上に開いているサブフォームを全て閉じます.
+		/// 開いているメニュー(メニューのサブフォーム)を全て閉じます. メニューから開いた画面は残ります.
 		/// </summary>
 		public bool RemoveAllMenuForms() {
 			FormManager mgr = FormManager.GetInstance();
-			while (mgr.GetFormsNum() > 1 && mgr.GetTopForm().GetId() == SubForm.FORMID_SUBFORM) {
-				mgr.Pop();
+			for (int i = mgr.GetFormsNum() - 1; i >= 1; i--) {
+				SubForm form = mgr.GetForm(i) as SubForm;
+				if (form != null && form.IsMenu()) {
+					form.Pop();
+				}
 			}
 			return true;
 		}

@@ -247,11 +247,12 @@ namespace game.farm
 		}
 
 		/// <summary>
-		/// 門を入ってすぐの位置.
+		/// 門を入ってすぐの位置: 門(このマスの建物)の奥(−Y)の隣のマスの、道の交わる所.
 		/// </summary>
 		public int[] GetGateImmediate()
 		{
-			return GetRoadPosition(ROAD_ENTER);
+			int top = (building_ == null) ? yi_ : building_.mapchips_[0][0].yi_;
+			return apdat_.stockFarm_.mapchips_[top - 1][xi_].GetRoadPosition(ROAD_POS_NODE);
 		}
 
 		/// <summary>

@@ -556,14 +556,18 @@ namespace game.farm
 			Building b = chip.GetBuilding();
 			if (b != null)
 			{
-				FarmMapChip[][] cells = b.mapchips_;
-				b.DestructEnd();
-				for (int dy = 0; dy < cells.Length; dy++)
+				Vector cells = new Vector();
+				for (int dy = 0; dy < b.mapchips_.Length; dy++)
 				{
-					for (int dx = 0; dx < cells[dy].Length; dx++)
+					for (int dx = 0; dx < b.mapchips_[dy].Length; dx++)
 					{
-						RegistBsp(cells[dy][dx]);
+						cells.AddElement(b.mapchips_[dy][dx]);
 					}
+				}
+				b.DestructEnd();
+				for (int i = 0; i < cells.Size(); i++)
+				{
+					RegistBsp((FarmMapChip) cells.ElementAt(i));
 				}
 			}
 			else
