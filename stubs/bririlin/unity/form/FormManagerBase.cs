@@ -180,6 +180,7 @@ namespace bririlin.unity.form
 
 		// one frame: key state, update of the top form (Init first if it has not run), then drawing
 		public void Execute() {
+			java.lang.JSystem.Advance(1000 / targetFps_);
 			Canvas.GetInstance().NextFrame();
 			if (GetFormsNum() == 0) {
 				return;
