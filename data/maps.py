@@ -9,7 +9,7 @@ import struct
 
 W, H = 16, 16
 LOT = (7, 7, 13, 12)
-GRASS, LOT_GROUND, ROAD, FENCE, GATE, MAIN_GATE, STABLE, OFFICE, TREE = 2, 60, 65, 58, 67, 70, 64, 66, 4
+GRASS, LOT_GROUND, ROAD, FENCE, GATE, MAIN_GATE, STABLE, DORM, OFFICE, WALKER, SHOP, TREE = 2, 60, 65, 58, 67, 70, 64, 61, 66, 84, 10, 4
 
 random.seed(0)
 ground = [[(GRASS, 0)] * W for _ in range(H)]
@@ -20,7 +20,7 @@ for y in range(LOT[1], LOT[3] + 1):
 for x in range(W):
     if x != 10:
         built[14][x].append((ROAD, 2))
-for y in range(8, 12):
+for y in range(7, 12):
     built[y][10].append((ROAD, 1))
 for y in range(LOT[1], LOT[3] + 1):
     built[y][LOT[0] - 1].append((FENCE, 4))
@@ -28,8 +28,11 @@ for x in range(LOT[0], LOT[2] + 1):
     built[LOT[1] - 1][x].append((FENCE, 3))
 built[14][10].append((GATE, 0))
 built[12][11].append((MAIN_GATE, 0))
-built[9][9].append((STABLE, 0))
-built[9][12].append((OFFICE, 0))
+built[8][9].append((STABLE, 0))
+built[10][9].append((DORM, 0))
+built[8][12].append((OFFICE, 0))
+built[10][12].append((WALKER, 0))
+built[12][13].append((SHOP, 0))
 for x, y in ((2, 3), (4, 9), (13, 2), (1, 12)):
     built[y][x].append((TREE, 0))
 

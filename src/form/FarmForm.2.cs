@@ -530,10 +530,10 @@ namespace form
 					int time = apdat_.save_.ints[3];
 					if (year > 1 || (year == 1 && month > 2) || (year == 1 && month == 2 && week == 3 && time + elapse >= 86400))
 					{
-						Push(SubForm.MakeTalkForm(0, LT("おつかれさまでした。<br>ここでLite版は終了となります")));
-						Push(SubForm.MakeTalkForm(0, LT("なお製品版では年数制限なく心ゆくまでゲームが遊べ、色々な馬や仔馬の誕生が楽しめます。")));
-						Push(SubForm.MakeTalkForm(0, LT("このあと正式版のサイトにアクセスすることが出来ます。")));
-						dialog_ = SubForm.MakeTalkForm(0, LT("それではまた会いましょう。"));
+						Push(SubForm.MakeTalkForm(0, LT("おつかれさまでした。<br>ここでLite版は終了となります"), null));
+						Push(SubForm.MakeTalkForm(0, LT("なお製品版では年数制限なく心ゆくまでゲームが遊べ、色々な馬や仔馬の誕生が楽しめます。"), null));
+						Push(SubForm.MakeTalkForm(0, LT("このあと正式版のサイトにアクセスすることが出来ます。"), null));
+						dialog_ = SubForm.MakeTalkForm(0, LT("それではまた会いましょう。"), null);
 						dialog_.dialogId_ = 100;
 						return Push(dialog_);
 					}

@@ -124,7 +124,8 @@ namespace player
 			Frames(1);
 		}
 
-		// the top form, the soft labels, the last dialog and every string of the last presented frame, top to bottom
+		// the top form, the soft labels, the address last opened in the browser, the last dialog and every string of the
+		// last presented frame, top to bottom
 		public string Screen() {
 			FormManagerBase manager = app_.GetFormManager();
 			FormBase top = manager.GetTopForm();
@@ -136,6 +137,9 @@ namespace player
 			sb.Append('\n');
 			string[] labels = Canvas.GetInstance().GetSoftLabels();
 			sb.Append("soft: [").Append(labels[0]).Append("] [").Append(labels[1]).Append("]\n");
+			if (Canvas.GetOpenedUrl() != null) {
+				sb.Append("browser: ").Append(Canvas.GetOpenedUrl()).Append('\n');
+			}
 			if (Dialog.GetLastText() != null) {
 				sb.Append("dialog: ").Append(Dialog.GetLastTitle()).Append(": ").Append(Dialog.GetLastText()).Append('\n');
 			}

@@ -29,37 +29,37 @@ namespace Game.Tests
 				long money = app.save_.lngs[0];
 
 				farm.BuildMode(10, true);
-				Cursor(farm, 12, 11);
+				Cursor(farm, 9, 12);
 				Select(run);
-				Building shop = map.mapchips_[11][12].GetBuilding();
+				Building shop = map.mapchips_[12][9].GetBuilding();
 				Assert.Equal(money -= 50000, app.save_.lngs[0]);
-				Assert.Same(shop, map.mapchips_[10][11].GetBuilding());
+				Assert.Same(shop, map.mapchips_[11][8].GetBuilding());
 				Assert.True(shop.IsConstructing());
-				Assert.Equal(60, map.mapchips_[10][11].groundModel_);
+				Assert.Equal(60, map.mapchips_[11][8].groundModel_);
 				run.Player.Command("soft 2");
 				run.Player.Frames(110);
 				Assert.False(shop.IsConstructing());
 
 				farm.DestructMode();
-				Cursor(farm, 11, 10);
+				Cursor(farm, 8, 11);
 				Select(run);
 				Assert.Equal(money -= 5000, app.save_.lngs[0]);
-				Assert.Null(map.mapchips_[11][12].GetBuilding());
-				Assert.Equal(60, map.mapchips_[10][11].GetModelId());
-				Assert.Equal(-1, map.mapchips_[10][11].groundModel_);
-				Assert.Equal(0, map.modelTable_[10].Size());
+				Assert.Null(map.mapchips_[12][9].GetBuilding());
+				Assert.Equal(60, map.mapchips_[11][8].GetModelId());
+				Assert.Equal(-1, map.mapchips_[11][8].groundModel_);
+				Assert.Equal(-1, map.modelTable_[10].IndexOf(shop));
 
 				app.save_.ints[6] |= 64;
 				farm.ReplaceMode(null);
-				Cursor(farm, 9, 9);
+				Cursor(farm, 9, 8);
 				Select(run);
-				Cursor(farm, 13, 11);
+				Cursor(farm, 9, 12);
 				Select(run);
 				Assert.Equal(money -= 5000, app.save_.lngs[0]);
-				Building stable = map.mapchips_[11][13].GetBuilding();
+				Building stable = map.mapchips_[12][9].GetBuilding();
 				Assert.Equal(64, stable.model_.id_);
-				Assert.Same(stable, map.mapchips_[10][12].GetBuilding());
-				Assert.Equal(60, map.mapchips_[9][9].GetModelId());
+				Assert.Same(stable, map.mapchips_[11][8].GetBuilding());
+				Assert.Equal(60, map.mapchips_[8][9].GetModelId());
 				Assert.Equal(1, map.modelTable_[64].Size());
 				Assert.Equal(app.SearchHorse((data.HorseData) app.horseData_.ElementAt(0)), stable.belongs_[0]);
 			}
@@ -73,26 +73,26 @@ namespace Game.Tests
 				StockFarm map = app.stockFarm_;
 				long money = app.save_.lngs[0];
 				farm.BuildMode(65, true);
-				Cursor(farm, 8, 10);
+				Cursor(farm, 7, 10);
 				Select(run);
-				Cursor(farm, 8, 12);
+				Cursor(farm, 7, 12);
 				run.Player.Frames(1);
 				Assert.Contains(") 150円", run.Player.Screen());
 				Select(run);
 				Assert.Equal(money - 150, app.save_.lngs[0]);
 				for (int yi = 10; yi <= 12; yi++) {
-					Assert.Equal(65, map.mapchips_[yi][8].GetModelId());
-					Assert.Equal(1, map.mapchips_[yi][8].GetFrame());
+					Assert.Equal(65, map.mapchips_[yi][7].GetModelId());
+					Assert.Equal(1, map.mapchips_[yi][7].GetFrame());
 				}
-				Assert.Equal(StockFarm.ROUTE_COST, map.mapchips_[11][8].neighborRouteCost_[FarmMapChip.ROUTE_ROAD][0]);
-				Assert.Equal(-1, map.mapchips_[11][8].neighborRouteCost_[FarmMapChip.ROUTE_ROAD][3]);
+				Assert.Equal(StockFarm.ROUTE_COST, map.mapchips_[11][7].neighborRouteCost_[FarmMapChip.ROUTE_ROAD][0]);
+				Assert.Equal(-1, map.mapchips_[11][7].neighborRouteCost_[FarmMapChip.ROUTE_ROAD][1]);
 
-				Cursor(farm, 7, 11);
+				Cursor(farm, 8, 11);
 				Select(run);
 				Select(run);
-				Assert.Equal(0, map.mapchips_[11][8].GetFrame());
-				Assert.Equal(2, map.mapchips_[11][7].GetFrame());
-				Assert.Equal(StockFarm.ROUTE_COST, map.mapchips_[11][8].neighborRouteCost_[FarmMapChip.ROUTE_ROAD][3]);
+				Assert.Equal(0, map.mapchips_[11][7].GetFrame());
+				Assert.Equal(2, map.mapchips_[11][8].GetFrame());
+				Assert.Equal(StockFarm.ROUTE_COST, map.mapchips_[11][7].neighborRouteCost_[FarmMapChip.ROUTE_ROAD][1]);
 			}
 		}
 
@@ -113,10 +113,10 @@ namespace Game.Tests
 				Assert.Contains(") そこには建てられません", run.Player.Screen());
 				Select(run);
 				app.save_.lngs[0] = 1000;
-				Cursor(farm, 12, 11);
+				Cursor(farm, 9, 12);
 				Select(run);
 				Assert.Contains(") 資金が足りません", run.Player.Screen());
-				Assert.Null(map.mapchips_[11][12].GetBuilding());
+				Assert.Null(map.mapchips_[12][9].GetBuilding());
 				Assert.Equal(1000, app.save_.lngs[0]);
 				Select(run);
 				run.Player.Command("soft 2");

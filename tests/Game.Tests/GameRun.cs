@@ -8,7 +8,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Starts the game the way the player does, with saves in a folder of the test's own (or a given one).
+	// Starts the game the way the player does, with saves in a folder of the test's own (or a given one) and the
+	// game's random numbers seeded, so that each run of a test plays the same.
 	public class GameRun : IDisposable
 	{
 		public readonly player.Program Player = new player.Program();
@@ -23,6 +24,7 @@ namespace Game.Tests
 			ownDir_ = ownDir;
 			Directory.CreateDirectory(SaveDir);
 			Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
+			main.Util.Randomize(1);
 			Player.Start();
 		}
 

@@ -78,9 +78,10 @@ namespace main
 
 		/// <summary>BGMとして鳴らすサウンド番号</summary>
 		public static readonly int[] BGM = {0, 1, 2, 3, 4, 20};
-		/// <summary>上下左右(DIR_UP, DIR_RIGHT, DIR_DOWN, DIR_LEFT)</summary>
-		public static readonly int[][] DIRECT4 = {new int[] {0, -1}, new int[] {1, 0}, new int[] {0, 1}, new int[] {-1, 0}};
-		public static readonly int[][] DIRECT1 = DIRECT4;
+		/// <summary>マスの上下左右(0: -Y, 1: +X, 2: +Y, 3: -X)</summary>
+		public static readonly int[][] DIRECT1 = {new int[] {0, -1}, new int[] {1, 0}, new int[] {0, 1}, new int[] {-1, 0}};
+		/// <summary>DIRECT1 の向きのクォータービューでの向き(Xを2倍すると画面の位置の向き)</summary>
+		public static readonly int[][] DIRECT4 = {new int[] {1, -1}, new int[] {1, 1}, new int[] {-1, 1}, new int[] {-1, -1}};
 		/// <summary>16方向の単位ベクトル</summary>
 		public static readonly float[][] ROTATE16VECTOR = MakeRotate16Vector();
 		/// <summary>疲労ゲージの色(通常、中間、危険)</summary>

@@ -48,10 +48,10 @@ namespace bririlin.unity.math
 			return (x2 - x1) * (x3 - x1) + (y2 - y1) * (y3 - y1);
 		}
 
-		// (p2 - p1) . (p4 - p3), the second pair given as x3, x4, y3, y4
+		// (p2 - p1) . (p3 - p4), the second pair given as x3, x4, y3, y4
 		public static float DotProduct(float x1, float y1, float x2, float y2, float x3, float x4, float y3, float y4)
 		{
-			return (x2 - x1) * (x4 - x3) + (y2 - y1) * (y4 - y3);
+			return (x2 - x1) * (x3 - x4) + (y2 - y1) * (y3 - y4);
 		}
 
 		// 1 when (px, py) is right of the line p1 -> p2 (y axis pointing down), -1 when left, 0 on it

@@ -8,7 +8,8 @@ namespace bririlin.unity.ui
 {
 	public class IApplication : UnityEngine.MonoBehaviour
 	{
-		private const string PACKAGE_NAME = "game";
+		// the Lite edition's package: the full version's name with one more letter, which the store links drop
+		private const string PACKAGE_NAME = "jp.example.horsefarml";
 		private static IApplication current_;
 		private int[] viewport_ = new int[2];
 		private int orientation_ = -1;
@@ -23,12 +24,13 @@ namespace bririlin.unity.ui
 			current_ = app;
 		}
 
-		// host hook (Unity's start): OnCreate once
+		// host hook (Unity's start): OnCreate once; a new process has opened no browser yet
 		public void Start() {
 			if (created_) {
 				return;
 			}
 			created_ = true;
+			Canvas.OpenBrowser(null);
 			OnCreate();
 		}
 

@@ -10,11 +10,6 @@ namespace game
 {
 	public partial class Human
 	{
-		/// <summary>騎乗を終えて降りるところ</summary>
-		public const int STATE_RIDE_OFF = 11;
-		/// <summary>帰る準備</summary>
-		public const int STATE_CHECK_OUT = 12;
-
 		/// <summary>
 		/// (x, y)へ向かう1フレーム分の移動量を vx_, vy_ に入れます(speed 0 以下は普段の速さ).
 		/// 着いたら位置をそこに合わせて true.

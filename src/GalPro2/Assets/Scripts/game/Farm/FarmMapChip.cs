@@ -231,11 +231,11 @@ namespace game.farm
 		}
 
 		/// <summary>
-		/// center なら真ん中、でなければ道の交わる所の位置.
+		/// 道を通る人の通り道の位置(道の交わる所).
 		/// </summary>
-		public int[] GetRoadPosition(bool center)
+		public int[] GetRoadPosition(bool lane)
 		{
-			return GetRoadPosition(center ? ROAD_ENTER : ROAD_POS_NODE);
+			return GetRoadPosition(ROAD_POS_NODE);
 		}
 
 		/// <summary>

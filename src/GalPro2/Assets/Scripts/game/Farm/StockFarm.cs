@@ -327,12 +327,12 @@ namespace game.farm
 		}
 
 		/// <summary>
-		/// マスの方向 dir(AppData.DIRECT4)の隣のマス(地図の外なら null).
+		/// マスの方向 dir(AppData.DIRECT1)の隣のマス(地図の外なら null).
 		/// </summary>
 		public FarmMapChip GetNeighbor(FarmMapChip mc, int dir)
 		{
-			int xi = mc.xi_ + main.AppData.DIRECT4[dir][0];
-			int yi = mc.yi_ + main.AppData.DIRECT4[dir][1];
+			int xi = mc.xi_ + main.AppData.DIRECT1[dir][0];
+			int yi = mc.yi_ + main.AppData.DIRECT1[dir][1];
 			return CheckDataRange(xi, yi) ? mapchips_[yi][xi] : null;
 		}
 
@@ -839,7 +839,7 @@ namespace game.farm
 					{
 						continue;
 					}
-					RouteNode next = map[node.y_ + main.AppData.DIRECT4[d][1]][node.x_ + main.AppData.DIRECT4[d][0]];
+					RouteNode next = map[node.y_ + main.AppData.DIRECT1[d][1]][node.x_ + main.AppData.DIRECT1[d][0]];
 					if (node.cost_ + cost < next.cost_)
 					{
 						next.cost_ = node.cost_ + cost;
