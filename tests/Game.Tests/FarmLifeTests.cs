@@ -31,6 +31,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AHorseTrainsAtItsPlannedFacilityInWorkingHours() {
+			using (GameRun run = new GameRun()) {
+				FarmTests.StartNewGame(run);
+				AppData app = AppData.GetInstance();
+				HorseData horse = (HorseData) app.horseData_.ElementAt(0);
+				Building walker = (Building) app.stockFarm_.modelTable_[84].FirstElement();
+				horse.trainingPlan_[0] = horse.trainingPlan_[1] = 84;
+				int[] before = (int[]) horse.status_.Clone();
+				int i = 0;
+				for (; i < 3000 && (app.SearchHorse(horse) == null || app.SearchHorse(horse).visit_ != walker); i++) {
+					run.Player.Frames(1);
+				}
+				Assert.InRange(app.GetHour(), 4, 17);
+				for (; i < 3000 && app.SearchHorse(horse).visit_ == walker; i++) {
+					run.Player.Frames(1);
+				}
+				Assert.True(horse.status_[HorseData.STATUS_STAMINA] > before[HorseData.STATUS_STAMINA]);
+			}
+		}
+
+		[Fact]
 		public void AVisitorPaysTheShopsFeeOnce() {
 			using (GameRun run = new GameRun()) {
 				FarmTests.StartNewGame(run);
