@@ -41,11 +41,11 @@ namespace Game.Tests
 				int[] before = (int[]) horse.status_.Clone();
 				int i = 0;
 				for (; i < 3000 && (app.SearchHorse(horse) == null || app.SearchHorse(horse).visit_ != walker); i++) {
-					run.Player.Frames(1);
+					run.FrameReading();
 				}
 				Assert.InRange(app.GetHour(), 4, 17);
 				for (; i < 3000 && app.SearchHorse(horse).visit_ == walker; i++) {
-					run.Player.Frames(1);
+					run.FrameReading();
 				}
 				Assert.True(horse.status_[HorseData.STATUS_STAMINA] > before[HorseData.STATUS_STAMINA]);
 			}
@@ -70,7 +70,8 @@ namespace Game.Tests
 					run.Player.Frames(1);
 					if (app.save_.lngs[0] != money) {
 						if (visitor.visit_ == shop) {
-							Assert.Equal(money + fee, app.save_.lngs[0]);
+							// the fee, or half as much again from a visitor specially pleased
+							Assert.Equal(money + visitor.GetVisitCharge(shop), app.save_.lngs[0]);
 							payments++;
 						}
 						money = app.save_.lngs[0];
@@ -90,7 +91,7 @@ namespace Game.Tests
 				Assert.Equal(-1, app.sysSave_.ints[8 + slot]);
 				int month = app.save_.ints[1];
 				for (int i = 0; i < 4000 && app.save_.ints[1] == month; i++) {
-					run.Player.Frames(1);
+					run.FrameReading();
 				}
 				run.Player.Frames(1);
 				int date = app.save_.ints[0] * 10000 + app.save_.ints[1] * 100 + app.save_.ints[2];

@@ -18,7 +18,7 @@ namespace Game.Tests
 			return run.RunUntil<SubForm>();
 		}
 
-		// ... -> ｹﾞｰﾑをｽﾀｰﾄする -> the farm, with the opening talk closed
+		// ... -> ｹﾞｰﾑをｽﾀｰﾄする -> the farm, with the opening talk and the first horse's talk closed
 		public static FarmForm StartNewGame(GameRun run) {
 			OpenNewGameScreen(run);
 			for (int i = 0; i < 3; i++) {
@@ -26,7 +26,7 @@ namespace Game.Tests
 				run.Player.Frames(2);
 			}
 			run.Player.Command("key select");
-			for (int i = 0; i < 10 && !(run.Top is FarmForm); i++) {
+			for (int i = 0; i < 10 && !(run.Top is FarmForm && AppData.GetInstance().CheckAlreadyEvent(135)); i++) {
 				run.Player.Frames(10);
 				run.Player.Command("key select");
 			}

@@ -41,6 +41,15 @@ namespace Game.Tests
 			return (T)Top;
 		}
 
+		// runs a frame; a talk, event message or news page that the farm's events open is read through with select
+		public void FrameReading() {
+			FormBase top = Top;
+			if (top is SubForm && (((SubForm)top).type_ == SubForm.TYPE_TALK || ((SubForm)top).type_ == SubForm.TYPE_EVENT || ((SubForm)top).type_ == SubForm.TYPE_NEWS)) {
+				Player.Command("key select");
+			}
+			Player.Frames(1);
+		}
+
 		// the app ends, as when the player closes it
 		public void Dispose() {
 			FormManager.GetInstance().RemoveAllForms();
