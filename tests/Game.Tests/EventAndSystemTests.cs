@@ -8,6 +8,20 @@ namespace Game.Tests
 	// The farm's events showing the tables' talks, news and event messages; popups; the system menu.
 	public class EventAndSystemTests
 	{
+		// on the farm: ﾒﾆｭｰ -> ｼｽﾃﾑ (the last item), then moves in the system menu and opens the item
+		private static void OpenSystemItem(GameRun run, string key, int times) {
+			foreach (string c in new string[] {"soft 2", "key up", "key select"}) {
+				run.Player.Command(c);
+				run.Player.Frames(3);
+			}
+			for (int i = 0; i < times; i++) {
+				run.Player.Command("key " + key);
+				run.Player.Frames(3);
+			}
+			run.Player.Command("key select");
+			run.Player.Frames(3);
+		}
+
 		[Fact]
 		public void TheFirstMonthsShowTheRideTalkTheRaceNewsAndTheMorningMessage() {
 			using (GameRun run = new GameRun()) {
@@ -75,6 +89,73 @@ namespace Game.Tests
 				run.Player.Frames(2);
 				Assert.InRange(app.save_.lngs[0] - money, 100000, 101000);
 				Assert.Contains("臨時収入", run.Player.Screen());
+			}
+		}
+
+		[Fact]
+		public void SettingsChangedInTheSystemMenuAreKeptAfterARestart() {
+			string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+			using (GameRun first = new GameRun(dir, false)) {
+				FarmTests.StartNewGame(first);
+				OpenSystemItem(first, "down", 1);
+				Assert.Equal(SubForm.TYPE_CONFIG, ((SubForm) first.Top).type_);
+				foreach (string key in new string[] {"down", "down", "down", "right", "down", "right", "right"}) {
+					first.Player.Command("key " + key);
+					first.Player.Frames(3);
+				}
+				first.Player.Command("soft 2");
+				first.Player.Frames(3);
+				Assert.IsType<FarmForm>(first.Top);
+			}
+			using (GameRun second = new GameRun(dir, true)) {
+				FarmTests.StartNewGame(second);
+				Assert.Equal(new int[] {4, 5}, new int[] {AppData.GetInstance().sysSave_.ints[3], AppData.GetInstance().sysSave_.ints[4]});
+				OpenSystemItem(second, "down", 1);
+				string screen = second.Player.Screen();
+				Assert.Contains(") BGM\n", screen);
+				Assert.Contains(") 4\n", screen);
+				Assert.Contains(") 5\n", screen);
+			}
+		}
+
+		[Fact]
+		public void HowToPlayTurnsTheManualsPagesAndCloses() {
+			using (GameRun run = new GameRun()) {
+				FarmTests.StartNewGame(run);
+				OpenSystemItem(run, "down", 2);
+				string first = run.Player.Screen();
+				Assert.Contains("遊び方 1/4", first);
+				Assert.Contains("牧場を育てて", first);
+				run.Player.Command("key right");
+				run.Player.Frames(2);
+				Assert.Contains("遊び方 2/4", run.Player.Screen());
+				run.Player.Command("key left");
+				run.Player.Frames(2);
+				run.Player.Command("key left");
+				run.Player.Frames(2);
+				Assert.Contains("G1牧場ｽﾃｰｸｽ", run.Player.Screen());
+				run.Player.Command("soft 2");
+				run.Player.Frames(2);
+				Assert.IsType<FarmForm>(run.Top);
+			}
+		}
+
+		[Fact]
+		public void QuitAsksFirstThenYesEndsTheApp() {
+			using (GameRun run = new GameRun()) {
+				FarmTests.StartNewGame(run);
+				OpenSystemItem(run, "up", 1);
+				Assert.Contains("ゲームを終了します", run.Player.Screen());
+				run.Player.Command("key select");
+				run.Player.Frames(3);
+				Assert.Equal(SubForm.TYPE_SYSTEM_MENU, ((SubForm) run.Top).type_);
+				run.Player.Command("key select");
+				run.Player.Frames(3);
+				run.Player.Command("key left");
+				run.Player.Frames(3);
+				run.Player.Command("key select");
+				run.Player.Frames(3);
+				Assert.Null(run.Top);
 			}
 		}
 	}
