@@ -90,10 +90,13 @@ namespace main
 
 		/// <summary>
 		/// 馬を描画します. 馬のスプライトの画像番号 0 は頭、1 は体で、馬の塗り情報のパーツを重ねます.
-		/// 騎手(rider, -1: なし)がいれば鞍付きで、上に騎手を描画します. direction -1 は左右反転.
+		/// 騎手(rider, -1: なし)がいれば鞍付きで、上に騎手を描画します. direction -1 は左右反転. 馬が無い(血統表の不明な祖先)なら描きません.
 		/// </summary>
 		public void DrawHorse(Graphics g, int x, int y, HorseData horse, int motion, int frame, int rider, int direction)
 		{
+			if (horse == null) {
+				return;
+			}
 			int[][] paint = (rider == -1) ? horse.paintNormal_ : horse.paintMount_;
 			int[][] sprites = resHorse_.seb[motion].GetSprites(frame);
 			for (int i = 0; i < sprites.Length; i++) {
