@@ -1529,8 +1529,8 @@ namespace form
 							}
 							else if (type_ == TYPE_HORSE_SALE)
 							{
-								target.ChangeState(4);
 								apdat_.AddMoney(target.GetSalePrice(), 5);
+								target.ChangeState(4);
 								list1_ = Util.ArrayRemove(list1_, page_);
 								int pattern = Util.Random(3);
 								apdat_.save_.ints[9] = target.id_;
