@@ -43,13 +43,15 @@ namespace Game.Tests
 			return run.Top is SubForm && ((SubForm) run.Top).type_ == type;
 		}
 
-		// runs frames until the top form is a SubForm of the type (at most max frames; talks on the way are read on), and one
+		// runs frames until the top form is a SubForm of the type (at most max frames; talks, events and news on the way are read on), and one
 		// more to start it
 		private static SubForm RunUntilType(GameRun run, int type, int max) {
 			for (int i = 0; i < max && !TopIs(run, type); i++) {
-				run.Player.Frames(1);
-				if (type != SubForm.TYPE_TALK && TopIs(run, SubForm.TYPE_TALK) && i % 20 == 19) {
-					run.Player.Command("key select");
+				if (type == SubForm.TYPE_TALK) {
+					run.Player.Frames(1);
+				}
+				else {
+					run.FrameReading();
 				}
 			}
 			Assert.True(TopIs(run, type), "not open: SubForm:" + type + ", top " + run.Top);
