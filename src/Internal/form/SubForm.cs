@@ -556,7 +556,7 @@ public partial class SubForm : MyFormBase
 			}
 			y = GetBoxFooterY(drawn[WNDRET_BOX_BOTTOM]);
 			int sv = apdat_.GetResearchNowCount();
-			sv = apdat_.save_.ints[52] - sv;
+			sv = apdat_.save_.ints[65] - sv;
 			g.SetColor(Graphics.GetColorOfRGB(55, 100, 200));
 			if (sv == 0) {
 				g.DrawString("これ以上は同時に研究出来ません", 120, y, 2);
@@ -943,16 +943,16 @@ public partial class SubForm : MyFormBase
 					g.SetColor(sc1);
 					g.DrawString(LF("10,,+1"), "優勝競走", drawn[WNDRET_BOX_LEFT] + 10, y);
 					g.SetColor(30, 30, 30);
-					g.DrawString(LF("10,,+1"), LT("<0><1>", mes1), 120, y, 4);
+					g.DrawString(LF("10,,+1"), LT("<0><1>", mes1 + "\t種"), 120, y, 4);
 					g.SetColor(sc1);
 					g.DrawString(LF("10,,+1"), "血統", 120 + 20, y);
 					g.SetColor(30, 30, 30);
-					g.DrawString(LF("10,,+1"), LT("<0><1>", sys), drawn[WNDRET_BOX_RIGHT] - 10, y, 4);
+					g.DrawString(LF("10,,+1"), LT("<0><1>", sys + "\t種"), drawn[WNDRET_BOX_RIGHT] - 10, y, 4);
 					y += 18;
 					g.SetColor(sc1);
 					g.DrawString(LF("10,,+1"), "三冠達成", drawn[WNDRET_BOX_LEFT] + 10, y);
 					g.SetColor(30, 30, 30);
-					g.DrawString(LF("10,,+1"), LT("<0><1>", mes2), 120, y, 4);
+					g.DrawString(LF("10,,+1"), LT("<0><1>", mes2 + "\t回"), 120, y, 4);
 					g.SetColor(sc1);
 					g.DrawString(LF("10,,+1"), "来客", 120 + 20, y);
 					g.SetColor(30, 30, 30);
