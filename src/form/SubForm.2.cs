@@ -1589,7 +1589,7 @@ namespace form
 							haveNum = apdat_.chipModels_[itemData3.purchaseScript_[0][1]].haveNum_;
 						}
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(LT("", (long)haveNum), (float)(array24[WNDRET_BOX_RIGHT] - 10), (float)(num155 + 16), 4);
+						g.DrawString(LT("<0>個", (long)haveNum), (float)(array24[WNDRET_BOX_RIGHT] - 10), (float)(num155 + 16), 4);
 					}
 				}
 				num154 = array24[WNDRET_BOX_LEFT] + 5;
