@@ -42,10 +42,10 @@ namespace Game.Tests
 			Choose(run, item);
 		}
 
-		// runs frames until the condition holds (at most max)
+		// runs frames until the condition holds (at most max; talks, events and news on the way are read on)
 		private static void RunUntil(GameRun run, Func<bool> condition, int max) {
 			for (int i = 0; i < max && !condition(); i++) {
-				run.Player.Frames(1);
+				run.FrameReading();
 			}
 			Assert.True(condition());
 		}

@@ -174,7 +174,7 @@ namespace Game.Tests
 				Assert.Contains(") " + foal.name_, run.Player.Screen());
 				Keys(run, "soft 2", "soft 2", "soft 2");
 
-				RunUntilType(run, SubForm.TYPE_FOAL_GROWTH, 6000);
+				RunUntilType(run, SubForm.TYPE_FOAL_GROWTH, 9000);
 				for (int i = 0; i < 40 && !TopIs(run, SubForm.TYPE_FOAL_GROWTH_STATUS); i++) {
 					run.Player.Frames(20);
 					Keys(run, "key select");
