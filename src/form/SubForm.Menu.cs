@@ -380,7 +380,7 @@ namespace form
 			} else {
 				text += "\t" + LT("かなり疲れています<br>無理をさせると故障しますよ");
 			}
-			return Push(MakeTalkForm(0, text, null));
+			return Push(MakeTalkForm(0, bririlin.unity.util.StringUtil.Split(text, "\t"), null));
 		}
 
 		//===================================================================================================
