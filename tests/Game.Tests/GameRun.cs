@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using bririlin.unity.form;
+using bririlin.unity.ui;
 using form;
+using main;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -48,6 +50,36 @@ namespace Game.Tests
 				Player.Command("key select");
 			}
 			Player.Frames(1);
+		}
+
+		// keys as the player presses them, a few frames apart
+		public void Keys(params string[] keys) {
+			foreach (string key in keys) {
+				Player.Command(key);
+				Player.Frames(3);
+			}
+		}
+
+		private static bool Selected(string label) {
+			foreach (Graphics.DrawnString s in FormManager.GetInstance().GetGraphics().GetShownStrings()) {
+				if (s.text == label && s.color == AppData.COLOR_SELECT_TEXT) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		// opens the farm menu (ﾒﾆｭｰ), then moves the cursor of the open menus down to each item in turn (drawn in the
+		// selection colour) and selects it
+		public void Choose(params string[] labels) {
+			Keys("soft 2");
+			foreach (string label in labels) {
+				for (int i = 0; i < 10 && !Selected(label); i++) {
+					Keys("key down");
+				}
+				Assert.True(Selected(label), "no menu item " + label);
+				Keys("key select");
+			}
 		}
 
 		// the app ends, as when the player closes it

@@ -9,24 +9,17 @@ namespace Game.Tests
 	// reinforcement, and the training plan, keyed as the player does.
 	public class HorseCommandTests
 	{
-		private static void Keys(GameRun run, params string[] keys) {
-			foreach (string key in keys) {
-				run.Player.Command(key);
-				run.Player.Frames(3);
-			}
-		}
-
 		// a new game's farm -> ﾒﾆｭｰ -> うま -> 調教する, on the farm's first horse
 		private static HorseData OpenHorseCommand(GameRun run) {
 			FarmTests.StartNewGame(run);
-			Keys(run, "soft 2", "key down", "key down", "key select", "key select");
+			run.Keys("soft 2", "key down", "key down", "key select", "key select");
 			Assert.Equal(SubForm.TYPE_HORSE_COMMAND, ((SubForm) run.Top).type_);
 			return (HorseData) AppData.GetInstance().horseData_.ElementAt(0);
 		}
 
 		// 特別調教を行う -> the first training (坂路ダッシュ, 3,000円) and its animation; returns the screen with the gains
 		private static string Train(GameRun run) {
-			Keys(run, "key select", "key select");
+			run.Keys("key select", "key select");
 			run.Player.Frames(90);
 			string result = run.Player.Screen();
 			run.Player.Frames(40);
@@ -41,7 +34,7 @@ namespace Game.Tests
 				int[] before = (int[]) horse.status_.Clone();
 				string result = Train(run);
 				int stamina = horse.status_[HorseData.STATUS_STAMINA];
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.Equal(500000 - 3000, app.save_.lngs[0]);
 				Assert.Equal(before[HorseData.STATUS_ENERGY] - 10, horse.status_[HorseData.STATUS_ENERGY]);
 				Assert.Equal(before[HorseData.STATUS_FATIGUE] + 10, horse.status_[HorseData.STATUS_FATIGUE]);
@@ -52,10 +45,10 @@ namespace Game.Tests
 
 				ItemData carrot = app.itemData_[0];
 				int stock = carrot.stock_;
-				Keys(run, "soft 2", "key down", "key down", "key select", "key select");
+				run.Keys("soft 2", "key down", "key down", "key select", "key select");
 				run.Player.Frames(130);
 				Assert.Contains(") にんじん", run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.Equal(stock - 1, carrot.stock_);
 				Assert.Equal(1, horse.itemUseNum_[carrot.id_]);
 				Assert.Equal(before[HorseData.STATUS_CONDITION] + 10, horse.status_[HorseData.STATUS_CONDITION]);
@@ -71,17 +64,17 @@ namespace Game.Tests
 				horse.AddStatus(HorseData.STATUS_FATIGUE, horse.GetStatusMax(HorseData.STATUS_FATIGUE));
 				run.Player.Frames(2);
 				for (int i = 0; i < 5 && !(run.Top is FarmForm); i++) {
-					Keys(run, "key select");
+					run.Keys("key select");
 				}
-				Keys(run, "soft 2", "key down", "key down", "key select", "key select");
+				run.Keys("soft 2", "key down", "key down", "key select", "key select");
 				Assert.Contains(") 診察を受ける", run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				run.Player.Frames(40);
 				string page = run.Player.Screen();
 				Assert.Contains(") マイ馬は", page);
 				Assert.Contains(") 消耗しています", page);
 				Assert.DoesNotContain("完治まで", page);
-				Keys(run, "key select");
+				run.Keys("key select");
 				run.Player.Frames(40);
 				Assert.Contains(") 完治まで あと100%です", run.Player.Screen());
 			}
@@ -91,12 +84,12 @@ namespace Game.Tests
 		public void ABannedHorseNameIsRefusedWithTheGamesMessage() {
 			using (GameRun run = new GameRun()) {
 				HorseData horse = OpenHorseCommand(run);
-				Keys(run, "soft 1");
+				run.Keys("soft 1");
 				Assert.Contains("soft: [名前]", run.Player.Screen());
-				Keys(run, "soft 1", "text 死ね");
+				run.Keys("soft 1", "text 死ね");
 				Assert.Contains(") 不可使用禁用词，请重试", run.Player.Screen());
 				Assert.Equal("マイ馬", horse.name_);
-				Keys(run, "key select", "soft 1", "text 青風", "soft 2");
+				run.Keys("key select", "soft 1", "text 青風", "soft 2");
 				Assert.Equal("青風", horse.name_);
 				Assert.Contains(") 青風 (2歳)", run.Player.Screen());
 			}
@@ -108,12 +101,12 @@ namespace Game.Tests
 				HorseData horse = OpenHorseCommand(run);
 				AppData app = AppData.GetInstance();
 				app.save_.lngs[0] = 2999;
-				Keys(run, "key select", "key select");
+				run.Keys("key select", "key select");
 				Assert.Contains(") お金が足りません", run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				app.save_.lngs[0] = 500000;
 				horse.status_[HorseData.STATUS_ENERGY] = 9;
-				Keys(run, "key select");
+				run.Keys("key select");
 				run.Player.Frames(150);
 				Assert.Equal(0, ((SubForm) run.Top).value3_);
 				Assert.Equal(500000, app.save_.lngs[0]);
@@ -128,12 +121,12 @@ namespace Game.Tests
 				OpenHorseCommand(run);
 				AppData app = AppData.GetInstance();
 				Assert.Contains(") 完了", Train(run));
-				Keys(run, "key select", "soft 2");
+				run.Keys("key select", "soft 2");
 				Assert.Contains(") 完了", Train(run));
-				Keys(run, "key select", "soft 2");
+				run.Keys("key select", "soft 2");
 				Assert.Equal(2, app.save_.ints[40]);
 				Assert.Contains(") 大成功!!", Train(run));
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.Equal(0, app.save_.ints[40]);
 				Assert.Equal(3, app.save_.ints[39]);
 			}
@@ -142,16 +135,16 @@ namespace Game.Tests
 		// 技能を習得 -> the first empty slot -> the learnable skill at the given row -> the try with the given stake,
 		// rolled with the game's random numbers seeded anew
 		private static void TrySkill(GameRun run, int row, int medals, int seed) {
-			Keys(run, "key down", "key select", "key down", "key select");
+			run.Keys("key down", "key select", "key down", "key select");
 			for (int i = 0; i < row; i++) {
-				Keys(run, "key down");
+				run.Keys("key down");
 			}
-			Keys(run, "key select");
+			run.Keys("key select");
 			for (int i = 0; i < medals; i++) {
-				Keys(run, "key right");
+				run.Keys("key right");
 			}
 			Util.Randomize(seed);
-			Keys(run, "key select");
+			run.Keys("key select");
 			run.Player.Frames(200);
 		}
 
@@ -165,12 +158,12 @@ namespace Game.Tests
 				Assert.Contains(") 習得出来ました!!", run.Player.Screen());
 				Assert.Equal(500000 - 10000, app.save_.lngs[0]);
 				Assert.Equal(7, app.save_.ints[17]);
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.Equal(1, horse.freeAbilities_[0]);
 				Assert.Contains(") 瞬発+", run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.Contains(") 忘れさせます", run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.Equal(-1, horse.freeAbilities_[0]);
 			}
 		}
@@ -187,7 +180,7 @@ namespace Game.Tests
 				Assert.Contains(") 習得出来ませんでした…", run.Player.Screen());
 				Assert.Equal(500000 - 30000, app.save_.lngs[0]);
 				Assert.Equal(0, app.save_.ints[17]);
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.Equal(-1, horse.freeAbilities_[0]);
 				Assert.Equal(1, horse.abilityFailedBonus_);
 				int gained = 0;
@@ -206,34 +199,27 @@ namespace Game.Tests
 				FarmTests.StartNewGame(run);
 				AppData app = AppData.GetInstance();
 				// ｿﾌﾄｸﾘｰﾑ屋 (お店) by the road, where visitors give medals
-				Keys(run, "soft 2", "key select", "key left", "key left", "key down", "key select");
+				run.Keys("soft 2", "key select", "key left", "key left", "key down", "key select");
 				run.Player.Frames(30);
-				Keys(run, "key select", "key left 20", "key down 8", "key select", "soft 2");
+				run.Keys("key select", "key left 20", "key down 8", "key select", "soft 2");
 				Assert.Equal(85, app.stockFarm_.mapchips_[12][9].GetModelId());
 				for (int i = 0; i < 6000 && app.save_.ints[17] < 10; i++) {
-					run.Player.Frames(1);
+					run.FrameReading();
 				}
 				int medals = app.save_.ints[17];
-				Keys(run, "soft 2");
-				for (int i = app.Check(2048) ? 2 : 1; i > 0; i--) {
-					Keys(run, "key down");
-				}
-				Keys(run, "key select", "key down");
-				if (app.Check(128)) {
-					Keys(run, "key down");
-				}
-				Keys(run, "key select", "key select");
+				run.Choose("行動", "技能強化");
+				run.Keys("key select");
 				Assert.Contains(") 馬メダルを10枚使い、", run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.Equal(medals - 10, app.save_.ints[17]);
 				Assert.Equal(0, app.save_.ints[42]);
 				Assert.Equal(1, app.abilityData_[0].level_);
 				for (int i = 0; i < 900 && !(run.Top is SubForm form && form.type_ == SubForm.TYPE_REINFORCE_ABILITY_END); i++) {
-					run.Player.Frames(1);
+					run.FrameReading();
 				}
 				run.Player.Frames(80);
 				Assert.Contains(") 技能がLv2になりました", run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.Equal(2, app.abilityData_[0].level_);
 				Assert.Equal(-1, app.save_.ints[42]);
 			}
@@ -243,12 +229,12 @@ namespace Game.Tests
 		public void TheTrainingPlanIsSetAndShownWhenReopened() {
 			using (GameRun run = new GameRun()) {
 				HorseData horse = OpenHorseCommand(run);
-				Keys(run, "key down", "key down", "key down", "key select");
-				Keys(run, "key select", "key select", "key right", "key select", "key right", "key select");
-				Keys(run, "key right", "key select", "key select");
+				run.Keys("key down", "key down", "key down", "key select");
+				run.Keys("key select", "key select", "key right", "key select", "key right", "key select");
+				run.Keys("key right", "key select", "key select");
 				Assert.Equal(new int[] {52, 53}, horse.trainingPlan_);
 				Assert.Equal(0, horse.trainer_);
-				Keys(run, "soft 2", "soft 2", "soft 2", "key select", "key select", "key down", "key down", "key down", "key select");
+				run.Keys("soft 2", "soft 2", "soft 2", "key select", "key select", "key down", "key down", "key down", "key select");
 				string screen = run.Player.Screen();
 				Assert.Contains(") 芝コース", screen);
 				Assert.Contains(") ダートコース", screen);

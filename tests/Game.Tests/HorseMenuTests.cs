@@ -9,36 +9,6 @@ namespace Game.Tests
 	// The horse menus: buying, breeding, selling and retiring, the horse lists and info pages, keyed as the player does.
 	public class HorseMenuTests
 	{
-		// keys as the player presses them, a few frames apart
-		private static void Keys(GameRun run, params string[] keys) {
-			foreach (string key in keys) {
-				run.Player.Command(key);
-				run.Player.Frames(3);
-			}
-		}
-
-		private static bool Selected(string label) {
-			foreach (Graphics.DrawnString s in FormManager.GetInstance().GetGraphics().GetShownStrings()) {
-				if (s.text == label && s.color == AppData.COLOR_SELECT_TEXT) {
-					return true;
-				}
-			}
-			return false;
-		}
-
-		// moves the cursor of the open menus down to each item in turn (drawn in the selection colour) and selects it;
-		// "ﾒﾆｭｰ" opens the farm menu first
-		private static void Choose(GameRun run, params string[] labels) {
-			Keys(run, "soft 2");
-			foreach (string label in labels) {
-				for (int i = 0; i < 10 && !Selected(label); i++) {
-					Keys(run, "key down");
-				}
-				Assert.True(Selected(label), "no menu item " + label);
-				Keys(run, "key select");
-			}
-		}
-
 		private static bool TopIs(GameRun run, int type) {
 			return run.Top is SubForm && ((SubForm) run.Top).type_ == type;
 		}
@@ -66,15 +36,15 @@ namespace Game.Tests
 			for (int i = 0; i < 20 && TopIs(run, SubForm.TYPE_TALK); i++) {
 				run.Player.Frames(20);
 				shown += run.Player.Screen();
-				Keys(run, "key select");
+				run.Keys("key select");
 			}
 			return shown;
 		}
 
 		// うま -> 購入する -> the first bloodline -> はい; the search ends in the candidate list
 		private static SubForm SearchHorses(GameRun run) {
-			Choose(run, "うま", "購入する");
-			Keys(run, "key select", "key select");
+			run.Choose("うま", "購入する");
+			run.Keys("key select", "key select");
 			return RunUntilType(run, SubForm.TYPE_HORSEBUYLIST, 400);
 		}
 
@@ -82,9 +52,9 @@ namespace Game.Tests
 		private static HorseData BuyFirstCandidate(GameRun run) {
 			SubForm list = SearchHorses(run);
 			HorseData horse = (HorseData) AppData.GetInstance().horseData_.ElementAt(list.list1_[0]);
-			Keys(run, "key select", "key select");
+			run.Keys("key select", "key select");
 			run.Player.Frames(30);
-			Keys(run, "key select", "soft 2", "soft 2", "key select");
+			run.Keys("key select", "soft 2", "soft 2", "key select");
 			Assert.Contains("種付けと引退が", ReadTalk(run));
 			return horse;
 		}
@@ -99,14 +69,14 @@ namespace Game.Tests
 				Assert.Contains(") サクラ系", run.Player.Screen());
 				HorseData horse = (HorseData) app.horseData_.ElementAt(list.list1_[0]);
 				Assert.Equal(HorseData.STATE_FINDED, horse.state_);
-				Keys(run, "key select", "key select");
+				run.Keys("key select", "key select");
 				run.Player.Frames(30);
 				Assert.Contains(horse.name_ + "を", run.Player.Screen());
 				Assert.Equal(HorseData.STATE_OWN, horse.state_);
 				Assert.Equal(money - horse.price_, app.save_.lngs[0]);
-				Keys(run, "key select", "soft 2", "soft 2", "key select");
+				run.Keys("key select", "soft 2", "soft 2", "key select");
 				ReadTalk(run);
-				Choose(run, "牧場", "所有馬");
+				run.Choose("牧場", "所有馬");
 				Assert.True(TopIs(run, 43));
 				Assert.Contains(") " + horse.name_, run.Player.Screen());
 			}
@@ -121,21 +91,21 @@ namespace Game.Tests
 				Assert.Equal(3, list.list1_.Length);
 				HorseData horse = (HorseData) app.horseData_.ElementAt(list.list1_[0]);
 				app.save_.lngs[0] = horse.price_ - 1;
-				Keys(run, "key select", "key select");
+				run.Keys("key select", "key select");
 				Assert.Contains(") お金が足りません", run.Player.Screen());
 				Assert.Equal(HorseData.STATE_FINDED, horse.state_);
 				Assert.Equal(horse.price_ - 1, app.save_.lngs[0]);
 				app.save_.lngs[0] = 2000000;
-				Keys(run, "key select");
+				run.Keys("key select");
 				for (int i = 0; i < 3; i++) {
-					Keys(run, "key select");
+					run.Keys("key select");
 					run.Player.Frames(30);
-					Keys(run, "key select");
+					run.Keys("key select");
 				}
 				Assert.Equal(0, app.GetStableSpace());
 				ReadTalk(run);
 				long money = app.save_.lngs[0];
-				Choose(run, "うま", "購入する");
+				run.Choose("うま", "購入する");
 				Assert.Contains("厩舎に空きがありません", ReadTalk(run));
 				Assert.Equal(money, app.save_.lngs[0]);
 			}
@@ -151,39 +121,39 @@ namespace Game.Tests
 				Assert.True(app.Check(256));
 				HorseData sire = (HorseData) app.horseData_.ElementAt(0);
 				long money = app.save_.lngs[0];
-				Choose(run, "行動", "種付け");
-				Keys(run, "key select", "key select", "key select", "key select");
+				run.Choose("行動", "種付け");
+				run.Keys("key select", "key select", "key select", "key select");
 				Assert.True(TopIs(run, SubForm.TYPE_MATE_START));
 				Assert.Equal(money - app.bloodData_[0].fee_, app.save_.lngs[0]);
 				Assert.True(sire.mating_);
 				Assert.Null(app.SearchHorse(sire));
 				run.Player.Frames(30);
-				Keys(run, "key select");
+				run.Keys("key select");
 
 				int horses = app.horseData_.Size();
 				RunUntilType(run, SubForm.TYPE_BIRTH_FOAL, 6000);
 				run.Player.Frames(30);
 				Assert.Contains(") 仔馬が誕生しました!!", run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				run.Player.Frames(50);
 				HorseData foal = (HorseData) app.horseData_.ElementAt(horses);
 				Assert.True(foal.foal_);
 				Assert.Same(sire, foal.GetParent());
 				Assert.False(sire.mating_);
-				Choose(run, "牧場", "所有馬");
+				run.Choose("牧場", "所有馬");
 				Assert.Contains(") " + foal.name_, run.Player.Screen());
-				Keys(run, "soft 2", "soft 2", "soft 2");
+				run.Keys("soft 2", "soft 2", "soft 2");
 
 				RunUntilType(run, SubForm.TYPE_FOAL_GROWTH, 9000);
 				for (int i = 0; i < 40 && !TopIs(run, SubForm.TYPE_FOAL_GROWTH_STATUS); i++) {
 					run.Player.Frames(20);
-					Keys(run, "key select");
+					run.Keys("key select");
 				}
 				for (int i = 0; i < 200 && !run.Player.Screen().Contains(") 完了"); i++) {
 					run.Player.Frames(1);
 				}
 				Assert.Contains(") " + foal.name_, run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.False(foal.foal_);
 				Assert.Equal(HorseData.STATE_OWN, foal.state_);
 				Assert.True(run.Top is FarmForm, run.Player.Screen());
@@ -199,26 +169,26 @@ namespace Game.Tests
 				HorseData sire = (HorseData) app.horseData_.ElementAt(0);
 				int fee = app.bloodData_[0].fee_;
 				app.save_.lngs[0] = fee - 1;
-				Choose(run, "行動", "種付け");
-				Keys(run, "key select", "key select", "key select");
+				run.Choose("行動", "種付け");
+				run.Keys("key select", "key select", "key select");
 				Assert.Contains(") お金が足りません", run.Player.Screen());
 				Assert.False(sire.mating_);
 				Assert.Equal(fee - 1, app.save_.lngs[0]);
 				app.save_.lngs[0] = fee;
-				Keys(run, "key select", "key select", "key select");
+				run.Keys("key select", "key select", "key select");
 				Assert.True(sire.mating_);
 				Assert.Equal(0, app.save_.lngs[0]);
 				run.Player.Frames(30);
-				Keys(run, "key select");
+				run.Keys("key select");
 
-				Choose(run, "行動", "種付中止");
-				Keys(run, "key select");
+				run.Choose("行動", "種付中止");
+				run.Keys("key select");
 				Assert.Contains(") 牧場へ戻します", run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.False(sire.mating_);
 				Assert.Equal(0, app.mateTask_.Size());
 				Assert.Equal(0, app.save_.lngs[0]);
-				Keys(run, "soft 2");
+				run.Keys("soft 2");
 				for (int i = 0; i < 100 && app.SearchHorse(sire) == null; i++) {
 					run.Player.Frames(1);
 				}
@@ -234,18 +204,18 @@ namespace Game.Tests
 				HorseData bought = BuyFirstCandidate(run);
 				HorseData mine = (HorseData) app.horseData_.ElementAt(0);
 				long money = app.save_.lngs[0];
-				Choose(run, "うま", "売却する");
-				Keys(run, "key right", "key select");
+				run.Choose("うま", "売却する");
+				run.Keys("key right", "key select");
 				Assert.Contains(") " + AppData.CommaSeparate(bought.GetSalePrice()) + "円で売却します", run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.Equal(HorseData.STATE_LOST, bought.state_);
 				Assert.Equal(money + bought.price_ * 75 / 100 / 10 * 10, app.save_.lngs[0]);
-				Keys(run, "soft 2");
+				run.Keys("soft 2");
 
-				Choose(run, "うま", "引退");
-				Keys(run, "key select");
+				run.Choose("うま", "引退");
+				run.Keys("key select");
 				Assert.Contains(") 競走から引退させます", run.Player.Screen());
-				Keys(run, "key select");
+				run.Keys("key select");
 				Assert.Equal(HorseData.STATE_RETIRE, mine.state_);
 				Assert.IsType<FarmForm>(run.Top);
 			}
@@ -257,19 +227,19 @@ namespace Game.Tests
 				FarmTests.StartNewGame(run);
 				AppData app = AppData.GetInstance();
 				HorseData bought = BuyFirstCandidate(run);
-				Choose(run, "行動", "種付け");
-				Keys(run, "key select", "key select", "key select", "key select", "key select");
+				run.Choose("行動", "種付け");
+				run.Keys("key select", "key select", "key select", "key select", "key select");
 				run.Player.Frames(30);
-				Keys(run, "key select");
-				Choose(run, "うま", "引退");
-				Keys(run, "key right", "key select", "key select", "soft 2");
+				run.Keys("key select");
+				run.Choose("うま", "引退");
+				run.Keys("key right", "key select", "key select", "soft 2");
 				Assert.Equal(HorseData.STATE_RETIRE, bought.state_);
 
 				long money = app.save_.lngs[0];
-				Choose(run, "うま", "売却する");
-				Keys(run, "key select");
+				run.Choose("うま", "売却する");
+				run.Keys("key select");
 				Assert.Contains(") 売却出来ません", run.Player.Screen());
-				Keys(run, "key select", "key right", "key select", "key select");
+				run.Keys("key select", "key right", "key select", "key select");
 				Assert.Equal(HorseData.STATE_LOST, bought.state_);
 				Assert.Equal(money + bought.price_ * 50 / 100 / 10 * 10, app.save_.lngs[0]);
 				Assert.Equal(HorseData.STATE_OWN, ((HorseData) app.horseData_.ElementAt(0)).state_);
@@ -281,22 +251,22 @@ namespace Game.Tests
 			using (GameRun run = new GameRun()) {
 				FarmTests.StartNewGame(run);
 				HorseData bought = BuyFirstCandidate(run);
-				Choose(run, "牧場", "所有馬");
+				run.Choose("牧場", "所有馬");
 				string list = run.Player.Screen();
 				Assert.True(list.IndexOf(") マイ馬") < list.IndexOf(") " + bought.name_));
-				Keys(run, "soft 1", "key select", "soft 2");
+				run.Keys("soft 1", "key select", "soft 2");
 				list = run.Player.Screen();
 				Assert.True(TopIs(run, 43));
 				Assert.True(list.IndexOf(") " + bought.name_) < list.IndexOf(") マイ馬"));
-				Keys(run, "key right");
+				run.Keys("key right");
 				Assert.Contains(") ｽﾀﾐﾅ", run.Player.Screen());
-				Keys(run, "key left", "key select");
+				run.Keys("key left", "key select");
 				Assert.True(TopIs(run, 39));
 				string[] pages = {") 疲労度", ") 根性", ") 遺伝因子", ") 成績"};
 				foreach (string page in pages) {
 					Assert.Contains(") " + bought.name_, run.Player.Screen());
 					Assert.Contains(page, run.Player.Screen());
-					Keys(run, "key down");
+					run.Keys("key down");
 				}
 			}
 		}
