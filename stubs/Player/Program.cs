@@ -1,5 +1,5 @@
 // Stand-in for the Unity player: creates main.Main as Unity's scene would, runs its start and then its frames, and
-// reads one command a line from standard input (see README.md): wait, key, soft, tap, drag, text, screen, quit.
+// reads one command a line from standard input (see README.md): wait, key, soft, tap, drag, text, screen, suspend, quit.
 using System;
 using System.Collections.Generic;
 using bririlin.common.cfg;
@@ -72,6 +72,11 @@ namespace player
 				break;
 			case "screen":
 				Console.Write(Screen());
+				break;
+			case "suspend":
+				// the app goes to the background and comes back, as on the home key
+				app_.OnApplicationPause(true);
+				app_.OnApplicationPause(false);
 				break;
 			case "quit":
 				return false;

@@ -1,8 +1,10 @@
 // Stand-in for the vendor framework's application base: the current app, its screen (equal to the viewport), the
-// Unity entry points Start and Update that drive the On* hooks, and termination, which the host reads.
+// Unity entry points Start and Update that drive the On* hooks and the game's service (BririlinBase.instance_: its
+// Update every frame, SaveAll on suspend, Finish at the end), and termination, which the host reads.
 using System;
 using bririlin.unity.form;
 using bririlin.unity.surface;
+using bririlin.unity.system;
 
 namespace bririlin.unity.ui
 {
@@ -34,8 +36,8 @@ namespace bririlin.unity.ui
 			OnCreate();
 		}
 
-		// host hook (one Unity frame): lays out the surfaces when the screen changed, then OnUpdate and OnDraw;
-		// when no form is left the app terminates
+		// host hook (one Unity frame): lays out the surfaces when the screen changed, runs the service, then OnUpdate
+		// and OnDraw; when no form is left the app terminates
 		public void Update() {
 			if (terminated_) {
 				return;
@@ -43,6 +45,9 @@ namespace bririlin.unity.ui
 			SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
 			if (surfaces != null) {
 				surfaces.CheckScreenRotation(false);
+			}
+			if (BririlinBase.instance_ != null) {
+				BririlinBase.instance_.Update();
 			}
 			OnUpdate();
 			OnDraw();
@@ -59,6 +64,9 @@ namespace bririlin.unity.ui
 				if (manager != null) {
 					manager.Pause();
 				}
+				if (BririlinBase.instance_ != null) {
+					BririlinBase.instance_.SaveAll();
+				}
 				OnSuspend();
 			} else {
 				if (manager != null) {
@@ -73,6 +81,9 @@ namespace bririlin.unity.ui
 				return;
 			}
 			terminated_ = true;
+			if (BririlinBase.instance_ != null) {
+				BririlinBase.instance_.Finish();
+			}
 			OnDestroy();
 		}
 
