@@ -1,4 +1,5 @@
-using System;
+// Stand-in for the line-up screen (the maker's other apps): there is nothing to show here, so it closes at once.
+// The service waits while it is open.
 using form;
 
 namespace system.lineup
@@ -8,8 +9,9 @@ namespace system.lineup
 		public LineupForm(int mode) : base(10) {
 		}
 
-		public override bool Init() {
-			throw new NotImplementedException("other forms and services");
+		public override bool Update() {
+			base.Update();
+			return Pop();
 		}
 	}
 }
