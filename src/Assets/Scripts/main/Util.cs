@@ -156,10 +156,10 @@ namespace main
 		}
 
 		/// <summary>
-		/// 0～length-1 の乱数.
+		/// 0～length-1 の乱数(length が負なら length+1～0).
 		/// </summary>
 		public static int Random(int length) {
-			return random_.Next(length);
+			return (length < 0) ? -random_.Next(-length) : random_.Next(length);
 		}
 
 		/// <summary>
