@@ -843,8 +843,21 @@ namespace main
 			return new int[][] {TransormIsometricView(tx1, ty2), TransormIsometricView(tx2, ty1)};
 		}
 
+		/// <summary>
+		/// 3点の三角形の傍接円 {中心x, 中心z, 半径}. mode: 接する辺(点 mode と次の点を結ぶ辺、残りの2辺は延長に接する).
+		/// </summary>
 		public static float[] GetEscribedCircle(float x0, float z0, float x1, float z1, float x2, float z2, int mode) {
-			throw new NotImplementedException("race day and the race");
+			float[] xs = {x0, x1, x2};
+			float[] zs = {z0, z1, z2};
+			// 向かいの点は負の重み(辺の長さ)
+			float[] w = new float[3];
+			for (int i = 0; i < 3; i++) {
+				w[i] = FastMath.Sqrt((xs[(i + 1) % 3] - xs[(i + 2) % 3]) * (xs[(i + 1) % 3] - xs[(i + 2) % 3]) + (zs[(i + 1) % 3] - zs[(i + 2) % 3]) * (zs[(i + 1) % 3] - zs[(i + 2) % 3]));
+			}
+			w[(mode + 2) % 3] = -w[(mode + 2) % 3];
+			float sum = w[0] + w[1] + w[2];
+			float area = FastMath.Abs((x1 - x0) * (z2 - z0) - (z1 - z0) * (x2 - x0)) / 2;
+			return new float[] {(w[0] * x0 + w[1] * x1 + w[2] * x2) / sum, (w[0] * z0 + w[1] * z1 + w[2] * z2) / sum, area * 2 / sum};
 		}
 
 		/// <summary>
@@ -873,8 +886,17 @@ namespace main
 			return MyFormBase.LT("通信に失敗しました。(<0>)", JString.ValueOf(Http.GetErrorCode()));
 		}
 
+		/// <summary>
+		/// 3点の三角形の内接円 {中心x, 中心z, 半径}.
+		/// </summary>
 		public static float[] GetInscribedCircle(float x0, float z0, float x1, float z1, float x2, float z2) {
-			throw new NotImplementedException("race day and the race");
+			// 各点の重みは向かいの辺の長さ
+			float a = FastMath.Sqrt((x1 - x2) * (x1 - x2) + (z1 - z2) * (z1 - z2));
+			float b = FastMath.Sqrt((x2 - x0) * (x2 - x0) + (z2 - z0) * (z2 - z0));
+			float c = FastMath.Sqrt((x0 - x1) * (x0 - x1) + (z0 - z1) * (z0 - z1));
+			float sum = a + b + c;
+			float area = FastMath.Abs((x1 - x0) * (z2 - z0) - (z1 - z0) * (x2 - x0)) / 2;
+			return new float[] {(a * x0 + b * x1 + c * x2) / sum, (a * z0 + b * z1 + c * z2) / sum, area * 2 / sum};
 		}
 
 
