@@ -1,5 +1,6 @@
 using System;
 using bririlin.unity.m3d4.util3d;
+using bririlin.unity.math;
 using bririlin.unity.util;
 using main;
 using data;
@@ -32,8 +33,22 @@ namespace game
 			vy_ = dy * speed / len;
 			return false;
 		}
+		/// <summary>
+		/// コーナー情報を取得(入口は手前の直線のライン inLine(0: コーナーの内側, 100: 外側)を走って来た場合).
+		/// </summary>
 		public static CornerInfo GetCornerInfo(int cornerSection, float x, float y, float clipLine, float inLine, float outLine, CornerInfo info, int cornerCount, float maxRadius) {
-			throw new NotImplementedException("race day and the race");
+			RaceTrack track = apdat_.raceTrack_;
+			RaceTrack.StraightNode nodeIn = (RaceTrack.StraightNode) track.course_[(cornerSection - 1 + track.course_.Length) % track.course_.Length];
+			Vector3D[] side = nodeIn.inside_;
+			float line = nodeIn.width_ * AppData.Clamp(inLine, 0f, 100f) / 100;
+			if (((RaceTrack.CornerNode) track.course_[cornerSection]).CheckReverse()) {
+				side = nodeIn.outside_;
+				line = -line;
+			}
+			// 直線の始まりから走って来る
+			float inX = side[0].GetX() + nodeIn.normal_.GetX() * line;
+			float inY = side[0].GetZ() + nodeIn.normal_.GetZ() * line;
+			return GetCornerInfo(cornerSection, x, y, inX, inY, nodeIn.vector_.GetX(), nodeIn.vector_.GetZ(), clipLine, outLine, info, cornerCount, maxRadius);
 		}
 
 		/// <summary>
@@ -209,14 +224,112 @@ namespace game
 		public float GetMoveSpeed() {
 			return DEFAULT_SPEED;
 		}
+		/// <summary>
+		/// (x, y) の走っているライン {内側の線からの距離, 直線の幅に対する割合(0: 内側, 100: 外側)}.
+		/// </summary>
 		public float[] GetMovingLine(int thisSection, float x, float y) {
-			throw new NotImplementedException("race day and the race");
+			RaceTrack.StraightNode node = GetStraightNode(thisSection, x, y);
+			Vector3D cross = BririlinMath.GetCrossLine(node.inside_[0].GetX(), node.inside_[0].GetZ(), node.inside_[1].GetX(), node.inside_[1].GetZ(), x, y, x + node.normal_.GetX(), y + node.normal_.GetZ());
+			getMovingLine_tmp[0] = BririlinMath.DotProduct(node.normal_.GetX(), node.normal_.GetZ(), x - cross.GetX(), y - cross.GetZ());
+			getMovingLine_tmp[1] = getMovingLine_tmp[0] * 100 / node.width_;
+			return getMovingLine_tmp;
 		}
+		/// <summary>
+		/// (x, y) のある直線. 区間の近くから順に、内側と外側の線に囲まれた中にあるものを探します.
+		/// 見つからなければ区間の直線(コーナーなら切り替え線 clipVec_ の手前か先の直線).
+		/// </summary>
 		public static RaceTrack.StraightNode GetStraightNode(int thisSection, float x, float y) {
-			throw new NotImplementedException("race day and the race");
+			RaceTrack.CourseNode[] course = apdat_.raceTrack_.course_;
+			int section = thisSection;
+			if (course[section].GetTypeA() == RaceTrack.CourseNode.TYPE_CORNER) {
+				RaceTrack.CornerNode corner = (RaceTrack.CornerNode) course[section];
+				bool before = BririlinMath.DotProduct(corner.clipVec_.GetX(), corner.clipVec_.GetZ(), x - corner.innerPoint_.GetX(), y - corner.innerPoint_.GetZ()) < 0;
+				section = (section + (before ? -1 : 1) + course.Length) % course.Length;
+			}
+			// 0, +1, -1, +2, -2, ... 本先の直線
+			for (int k = 0; k < course.Length / 2; k++) {
+				int step = (k + 1) / 2 * ((k % 2 == 1) ? 1 : -1);
+				RaceTrack.StraightNode node = (RaceTrack.StraightNode) course[(section + step * 2 + course.Length * 2) % course.Length];
+				Vector3D[] quad = {node.inside_[0], node.inside_[1], node.outside_[1], node.outside_[0]};
+				if (BririlinMath.IsContainPoint(quad, (int) x, (int) y)) {
+					return node;
+				}
+			}
+			return (RaceTrack.StraightNode) course[section];
 		}
+		/// <summary>
+		/// コーナーを回るルートを今の位置と向きから作り直します:
+		/// 入口(円に接する所)までまっすぐ、円に沿って出口まで回り、出口で次の区間へ.
+		/// </summary>
 		public void RemakeRouteInCorner() {
-			throw new NotImplementedException("race day and the race");
+			route_.RemoveAllElements();
+			AddCornerRoute();
+		}
+
+		private void AddCornerRoute() {
+			RaceTrack track = apdat_.raceTrack_;
+			int section = GetThisSection();
+			RaceTrack.StraightNode nodeIn = (RaceTrack.StraightNode) track.course_[(section - 1 + track.course_.Length) % track.course_.Length];
+			RaceTrack.StraightNode nodeOut = (RaceTrack.StraightNode) track.course_[targetSection_];
+			float vx = (float) nvx_;
+			float vy = (float) nvy_;
+			if (vx == 0 && vy == 0) {
+				vx = nodeIn.vector_.GetX();
+				vy = nodeIn.vector_.GetZ();
+			}
+			float line = GetCornerLine(section);
+			// 今のラインのまま回り、内側へ CLIPLINE_OFFSET だけ切り込む
+			CornerInfo info = GetCornerInfo(section, x_, y_, x_ - vx * nodeIn.length_, y_ - vy * nodeIn.length_, vx, vy, line - CLIPLINE_OFFSET, AppData.ClampMin(line, 20f), null, 1, float.MaxValue);
+			RaceRouteNode exit = new RaceRouteNode();
+			exit.flag_ = RaceRouteNode.FLAG_SECTION;
+			exit.vec_[0] = nodeOut.vector_.GetX();
+			exit.vec_[1] = nodeOut.vector_.GetZ();
+			if (info.ng_) {
+				// 曲がらなくていい: ラインを保って出口の線まで
+				exit.flag_ |= RaceRouteNode.FLAG_MOVE | RaceRouteNode.FLAG_LINEMOVE;
+				exit.line_ = float.NaN;
+				RaceTrack.CornerNode corner = (RaceTrack.CornerNode) track.course_[section];
+				exit.pos_[0] = corner.innerPoint_.GetX();
+				exit.pos_[1] = corner.innerPoint_.GetZ();
+				route_.AddElement(exit);
+				return;
+			}
+			float radius = info.circle_[2];
+			float speed = CalcSpeed(radius, GetSteering());
+			if (BririlinMath.DotProduct(vx, vy, info.enter_[0] - x_, info.enter_[1] - y_) > 1) {
+				RaceRouteNode enter = new RaceRouteNode();
+				enter.flag_ = RaceRouteNode.FLAG_MOVE | RaceRouteNode.FLAG_SPEED;
+				enter.speed_ = speed;
+				enter.pos_[0] = info.enter_[0];
+				enter.pos_[1] = info.enter_[1];
+				enter.vec_[0] = vx;
+				enter.vec_[1] = vy;
+				route_.AddElement(enter);
+			}
+			else {
+				// 入口を過ぎていれば今の距離で回る
+				radius = FastMath.Sqrt((x_ - info.circle_[0]) * (x_ - info.circle_[0]) + (y_ - info.circle_[1]) * (y_ - info.circle_[1]));
+			}
+			exit.flag_ |= RaceRouteNode.FLAG_MOVE | RaceRouteNode.FLAG_CIRCLE | RaceRouteNode.FLAG_SPEED;
+			exit.speed_ = speed;
+			exit.circleCenter_ = new float[] {info.circle_[0], info.circle_[1]};
+			exit.circleRadius_ = radius;
+			// 画面で時計回り(右へ曲がる)なら 1
+			exit.circleDirect_ = (vx * nodeOut.vector_.GetZ() - vy * nodeOut.vector_.GetX() > 0) ? 1 : -1;
+			exit.pos_[0] = info.exit_[0];
+			exit.pos_[1] = info.exit_[1];
+			route_.AddElement(exit);
+		}
+
+		/// <summary>
+		/// コーナーの内側から数えた今のライン(0-100).
+		/// </summary>
+		private float GetCornerLine(int cornerSection) {
+			float line = AppData.Clamp(movingLine_, 0f, 100f);
+			if (((RaceTrack.CornerNode) apdat_.raceTrack_.course_[cornerSection]).CheckReverse()) {
+				line = 100 - line;
+			}
+			return line;
 		}
 		/// <summary>
 		/// フキダシ(resCom_ seb30 のコマ id)を time フレームの間出します.
@@ -236,8 +349,37 @@ namespace game
 			fukidashiTime_ = 0;
 			fukidashiDelay_ = delay;
 		}
-		public void SetTargetSection(int p0) {
-			throw new NotImplementedException("race day and the race");
+		/// <summary>
+		/// 向かう区間を決めてルートを足します(通過中のノードは残す).
+		/// コーナーへ向かう直線: ラインを保ち、コーナーの入口の少し手前で次の区間へ. 直線へ向かう: コーナーを回るルート.
+		/// </summary>
+		public void SetTargetSection(int section) {
+			RaceTrack track = apdat_.raceTrack_;
+			targetSection_ = section;
+			if (track.course_[section].GetTypeA() != RaceTrack.CourseNode.TYPE_CORNER) {
+				AddCornerRoute();
+				return;
+			}
+			RaceTrack.CornerNode corner = (RaceTrack.CornerNode) track.course_[section];
+			RaceTrack.StraightNode straight = (RaceTrack.StraightNode) track.course_[(section - 1 + track.course_.Length) % track.course_.Length];
+			RaceRouteNode node = new RaceRouteNode();
+			node.flag_ = RaceRouteNode.FLAG_MOVE | RaceRouteNode.FLAG_LINEMOVE | RaceRouteNode.FLAG_SECTION;
+			node.line_ = float.NaN;
+			node.vec_[0] = straight.vector_.GetX();
+			node.vec_[1] = straight.vector_.GetZ();
+			Vector3D point = corner.CheckReverse() ? corner.outerPoint_ : corner.innerPoint_;
+			node.pos_[0] = point.GetX();
+			node.pos_[1] = point.GetZ();
+			float line = GetCornerLine(section);
+			CornerInfo info = GetCornerInfo(section, float.NaN, float.NaN, line - CLIPLINE_OFFSET, line, AppData.ClampMin(line, 20f), null, 1, float.NaN);
+			if (!info.ng_) {
+				// 入口の手前で速さを落とし始める
+				node.flag_ |= RaceRouteNode.FLAG_SPEED;
+				node.speed_ = CalcSpeed(info.circle_[2], GetSteering());
+				node.pos_[0] = info.enter_[0] - node.vec_[0] * HORSE_HEIGHT;
+				node.pos_[1] = info.enter_[1] - node.vec_[1] * HORSE_HEIGHT;
+			}
+			route_.AddElement(node);
 		}
 
 		/// <summary>
