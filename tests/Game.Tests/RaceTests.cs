@@ -212,7 +212,7 @@ namespace Game.Tests
 				RaceTrack track = AppData.GetInstance().raceTrack_;
 				RaceTrack.StraightNode before = (RaceTrack.StraightNode) track.course_[0];
 				RaceTrack.StraightNode after = (RaceTrack.StraightNode) track.course_[2];
-				Human.CornerInfo info = Human.GetCornerInfo(1, float.NaN, float.NaN, 45, 50, 50, null, 1, float.NaN);
+				Human.CornerInfo info = Human.GetCornerInfo(1, float.NaN, float.NaN, 50, 45, 50, null, 1, float.NaN);
 				Assert.False(info.ng_);
 				float r = info.circle_[2];
 				float line = before.width_ / 2;

@@ -36,7 +36,7 @@ namespace game
 		/// <summary>
 		/// コーナー情報を取得(入口は手前の直線のライン inLine(0: コーナーの内側, 100: 外側)を走って来た場合).
 		/// </summary>
-		public static CornerInfo GetCornerInfo(int cornerSection, float x, float y, float clipLine, float inLine, float outLine, CornerInfo info, int cornerCount, float maxRadius) {
+		public static CornerInfo GetCornerInfo(int cornerSection, float x, float y, float inLine, float clipLine, float outLine, CornerInfo info, int cornerCount, float maxRadius) {
 			RaceTrack track = apdat_.raceTrack_;
 			RaceTrack.StraightNode nodeIn = (RaceTrack.StraightNode) track.course_[(cornerSection - 1 + track.course_.Length) % track.course_.Length];
 			Vector3D[] side = nodeIn.inside_;
@@ -371,7 +371,7 @@ namespace game
 			node.pos_[0] = point.GetX();
 			node.pos_[1] = point.GetZ();
 			float line = GetCornerLine(section);
-			CornerInfo info = GetCornerInfo(section, float.NaN, float.NaN, line - CLIPLINE_OFFSET, line, AppData.ClampMin(line, 20f), null, 1, float.NaN);
+			CornerInfo info = GetCornerInfo(section, float.NaN, float.NaN, line, line - CLIPLINE_OFFSET, AppData.ClampMin(line, 20f), null, 1, float.NaN);
 			if (!info.ng_) {
 				// 入口の手前で速さを落とし始める
 				node.flag_ |= RaceRouteNode.FLAG_SPEED;
