@@ -82,6 +82,27 @@ namespace Game.Tests
 			}
 		}
 
+		// whether the top form is a SubForm of the type
+		public bool TopIs(int type) {
+			return Top is SubForm && ((SubForm) Top).type_ == type;
+		}
+
+		// runs frames until the top form is a SubForm of the type (at most max frames; talks, events and news on the way
+		// are read on), and one more to start it
+		public SubForm RunUntilType(int type, int max) {
+			for (int i = 0; i < max && !TopIs(type); i++) {
+				if (type == SubForm.TYPE_TALK) {
+					Player.Frames(1);
+				}
+				else {
+					FrameReading();
+				}
+			}
+			Assert.True(TopIs(type), "not open: SubForm:" + type + ", top " + Top);
+			Player.Frames(1);
+			return (SubForm) Top;
+		}
+
 		// the app ends, as when the player closes it
 		public void Dispose() {
 			FormManager.GetInstance().RemoveAllForms();

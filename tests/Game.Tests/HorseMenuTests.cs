@@ -9,31 +9,11 @@ namespace Game.Tests
 	// The horse menus: buying, breeding, selling and retiring, the horse lists and info pages, keyed as the player does.
 	public class HorseMenuTests
 	{
-		private static bool TopIs(GameRun run, int type) {
-			return run.Top is SubForm && ((SubForm) run.Top).type_ == type;
-		}
-
-		// runs frames until the top form is a SubForm of the type (at most max frames; talks, events and news on the way are read on), and one
-		// more to start it
-		private static SubForm RunUntilType(GameRun run, int type, int max) {
-			for (int i = 0; i < max && !TopIs(run, type); i++) {
-				if (type == SubForm.TYPE_TALK) {
-					run.Player.Frames(1);
-				}
-				else {
-					run.FrameReading();
-				}
-			}
-			Assert.True(TopIs(run, type), "not open: SubForm:" + type + ", top " + run.Top);
-			run.Player.Frames(1);
-			return (SubForm) run.Top;
-		}
-
 		// waits for a talk and reads it to its end; returns what it showed
 		private static string ReadTalk(GameRun run) {
-			RunUntilType(run, SubForm.TYPE_TALK, 200);
+			run.RunUntilType(SubForm.TYPE_TALK, 200);
 			string shown = "";
-			for (int i = 0; i < 20 && TopIs(run, SubForm.TYPE_TALK); i++) {
+			for (int i = 0; i < 20 && run.TopIs(SubForm.TYPE_TALK); i++) {
 				run.Player.Frames(20);
 				shown += run.Player.Screen();
 				run.Keys("key select");
@@ -45,7 +25,7 @@ namespace Game.Tests
 		private static SubForm SearchHorses(GameRun run) {
 			run.Choose("うま", "購入する");
 			run.Keys("key select", "key select");
-			return RunUntilType(run, SubForm.TYPE_HORSEBUYLIST, 400);
+			return run.RunUntilType(SubForm.TYPE_HORSEBUYLIST, 400);
 		}
 
 		// buys the first candidate of the list and leaves the list: the second horse unlocks breeding with a talk
@@ -77,7 +57,7 @@ namespace Game.Tests
 				run.Keys("key select", "soft 2", "soft 2", "key select");
 				ReadTalk(run);
 				run.Choose("牧場", "所有馬");
-				Assert.True(TopIs(run, 43));
+				Assert.True(run.TopIs(43));
 				Assert.Contains(") " + horse.name_, run.Player.Screen());
 			}
 		}
@@ -123,7 +103,7 @@ namespace Game.Tests
 				long money = app.save_.lngs[0];
 				run.Choose("行動", "種付け");
 				run.Keys("key select", "key select", "key select", "key select");
-				Assert.True(TopIs(run, SubForm.TYPE_MATE_START));
+				Assert.True(run.TopIs(SubForm.TYPE_MATE_START));
 				Assert.Equal(money - app.bloodData_[0].fee_, app.save_.lngs[0]);
 				Assert.True(sire.mating_);
 				Assert.Null(app.SearchHorse(sire));
@@ -131,7 +111,7 @@ namespace Game.Tests
 				run.Keys("key select");
 
 				int horses = app.horseData_.Size();
-				RunUntilType(run, SubForm.TYPE_BIRTH_FOAL, 6000);
+				run.RunUntilType(SubForm.TYPE_BIRTH_FOAL, 6000);
 				run.Player.Frames(30);
 				Assert.Contains(") 仔馬が誕生しました!!", run.Player.Screen());
 				run.Keys("key select");
@@ -144,8 +124,8 @@ namespace Game.Tests
 				Assert.Contains(") " + foal.name_, run.Player.Screen());
 				run.Keys("soft 2", "soft 2", "soft 2");
 
-				RunUntilType(run, SubForm.TYPE_FOAL_GROWTH, 9000);
-				for (int i = 0; i < 40 && !TopIs(run, SubForm.TYPE_FOAL_GROWTH_STATUS); i++) {
+				run.RunUntilType(SubForm.TYPE_FOAL_GROWTH, 9000);
+				for (int i = 0; i < 40 && !run.TopIs(SubForm.TYPE_FOAL_GROWTH_STATUS); i++) {
 					run.Player.Frames(20);
 					run.Keys("key select");
 				}
@@ -256,12 +236,12 @@ namespace Game.Tests
 				Assert.True(list.IndexOf(") マイ馬") < list.IndexOf(") " + bought.name_));
 				run.Keys("soft 1", "key select", "soft 2");
 				list = run.Player.Screen();
-				Assert.True(TopIs(run, 43));
+				Assert.True(run.TopIs(43));
 				Assert.True(list.IndexOf(") " + bought.name_) < list.IndexOf(") マイ馬"));
 				run.Keys("key right");
 				Assert.Contains(") ｽﾀﾐﾅ", run.Player.Screen());
 				run.Keys("key left", "key select");
-				Assert.True(TopIs(run, 39));
+				Assert.True(run.TopIs(39));
 				string[] pages = {") 疲労度", ") 根性", ") 遺伝因子", ") 成績"};
 				foreach (string page in pages) {
 					Assert.Contains(") " + bought.name_, run.Player.Screen());

@@ -11,19 +11,6 @@ namespace Game.Tests
 	// records and the farm's processing after a race, keyed as the player does.
 	public class RaceEntryTests
 	{
-		private static bool TopIs(GameRun run, int type) {
-			return run.Top is SubForm && ((SubForm) run.Top).type_ == type;
-		}
-
-		// runs the farm (talks, events and news on the way are read on) until the top form is a SubForm of the type
-		private static void RunUntilType(GameRun run, int type, int max) {
-			for (int i = 0; i < max && !TopIs(run, type); i++) {
-				run.FrameReading();
-			}
-			Assert.True(TopIs(run, type), "not open: SubForm:" + type + ", top " + run.Top);
-			run.Player.Frames(1);
-		}
-
 		// a new game run until event 137 opens the races in May, with the farm on top again
 		private static AppData Unlock(GameRun run) {
 			FarmTests.StartNewGame(run);
@@ -63,7 +50,7 @@ namespace Game.Tests
 		// ﾚｰｽ on an entered race opens the entry again: 全馬辞退 and はい withdraw it
 		private static void Withdraw(GameRun run) {
 			run.Choose("ﾚｰｽ");
-			Assert.True(TopIs(run, SubForm.TYPE_DECLINE));
+			Assert.True(run.TopIs(SubForm.TYPE_DECLINE));
 			run.Keys("key down", "key left", "key select");
 			Assert.Contains("レースへの参加を", run.Player.Screen());
 			run.Keys("key select");
@@ -92,7 +79,7 @@ namespace Game.Tests
 
 				run.Choose("うま", "調教する");
 				run.Keys("key down", "key down", "key down", "key down", "key select");
-				Assert.True(TopIs(run, SubForm.TYPE_DECLINE));
+				Assert.True(run.TopIs(SubForm.TYPE_DECLINE));
 				string shown = run.Player.Screen();
 				Assert.Contains(") 新馬戦 出馬投票", shown);
 				Assert.Contains(") マイ馬", shown);
@@ -113,7 +100,7 @@ namespace Game.Tests
 				AppData app = Unlock(run);
 				EntryData debut = app.entryData_[1];
 				Enter(run, false);
-				RunUntilType(run, SubForm.TYPE_TRANSPORT_READY, 3000);
+				run.RunUntilType(SubForm.TYPE_TRANSPORT_READY, 3000);
 				Assert.Equal(debut.raceMonth_[0], app.save_.ints[1]);
 				string shown = run.Player.Screen();
 				Assert.Contains(") 競走馬の輸送", shown);
@@ -128,7 +115,7 @@ namespace Game.Tests
 				Assert.Equal(3, debut.highRank_);
 
 				Enter(run, false);
-				RunUntilType(run, SubForm.TYPE_TRANSPORT_READY, 3000);
+				run.RunUntilType(SubForm.TYPE_TRANSPORT_READY, 3000);
 				Assert.Equal(debut.raceMonth_[0], app.save_.ints[1]);
 				Depart(run);
 				Assert.Equal(debut.id_, app.save_.ints[21]);
@@ -149,7 +136,7 @@ namespace Game.Tests
 				Withdraw(first);
 				withdrawn = debut.record_.records_[0].horses_;
 				Enter(first, false);
-				RunUntilType(first, SubForm.TYPE_TRANSPORT_READY, 3000);
+				first.RunUntilType(SubForm.TYPE_TRANSPORT_READY, 3000);
 				Depart(first);
 				// what the race's end sets: the record, the win, the best own rank and its horse, the runners' ranks
 				debut.record_.AddRaceRecord(result);
@@ -226,7 +213,7 @@ namespace Game.Tests
 				run.Keys("key down", "key select");
 				Assert.Contains(") 新馬戦", run.Player.Screen());
 				run.Keys("key select");
-				Assert.True(TopIs(run, SubForm.TYPE_TALK));
+				Assert.True(run.TopIs(SubForm.TYPE_TALK));
 				run.Player.Frames(20);
 				Assert.Contains("新馬のレースに出られる馬がい", run.Player.Screen());
 				run.Keys("key select");
@@ -238,7 +225,7 @@ namespace Game.Tests
 				Enter(run, false);
 				Assert.Contains(") 疲労が残っています", run.Player.Screen());
 				run.Keys("key select");
-				Assert.True(TopIs(run, SubForm.TYPE_CANDIDACY_VOTE));
+				Assert.True(run.TopIs(SubForm.TYPE_CANDIDACY_VOTE));
 				Assert.Equal(-1, app.save_.ints[19]);
 				run.Keys("key select", "key left", "key select");
 				Assert.Equal(1, app.save_.ints[19]);
