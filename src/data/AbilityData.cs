@@ -13,8 +13,6 @@ namespace data
 	public class AbilityData : BaseData
 	{
 	public const int FLAG_INIT_FIND = 1;
-	/// <summary>レース中に発動する技能</summary>
-	public const int FLAG_EXECUTE = 16;
 
 	public const int STATE_UNFINDED = 0;
 	public const int STATE_FINDED = 1;

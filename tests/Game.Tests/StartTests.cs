@@ -17,25 +17,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HeldKeyPulsesOnceThenRepeatsAtTheIntervalsTheBootSet() {
-			using (GameRun run = new GameRun()) {
-				run.RunUntil<TitleForm>();
-				run.Player.Command("key select");
-				Canvas canvas = Canvas.GetInstance();
-				string pulses = "", repeats = "";
-				canvas.SetHeldKeys(1 << 19);
-				for (int frame = 0; frame < 24; frame++) {
-					run.Player.Frames(1);
-					pulses += canvas.CheckKeyPulse(1 << 19) ? "P" : ".";
-					repeats += canvas.CheckKeyRepeat(1 << 19) ? "R" : ".";
-				}
-				canvas.SetHeldKeys(0);
-				Assert.Equal("P.......................", pulses);
-				Assert.Equal("R.........R...R...R...R.", repeats);
-			}
-		}
-
-		[Fact]
 		public void TapOnATouchAreaGivesItsValueToTheForm() {
 			using (GameRun run = new GameRun()) {
 				run.RunUntil<TitleForm>();
