@@ -53,13 +53,14 @@ namespace form
 
 		/// <summary>
 		/// メニューの操作: 上下で選び、決定で選んだ項目 {id, arg} を返します.
-		/// 戻る(サブメニューは左キーも)でこのメニューを閉じます.
+		/// 戻る(サブメニューは左キーも)でこのメニューを結果なし(-1)で閉じます.
 		/// </summary>
 		/// <returns>決定した項目、無ければ null</returns>
 		public int[] FrameMenu() {
 			int length = (menus_ != null) ? menus_.Length : 0;
 			if (length == 0) {
 				if (apdat_.IsPushSoftLabel(2)) {
+					result_ = -1;
 					Pop();
 				}
 				return null;
@@ -72,6 +73,7 @@ namespace form
 			} else if (canvas_.CheckKeyPulse(KEYBIT_SELECT)) {
 				return menus_[select_];
 			} else if (apdat_.IsPushSoftLabel(2) || (submenuParent_ != null && canvas_.CheckKeyPulse(KEYBIT_LEFT))) {
+				result_ = -1;
 				Pop();
 			}
 			return null;

@@ -36,6 +36,8 @@ namespace player
 					break;
 				}
 			}
+			// the host closes the app: its end finishes the game's service, which writes its data
+			program.app_.Terminate();
 			return 0;
 		}
 

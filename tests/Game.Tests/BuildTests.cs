@@ -97,6 +97,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RemovingARoadTakesThePriceItShowed() {
+			using (GameRun run = new GameRun()) {
+				FarmForm farm = FarmTests.StartNewGame(run);
+				AppData app = AppData.GetInstance();
+				StockFarm map = app.stockFarm_;
+				farm.BuildMode(65, true);
+				Cursor(farm, 7, 10);
+				Select(run);
+				Cursor(farm, 7, 12);
+				Select(run);
+				run.Player.Command("soft 2");
+				run.Player.Frames(1);
+				long money = app.save_.lngs[0];
+
+				farm.DestructMode();
+				Cursor(farm, 7, 10);
+				Select(run);
+				Cursor(farm, 7, 12);
+				run.Player.Frames(1);
+				Assert.Contains(") どこまで撤去しますか？", run.Player.Screen());
+				int price = farm.GetDestructRoadPrice(65);
+				Assert.True(price > 0);
+				Assert.Contains(") " + MyFormBase.YEN(price), run.Player.Screen());
+				Select(run);
+				Assert.Equal(money - price, app.save_.lngs[0]);
+				Assert.NotEqual(65, map.mapchips_[11][7].GetModelId());
+			}
+		}
+
+		[Fact]
 		public void BuildingIsRefusedWithoutMoneySpaceOrStock() {
 			using (GameRun run = new GameRun()) {
 				FarmForm farm = FarmTests.StartNewGame(run);

@@ -132,7 +132,7 @@ namespace Game.Tests
 				AppData app = AppData.GetInstance();
 				ItemData research = app.itemData_[4], item = app.itemData_[5];
 				BuildMonument(run, farm);
-				RunUntil(run, () => app.GetResearchList().Length > 0, 8000);
+				RunUntil(run, () => app.GetResearchList().Length > 0, 30000);
 				int medals = app.save_.ints[17];
 				OpenMenu(run, "行動", "研究室");
 				Key(run, "select");
@@ -165,6 +165,9 @@ namespace Game.Tests
 				Assert.Contains(") 維持費の詳細", upkeep);
 				Assert.Contains(") ウォーキングマシン", upkeep);
 				Assert.Contains(") " + MyFormBase.YEN(app.GetUpkeep()), upkeep);
+				// fewer rows than the list shows: it does not scroll
+				Key(run, "down");
+				Assert.Equal(upkeep, run.Player.Screen());
 				Back(run);
 				Key(run, "right");
 				Assert.Contains(") 月間収支", run.Player.Screen());

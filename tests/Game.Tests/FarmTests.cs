@@ -37,6 +37,7 @@ namespace Game.Tests
 		public void ASavedGameContinuesWithItsDateMoneyNameAndMap() {
 			string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
 			int[] date;
+			int attractive;
 			using (GameRun first = new GameRun(dir, false)) {
 				StartNewGame(first);
 				AppData app = AppData.GetInstance();
@@ -45,6 +46,8 @@ namespace Game.Tests
 				app.stockFarm_.Build(4, 8, 11, true);
 				app.SubMoney(1234, 1);
 				first.Player.Frames(100);
+				attractive = Shop(app).attractive_;
+				Assert.True(attractive > 0);
 				first.Player.Command("soft 1");
 				first.Player.Frames(3);
 				Assert.Contains("ゲームセーブ完了", first.Player.Screen());
@@ -61,6 +64,12 @@ namespace Game.Tests
 				Assert.Contains(") ほがらか倶楽部", slots);
 				Assert.Contains(") 498,766円", slots);
 				Assert.Contains(")  1年 4月", slots);
+				// 削除する -> いいえ -> 戻る keeps the slot
+				foreach (string key in new string[] {"key down", "key down", "key select", "key select", "soft 2", "key select"}) {
+					second.Player.Command(key);
+					second.Player.Frames(10);
+				}
+				Assert.Contains(") ほがらか倶楽部", second.Player.Screen());
 				second.Player.Command("key select");
 				second.RunUntil<FarmForm>();
 				AppData app = AppData.GetInstance();
@@ -71,7 +80,14 @@ namespace Game.Tests
 				Assert.Equal(4, chip.GetModelId());
 				Assert.Equal(60, chip.groundModel_);
 				Assert.Equal(65, app.stockFarm_.mapchips_[10][10].GetModelId());
+				second.Player.Frames(1);
+				Assert.Equal(attractive, Shop(app).attractive_);
 			}
+		}
+
+		// the start map's 売店
+		private static Building Shop(AppData app) {
+			return (Building) app.stockFarm_.modelTable_[10].ElementAt(0);
 		}
 
 		[Fact]

@@ -8,8 +8,6 @@ using data;
 using form;
 using main;
 using system;
-using system.billing;
-using system.lineup;
 using Xunit;
 
 namespace Game.Tests
@@ -44,21 +42,6 @@ namespace Game.Tests
 		private static int StartCount(string dir) {
 			byte[] data = File.ReadAllBytes(Path.Combine(dir, "service"));
 			return data[0] << 24 | data[1] << 16 | data[2] << 8 | data[3];
-		}
-
-		// a start of the app in a new process up to the title: the surface layout makes the service, the frames start
-		// it (its start runs on a thread of its own); true when it started the line-up
-		private static bool StartApp(string dir, bool last, int count) {
-			BririlinBase.instance_ = null;
-			MyLineup.GetInstance().Load(new byte[0]);
-			using (GameRun run = new GameRun(dir, last)) {
-				BririlinService.GetInstance();
-				run.RunUntil<TitleForm>();
-				java.lang.JThread.JoinAll();
-				Assert.Equal(count, StartCount(dir));
-				Assert.IsType<TitleForm>(run.Top);
-				return MyLineup.GetInstance().Write()[0] == 1;
-			}
 		}
 
 		[Fact]
@@ -184,29 +167,6 @@ namespace Game.Tests
 				string screen = second.Player.Screen();
 				Assert.Contains(") セーブデータを読込", screen);
 				Assert.Equal(2, screen.Split(") ほがらか倶楽部").Length - 1);
-			}
-		}
-
-		[Fact]
-		public void TheLineupStartsFromTheSecondStartWhileTheGameIsUnpaid() {
-			string dir = NewDir();
-			Assert.False(StartApp(dir, false, 1));
-			Assert.True(StartApp(dir, true, 2));
-			Assert.Equal(0, MyBilling.GetInstance().GetItem(0).GetState());
-		}
-
-		[Fact]
-		public void AGameBoughtInFullStartsNoLineup() {
-			string dir = NewDir();
-			try {
-				StartApp(dir, false, 1);
-				MyBilling.GetInstance().Load(new byte[] {1});
-				BririlinBase.instance_.Finish();
-				Assert.False(StartApp(dir, true, 2));
-				Assert.Equal(1, MyBilling.GetInstance().GetItem(0).GetState());
-			}
-			finally {
-				MyBilling.GetInstance().Load(new byte[] {0});
 			}
 		}
 

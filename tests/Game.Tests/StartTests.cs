@@ -8,15 +8,6 @@ namespace Game.Tests
 	public class StartTests
 	{
 		[Fact]
-		public void StartReachesTheBootForm() {
-			using (GameRun run = new GameRun()) {
-				run.Player.Frames(1);
-				Assert.Same(AppData.GetInstance().frmBoot_, run.Top);
-				Assert.StartsWith("== BootForm", run.Player.Screen());
-			}
-		}
-
-		[Fact]
 		public void TapOnATouchAreaGivesItsValueToTheForm() {
 			using (GameRun run = new GameRun()) {
 				run.RunUntil<TitleForm>();

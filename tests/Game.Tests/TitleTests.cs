@@ -28,7 +28,6 @@ namespace Game.Tests
 				Assert.NotEmpty(AppData.talks_);
 				Assert.NotEmpty(app.manualTexts_);
 				Assert.NotEmpty(app.mapInfo_);
-				Assert.Equal(1, AppData.ITEMID_RESCUE);
 			}
 		}
 

@@ -1,5 +1,5 @@
 // Stand-in for the game's billing service: the items it sells (only the full version, item 0) are never bought here;
-// it answers unpaid, and keeps the items' states in the service data.
+// it answers unpaid whatever the service data holds.
 namespace system.billing
 {
 	public class MyBilling : BillingManager
@@ -35,11 +35,11 @@ namespace system.billing
 		{
 		}
 
+		/// <summary>
+		/// 保存した購入状態は使いません: 購入状態はストアだけが決めます(購入は無い).
+		/// </summary>
 		public void Load(byte[] data)
 		{
-			for (int i = 0; data != null && i < data.Length && i < items_.Length; i++) {
-				items_[i].state_ = data[i];
-			}
 		}
 
 		public byte[] Write()

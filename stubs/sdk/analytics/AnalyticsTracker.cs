@@ -1,12 +1,9 @@
-// Stand-in for the analytics SDK's tracker: records the calls and sends nothing.
+// Stand-in for the analytics SDK's tracker: sends nothing.
 namespace analytics
 {
 	public static class AnalyticsTracker
 	{
-		public static int pageViewCount;
-
 		public static void DispatchPageView() {
-			pageViewCount++;
 		}
 	}
 }

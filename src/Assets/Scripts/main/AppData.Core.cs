@@ -110,7 +110,7 @@ namespace main
 		/// <summary>サウンドファイル名([ストア][レコード])</summary>
 		public static readonly string[][] RSFILENAMESS = {new string[0], new string[] {"", "", "", "", "1/4"}};
 		/// <summary>ソフトキーのラベル</summary>
-		public static string[] softLabels_ = {"", "終了", "戻る", "ｼｽﾃﾑ", "ﾒﾆｭｰ", "ｻｲﾄ", "詳細", "名前", "決定", "回転", "切替", "ｽﾀｰﾄ", "情報", "やめる", "並替", "診断", "完了"};
+		public static string[] softLabels_ = {"", "終了", "戻る", "ｾｰﾌﾞ", "ﾒﾆｭｰ", "ｻｲﾄ", "詳細", "名前", "決定", "回転", "切替", "ｽﾀｰﾄ", "情報", "やめる", "並替", "診断", "完了"};
 		/// <summary>ソフトキー1, 2</summary>
 		private static readonly int[] SOFT_KEYS = {1 << 21, 1 << 22};
 
@@ -293,15 +293,15 @@ namespace main
 		}
 
 		public static int Clamp(int v, int min, int max) {
-			return (v < min) ? min : ((v > max) ? max : v);
+			return ClampMin(ClampMax(v, max), min);
 		}
 
 		public static long Clamp(long v, long min, long max) {
-			return (v < min) ? min : ((v > max) ? max : v);
+			return ClampMin(ClampMax(v, max), min);
 		}
 
 		public static float Clamp(float v, float min, float max) {
-			return (v < min) ? min : ((v > max) ? max : v);
+			return ClampMin(ClampMax(v, max), min);
 		}
 
 		public static int ClampMax(int v, int max) {

@@ -1,4 +1,5 @@
-// Stand-in for the vendor framework's native Dialog: Show records the title and text as the last dialog shown.
+// Stand-in for the vendor framework's native Dialog: Show records the title and text (a <br> breaking its line) as
+// the last dialog shown.
 namespace bririlin.unity.ui
 {
 	public class Dialog
@@ -20,7 +21,7 @@ namespace bririlin.unity.ui
 
 		public void Show() {
 			lastTitle_ = title_;
-			lastText_ = text_;
+			lastText_ = text_.Replace("<br>", "\n");
 		}
 
 		public static string GetLastTitle() {

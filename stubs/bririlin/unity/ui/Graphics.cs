@@ -17,6 +17,7 @@ namespace bririlin.unity.ui
 		private const int ANCHOR_LEFT_TOP = 17;
 		private const int ANCHOR_VCENTER = 32;
 		private static readonly Regex TAG = new Regex("</?(?!br>)[a-zA-Z][^<>]*>");
+		private static readonly Regex BREAK = new Regex("<br>|\n");
 		private static bool autoTextLayout_;
 
 		private List<DrawnString> drawn_ = new List<DrawnString>();
@@ -88,8 +89,9 @@ namespace bririlin.unity.ui
 			shown_ = drawn_.OrderBy(s => s.y).ThenBy(s => s.x).ToList();
 		}
 
+		// the markup tags go; a <line> breaks the line as <br> does
 		internal static string StripTags(string text) {
-			return TAG.Replace(text, string.Empty);
+			return TAG.Replace(text.Replace("<line>", "<br>"), string.Empty);
 		}
 
 		// records a plain line whose left-top corner is (x, y) in the current coordinates
@@ -102,18 +104,22 @@ namespace bririlin.unity.ui
 			drawn_.Add(new DrawnString((int)Math.Floor(sx), (int)Math.Floor(sy), text, color));
 		}
 
+		// a line a <br> (or <line>) or newline; the anchor places each line, and the lines as one block
 		private void RecordAnchored(string str, int size, float x, float y, int anchor, int color) {
-			string text = StripTags(str);
-			int width = Font.Width(text, size);
-			if ((anchor & ANCHOR_CENTER) != 0) {
-				x -= width / 2.0f;
-			} else if ((anchor & ANCHOR_RIGHT) != 0) {
-				x -= width;
-			}
+			string[] lines = BREAK.Split(StripTags(str));
 			if ((anchor & ANCHOR_VCENTER) != 0) {
-				y -= size / 2.0f;
+				y -= size * lines.Length / 2.0f;
 			}
-			Record(text, x, y, color);
+			for (int i = 0; i < lines.Length; i++) {
+				int width = Font.Width(lines[i], size);
+				float left = x;
+				if ((anchor & ANCHOR_CENTER) != 0) {
+					left -= width / 2.0f;
+				} else if ((anchor & ANCHOR_RIGHT) != 0) {
+					left -= width;
+				}
+				Record(lines[i], left, y + i * size, color);
+			}
 		}
 
 		private void RecordFormatted(TextFormat format, string str, float x, float y, int anchor, int color) {

@@ -161,6 +161,7 @@ namespace game.farm
 				}
 				loading_ = false;
 			}
+			InvalidateBuildings();
 		}
 
 		/// <summary>
@@ -257,6 +258,21 @@ namespace game.farm
 			finally
 			{
 				loading_ = false;
+			}
+			InvalidateBuildings();
+		}
+
+		/// <summary>
+		/// 読み込んだ建物を、建て終えたときと同じく魅力度の計算待ちにします(魅力度は保存されません).
+		/// </summary>
+		void InvalidateBuildings()
+		{
+			for (int i = 0; i < buildings_.Size(); i++)
+			{
+				Building b = (Building) buildings_.ElementAt(i);
+				if (!b.invalidAroundInfluence_)
+					invalidBuildings_.AddElement(b);
+				b.invalidAroundInfluence_ = true;
 			}
 		}
 
