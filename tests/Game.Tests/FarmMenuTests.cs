@@ -254,5 +254,48 @@ namespace Game.Tests
 				Assert.True(app.itemData_[5].product_);
 			}
 		}
+
+		[Fact]
+		public void APedigreeResearchPicksABloodlineAndItsCompletionFindsIt() {
+			using (GameRun run = new GameRun()) {
+				FarmTests.StartNewGame(run);
+				AppData app = AppData.GetInstance();
+				ItemData research = app.itemData_.Single(i => i.category_ == ItemData.CATEGORY_PETIGREE);
+				BloodData blood = app.bloodData_.Single(b => b.Check(BloodData.FLAG_PEDIGREE));
+				Assert.Equal(BloodData.STATE_UNFINDED, blood.state_);
+				app.AddPoint(research.GetResearchData());
+				RunUntil(run, () => app.GetResearchList().Contains(research.id_), 400);
+				Assert.Equal(1, research.researchNum_);
+				OpenMenu(run, "行動", "研究室");
+				Assert.Contains(") " + research.name_, run.Player.Screen());
+				Assert.Contains(") 1枚", run.Player.Screen());
+				for (int i = 0; i < 5 && !run.Player.Screen().Contains(") " + research.explain_); i++) {
+					Key(run, "down");
+				}
+				Key(run, "select");
+				Assert.True(run.TopIs(SubForm.TYPE_RESEARCH_PETIGREE));
+				Assert.Contains(") 研究する血統馬の選択 1/1", run.Player.Screen());
+				Assert.Contains(") " + blood.name_, run.Player.Screen());
+				Key(run, "select");
+				Assert.Contains(") " + blood.name_ + "の", run.Player.Screen());
+				Assert.Contains(") 研究を開始します", run.Player.Screen());
+				Key(run, "select");
+				Assert.Equal(ItemData.STATE_RESEARCH, research.state_);
+				Assert.Equal(blood.id_, app.save_.ints[60]);
+				Assert.Equal(0, research.researchNum_);
+				Assert.Equal(0, app.save_.ints[17]);
+				run.Player.Command("soft 2");
+				SubForm found = run.RunUntilType(SubForm.TYPE_NEW_BLOOD, 400);
+				Assert.Same(blood, found.blood_);
+				Assert.Equal(BloodData.STATE_FINDED, blood.state_);
+				Assert.Equal(ItemData.STATE_FINDED, research.state_);
+				Assert.Equal(-1, app.save_.ints[60]);
+				run.Player.Frames(20);
+				Assert.Contains(") 新しい血統 " + blood.name_ + "を", run.Player.Screen());
+				Key(run, "select");
+				run.RunUntil<FarmForm>(10);
+				Assert.DoesNotContain(research.id_, app.GetResearchList());
+			}
+		}
 	}
 }
