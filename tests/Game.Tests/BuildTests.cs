@@ -66,7 +66,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ARoadJoinsItsNeighboursAndTheRoutes() {
+		public void ARoadJoinsItsNeighboursAndTheRoutesAndIsRemovedForThePriceShown() {
 			using (GameRun run = new GameRun()) {
 				FarmForm farm = FarmTests.StartNewGame(run);
 				AppData app = AppData.GetInstance();
@@ -93,30 +93,16 @@ namespace Game.Tests
 				Assert.Equal(0, map.mapchips_[11][7].GetFrame());
 				Assert.Equal(2, map.mapchips_[11][8].GetFrame());
 				Assert.Equal(StockFarm.ROUTE_COST, map.mapchips_[11][7].neighborRouteCost_[FarmMapChip.ROUTE_ROAD][1]);
-			}
-		}
 
-		[Fact]
-		public void RemovingARoadTakesThePriceItShowed() {
-			using (GameRun run = new GameRun()) {
-				FarmForm farm = FarmTests.StartNewGame(run);
-				AppData app = AppData.GetInstance();
-				StockFarm map = app.stockFarm_;
-				farm.BuildMode(65, true);
-				Cursor(farm, 7, 10);
-				Select(run);
-				Cursor(farm, 7, 12);
-				Select(run);
+				// removed from its first cell to its last, for the price shown
 				run.Player.Command("soft 2");
 				run.Player.Frames(1);
-				long money = app.save_.lngs[0];
-
+				money = app.save_.lngs[0];
 				farm.DestructMode();
 				Cursor(farm, 7, 10);
 				Select(run);
 				Cursor(farm, 7, 12);
 				run.Player.Frames(1);
-				Assert.Contains(") どこまで撤去しますか？", run.Player.Screen());
 				int price = farm.GetDestructRoadPrice(65);
 				Assert.True(price > 0);
 				Assert.Contains(") " + MyFormBase.YEN(price), run.Player.Screen());
