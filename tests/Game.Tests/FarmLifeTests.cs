@@ -135,6 +135,7 @@ namespace Game.Tests
 				HorseData horse = (HorseData) AppData.GetInstance().horseData_.ElementAt(0);
 				horse.AddStatus(HorseData.STATUS_FATIGUE, horse.GetStatusMax(HorseData.STATUS_FATIGUE));
 				run.Player.Frames(1);
+				run.ReadTalks();
 				Assert.Equal(SubForm.TYPE_HORSE_ACCIDENT, ((SubForm) run.Top).type_);
 				Assert.Equal(HorseData.HEALTH_INJURY, horse.healthState_);
 			}

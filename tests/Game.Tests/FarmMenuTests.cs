@@ -235,6 +235,7 @@ namespace Game.Tests
 				ItemData research = app.itemData_[4];
 				app.AddPoint(research.GetResearchData());
 				RunUntil(run, () => research.state_ == ItemData.STATE_FINDED, 200);
+				run.ReadTalks();
 				app.SubPoint(1);
 				OpenMenu(run, "行動", "研究室");
 				Key(run, "select");

@@ -52,6 +52,13 @@ namespace Game.Tests
 			Player.Frames(1);
 		}
 
+		// reads on the talks open at the top (the events' talks over the form that fired them) with select
+		public void ReadTalks() {
+			for (int i = 0; i < 20 && TopIs(SubForm.TYPE_TALK); i++) {
+				Keys("key select");
+			}
+		}
+
 		// keys as the player presses them, a few frames apart
 		public void Keys(params string[] keys) {
 			foreach (string key in keys) {

@@ -13,6 +13,7 @@ namespace Game.Tests
 		private static HorseData OpenHorseCommand(GameRun run) {
 			FarmTests.StartNewGame(run);
 			run.Keys("soft 2", "key down", "key down", "key select", "key select");
+			run.ReadTalks();
 			Assert.Equal(SubForm.TYPE_HORSE_COMMAND, ((SubForm) run.Top).type_);
 			return (HorseData) AppData.GetInstance().horseData_.ElementAt(0);
 		}
@@ -63,10 +64,11 @@ namespace Game.Tests
 				HorseData horse = (HorseData) AppData.GetInstance().horseData_.ElementAt(0);
 				horse.AddStatus(HorseData.STATUS_FATIGUE, horse.GetStatusMax(HorseData.STATUS_FATIGUE));
 				run.Player.Frames(2);
-				for (int i = 0; i < 5 && !(run.Top is FarmForm); i++) {
+				for (int i = 0; i < 10 && !(run.Top is FarmForm); i++) {
 					run.Keys("key select");
 				}
 				run.Keys("soft 2", "key down", "key down", "key select", "key select");
+				run.ReadTalks();
 				Assert.Contains(") 診察を受ける", run.Player.Screen());
 				run.Keys("key select");
 				run.Player.Frames(40);
@@ -154,6 +156,8 @@ namespace Game.Tests
 				HorseData horse = OpenHorseCommand(run);
 				AppData app = AppData.GetInstance();
 				app.AddPoint(12);
+				run.Player.Frames(1);
+				run.ReadTalks();
 				TrySkill(run, 0, 5, 1);
 				Assert.Contains(") 習得出来ました!!", run.Player.Screen());
 				Assert.Equal(500000 - 10000, app.save_.lngs[0]);
@@ -176,6 +180,8 @@ namespace Game.Tests
 				horse.status_[HorseData.STATUS_IQ] = 0;
 				int[] before = (int[]) horse.status_.Clone();
 				app.AddPoint(10);
+				run.Player.Frames(1);
+				run.ReadTalks();
 				TrySkill(run, 1, 10, 1);
 				Assert.Contains(") 習得出来ませんでした…", run.Player.Screen());
 				Assert.Equal(500000 - 30000, app.save_.lngs[0]);
@@ -230,11 +236,14 @@ namespace Game.Tests
 			using (GameRun run = new GameRun()) {
 				HorseData horse = OpenHorseCommand(run);
 				run.Keys("key down", "key down", "key down", "key select");
+				run.ReadTalks();
 				run.Keys("key select", "key select", "key right", "key select", "key right", "key select");
 				run.Keys("key right", "key select", "key select");
 				Assert.Equal(new int[] {52, 53}, horse.trainingPlan_);
 				Assert.Equal(0, horse.trainer_);
-				run.Keys("soft 2", "soft 2", "soft 2", "key select", "key select", "key down", "key down", "key down", "key select");
+				run.Keys("soft 2");
+				run.ReadTalks();
+				run.Keys("soft 2", "soft 2", "key select", "key select", "key down", "key down", "key down", "key select");
 				string screen = run.Player.Screen();
 				Assert.Contains(") 芝コース", screen);
 				Assert.Contains(") ダートコース", screen);

@@ -78,6 +78,7 @@ namespace Game.Tests
 				Assert.Equal(app.save_.ints[1] + 1, debut.raceMonth_[0]);
 
 				run.Choose("うま", "調教する");
+				run.ReadTalks();
 				run.Keys("key down", "key down", "key down", "key down", "key select");
 				Assert.True(run.TopIs(SubForm.TYPE_DECLINE));
 				string shown = run.Player.Screen();
@@ -146,7 +147,11 @@ namespace Game.Tests
 				app.save_.ints[48] = 1;
 				app.save_.strs[1] = "0,0";
 				FormManager.GetInstance().ChangeCurrentForm(app.frmFarm_, false);
-				first.Player.Frames(30);
+				// the talks of the first race and the first medals come first
+				for (int i = 0; i < 20 && !first.Player.Screen().Contains("副賞"); i++) {
+					first.Player.Frames(5);
+					first.ReadTalks();
+				}
 				Assert.Contains(") 副賞『馬メダル』5枚獲得", first.Player.Screen());
 				Assert.Equal(debut.prizePoint_, app.save_.ints[17]);
 				Assert.Equal(0, debut.highRank_);

@@ -221,7 +221,9 @@ namespace Game.Tests
 					int month = app.save_.ints[1];
 					run.Keys("key 0");
 					Assert.IsType<DebugForm>(run.Top);
-					run.Keys("key right", "key down", "key right", "key down", "key down", "key right");
+					run.Keys("key right", "key down", "key right");
+					run.ReadTalks();
+					run.Keys("key down", "key down", "key right");
 					Assert.Equal(money + 100000, app.save_.lngs[0]);
 					Assert.Equal(10, app.save_.ints[17]);
 					Assert.Equal(month + 1, app.save_.ints[1]);
