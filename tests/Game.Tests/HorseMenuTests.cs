@@ -24,6 +24,7 @@ namespace Game.Tests
 		// うま -> 購入する -> the first bloodline -> はい; the search ends in the candidate list
 		private static SubForm SearchHorses(GameRun run) {
 			run.Choose("うま", "購入する");
+			run.ReadTalks();
 			run.Keys("key select", "key select");
 			return run.RunUntilType(SubForm.TYPE_HORSEBUYLIST, 400);
 		}
@@ -33,6 +34,7 @@ namespace Game.Tests
 			SubForm list = SearchHorses(run);
 			HorseData horse = (HorseData) AppData.GetInstance().horseData_.ElementAt(list.list1_[0]);
 			run.Keys("key select", "key select");
+			run.ReadTalks();
 			run.Player.Frames(30);
 			run.Keys("key select", "soft 2", "soft 2", "key select");
 			Assert.Contains("種付けと引退が", ReadTalk(run));
@@ -50,6 +52,7 @@ namespace Game.Tests
 				HorseData horse = (HorseData) app.horseData_.ElementAt(list.list1_[0]);
 				Assert.Equal(HorseData.STATE_FINDED, horse.state_);
 				run.Keys("key select", "key select");
+				run.ReadTalks();
 				run.Player.Frames(30);
 				Assert.Contains(horse.name_ + "を", run.Player.Screen());
 				Assert.Equal(HorseData.STATE_OWN, horse.state_);
@@ -79,6 +82,7 @@ namespace Game.Tests
 				run.Keys("key select");
 				for (int i = 0; i < 3; i++) {
 					run.Keys("key select");
+					run.ReadTalks();
 					run.Player.Frames(30);
 					run.Keys("key select");
 				}
@@ -102,7 +106,10 @@ namespace Game.Tests
 				HorseData sire = (HorseData) app.horseData_.ElementAt(0);
 				long money = app.save_.lngs[0];
 				run.Choose("行動", "種付け");
-				run.Keys("key select", "key select", "key select", "key select");
+				run.Keys("key select");
+				run.ReadTalks();
+				run.Keys("key select", "key select", "key select");
+				run.ReadTalks();
 				Assert.True(run.TopIs(SubForm.TYPE_MATE_START));
 				Assert.Equal(money - app.bloodData_[0].fee_, app.save_.lngs[0]);
 				Assert.True(sire.mating_);
@@ -134,6 +141,7 @@ namespace Game.Tests
 				}
 				Assert.Contains(") " + foal.name_, run.Player.Screen());
 				run.Keys("key select");
+				run.ReadTalks();
 				Assert.False(foal.foal_);
 				Assert.Equal(HorseData.STATE_OWN, foal.state_);
 				Assert.True(run.Top is FarmForm, run.Player.Screen());
@@ -150,7 +158,9 @@ namespace Game.Tests
 				int fee = app.bloodData_[0].fee_;
 				app.save_.lngs[0] = fee - 1;
 				run.Choose("行動", "種付け");
-				run.Keys("key select", "key select", "key select");
+				run.Keys("key select");
+				run.ReadTalks();
+				run.Keys("key select", "key select");
 				Assert.Contains(") お金が足りません", run.Player.Screen());
 				Assert.False(sire.mating_);
 				Assert.Equal(fee - 1, app.save_.lngs[0]);
@@ -158,6 +168,7 @@ namespace Game.Tests
 				run.Keys("key select", "key select", "key select");
 				Assert.True(sire.mating_);
 				Assert.Equal(0, app.save_.lngs[0]);
+				run.ReadTalks();
 				run.Player.Frames(30);
 				run.Keys("key select");
 
@@ -165,6 +176,7 @@ namespace Game.Tests
 				run.Keys("key select");
 				Assert.Contains(") 牧場へ戻します", run.Player.Screen());
 				run.Keys("key select");
+				run.ReadTalks();
 				Assert.False(sire.mating_);
 				Assert.Equal(0, app.mateTask_.Size());
 				Assert.Equal(0, app.save_.lngs[0]);
@@ -188,14 +200,17 @@ namespace Game.Tests
 				run.Keys("key right", "key select");
 				Assert.Contains(") " + AppData.CommaSeparate(bought.GetSalePrice()) + "円で売却します", run.Player.Screen());
 				run.Keys("key select");
+				run.ReadTalks();
 				Assert.Equal(HorseData.STATE_LOST, bought.state_);
 				Assert.Equal(money + bought.price_ * 75 / 100 / 10 * 10, app.save_.lngs[0]);
 				run.Keys("soft 2");
 
 				run.Choose("うま", "引退");
+				run.ReadTalks();
 				run.Keys("key select");
 				Assert.Contains(") 競走から引退させます", run.Player.Screen());
 				run.Keys("key select");
+				run.ReadTalks();
 				Assert.Equal(HorseData.STATE_RETIRE, mine.state_);
 				Assert.IsType<FarmForm>(run.Top);
 			}
@@ -208,11 +223,18 @@ namespace Game.Tests
 				AppData app = AppData.GetInstance();
 				HorseData bought = BuyFirstCandidate(run);
 				run.Choose("行動", "種付け");
-				run.Keys("key select", "key select", "key select", "key select", "key select");
+				run.Keys("key select");
+				run.ReadTalks();
+				run.Keys("key select", "key select", "key select");
+				run.ReadTalks();
+				run.Keys("key select");
 				run.Player.Frames(30);
 				run.Keys("key select");
 				run.Choose("うま", "引退");
-				run.Keys("key right", "key select", "key select", "soft 2");
+				run.ReadTalks();
+				run.Keys("key right", "key select", "key select");
+				run.ReadTalks();
+				run.Keys("soft 2");
 				Assert.Equal(HorseData.STATE_RETIRE, bought.state_);
 
 				long money = app.save_.lngs[0];
