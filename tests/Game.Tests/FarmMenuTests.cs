@@ -69,13 +69,16 @@ namespace Game.Tests
 				Character hanako = app.characters_[1], owner = app.characters_[0];
 				long money = app.save_.lngs[0];
 				OpenMenu(run, "騎手", "雇用する");
+				run.ReadTalks();
 				Assert.Contains(") ハナコ", run.Player.Screen());
 				Key(run, "select");
 				Key(run, "select");
+				run.ReadTalks();
 				Assert.Equal(Character.STATE_EMPLOY, hanako.state_);
 				Assert.Equal(money - hanako.GetContractCost(), app.save_.lngs[0]);
 
 				Back(run);
+				run.ReadTalks();
 				Key(run, "select");
 				Choose(run, "特訓指導");
 				Key(run, "select");
@@ -111,14 +114,17 @@ namespace Game.Tests
 				ChipModel monument = app.chipModels_[94];
 				long money = app.save_.lngs[0];
 				OpenMenu(run, "行動", "ｱｲﾃﾑ購入");
+				run.ReadTalks();
 				Assert.Contains(") 3個", run.Player.Screen());
 				Key(run, "select");
+				run.ReadTalks();
 				Assert.Equal(money -= carrot.price_, app.save_.lngs[0]);
 				Assert.Equal(4, carrot.stock_);
 				Assert.Contains(") 4個", run.Player.Screen());
 				Key(run, "down");
 				Key(run, "down");
 				Key(run, "select");
+				run.ReadTalks();
 				Assert.Equal(money - 30000, app.save_.lngs[0]);
 				Assert.Equal(2, monument.haveNum_);
 				Assert.DoesNotContain(") 記念碑", run.Player.Screen());
@@ -137,6 +143,7 @@ namespace Game.Tests
 				OpenMenu(run, "行動", "研究室");
 				Key(run, "select");
 				Key(run, "select");
+				run.ReadTalks();
 				Assert.Equal(medals - research.GetResearchData(), app.save_.ints[17]);
 				Assert.Equal(ItemData.STATE_RESEARCH, research.state_);
 				Assert.Contains(") 0%", run.Player.Screen());
@@ -195,6 +202,7 @@ namespace Game.Tests
 				RunUntil(run, () => app.Check(2), 3000);
 				app.SubMoney(app.save_.lngs[0] - hanako.GetContractCost() + 1, 1);
 				OpenMenu(run, "騎手", "雇用する");
+				run.ReadTalks();
 				Key(run, "select");
 				Assert.Contains(") お金が足りません", run.Player.Screen());
 				Key(run, "select");
@@ -216,6 +224,7 @@ namespace Game.Tests
 				RunUntil(run, () => app.Check(128), 1000);
 				app.SubMoney(app.save_.lngs[0] - carrot.price_ + 1, 1);
 				OpenMenu(run, "行動", "ｱｲﾃﾑ購入");
+				run.ReadTalks();
 				Key(run, "select");
 				Assert.Contains(") お金が足りません", run.Player.Screen());
 				Key(run, "select");
@@ -244,6 +253,7 @@ namespace Game.Tests
 				app.AddPoint(1);
 				Key(run, "select");
 				Key(run, "select");
+				run.ReadTalks();
 				Assert.Equal(0, app.save_.ints[17]);
 				run.Player.Command("soft 2");
 				for (int i = 0; i < 400 && research.state_ == ItemData.STATE_RESEARCH; i++) {
