@@ -26,7 +26,9 @@ namespace Game.Tests
 		// up to 申請する
 		private static void OpenVote(GameRun run, bool otherJockey) {
 			run.Choose("ﾚｰｽ");
+			run.ReadTalks();
 			run.Keys("key select", "key select", "key select", "key select", "key select");
+			run.ReadTalks();
 			if (otherJockey) {
 				run.Keys("key right");
 			}
@@ -37,6 +39,7 @@ namespace Game.Tests
 		private static void Enter(GameRun run, bool otherJockey) {
 			OpenVote(run, otherJockey);
 			run.Keys("key select");
+			run.ReadTalks();
 		}
 
 		// closes the open menus
@@ -199,7 +202,10 @@ namespace Game.Tests
 				run.Player.Frames(5);
 				run.Choose("ﾚｰｽ", "三冠競走");
 				Assert.Contains(") 三冠競走 ｴﾝﾄﾘｰ 1/2", run.Player.Screen());
-				run.Keys("key select", "key select", "key select", "key select", "key select", "key select");
+				run.Keys("key select", "key select", "key select", "key select");
+				run.ReadTalks();
+				run.Keys("key select", "key select");
+				run.ReadTalks();
 				EntryData first = app.tripleCrownData_[0].races_[0];
 				Assert.Equal("皐月杯", first.name_);
 				Assert.Equal(first.id_, app.save_.ints[20]);
@@ -215,6 +221,7 @@ namespace Game.Tests
 				HorseData horse = (HorseData) app.horseData_.ElementAt(0);
 				horse.grade_ = EntryData.GRADE_500;
 				run.Choose("ﾚｰｽ");
+				run.ReadTalks();
 				run.Keys("key down", "key select");
 				Assert.Contains(") 新馬戦", run.Player.Screen());
 				run.Keys("key select");
@@ -230,9 +237,11 @@ namespace Game.Tests
 				Enter(run, false);
 				Assert.Contains(") 疲労が残っています", run.Player.Screen());
 				run.Keys("key select");
+				run.ReadTalks();
 				Assert.True(run.TopIs(SubForm.TYPE_CANDIDACY_VOTE));
 				Assert.Equal(-1, app.save_.ints[19]);
 				run.Keys("key select", "key left", "key select");
+				run.ReadTalks();
 				Assert.Equal(1, app.save_.ints[19]);
 			}
 		}
@@ -246,6 +255,7 @@ namespace Game.Tests
 				run.Player.Command("key select");
 				Assert.Equal(money, app.save_.lngs[0]);
 				run.Player.Frames(3);
+				run.ReadTalks();
 				Withdraw(run);
 
 				Character takeshi = app.characters_[2];
