@@ -1,0 +1,89 @@
+using data;
+using form;
+using game;
+using main;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The talks of the events the game fires by number: shown over the form that fired them, closed with select, and
+	// with only the effects their scripts name.
+	public class EventTalkTests
+	{
+		// a new game's farm -> ﾒﾆｭｰ -> うま -> 調教する on the farm's first horse, its first talk read on
+		private static HorseData OpenHorseCommand(GameRun run) {
+			FarmTests.StartNewGame(run);
+			run.Keys("soft 2", "key down", "key down", "key select", "key select");
+			run.ReadTalks();
+			Assert.True(run.TopIs(SubForm.TYPE_HORSE_COMMAND));
+			return (HorseData) AppData.GetInstance().horseData_.ElementAt(0);
+		}
+
+		// the talk at the top, once its text is out
+		private static string Talk(GameRun run) {
+			Assert.True(run.TopIs(SubForm.TYPE_TALK), "no talk: " + run.Top);
+			run.Player.Frames(20);
+			return run.Player.Screen();
+		}
+
+		[Fact]
+		public void ATrainingTooTiringForTheHorseShowsItsTalkAndTakesNoMoney() {
+			using (GameRun run = new GameRun()) {
+				HorseData horse = OpenHorseCommand(run);
+				AppData app = AppData.GetInstance();
+				horse.status_[HorseData.STATUS_ENERGY] = 9;
+				long money = app.save_.lngs[0];
+				// 特別調教を行う -> 坂路ダッシュ, which takes 10 of 気力
+				run.Keys("key select", "key select");
+				Assert.Contains(") 気力が足りません。", Talk(run));
+				run.Keys("key select");
+				Assert.True(run.TopIs(SubForm.TYPE_HORSE_COMMAND));
+				Assert.Equal(0, ((SubForm) run.Top).value3_);
+				Assert.Equal(money, app.save_.lngs[0]);
+				Assert.Equal(9, horse.status_[HorseData.STATUS_ENERGY]);
+				Assert.Equal(0, horse.status_[HorseData.STATUS_FATIGUE]);
+			}
+		}
+
+		[Fact]
+		public void AnEmptySlotOfAHorseThatHasEverySkillShowsThatNoneIsLeftToLearn() {
+			using (GameRun run = new GameRun()) {
+				HorseData horse = OpenHorseCommand(run);
+				AppData app = AppData.GetInstance();
+				// the four skills open from the start: 末脚 and 好スタート born with, スタミナ+ and 瞬発+ learned, a slot left
+				horse.nativeAbilities_ = new int[][] {new int[] {2, 1}, new int[] {3, 1}};
+				horse.freeAbilities_ = new int[] {-1, 0, 1};
+				long money = app.save_.lngs[0];
+				// 技能を習得 -> the empty slot after the two born with
+				run.Keys("key down", "key select", "key down", "key down", "key select");
+				Assert.Contains(") 覚えられる技能がありません。", Talk(run));
+				run.Keys("key select");
+				Assert.True(run.TopIs(SubForm.TYPE_HORSE_ABILITY));
+				Assert.Equal(new int[] {-1, 0, 1}, horse.freeAbilities_);
+				Assert.Equal(money, app.save_.lngs[0]);
+			}
+		}
+
+		[Fact]
+		public void AVisitorWhoseSatisfactionReachesHalfGivesTheMoneyAndTheItemOnce() {
+			using (GameRun run = new GameRun()) {
+				FarmTests.StartNewGame(run);
+				AppData app = AppData.GetInstance();
+				long money = app.save_.lngs[0];
+				int carrots = app.itemData_[0].stock_;
+				// the visitor's estimation event at 50%: 5,000円 and a にんじん (estimate_events.txt)
+				Human visitor = new Human(Human.TYPE_CUSTOMER, 3);
+				visitor.AddEstimation(50, false);
+				Assert.Equal(money + 5000, app.save_.lngs[0]);
+				Assert.Equal(carrots + 1, app.itemData_[0].stock_);
+				Assert.Contains(") にんじんをいただきました!", Talk(run));
+				run.Keys("key select");
+				Assert.Contains(") 5,000円をいただきました!", Talk(run));
+				run.Keys("key select");
+				Assert.IsType<FarmForm>(run.Top);
+				Assert.Equal(money + 5000, app.save_.lngs[0]);
+				Assert.Equal(carrots + 1, app.itemData_[0].stock_);
+			}
+		}
+	}
+}
