@@ -26,7 +26,9 @@ namespace Game.Tests
 		// up to 申請する
 		private static void OpenVote(GameRun run, bool otherJockey) {
 			run.Choose("ﾚｰｽ");
+			run.ReadTalks();
 			run.Keys("key select", "key select", "key select", "key select", "key select");
+			run.ReadTalks();
 			if (otherJockey) {
 				run.Keys("key right");
 			}
@@ -37,6 +39,7 @@ namespace Game.Tests
 		private static void Enter(GameRun run, bool otherJockey) {
 			OpenVote(run, otherJockey);
 			run.Keys("key select");
+			run.ReadTalks();
 		}
 
 		// closes the open menus
@@ -78,6 +81,7 @@ namespace Game.Tests
 				Assert.Equal(app.save_.ints[1] + 1, debut.raceMonth_[0]);
 
 				run.Choose("うま", "調教する");
+				run.ReadTalks();
 				run.Keys("key down", "key down", "key down", "key down", "key select");
 				Assert.True(run.TopIs(SubForm.TYPE_DECLINE));
 				string shown = run.Player.Screen();
@@ -146,7 +150,11 @@ namespace Game.Tests
 				app.save_.ints[48] = 1;
 				app.save_.strs[1] = "0,0";
 				FormManager.GetInstance().ChangeCurrentForm(app.frmFarm_, false);
-				first.Player.Frames(30);
+				// the talks of the first race and the first medals come first
+				for (int i = 0; i < 20 && !first.Player.Screen().Contains("副賞"); i++) {
+					first.Player.Frames(5);
+					first.ReadTalks();
+				}
 				Assert.Contains(") 副賞『馬メダル』5枚獲得", first.Player.Screen());
 				Assert.Equal(debut.prizePoint_, app.save_.ints[17]);
 				Assert.Equal(0, debut.highRank_);
@@ -194,7 +202,10 @@ namespace Game.Tests
 				run.Player.Frames(5);
 				run.Choose("ﾚｰｽ", "三冠競走");
 				Assert.Contains(") 三冠競走 ｴﾝﾄﾘｰ 1/2", run.Player.Screen());
-				run.Keys("key select", "key select", "key select", "key select", "key select", "key select");
+				run.Keys("key select", "key select", "key select", "key select");
+				run.ReadTalks();
+				run.Keys("key select", "key select");
+				run.ReadTalks();
 				EntryData first = app.tripleCrownData_[0].races_[0];
 				Assert.Equal("皐月杯", first.name_);
 				Assert.Equal(first.id_, app.save_.ints[20]);
@@ -210,6 +221,7 @@ namespace Game.Tests
 				HorseData horse = (HorseData) app.horseData_.ElementAt(0);
 				horse.grade_ = EntryData.GRADE_500;
 				run.Choose("ﾚｰｽ");
+				run.ReadTalks();
 				run.Keys("key down", "key select");
 				Assert.Contains(") 新馬戦", run.Player.Screen());
 				run.Keys("key select");
@@ -225,9 +237,11 @@ namespace Game.Tests
 				Enter(run, false);
 				Assert.Contains(") 疲労が残っています", run.Player.Screen());
 				run.Keys("key select");
+				run.ReadTalks();
 				Assert.True(run.TopIs(SubForm.TYPE_CANDIDACY_VOTE));
 				Assert.Equal(-1, app.save_.ints[19]);
 				run.Keys("key select", "key left", "key select");
+				run.ReadTalks();
 				Assert.Equal(1, app.save_.ints[19]);
 			}
 		}
@@ -241,6 +255,7 @@ namespace Game.Tests
 				run.Player.Command("key select");
 				Assert.Equal(money, app.save_.lngs[0]);
 				run.Player.Frames(3);
+				run.ReadTalks();
 				Withdraw(run);
 
 				Character takeshi = app.characters_[2];
