@@ -287,6 +287,8 @@ namespace Game.Tests
 					Key(run, "down");
 				}
 				Key(run, "select");
+				Assert.Contains(") どの血統を研究しますか?", run.Player.Screen());
+				run.ReadTalks();
 				Assert.True(run.TopIs(SubForm.TYPE_RESEARCH_PETIGREE));
 				Assert.Contains(") 研究する血統馬の選択 1/1", run.Player.Screen());
 				Assert.Contains(") " + blood.name_, run.Player.Screen());
@@ -298,6 +300,7 @@ namespace Game.Tests
 				Assert.Equal(blood.id_, app.save_.ints[60]);
 				Assert.Equal(0, research.researchNum_);
 				Assert.Equal(0, app.save_.ints[17]);
+				run.ReadTalks();
 				run.Player.Command("soft 2");
 				SubForm found = run.RunUntilType(SubForm.TYPE_NEW_BLOOD, 400);
 				Assert.Same(blood, found.blood_);
