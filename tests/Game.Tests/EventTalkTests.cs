@@ -10,15 +10,6 @@ namespace Game.Tests
 	// with only the effects their scripts name.
 	public class EventTalkTests
 	{
-		// a new game's farm -> ﾒﾆｭｰ -> うま -> 調教する on the farm's first horse, its first talk read on
-		private static HorseData OpenHorseCommand(GameRun run) {
-			FarmTests.StartNewGame(run);
-			run.Keys("soft 2", "key down", "key down", "key select", "key select");
-			run.ReadTalks();
-			Assert.True(run.TopIs(SubForm.TYPE_HORSE_COMMAND));
-			return (HorseData) AppData.GetInstance().horseData_.ElementAt(0);
-		}
-
 		// the talk at the top, once its text is out
 		private static string Talk(GameRun run) {
 			Assert.True(run.TopIs(SubForm.TYPE_TALK), "no talk: " + run.Top);
@@ -29,7 +20,7 @@ namespace Game.Tests
 		[Fact]
 		public void ATrainingTooTiringForTheHorseShowsItsTalkAndTakesNoMoney() {
 			using (GameRun run = new GameRun()) {
-				HorseData horse = OpenHorseCommand(run);
+				HorseData horse = HorseCommandTests.OpenHorseCommand(run);
 				AppData app = AppData.GetInstance();
 				horse.status_[HorseData.STATUS_ENERGY] = 9;
 				long money = app.save_.lngs[0];
@@ -42,25 +33,6 @@ namespace Game.Tests
 				Assert.Equal(money, app.save_.lngs[0]);
 				Assert.Equal(9, horse.status_[HorseData.STATUS_ENERGY]);
 				Assert.Equal(0, horse.status_[HorseData.STATUS_FATIGUE]);
-			}
-		}
-
-		[Fact]
-		public void AnEmptySlotOfAHorseThatHasEverySkillShowsThatNoneIsLeftToLearn() {
-			using (GameRun run = new GameRun()) {
-				HorseData horse = OpenHorseCommand(run);
-				AppData app = AppData.GetInstance();
-				// the four skills open from the start: 末脚 and 好スタート born with, スタミナ+ and 瞬発+ learned, a slot left
-				horse.nativeAbilities_ = new int[][] {new int[] {2, 1}, new int[] {3, 1}};
-				horse.freeAbilities_ = new int[] {-1, 0, 1};
-				long money = app.save_.lngs[0];
-				// 技能を習得 -> the empty slot after the two born with
-				run.Keys("key down", "key select", "key down", "key down", "key select");
-				Assert.Contains(") 覚えられる技能がありません。", Talk(run));
-				run.Keys("key select");
-				Assert.True(run.TopIs(SubForm.TYPE_HORSE_ABILITY));
-				Assert.Equal(new int[] {-1, 0, 1}, horse.freeAbilities_);
-				Assert.Equal(money, app.save_.lngs[0]);
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace Game.Tests
 	public class HorseCommandTests
 	{
 		// a new game's farm -> ﾒﾆｭｰ -> うま -> 調教する, on the farm's first horse
-		private static HorseData OpenHorseCommand(GameRun run) {
+		public static HorseData OpenHorseCommand(GameRun run) {
 			FarmTests.StartNewGame(run);
 			run.Keys("soft 2", "key down", "key down", "key select", "key select");
 			run.ReadTalks();
