@@ -10,13 +10,6 @@ namespace Game.Tests
 	// with only the effects their scripts name.
 	public class EventTalkTests
 	{
-		// the talk at the top, once its text is out
-		private static string Talk(GameRun run) {
-			Assert.True(run.TopIs(SubForm.TYPE_TALK), "no talk: " + run.Top);
-			run.Player.Frames(20);
-			return run.Player.Screen();
-		}
-
 		[Fact]
 		public void ATrainingTooTiringForTheHorseShowsItsTalkAndTakesNoMoney() {
 			using (GameRun run = new GameRun()) {
@@ -26,8 +19,7 @@ namespace Game.Tests
 				long money = app.save_.lngs[0];
 				// 特別調教を行う -> 坂路ダッシュ, which takes 10 of 気力
 				run.Keys("key select", "key select");
-				Assert.Contains(") 気力が足りません。", Talk(run));
-				run.Keys("key select");
+				Assert.Contains(") 気力が足りません。", run.ReadTalk());
 				Assert.True(run.TopIs(SubForm.TYPE_HORSE_COMMAND));
 				Assert.Equal(0, ((SubForm) run.Top).value3_);
 				Assert.Equal(money, app.save_.lngs[0]);
@@ -48,10 +40,9 @@ namespace Game.Tests
 				visitor.AddEstimation(50, false);
 				Assert.Equal(money + 5000, app.save_.lngs[0]);
 				Assert.Equal(carrots + 1, app.itemData_[0].stock_);
-				Assert.Contains(") にんじんをいただきました!", Talk(run));
-				run.Keys("key select");
-				Assert.Contains(") 5,000円をいただきました!", Talk(run));
-				run.Keys("key select");
+				string talks = run.ReadTalk();
+				Assert.Contains(") にんじんをいただきました!", talks);
+				Assert.Contains(") 5,000円をいただきました!", talks);
 				Assert.IsType<FarmForm>(run.Top);
 				Assert.Equal(money + 5000, app.save_.lngs[0]);
 				Assert.Equal(carrots + 1, app.itemData_[0].stock_);

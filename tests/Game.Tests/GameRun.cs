@@ -52,6 +52,18 @@ namespace Game.Tests
 			Player.Frames(1);
 		}
 
+		// waits for a talk and reads it to its end; returns what it showed
+		public string ReadTalk() {
+			RunUntilType(SubForm.TYPE_TALK, 200);
+			string shown = "";
+			for (int i = 0; i < 20 && TopIs(SubForm.TYPE_TALK); i++) {
+				Player.Frames(20);
+				shown += Player.Screen();
+				Keys("key select");
+			}
+			return shown;
+		}
+
 		// reads on the talks open at the top (the events' talks over the form that fired them) with select
 		public void ReadTalks() {
 			for (int i = 0; i < 20 && TopIs(SubForm.TYPE_TALK); i++) {

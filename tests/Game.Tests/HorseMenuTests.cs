@@ -9,18 +9,6 @@ namespace Game.Tests
 	// The horse menus: buying, breeding, selling and retiring, the horse lists and info pages, keyed as the player does.
 	public class HorseMenuTests
 	{
-		// waits for a talk and reads it to its end; returns what it showed
-		private static string ReadTalk(GameRun run) {
-			run.RunUntilType(SubForm.TYPE_TALK, 200);
-			string shown = "";
-			for (int i = 0; i < 20 && run.TopIs(SubForm.TYPE_TALK); i++) {
-				run.Player.Frames(20);
-				shown += run.Player.Screen();
-				run.Keys("key select");
-			}
-			return shown;
-		}
-
 		// うま -> 購入する -> the first bloodline -> はい; the search ends in the candidate list
 		private static SubForm SearchHorses(GameRun run) {
 			run.Choose("うま", "購入する");
@@ -37,7 +25,7 @@ namespace Game.Tests
 			run.ReadTalks();
 			run.Player.Frames(30);
 			run.Keys("key select", "soft 2", "soft 2", "key select");
-			Assert.Contains("種付けと引退が", ReadTalk(run));
+			Assert.Contains("種付けと引退が", run.ReadTalk());
 			return horse;
 		}
 
@@ -58,7 +46,7 @@ namespace Game.Tests
 				Assert.Equal(HorseData.STATE_OWN, horse.state_);
 				Assert.Equal(money - horse.price_, app.save_.lngs[0]);
 				run.Keys("key select", "soft 2", "soft 2", "key select");
-				ReadTalk(run);
+				run.ReadTalk();
 				run.Choose("牧場", "所有馬");
 				Assert.True(run.TopIs(43));
 				Assert.Contains(") " + horse.name_, run.Player.Screen());
@@ -87,10 +75,10 @@ namespace Game.Tests
 					run.Keys("key select");
 				}
 				Assert.Equal(0, app.GetStableSpace());
-				ReadTalk(run);
+				run.ReadTalk();
 				long money = app.save_.lngs[0];
 				run.Choose("うま", "購入する");
-				Assert.Contains("厩舎に空きがありません", ReadTalk(run));
+				Assert.Contains("厩舎に空きがありません", run.ReadTalk());
 				Assert.Equal(money, app.save_.lngs[0]);
 			}
 		}

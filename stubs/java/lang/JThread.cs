@@ -11,7 +11,8 @@ namespace java.lang
 
 	public class JThread
 	{
-		// the threads started and not yet joined: the end of a test run waits for them (JoinAll), as a phone's process end stops them
+		// the threads started and not yet joined: the end of a test run waits for them (JoinAll), as a phone's process
+		// end stops them
 		private static readonly System.Collections.Generic.List<Thread> started_ = new System.Collections.Generic.List<Thread>();
 
 		private Thread thread_;

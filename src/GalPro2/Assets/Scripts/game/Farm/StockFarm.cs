@@ -265,7 +265,7 @@ namespace game.farm
 		/// <summary>
 		/// 読み込んだ建物を、建て終えたときと同じく魅力度の計算待ちにします(魅力度は保存されません).
 		/// </summary>
-		void InvalidateBuildings()
+		private void InvalidateBuildings()
 		{
 			for (int i = 0; i < buildings_.Size(); i++)
 			{
