@@ -116,7 +116,7 @@ namespace Game.Tests
 				Assert.Equal(3, app.save_.ints[2]);
 				app.save_.ints[3] = 86400 - 100;
 				run.Player.Frames(30);
-				Assert.Contains(") それではまた会いましょう。", run.Player.Screen());
+				Assert.Contains(") おつかれさまでした。", run.Player.Screen());
 				for (int i = 0; i < 4; i++) {
 					run.Player.Command("key select");
 					run.Player.Frames(10);

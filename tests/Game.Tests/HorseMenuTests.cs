@@ -14,7 +14,13 @@ namespace Game.Tests
 			run.Choose("うま", "購入する");
 			run.ReadTalks();
 			run.Keys("key select", "key select");
-			return run.RunUntilType(SubForm.TYPE_HORSEBUYLIST, 400);
+			Assert.Contains("出かけました", run.ReadTalk());
+			// the candidate list opens with the talk of what was found on top of it
+			run.RunUntilType(SubForm.TYPE_TALK, 400);
+			FormManager mgr = FormManager.GetInstance();
+			Assert.Equal(SubForm.TYPE_HORSEBUYLIST, ((SubForm) mgr.GetForm(mgr.GetFormsNum() - 2)).type_);
+			Assert.Contains("3頭見つかりました", run.ReadTalk());
+			return run.RunUntilType(SubForm.TYPE_HORSEBUYLIST, 1);
 		}
 
 		// buys the first candidate of the list and leaves the list: the second horse unlocks breeding with a talk
@@ -22,9 +28,10 @@ namespace Game.Tests
 			SubForm list = SearchHorses(run);
 			HorseData horse = (HorseData) AppData.GetInstance().horseData_.ElementAt(list.list1_[0]);
 			run.Keys("key select", "key select");
-			run.ReadTalks();
 			run.Player.Frames(30);
-			run.Keys("key select", "soft 2", "soft 2", "key select");
+			run.Keys("key select");
+			run.ReadTalks();
+			run.Keys("soft 2", "soft 2", "key select");
 			Assert.Contains("種付けと引退が", run.ReadTalk());
 			return horse;
 		}
@@ -40,12 +47,13 @@ namespace Game.Tests
 				HorseData horse = (HorseData) app.horseData_.ElementAt(list.list1_[0]);
 				Assert.Equal(HorseData.STATE_FINDED, horse.state_);
 				run.Keys("key select", "key select");
-				run.ReadTalks();
 				run.Player.Frames(30);
 				Assert.Contains(horse.name_ + "を", run.Player.Screen());
 				Assert.Equal(HorseData.STATE_OWN, horse.state_);
 				Assert.Equal(money - horse.price_, app.save_.lngs[0]);
-				run.Keys("key select", "soft 2", "soft 2", "key select");
+				run.Keys("key select");
+				run.ReadTalks();
+				run.Keys("soft 2", "soft 2", "key select");
 				run.ReadTalk();
 				run.Choose("牧場", "所有馬");
 				Assert.True(run.TopIs(43));
@@ -70,12 +78,11 @@ namespace Game.Tests
 				run.Keys("key select");
 				for (int i = 0; i < 3; i++) {
 					run.Keys("key select");
-					run.ReadTalks();
 					run.Player.Frames(30);
 					run.Keys("key select");
+					run.ReadTalks();
 				}
 				Assert.Equal(0, app.GetStableSpace());
-				run.ReadTalk();
 				long money = app.save_.lngs[0];
 				run.Choose("うま", "購入する");
 				Assert.Contains("厩舎に空きがありません", run.ReadTalk());
@@ -97,7 +104,6 @@ namespace Game.Tests
 				run.Keys("key select");
 				run.ReadTalks();
 				run.Keys("key select", "key select", "key select");
-				run.ReadTalks();
 				Assert.True(run.TopIs(SubForm.TYPE_MATE_START));
 				Assert.Equal(money - app.bloodData_[0].fee_, app.save_.lngs[0]);
 				Assert.True(sire.mating_);
@@ -156,9 +162,9 @@ namespace Game.Tests
 				run.Keys("key select", "key select", "key select");
 				Assert.True(sire.mating_);
 				Assert.Equal(0, app.save_.lngs[0]);
-				run.ReadTalks();
 				run.Player.Frames(30);
 				run.Keys("key select");
+				run.ReadTalks();
 
 				run.Choose("行動", "種付中止");
 				run.Keys("key select");
@@ -213,11 +219,10 @@ namespace Game.Tests
 				run.Choose("行動", "種付け");
 				run.Keys("key select");
 				run.ReadTalks();
-				run.Keys("key select", "key select", "key select");
-				run.ReadTalks();
-				run.Keys("key select");
+				run.Keys("key select", "key select", "key select", "key select");
 				run.Player.Frames(30);
 				run.Keys("key select");
+				run.ReadTalks();
 				run.Choose("うま", "引退");
 				run.ReadTalks();
 				run.Keys("key right", "key select", "key select");

@@ -27,7 +27,9 @@ namespace Game.Tests
 		private static void OpenVote(GameRun run, bool otherJockey) {
 			run.Choose("ﾚｰｽ");
 			run.ReadTalks();
-			run.Keys("key select", "key select", "key select", "key select", "key select");
+			run.Keys("key select", "key select");
+			run.ReadTalks();
+			run.Keys("key select", "key select", "key select");
 			run.ReadTalks();
 			if (otherJockey) {
 				run.Keys("key right");
@@ -202,7 +204,9 @@ namespace Game.Tests
 				run.Player.Frames(5);
 				run.Choose("ﾚｰｽ", "三冠競走");
 				Assert.Contains(") 三冠競走 ｴﾝﾄﾘｰ 1/2", run.Player.Screen());
-				run.Keys("key select", "key select", "key select", "key select");
+				run.Keys("key select");
+				run.ReadTalks();
+				run.Keys("key select", "key select", "key select");
 				run.ReadTalks();
 				run.Keys("key select", "key select");
 				run.ReadTalks();
@@ -237,10 +241,11 @@ namespace Game.Tests
 				Enter(run, false);
 				Assert.Contains(") 疲労が残っています", run.Player.Screen());
 				run.Keys("key select");
-				run.ReadTalks();
 				Assert.True(run.TopIs(SubForm.TYPE_CANDIDACY_VOTE));
 				Assert.Equal(-1, app.save_.ints[19]);
-				run.Keys("key select", "key left", "key select");
+				run.Keys("key select");
+				run.ReadTalks();
+				run.Keys("key left", "key select");
 				run.ReadTalks();
 				Assert.Equal(1, app.save_.ints[19]);
 			}

@@ -1409,10 +1409,10 @@ namespace form
 
                         if (apdat_.candidacyVotes_.Length > 0)
                         {
+                            apdat_.ExecEvent(108, entryData.name_, null);
                             SubForm sf = new SubForm(51);
                             sf.entry_ = entryData;
                             Push(sf);
-                            apdat_.ExecEvent(108, entryData.name_, null);
                         }
                         else
                         {

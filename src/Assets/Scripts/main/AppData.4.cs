@@ -202,9 +202,9 @@ namespace main
 			finally {
 				scriptDepth_--;
 				if (scriptDepth_ == 0) {
-					// 後から開いたものから積む(最初に開いたものが一番上)
+					// 開いた順に積む(同じフレームで積んだものは最初のものが一番上)
 					FormManager mgr = FormManager.GetInstance();
-					for (int i = scriptForms_.Size() - 1; i >= 0; i--) {
+					for (int i = 0; i < scriptForms_.Size(); i++) {
 						mgr.Push((SubForm) scriptForms_.ElementAt(i));
 					}
 					scriptForms_.RemoveAllElements();

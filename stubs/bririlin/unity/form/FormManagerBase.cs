@@ -1,6 +1,7 @@
 // Stand-in for the vendor framework's form manager: the form stack (index 0 at the bottom) and the frame.
 // Only the top form is updated; every initialised form is drawn, bottom up. A frame is drawn when the top form's
 // Update returned true, the stack changed or a redraw was requested (DrawAllForms); otherwise the last picture stays.
+// Forms pushed during one frame show in the order pushed: the first is on top, each later one beneath them.
 using System.Collections.Generic;
 using bririlin.unity.graphics;
 using bririlin.unity.surface;
@@ -16,6 +17,8 @@ namespace bririlin.unity.form
 		private bool pause_;
 		private bool redraw_;
 		private bool drawn_;
+		private bool inFrame_;
+		private List<FormBase> framePushed_ = new List<FormBase>();
 
 		// every form on the stack leaves it (top first, after the new form is in) and this one is left alone;
 		// the flag, false at every call site, changes nothing here
@@ -43,7 +46,17 @@ namespace bririlin.unity.form
 				if (forms_.Contains(form)) {
 					return false;
 				}
-				forms_.Add(form);
+				int index = forms_.Count;
+				if (inFrame_) {
+					foreach (FormBase pushed in framePushed_) {
+						int at = forms_.IndexOf(pushed);
+						if (at != -1 && at < index) {
+							index = at;
+						}
+					}
+					framePushed_.Add(form);
+				}
+				forms_.Insert(index, form);
 			}
 			redraw_ = true;
 			return true;
@@ -180,6 +193,15 @@ namespace bririlin.unity.form
 
 		// one frame: key state, update of the top form (Init first if it has not run), then drawing
 		public void Execute() {
+			lock (forms_) {
+				framePushed_.Clear();
+				inFrame_ = true;
+			}
+			Frame();
+			inFrame_ = false;
+		}
+
+		private void Frame() {
 			java.lang.JSystem.Advance(1000 / targetFps_);
 			Canvas.GetInstance().NextFrame();
 			if (GetFormsNum() == 0) {
