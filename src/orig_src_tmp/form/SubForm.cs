@@ -1132,7 +1132,7 @@ namespace form
 						select_ = 0;
 					}
 
-					int tabId = tabs_[0];
+					int tabId = mapchips_ != null ? tabs_[0] : tabs_[page_];
 					if (tabId == 0)
 					{
 						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) && chipModel_.Check(65536))
