@@ -31,7 +31,7 @@ namespace form {
                 int column = 130;
                 g.SetColor(30, 30, 30);
                 g.DrawString(character.name_, 88.0f, headerY, 2);
-                g.SetColor(TYPE_NEWGAME, 100, 200);
+                g.SetColor(60, 100, 200);
                 g.DrawString(data.Character.STATUSNAME[0], column + 5 + 20, headerY);
                 g.SetColor(30, 30, 30);
                 g.DrawString(character.status_[0], box[MyFormBase.WNDRET_BOX_RIGHT] - 10, headerY + 1, 4);
@@ -49,7 +49,7 @@ namespace form {
                     }
                 }
                 if (inHouse) {
-                    apdat_.DrawChipModel(g, apdat_.chipModels_[TYPE_HORSEITEM_SELECT], humanX - 15, humanY - 28, true, buildFrame_, true, (data.Character) null, humans_, mapchip_, loopCounter_);
+                    apdat_.DrawChipModel(g, apdat_.chipModels_[61], humanX - 15, humanY - 28, true, buildFrame_, true, (data.Character) null, humans_, mapchip_, loopCounter_);
                 } else {
                     humanX += 10;
                 }
@@ -61,20 +61,20 @@ namespace form {
                     apdat_.DrawHuman(g, humanX, humanY, 2, (loopCounter_ / 10) % 2, character.id_);
                 }
                 int y = top + (lineHeight * 2);
-                g.SetColor(TYPE_NEWGAME, 100, 200);
+                g.SetColor(60, 100, 200);
                 g.DrawString("成績 ", box[MyFormBase.WNDRET_BOX_LEFT] + 10, y);
                 g.SetColor(30, 30, 30);
                 g.DrawString(MyFormBase.LT("<0>戦 <1>勝", character.entryCount_ + "\t" + character.entryWin_), column - 10, y, 4);
                 y += lineHeight;
                 if (type_ == 35) {
                     if (character.state_ != 2 && character.Check(8)) {
-                        g.SetColor(200, 100, TYPE_NEWGAME);
+                        g.SetColor(200, 100, 60);
                         g.DrawString("依頼", box[MyFormBase.WNDRET_BOX_LEFT] + 10, y);
                         g.SetColor(30, 30, 30);
                         g.DrawString(MyFormBase.YEN(character.GetRideCost()), column - 10, y, 4);
                     }
                 } else if (type_ == 33) {
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("契約", box[MyFormBase.WNDRET_BOX_LEFT] + 10, y);
                     g.SetColor(30, 30, 30);
                     if (!apdat_.CheckMoney(character.GetContractCost())) {
@@ -82,7 +82,7 @@ namespace form {
                     }
                     g.DrawString(MyFormBase.YEN(character.GetContractCost()), column - 10, y, 4);
                 } else {
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("月給", box[MyFormBase.WNDRET_BOX_LEFT] + 10, y);
                     g.SetColor(30, 30, 30);
                     g.DrawString(MyFormBase.YEN(character.upkeepCost_), column - 10, y, 4);
@@ -92,22 +92,22 @@ namespace form {
                     int status = data.Character.MAIN_STATUS[i];
                     int statusIcon = data.Character.GetStatusIcon(status);
                     if (statusIcon != -1) {
-                        apdat_.resCom_.DrawSeb(g, column + 5, y - 2, TYPE_BUYHORSE_BLOOD, statusIcon);
+                        apdat_.resCom_.DrawSeb(g, column + 5, y - 2, 74, statusIcon);
                     }
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(data.Character.STATUSNAME[status], column + 5 + 20, y);
-                    apdat_.DrawNumImage(g, TYPE_NEWGAME, character.status_[status], box[MyFormBase.WNDRET_BOX_RIGHT] - 10, y + 1, 0, 4);
+                    apdat_.DrawNumImage(g, 60, character.status_[status], box[MyFormBase.WNDRET_BOX_RIGHT] - 10, y + 1, 0, 4);
                     y += lineHeight;
                 }
                 if (type_ == 33 || type_ == 34) {
                     y = box[MyFormBase.WNDRET_BOX_BOTTOM] - 20;
                     string comment = type_ != 33 ? character.layoffComment_ : character.employComment_;
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString2(comment, 120.0f, y, 2);
                 }
                 if (type_ == TYPE_TRAINER_SELECT) {
                     y = box[MyFormBase.WNDRET_BOX_BOTTOM] - 20;
-                    g.SetColor(200, 100, TYPE_NEWGAME);
+                    g.SetColor(200, 100, 60);
                     if (list3_[page_] == horse_.id_) {
                         g.DrawString("担当済み", 120.0f, y, 2);
                     } else if (list3_[page_] != -1) {
@@ -147,7 +147,7 @@ namespace form {
                 }
             } else if (type_ == 36) {
                 int[] box = DrawWindow(g, 218, 154, "特訓内容の選択", 8, 24, 21, 0, page_, ((list1_.Length + 5) - 1) / 5);
-                int listRight = box[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_HORSE_ABILITY;
+                int listRight = box[MyFormBase.WNDRET_BOX_RIGHT] - 70;
                 data.TrainingData selectedTraining = null;
                 if ((page_ * 5) + select_ < list1_.Length) {
                     selectedTraining = apdat_.trainingData_[list1_[(page_ * 5) + select_]];
@@ -192,9 +192,9 @@ namespace form {
                     int status = data.TrainingData.CEFFIDSTATUS[i];
                     int statusIcon = data.Character.GetStatusIcon(status);
                     if (statusIcon != -1) {
-                        apdat_.resCom_.DrawSeb(g, statusLeft + 10 - 1, y - 1, TYPE_BUYHORSE_BLOOD, statusIcon);
+                        apdat_.resCom_.DrawSeb(g, statusLeft + 10 - 1, y - 1, 74, statusIcon);
                     }
-                    apdat_.DrawNumImage(g, TYPE_NEWGAME, chara_.status_[status], box[MyFormBase.WNDRET_BOX_RIGHT] - 17, y + 1, 0, 4);
+                    apdat_.DrawNumImage(g, 60, chara_.status_[status], box[MyFormBase.WNDRET_BOX_RIGHT] - 17, y + 1, 0, 4);
                     int[] effect = selectedTraining != null ? selectedTraining.GetEffectSebFrameStatus(status) : null;
                     if (effect != null) {
                         apdat_.resCom_.DrawSeb(g, box[MyFormBase.WNDRET_BOX_RIGHT] - 12, y, effect[0], effect[1]);
@@ -206,9 +206,9 @@ namespace form {
                 }
                 int footerX = box[MyFormBase.WNDRET_BOX_LEFT] + 3;
                 int footerY = MyFormBase.GetBoxFooterY(box[MyFormBase.WNDRET_BOX_BOTTOM]);
-                g.SetColor(TYPE_NEWGAME, 100, 200);
+                g.SetColor(60, 100, 200);
                 g.DrawString("気力", footerX, footerY);
-                footerX += TYPE_TRAINER_SELECT;
+                footerX += 48;
                 g.SetColor(30, 30, 30);
                 if (selectedTraining != null && (chara_.GetStatus(0) - selectedTraining.energy_) < 0) {
                     g.SetColor(255, 0, 0);
@@ -221,9 +221,9 @@ namespace form {
                     g.DrawString(energyCost, footerX, footerY);
                 }
                 footerX += 20;
-                apdat_.resCom_.DrawSeb(g, footerX, footerY + 1, TYPE_HORSE_SALE, 0);
-                apdat_.DrawSeb(g, footerX, footerY + 1, apdat_.resCom_.seb[TYPE_HORSE_SALE], apdat_.resCom_.img, 1, (chara_.GetStatus(0) * 1000) / chara_.GetStatusMax(0), 1000);
-                apdat_.DrawHuman(g, statusLeft + (((box[MyFormBase.WNDRET_BOX_RIGHT] - statusLeft) * TYPE_NEW_CUSTOMER) / 100), footerY + 12, 2, apdat_.GetBodyFrame(2, loopCounter_), chara_.id_);
+                apdat_.resCom_.DrawSeb(g, footerX, footerY + 1, 46, 0);
+                apdat_.DrawSeb(g, footerX, footerY + 1, apdat_.resCom_.seb[46], apdat_.resCom_.img, 1, (chara_.GetStatus(0) * 1000) / chara_.GetStatusMax(0), 1000);
+                apdat_.DrawHuman(g, statusLeft + (((box[MyFormBase.WNDRET_BOX_RIGHT] - statusLeft) * 75) / 100), footerY + 12, 2, apdat_.GetBodyFrame(2, loopCounter_), chara_.id_);
             } else if (type_ == 37 || type_ == 38) {
                 string title = "特訓中";
                 if (type_ == 38) {
@@ -235,8 +235,8 @@ namespace form {
                 g.DrawString(chara_.name_, 120.0f, headerY, 2);
                 int sceneX = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
                 int sceneY = box[MyFormBase.WNDRET_BOX_TOP] + 10;
-                int sceneWidth = TYPE_TRAINER_SELECT;
-                int sceneHeight = TYPE_POWERUP_FACIEXEC;
+                int sceneWidth = 48;
+                int sceneHeight = 66;
                 int motion = 2;
                 int bodyFrame = apdat_.GetBodyFrame(motion, loopCounter_);
                 int animation = training_ == null ? 0 : training_.animation_;
@@ -277,19 +277,19 @@ namespace form {
                     int status = data.TrainingData.CEFFIDSTATUS[i];
                     int statusIcon = data.Character.GetStatusIcon(status);
                     if (statusIcon != -1) {
-                        apdat_.resCom_.DrawSeb(g, statusX, y - 1, TYPE_BUYHORSE_BLOOD, statusIcon);
+                        apdat_.resCom_.DrawSeb(g, statusX, y - 1, 74, statusIcon);
                     }
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(data.Character.STATUSNAME[status], statusX + 20, y);
-                    int numColor = TYPE_NEWGAME;
+                    int numColor = 60;
                     if (chara_.status_[status] < qlist1_[i][0]) {
                         numColor = 24;
                     } else if (chara_.status_[status] > qlist1_[i][0]) {
                         numColor = 25;
                     }
-                    apdat_.DrawNumImage(g, numColor, qlist1_[i][0], statusX + TYPE_NEW_CUSTOMER, y + 1, 0, 4);
+                    apdat_.DrawNumImage(g, numColor, qlist1_[i][0], statusX + 75, y + 1, 0, 4);
                     if (mode_ == 2 && qlist1_[i][1] > 0 && frame_ >= 12) {
-                        apdat_.DrawNumImage(g, 24, ";", qlist1_[i][1], "", (statusX + TYPE_NEW_CUSTOMER) + 2 + bririlin.unity.graph.Graph.Easing(0, 5, 3, frame_ - 12, TYPE_RESEARCH_PETIGREE), y + 1, 0);
+                        apdat_.DrawNumImage(g, 24, ";", qlist1_[i][1], "", (statusX + 75) + 2 + bririlin.unity.graph.Graph.Easing(0, 5, 3, frame_ - 12, 80), y + 1, 0);
                     }
                     y += 18;
                 }
@@ -297,7 +297,7 @@ namespace form {
                 if (mode_ == 0 || (mode_ == 1 && frame_ < 10)) {
                     string text = "";
                     text = type_ != 37 ? "レベルアップ中" : MyFormBase.LT("<0>中", training_.name_);
-                    g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+                    g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
                     g.DrawString(text, 120.0f, messageY, 2);
                     int progress = frame_;
                     if (mode_ == 1) {
@@ -328,7 +328,7 @@ namespace form {
                     if (type_ == 37) {
                         g.SetClip(0.0f, messageY - 1, 240.0f, 14.0f);
                         int textY = messageY + 12 - main.AppData.ClampMax(frame_, 12);
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         if (trainingBigBonus_) {
                             g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 255));
                             g.DrawString("能力が大幅アップしました!!", 120.0f, textY, 2);
@@ -345,7 +345,7 @@ namespace form {
                         g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
                         g.DrawString(MyFormBase.LT("ﾚﾍﾞﾙが Lv.<0>にｱｯﾌﾟ!!", chara_.level_ + 1), 120.0f, textY, 2);
                         g.DrawString(MyFormBase.LT("月給 <0> → <1>", MyFormBase.YEN(chara_.upkeepCost_) + "\t" + MyFormBase.YEN(value3_)), 120.0f, textY + 18, 2);
-                        apdat_.resCom_.DrawSeb(g, humanX, humanY - 30 - bririlin.unity.graph.Graph.Easing(0, 20, 10, frame_, TYPE_CANDIDACY_VOTE), TYPE_BIRTH_FOAL);
+                        apdat_.resCom_.DrawSeb(g, humanX, humanY - 30 - bririlin.unity.graph.Graph.Easing(0, 20, 10, frame_, 50), 56);
                     }
                 }
                 int footerY = MyFormBase.GetBoxFooterY(box[MyFormBase.WNDRET_BOX_BOTTOM]);
@@ -359,13 +359,13 @@ namespace form {
                 int tab = tabs_[tab_];
                 DrawScroll(g, box, list1_.Length, 6, 0, 131072);
                 int headerY = MyFormBase.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
-                g.SetColor(TYPE_NEWGAME, 100, 200);
+                g.SetColor(60, 100, 200);
                 if (tab == 0) {
                     g.DrawString("月給", box[MyFormBase.WNDRET_BOX_RIGHT] - 10, headerY, 4);
                 } else if (tab == 1) {
                     for (int i = 0; i < data.Character.MAIN_STATUS.Length; i++) {
                         int status = data.Character.MAIN_STATUS[i];
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         g.DrawString(data.Character.STATUSNAME[status], (box[MyFormBase.WNDRET_BOX_RIGHT] - 10) + 5 + ((i - data.Character.MAIN_STATUS.Length + 1) * 34), headerY, 4);
                     }
                 }
@@ -400,7 +400,7 @@ namespace form {
                     y += 16;
                 }
                 int footerY = MyFormBase.GetBoxFooterY(box[MyFormBase.WNDRET_BOX_BOTTOM]);
-                g.SetColor(TYPE_NEWGAME, 100, 200);
+                g.SetColor(60, 100, 200);
                 g.DrawString("タッチで詳細を確認します", 120.0f, footerY, 2);
             } else if (type_ == TYPE_HORSEBUYLIST || type_ == 43 || type_ == 42) {
                 int[] box = type_ == TYPE_HORSEBUYLIST ? DrawWindow(g, 218, 186, "候補馬の一覧", 8, 24, 21, MyFormBase.WNDFLAG_BOX, tab_, tabs_.Length) : type_ == 43 ? DrawWindow(g, 218, 186, "馬の一覧", 8, 24, 21, MyFormBase.WNDFLAG_BOX, tab_, tabs_.Length) : type_ == 42 ? DrawWindow(g, 218, 202, "調教計画", 8, 24, 21, MyFormBase.WNDFLAG_BOX) : null;
@@ -415,7 +415,7 @@ namespace form {
                 if (select_ < list1_.Length) {
                     horse = (data.HorseData) apdat_.horseData_.ElementAt(list1_[select_]);
                 }
-                g.SetColor(TYPE_NEWGAME, 100, 200);
+                g.SetColor(60, 100, 200);
                 if (tab == 5) {
                     g.DrawString(MyFormBase.LF(",-5"), "血統", box[MyFormBase.WNDRET_BOX_LEFT] + 5, footerY);
                     g.SetColor(30, 30, 30);
@@ -427,10 +427,10 @@ namespace form {
                         int status = i != 0 ? 3 : 2;
                         int statusIcon = data.HorseData.GetStatusIcon(status);
                         if (statusIcon != -1) {
-                            apdat_.resCom_.DrawSeb(g, area[0], footerY - 1, TYPE_BUYHORSE_BLOOD, statusIcon);
+                            apdat_.resCom_.DrawSeb(g, area[0], footerY - 1, 74, statusIcon);
                         }
                         if (horse != null) {
-                            apdat_.DrawNumImage(g, TYPE_NEWGAME, horse.GetStatus(status), area[1], footerY + 1, 0, 4);
+                            apdat_.DrawNumImage(g, 60, horse.GetStatus(status), area[1], footerY + 1, 0, 4);
                         }
                     }
                 } else if ((horse == null || !horse.foal_) && (tab == 1 || tab == 2)) {
@@ -439,15 +439,15 @@ namespace form {
                         int status = data.HorseData.MAINLIST_STATUS[i];
                         int statusIcon = data.HorseData.GetStatusIcon(status);
                         if (statusIcon != -1) {
-                            apdat_.resCom_.DrawSeb(g, area[0], footerY - 1, TYPE_BUYHORSE_BLOOD, statusIcon);
+                            apdat_.resCom_.DrawSeb(g, area[0], footerY - 1, 74, statusIcon);
                         } else {
-                            g.SetColor(TYPE_NEWGAME, 100, 200);
+                            g.SetColor(60, 100, 200);
                             g.DrawString(data.HorseData.STATUSNAME[status], area[0], footerY);
                         }
                         g.SetColor(30, 30, 30);
                         if (horse != null) {
                             if (data.HorseData.STATUSPARAMS[status][1] == 1) {
-                                apdat_.DrawNumImage(g, TYPE_NEWGAME, horse.GetStatus(status), area[1], footerY + 1, 0, 4);
+                                apdat_.DrawNumImage(g, 60, horse.GetStatus(status), area[1], footerY + 1, 0, 4);
                             } else {
                                 g.DrawString(horse.GetStatus(status), area[1], footerY, 4);
                             }
@@ -463,17 +463,17 @@ namespace form {
                     g.DrawString("タッチで詳細を確認します", 120.0f, footerY, 2);
                 }
             } else if (type_ == TYPE_CANDIDACY_VOTE || type_ == TYPE_DECLINE) {
-                int rowHeight = TYPE_NEWGAME;
-                int windowHeight = TYPE_HORSE_COMMAND + (qlist1_.Length * rowHeight) + 9;
+                int rowHeight = 60;
+                int windowHeight = 64 + (qlist1_.Length * rowHeight) + 9;
                 int[] box = DrawWindow(g, 218, windowHeight, MyFormBase.LT("<0> 出馬投票", entry_.name_), 8, 24, 30, MyFormBase.WNDFLAG_BOX);
                 int headerY = MyFormBase.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
-                int columnLeft = box[MyFormBase.WNDRET_BOX_LEFT] + TYPE_CANDIDACY_VOTE;
+                int columnLeft = box[MyFormBase.WNDRET_BOX_LEFT] + 50;
                 int trackType = entry_.GetTrackType();
                 int[] statuses = {2, 3, 4, 5, data.HorseData.TRACK_STATUS[trackType]};
                 for (int i = 0; i < statuses.Length; i++) {
                     int[] area = apdat_.GetEvenlyDivisionArea(columnLeft + 5, box[MyFormBase.WNDRET_BOX_RIGHT], 0, i, statuses.Length);
                     int statusIcon = data.HorseData.GetStatusIcon(statuses[i]);
-                    apdat_.resCom_.DrawSebAnchor(g, area[0] + ((area[1] - area[0]) / 2), headerY - 1, TYPE_BUYHORSE_BLOOD, statusIcon, 2);
+                    apdat_.resCom_.DrawSebAnchor(g, area[0] + ((area[1] - area[0]) / 2), headerY - 1, 74, statusIcon, 2);
                 }
                 int rowTop = box[MyFormBase.WNDRET_BOX_TOP] + 1;
                 int selectIndex = 0;
@@ -488,19 +488,19 @@ namespace form {
                     data.Character jockey = qlist1_[slot][1] != -1 ? apdat_.characters_[qlist1_[slot][1]] : null;
                     int portraitLeft = box[MyFormBase.WNDRET_BOX_LEFT];
                     int portraitTop = y + 1;
-                    int portraitWidth = TYPE_CANDIDACY_VOTE;
-                    int portraitHeight = TYPE_MATE_MARE;
+                    int portraitWidth = 50;
+                    int portraitHeight = 54;
                     g.SetColor(main.AppData.COLOR_RULED_LINE);
                     g.DrawLine(portraitLeft + portraitWidth, rowTop, portraitLeft + portraitWidth, rowTop + rowHeight - 1, 1.0f);
                     if (horse == null) {
-                        g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+                        g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
                         g.DrawString((slot + 1) + "頭目の出馬枠", columnLeft + ((box[MyFormBase.WNDRET_BOX_RIGHT] - columnLeft) / 2), y, 2);
                     } else {
                         for (int i = 0; i < statuses.Length; i++) {
                             int[] area = apdat_.GetEvenlyDivisionArea(columnLeft + 5, box[MyFormBase.WNDRET_BOX_RIGHT], 0, i, statuses.Length);
                             int status = statuses[i];
                             if (data.HorseData.STATUSPARAMS[status][1] == 1) {
-                                apdat_.DrawNumImage(g, TYPE_NEWGAME, horse.GetStatus(status), area[2], y, 0, 2);
+                                apdat_.DrawNumImage(g, 60, horse.GetStatus(status), area[2], y, 0, 2);
                             } else if (data.HorseData.STATUSPARAMS[status][2] == 1) {
                                 apdat_.resCom_.DrawSebAnchor(g, area[2], y - 3, 43, data.HorseData.GetStatusCompati(status, horse.GetStatus(status)), 2);
                             }
@@ -525,45 +525,45 @@ namespace form {
                     }
                     g.ClearClip();
                     int labelX = portraitLeft + portraitWidth + 5;
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(MyFormBase.LF("10,,+1"), "出馬", labelX, y);
                     if (type_ == TYPE_DECLINE) {
                         g.SetColor(30, 30, 30);
-                        DrawSelect(MyFormBase.LF("10,,+1"), g, horse != null ? horse.name_ : "------------", labelX + 30, y, TYPE_FARM_INFO, 2, false, false);
+                        DrawSelect(MyFormBase.LF("10,,+1"), g, horse != null ? horse.name_ : "------------", labelX + 30, y, 84, 2, false, false);
                     } else {
                         g.SetColor(30, 30, 30);
                         int[] removeHorse = DrawSelect(MyFormBase.LF("10,,+1"), g, "外す", box[MyFormBase.WNDRET_BOX_RIGHT] - 5, y, 4, select_ == selectIndex && select2_ == 1, select_ == selectIndex && select2_ == 1);
                         surface.GameView.AddTouch(g, 3, removeHorse[0], removeHorse[1], removeHorse[2], removeHorse[3], 131072 | selectIndex, bririlin.unity.surface.TouchOption.Create(4).ExtendValues(851969).Margin(0, 16, 8, 8));
                         g.SetColor(30, 30, 30);
-                        int[] selectHorse = DrawSelect(MyFormBase.LF("10,,+1"), g, horse != null ? horse.name_ : "------------", labelX + 30, y, TYPE_FARM_INFO, 2, select_ == selectIndex && select2_ == 0, select_ == selectIndex && select2_ == 0);
+                        int[] selectHorse = DrawSelect(MyFormBase.LF("10,,+1"), g, horse != null ? horse.name_ : "------------", labelX + 30, y, 84, 2, select_ == selectIndex && select2_ == 0, select_ == selectIndex && select2_ == 0);
                         surface.GameView.AddTouch(g, 3, selectHorse[0], selectHorse[1], selectHorse[2], selectHorse[3], 131072 | selectIndex, bririlin.unity.surface.TouchOption.Create(4).ExtendValues(851968).Margin(16, 3, 8, 8));
                     }
                     selectIndex++;
                     y += 18;
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(MyFormBase.LF("10,,+1"), "騎手 ", labelX, y);
                     if (type_ == TYPE_DECLINE) {
                         g.SetColor(30, 30, 30);
-                        DrawSelect(MyFormBase.LF("10,,+1"), g, jockey != null ? jockey.name_ : "------------", labelX + 30, y, TYPE_FARM_INFO, 2, false, false);
+                        DrawSelect(MyFormBase.LF("10,,+1"), g, jockey != null ? jockey.name_ : "------------", labelX + 30, y, 84, 2, false, false);
                     } else {
                         g.SetColor(30, 30, 30);
                         int[] removeJockey = DrawSelect(MyFormBase.LF("10,,+1"), g, "外す", box[MyFormBase.WNDRET_BOX_RIGHT] - 5, y, 4, select_ == selectIndex && select2_ == 1, select_ == selectIndex && select2_ == 1);
                         surface.GameView.AddTouch(g, 3, removeJockey[0], removeJockey[1], removeJockey[2], removeJockey[3], 131072 | selectIndex, bririlin.unity.surface.TouchOption.Create(4).ExtendValues(851969).Margin(0, 16, 8, 8));
                         g.SetColor(30, 30, 30);
-                        int[] selectJockey = DrawSelect(MyFormBase.LF("10,,+1"), g, jockey != null ? jockey.name_ : "------------", labelX + 30, y, TYPE_FARM_INFO, 2, select_ == selectIndex && select2_ == 0, select_ == selectIndex && select2_ == 0);
+                        int[] selectJockey = DrawSelect(MyFormBase.LF("10,,+1"), g, jockey != null ? jockey.name_ : "------------", labelX + 30, y, 84, 2, select_ == selectIndex && select2_ == 0, select_ == selectIndex && select2_ == 0);
                         surface.GameView.AddTouch(g, 3, selectJockey[0], selectJockey[1], selectJockey[2], selectJockey[3], 131072 | selectIndex, bririlin.unity.surface.TouchOption.Create(4).ExtendValues(851968).Margin(16, 3, 8, 8));
                     }
                     selectIndex++;
                     if (type_ == TYPE_DECLINE) {
                         int checkX = box[MyFormBase.WNDRET_BOX_RIGHT] - 4;
                         y -= 18;
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         g.DrawString("出走", checkX, y, 4);
                         y += 18;
                         g.SetColor(0, 0, 0);
                         g.DrawRect2(checkX - 24, y, 12.0f, 12.0f);
                         if (list1_[slot] == 1) {
-                            apdat_.resCom_.DrawSeb(g, (checkX - 24) + 1, y, TYPE_DECLINE);
+                            apdat_.resCom_.DrawSeb(g, (checkX - 24) + 1, y, 76);
                         }
                         if (select_ == slot) {
                             apdat_.resCom_.DrawSeb(g, checkX - 1, y + 6, 0);
@@ -576,7 +576,7 @@ namespace form {
                 if (type_ == TYPE_DECLINE) {
                     bool footerSelected = select_ == qlist1_.Length;
                     g.SetColor(30, 30, 30);
-                    int[] declineAll = DrawCommand(g, "全馬辞退", TYPE_RESEARCH_PETIGREE, footerY, 2, footerSelected && select2_ == 0, 10, footerSelected && select2_ == 0);
+                    int[] declineAll = DrawCommand(g, "全馬辞退", 80, footerY, 2, footerSelected && select2_ == 0, 10, footerSelected && select2_ == 0);
                     surface.GameView.AddTouch(g, 2, declineAll[0], declineAll[1], declineAll[2], declineAll[3], 131072 | qlist1_.Length, bririlin.unity.surface.TouchOption.Create().ExtendValues(851968));
                     int[] reapply = DrawCommand(g, "再申請する", 160, footerY, 2, footerSelected && select2_ == 1, 10, footerSelected && select2_ == 1);
                     surface.GameView.AddTouch(g, 2, reapply[0], reapply[1], reapply[2], reapply[3], 131072 | qlist1_.Length, bririlin.unity.surface.TouchOption.Create().ExtendValues(851969));
@@ -590,7 +590,7 @@ namespace form {
                 bririlin.unity.ui.Font font = g.GetFont(null);
                 int headerY = MyFormBase.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
                 if (entry_.tripleCrown_ == -1) {
-                    apdat_.resCom_.DrawSebAnchor(g, box[MyFormBase.WNDRET_BOX_LEFT] + 5, headerY + 13, 94, entry_.grade_, TYPE_HORSE_COMMAND);
+                    apdat_.resCom_.DrawSebAnchor(g, box[MyFormBase.WNDRET_BOX_LEFT] + 5, headerY + 13, 94, entry_.grade_, 64);
                 } else {
                     apdat_.resFarm_.DrawSeb(g, box[MyFormBase.WNDRET_BOX_LEFT] + (MyFormBase.Jp() ? 0 : -8), (headerY - 2) + 3, 2);
                 }
@@ -601,11 +601,11 @@ namespace form {
                 g.DrawString(MyFormBase.LF("10,,+1"), entry_.name_, 120.0f, headerY, 2);
                 int iconStep = MyFormBase.Jp() ? 18 : 15;
                 for (int level = 0; level < entry_.GetTrackLevel(); level++) {
-                    apdat_.resCom_.DrawSebAnchor(g, ((box[MyFormBase.WNDRET_BOX_RIGHT] - 5) - (level * iconStep)) + (MyFormBase.Jp() ? 0 : 6), headerY - 1, TYPE_BUYHORSE_BLOOD, main.AppData.TRACKICON[entry_.GetTrackType()], 4);
+                    apdat_.resCom_.DrawSebAnchor(g, ((box[MyFormBase.WNDRET_BOX_RIGHT] - 5) - (level * iconStep)) + (MyFormBase.Jp() ? 0 : 6), headerY - 1, 74, main.AppData.TRACKICON[entry_.GetTrackType()], 4);
                 }
                 int eventId = eventIds_[0];
                 int viewWidth = 180;
-                int viewHeight = TYPE_NEW_BLOOD;
+                int viewHeight = 81;
                 int viewX = box[MyFormBase.WNDRET_BOX_LEFT] + ((box[MyFormBase.WNDRET_BOX_WIDTH] - viewWidth) / 2);
                 int viewY = box[MyFormBase.WNDRET_BOX_TOP] + 4;
                 if (mode_ == 0 || mode_ == 1) {
@@ -638,7 +638,7 @@ namespace form {
                             g.PopClip();
                             apdat_.DrawHorse(g, horseX, horseY - lift, horse, motion, horseFrame, jockey.id_);
                             if (state == 0) {
-                                apdat_.DrawStatusGauge(g, horseX - 15, horseY - lift - TYPE_NEWGAME, 38, horse.GetStatus(1), 1, horse);
+                                apdat_.DrawStatusGauge(g, horseX - 15, horseY - lift - 60, 38, horse.GetStatus(1), 1, horse);
                             }
                         } else {
                             g.ClipRect(0.0f, 0.0f, (truckX - 185) + 3, 240.0f, true);
@@ -647,11 +647,11 @@ namespace form {
                             apdat_.DrawHuman(g, horseX + 10, horseY, 2, apdat_.GetBodyFrame(2, loopCounter_), jockey.id_);
                             apdat_.DrawHorse(g, horseX, horseY + 2, horse, 6, 1);
                             if (state == 0) {
-                                apdat_.DrawStatusGauge(g, horseX - 15, horseY - lift - TYPE_NEWGAME, 38, horse.GetStatus(1), 1, horse);
+                                apdat_.DrawStatusGauge(g, horseX - 15, horseY - lift - 60, 38, horse.GetStatus(1), 1, horse);
                             }
                         }
                         if (mode_ == 0) {
-                            surface.GameView.AddTouch(g, 6, horseX - 20, horseY - 40, 40, TYPE_CHARALIST, 131072, bririlin.unity.surface.TouchOption.Create().ExtendValues(917504 | entryIndex));
+                            surface.GameView.AddTouch(g, 6, horseX - 20, horseY - 40, 40, 45, 131072, bririlin.unity.surface.TouchOption.Create().ExtendValues(917504 | entryIndex));
                         }
                         if (page_ == entryIndex) {
                             cursorX = horseX;
@@ -659,7 +659,7 @@ namespace form {
                     }
                     apdat_.resTransport_.DrawSeb(g, truckX, truckY, 2, 2);
                     if (mode_ == 0 && select_ == 0) {
-                        apdat_.resCom_.DrawSeb(g, cursorX + 5, (viewY + viewHeight) - TYPE_CHARALIST + ((loopCounter_ / 8) % 2), TYPE_NEW_CUSTOMER);
+                        apdat_.resCom_.DrawSeb(g, cursorX + 5, (viewY + viewHeight) - 45 + ((loopCounter_ / 8) % 2), 75);
                     }
                     if (mode_ == 1) {
                         int fade = bririlin.unity.graph.Graph.Easing(0, 255, 15, frame_ - 20, 0);
@@ -678,7 +678,7 @@ namespace form {
                         int busX = (viewX - 40) + (frame_ * 4);
                         int busY = (viewY + viewHeight) - 3;
                         int wheel = (frame_ / 6) % 2;
-                        int horseSpacing = TYPE_HORSEBUYLIST;
+                        int horseSpacing = 44;
                         int humanSpacing = 14;
                         int bounce = 0;
                         if (wheel == 1) {
@@ -692,7 +692,7 @@ namespace form {
                         apdat_.resTransport_.DrawSeb(g, busX, busY, 2, wheel);
                         for (int i = 0; i < apdat_.candidacyVotes_.Length && i < 2; i++) {
                             data.HorseData horse = (data.HorseData) apdat_.horseData_.ElementAt(apdat_.candidacyVotes_[i][0]);
-                            int horseX = (busX - TYPE_HORSEITEM_EXEC) - (horseSpacing * i);
+                            int horseX = (busX - 62) - (horseSpacing * i);
                             int horseY = (bounce + busY) - 36;
                             g.ClipRect(horseX - 10, 0.0f, 240.0f, horseY, true);
                             apdat_.DrawHorse(g, horseX - 14, horseY + 4, horse, 2, apdat_.GetHorseFrame(2, 0, 2));
@@ -730,30 +730,30 @@ namespace form {
                         g.ClearClip();
                     }
                 }
-                g.SetColor(TYPE_HORSE_DIE, 19, 21);
+                g.SetColor(68, 19, 21);
                 g.DrawRect2(viewX, viewY, viewWidth, viewHeight);
                 int infoY = viewY + viewHeight + 4;
                 if (mode_ == 0) {
                     int[] entry = qlist1_[page_];
                     data.HorseData horse = (data.HorseData) apdat_.horseData_.ElementAt(entry[0]);
                     data.Character jockey = apdat_.characters_[entry[1]];
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(MyFormBase.LF("10,,+1"), "馬" + main.AppData.NUMBER_WIDE[page_ + 1], box[MyFormBase.WNDRET_BOX_LEFT] + 20, infoY);
                     g.SetColor(30, 30, 30);
-                    bririlin.unity.ui.TextLayout.Draw(MyFormBase.LF("10,,+1"), g, horse.name_, box[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_MATE_START - TYPE_HORSE_ABILITY_TRY, infoY, 72.0f, 12.0f, g.GetColor(), 0, 34);
+                    bririlin.unity.ui.TextLayout.Draw(MyFormBase.LF("10,,+1"), g, horse.name_, box[MyFormBase.WNDRET_BOX_RIGHT] - 55 - 72, infoY, 72.0f, 12.0f, g.GetColor(), 0, 34);
                     infoY += 18;
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(MyFormBase.LF("10,,+1"), "騎手", box[MyFormBase.WNDRET_BOX_LEFT] + 20, infoY);
                     g.SetColor(30, 30, 30);
-                    g.DrawString(MyFormBase.LF("10,,+1"), jockey.name_, box[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_MATE_START - 36, infoY, 2);
+                    g.DrawString(MyFormBase.LF("10,,+1"), jockey.name_, box[MyFormBase.WNDRET_BOX_RIGHT] - 55 - 36, infoY, 2);
                     int checkY = (infoY - 18) + 1;
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(MyFormBase.LF("10,,+1"), "出走", box[MyFormBase.WNDRET_BOX_RIGHT] - 20, checkY, 4);
                     checkY += 16;
                     g.SetColor(0, 0, 0);
                     g.DrawRect2((box[MyFormBase.WNDRET_BOX_RIGHT] - 20) - 24, checkY, 12.0f, 12.0f);
                     if (list1_[page_] == 1) {
-                        apdat_.resCom_.DrawSeb(g, ((box[MyFormBase.WNDRET_BOX_RIGHT] - 20) - 24) + 1, checkY, TYPE_DECLINE);
+                        apdat_.resCom_.DrawSeb(g, ((box[MyFormBase.WNDRET_BOX_RIGHT] - 20) - 24) + 1, checkY, 76);
                     }
                     if (select_ == 0) {
                         apdat_.resCom_.DrawSeb(g, (box[MyFormBase.WNDRET_BOX_RIGHT] - 20) - 1, checkY + 6, 0);
@@ -774,13 +774,13 @@ namespace form {
                         surface.GameView.AddTouch(g, 2, command[0], command[1], command[2], command[3], 131073, touchOption);
                     }
                 } else if (mode_ == 1) {
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     if (frame_ < 20) {
                         g.DrawString(MyFormBase.LT("<0>頭 乗車中…", apdat_.candidacyVotes_.Length), 120.0f, infoY + 10, 2);
                     }
                     surface.GameView.AddTouch(2);
                 } else if (mode_ == 2) {
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     if (frame_ >= 5) {
                         g.DrawString(MyFormBase.LT("<0>へ…", entry_.GetRaceTrack().name_), 120.0f, infoY + 10, 2);
                     }
