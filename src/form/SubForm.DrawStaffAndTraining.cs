@@ -3,15 +3,15 @@ using System.Linq;
 namespace form {
     public partial class SubForm : MyFormBase {
         private void _draw3(bririlin.unity.ui.Graphics g) {
-            if (type_ == 32 || type_ == 33 || type_ == 34 || type_ == TYPE_TRAINER_SELECT || type_ == 35) {
+            if (type_ == TYPE_CHARAINFO || type_ == TYPE_EMPLOY || type_ == TYPE_LAYOFF || type_ == TYPE_TRAINER_SELECT || type_ == TYPE_JOCKEY_ENTRY) {
                 int width = 218;
                 int height = 186;
                 string title = "騎手の情報";
-                if (type_ == 33) {
+                if (type_ == TYPE_EMPLOY) {
                     width = 218;
                     height = 202;
                     title = "騎手の雇用";
-                } else if (type_ == 34) {
+                } else if (type_ == TYPE_LAYOFF) {
                     width = 218;
                     height = 202;
                     title = "騎手の解雇";
@@ -19,7 +19,7 @@ namespace form {
                     width = 218;
                     height = 202;
                     title = "担当騎手を選択しましょう";
-                } else if (type_ == 35) {
+                } else if (type_ == TYPE_JOCKEY_ENTRY) {
                     width = 218;
                     height = 186;
                     title = "騎手の選択";
@@ -66,14 +66,14 @@ namespace form {
                 g.SetColor(30, 30, 30);
                 g.DrawString(MyFormBase.LT("<0>戦 <1>勝", character.entryCount_ + "\t" + character.entryWin_), column - 10, y, 4);
                 y += lineHeight;
-                if (type_ == 35) {
+                if (type_ == TYPE_JOCKEY_ENTRY) {
                     if (character.state_ != 2 && character.Check(8)) {
                         g.SetColor(200, 100, 60);
                         g.DrawString("依頼", box[MyFormBase.WNDRET_BOX_LEFT] + 10, y);
                         g.SetColor(30, 30, 30);
                         g.DrawString(MyFormBase.YEN(character.GetRideCost()), column - 10, y, 4);
                     }
-                } else if (type_ == 33) {
+                } else if (type_ == TYPE_EMPLOY) {
                     g.SetColor(60, 100, 200);
                     g.DrawString("契約", box[MyFormBase.WNDRET_BOX_LEFT] + 10, y);
                     g.SetColor(30, 30, 30);
@@ -99,9 +99,9 @@ namespace form {
                     apdat_.DrawNumImage(g, 60, character.status_[status], box[MyFormBase.WNDRET_BOX_RIGHT] - 10, y + 1, 0, 4);
                     y += lineHeight;
                 }
-                if (type_ == 33 || type_ == 34) {
+                if (type_ == TYPE_EMPLOY || type_ == TYPE_LAYOFF) {
                     y = box[MyFormBase.WNDRET_BOX_BOTTOM] - 20;
-                    string comment = type_ != 33 ? character.layoffComment_ : character.employComment_;
+                    string comment = type_ != TYPE_EMPLOY ? character.layoffComment_ : character.employComment_;
                     g.SetColor(60, 100, 200);
                     g.DrawString2(comment, 120.0f, y, 2);
                 }
@@ -120,18 +120,18 @@ namespace form {
                 }
                 list2_[character.id_]++;
                 int footerY = MyFormBase.GetBoxFooterY(box[MyFormBase.WNDRET_BOX_BOTTOM]);
-                if (type_ == 32) {
+                if (type_ == TYPE_CHARAINFO) {
                     g.SetColor(0, 0, 0);
                     int[] trainCommand = DrawCommand(g, "特訓する", 120, footerY, 2, true, 10, true);
                     surface.GameView.AddTouch(g, 2, trainCommand[0], trainCommand[1], trainCommand[2], trainCommand[3]);
-                } else if (type_ == 33) {
+                } else if (type_ == TYPE_EMPLOY) {
                     g.SetColor(0, 0, 0);
                     if (!apdat_.CheckMoney(character.GetContractCost())) {
                         g.SetColor(255, 0, 0);
                     }
                     int[] hireCommand = DrawCommand(g, "雇用する", 120, footerY, 2, true, 10, true);
                     surface.GameView.AddTouch(g, 2, hireCommand[0], hireCommand[1], hireCommand[2], hireCommand[3]);
-                } else if (type_ == 34) {
+                } else if (type_ == TYPE_LAYOFF) {
                     g.SetColor(0, 0, 0);
                     int[] dismissCommand = DrawCommand(g, "解雇する", 120, footerY, 2, true, 10, true);
                     surface.GameView.AddTouch(g, 2, dismissCommand[0], dismissCommand[1], dismissCommand[2], dismissCommand[3]);
@@ -140,12 +140,12 @@ namespace form {
                     g.SetColor(0, 0, 0);
                     assignCommand = list3_[page_] != horse_.id_ ? DrawCommand(g, MyFormBase.LT("<0> を担当する", horse_.name_), 120, footerY, 2, true, 10, true) : DrawCommand(g, "担当から外す", 120, footerY, 2, true, 10, true);
                     surface.GameView.AddTouch(g, 2, assignCommand[0], assignCommand[1], assignCommand[2], assignCommand[3]);
-                } else if (type_ == 35) {
+                } else if (type_ == TYPE_JOCKEY_ENTRY) {
                     g.SetColor(0, 0, 0);
                     int[] setCommand = DrawCommand(g, "設定する", 120, footerY, 2, true, 10, true);
                     surface.GameView.AddTouch(g, 2, setCommand[0], setCommand[1], setCommand[2], setCommand[3]);
                 }
-            } else if (type_ == 36) {
+            } else if (type_ == TYPE_TRAINING_SELECT) {
                 int[] box = DrawWindow(g, 218, 154, "特訓内容の選択", 8, 24, 21, 0, page_, ((list1_.Length + 5) - 1) / 5);
                 int listRight = box[MyFormBase.WNDRET_BOX_RIGHT] - 70;
                 data.TrainingData selectedTraining = null;
@@ -224,9 +224,9 @@ namespace form {
                 apdat_.resCom_.DrawSeb(g, footerX, footerY + 1, 46, 0);
                 apdat_.DrawSeb(g, footerX, footerY + 1, apdat_.resCom_.seb[46], apdat_.resCom_.img, 1, (chara_.GetStatus(0) * 1000) / chara_.GetStatusMax(0), 1000);
                 apdat_.DrawHuman(g, statusLeft + (((box[MyFormBase.WNDRET_BOX_RIGHT] - statusLeft) * 75) / 100), footerY + 12, 2, apdat_.GetBodyFrame(2, loopCounter_), chara_.id_);
-            } else if (type_ == 37 || type_ == 38) {
+            } else if (type_ == TYPE_TRAINING || type_ == TYPE_LEVELUP) {
                 string title = "特訓中";
-                if (type_ == 38) {
+                if (type_ == TYPE_LEVELUP) {
                     title = "レベルアップ中";
                 }
                 int[] box = DrawWindow(g, 218, 170, title, 8, 24, 21, MyFormBase.WNDFLAG_BOX);
@@ -254,7 +254,7 @@ namespace form {
                 }
                 if (mode_ >= 2) {
                     bodyFrame = 0;
-                    if (trainingBigBonus_ || type_ == 38) {
+                    if (trainingBigBonus_ || type_ == TYPE_LEVELUP) {
                         motion = 4;
                         bodyFrame = (1 + apdat_.GetBodyFrame(motion, frame_ - 4)) % 2;
                     }
@@ -296,7 +296,7 @@ namespace form {
                 int messageY = box[MyFormBase.WNDRET_BOX_BOTTOM] - 22;
                 if (mode_ == 0 || (mode_ == 1 && frame_ < 10)) {
                     string text = "";
-                    text = type_ != 37 ? "レベルアップ中" : MyFormBase.LT("<0>中", training_.name_);
+                    text = type_ != TYPE_TRAINING ? "レベルアップ中" : MyFormBase.LT("<0>中", training_.name_);
                     g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
                     g.DrawString(text, 120.0f, messageY, 2);
                     int progress = frame_;
@@ -306,7 +306,7 @@ namespace form {
                     apdat_.resFarm_.DrawSeb(g, sceneX, (sceneY + sceneHeight) - 8, 6, 0);
                     apdat_.DrawSeb(g, sceneX, (sceneY + sceneHeight) - 8, apdat_.resFarm_.seb[6], apdat_.resFarm_.img, 1, (progress * 1000) / 28, 1000);
                 } else if (mode_ == 2) {
-                    if (type_ == 37) {
+                    if (type_ == TYPE_TRAINING) {
                         int textY = messageY + 12 - main.AppData.ClampMax(frame_, 12);
                         g.SetClip(0.0f, messageY, 240.0f, 12.0f);
                         if (training_.cost_ < 0) {
@@ -325,7 +325,7 @@ namespace form {
                         g.ClearClip();
                     }
                 } else if (mode_ == 3) {
-                    if (type_ == 37) {
+                    if (type_ == TYPE_TRAINING) {
                         g.SetClip(0.0f, messageY - 1, 240.0f, 14.0f);
                         int textY = messageY + 12 - main.AppData.ClampMax(frame_, 12);
                         g.SetColor(60, 100, 200);
@@ -340,7 +340,7 @@ namespace form {
                             g.DrawString("能力がアップしました", 120.0f, textY, 2);
                         }
                         g.ClearClip();
-                    } else if (type_ == 38) {
+                    } else if (type_ == TYPE_LEVELUP) {
                         int textY = messageY - 6;
                         g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
                         g.DrawString(MyFormBase.LT("ﾚﾍﾞﾙが Lv.<0>にｱｯﾌﾟ!!", chara_.level_ + 1), 120.0f, textY, 2);
@@ -402,10 +402,10 @@ namespace form {
                 int footerY = MyFormBase.GetBoxFooterY(box[MyFormBase.WNDRET_BOX_BOTTOM]);
                 g.SetColor(60, 100, 200);
                 g.DrawString("タッチで詳細を確認します", 120.0f, footerY, 2);
-            } else if (type_ == TYPE_HORSEBUYLIST || type_ == 43 || type_ == 42) {
-                int[] box = type_ == TYPE_HORSEBUYLIST ? DrawWindow(g, 218, 186, "候補馬の一覧", 8, 24, 21, MyFormBase.WNDFLAG_BOX, tab_, tabs_.Length) : type_ == 43 ? DrawWindow(g, 218, 186, "馬の一覧", 8, 24, 21, MyFormBase.WNDFLAG_BOX, tab_, tabs_.Length) : type_ == 42 ? DrawWindow(g, 218, 202, "調教計画", 8, 24, 21, MyFormBase.WNDFLAG_BOX) : null;
+            } else if (type_ == TYPE_HORSEBUYLIST || type_ == TYPE_HORSELIST || type_ == TYPE_TRAIN_PLAN) {
+                int[] box = type_ == TYPE_HORSEBUYLIST ? DrawWindow(g, 218, 186, "候補馬の一覧", 8, 24, 21, MyFormBase.WNDFLAG_BOX, tab_, tabs_.Length) : type_ == TYPE_HORSELIST ? DrawWindow(g, 218, 186, "馬の一覧", 8, 24, 21, MyFormBase.WNDFLAG_BOX, tab_, tabs_.Length) : type_ == TYPE_TRAIN_PLAN ? DrawWindow(g, 218, 202, "調教計画", 8, 24, 21, MyFormBase.WNDFLAG_BOX) : null;
                 int tab = tabs_[tab_];
-                if (type_ == 42) {
+                if (type_ == TYPE_TRAIN_PLAN) {
                     DrawHorseList(g, box, tabs_[tab_], 3);
                 } else {
                     DrawHorseList(g, box, tabs_[tab_], 6);
@@ -453,7 +453,7 @@ namespace form {
                             }
                         }
                     }
-                } else if (type_ == 42) {
+                } else if (type_ == TYPE_TRAIN_PLAN) {
                     if (select2_ > 1) {
                         g.DrawString("調教能力が高い人ほど効果的です", 120.0f, footerY, 2);
                     } else {
