@@ -430,7 +430,7 @@ namespace form
 			y = wnd[WNDRET_BOX_TOP] + 8;
 			apdat_.DrawAbilityIcon(g, 120 - 8, y, abilityData_, level, false);
 			if (processStep_ == 2) {
-				apdat_.resFarm_.DrawSeb(g, 120, y + 8, TYPE_TRANSPORT_READY, frame_);
+				apdat_.resFarm_.DrawSeb(g, 120, y + 8, 51, frame_);
 			}
 			y += 30;
 			if (processStep_ >= 3) {
