@@ -171,16 +171,16 @@ public partial class SubForm : MyFormBase
 			data.AbilityData selectAbility = apdat_.abilityData_[list1_[select_]];
 			DrawAbilityInfo(g, drawn[WNDRET_BOX_LEFT] + 10, drawn[WNDRET_BOX_RIGHT] - 10, y, selectAbility, selectAbility.level_);
 			y = GetBoxFooterY(drawn[WNDRET_BOX_BOTTOM]);
-			int[] ratio_1 = horse_.GetAbilityAcquireRatio(selectAbility);
+			int[] selectRatio = horse_.GetAbilityAcquireRatio(selectAbility);
 			g.SetColor(30, 30, 30);
 			string txColor = "<co=30,30,30>";
-			if (ratio_1[2] == -1) {
+			if (selectRatio[2] == -1) {
 				txColor = "<co=200,0,0>";
 			}
-			if (ratio_1[2] == 1) {
+			if (selectRatio[2] == 1) {
 				txColor = "<co=0,0,200>";
 			}
-			g.DrawString2(LT("習得に成功する確率は <0>%</co> です", txColor + ratio_1[0]), 120, y, 2);
+			g.DrawString2(LT("習得に成功する確率は <0>%</co> です", txColor + selectRatio[0]), 120, y, 2);
 			return;
 		}
 		if (type_ == TYPE_HORSE_ABILITY_TRY) {
@@ -632,9 +632,9 @@ public partial class SubForm : MyFormBase
 			}
 			y += 22;
 			Vector all = new Vector();
-			int i1;
-			for (i1 = 0; i1 < apdat_.entryData_.Length; i1++) {
-				data.EntryData entry = apdat_.entryData_[i1];
+			int entryIndex;
+			for (entryIndex = 0; entryIndex < apdat_.entryData_.Length; entryIndex++) {
+				data.EntryData entry = apdat_.entryData_[entryIndex];
 				if (entry.state_ != 1) {
 					continue;
 				}
@@ -648,19 +648,19 @@ public partial class SubForm : MyFormBase
 					if (entry.state_ != 2) {
 						notability *= 100;
 					}
-					all.AddElement(new int[] { i1, notability });
+					all.AddElement(new int[] { entryIndex, notability });
 					break;
 				}
 			}
 			//sort
-			int i2;
-			int j1;
-			for (i2 = 0; i2 < all.Size() - 1; i2++) {
-				for (j1 = all.Size() - 1; j1 > i2; j1--) {
-					int[] first = (int[])all.ElementAt(j1 - 1);
-					int[] second = (int[])all.ElementAt(j1);
+			int pass;
+			int k;
+			for (pass = 0; pass < all.Size() - 1; pass++) {
+				for (k = all.Size() - 1; k > pass; k--) {
+					int[] first = (int[])all.ElementAt(k - 1);
+					int[] second = (int[])all.ElementAt(k);
 					if (first[1] < second[1]) {
-						main.Util.ArrayChange(all, j1 - 1, j1);
+						main.Util.ArrayChange(all, k - 1, k);
 					}
 				}
 			}
@@ -672,9 +672,9 @@ public partial class SubForm : MyFormBase
 			y += 18;
 			GameView.AddTouch(g, 10, px - 1, y - 1, drawn[WNDRET_BOX_RIGHT] - 10 - px + 2, 32, 131072 | 2, TouchOption.Create(256));
 			//表示
-			int j2;
-			for (j2 = 0; j2 < 2 && j2 < all.Size(); j2++) {
-				data.EntryData featured = apdat_.entryData_[((int[]) all.ElementAt(j2))[0]];
+			int rank;
+			for (rank = 0; rank < 2 && rank < all.Size(); rank++) {
+				data.EntryData featured = apdat_.entryData_[((int[]) all.ElementAt(rank))[0]];
 				g.SetColor(30, 30, 30);
 				g.DrawString(featured.name_, px + 12, y);
 				y += 18;
