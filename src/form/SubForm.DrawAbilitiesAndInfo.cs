@@ -206,7 +206,7 @@ public partial class SubForm : MyFormBase
 				apdat_.DrawHuman(g, px - 16, py, 3, apdat_.GetBodyFrame(3, frame_), 0);
 				apdat_.DrawHorse(g, px, py, horse_, 2, apdat_.GetHorseFrame(2, frame_, 1));
 				g.ClearClip();
-				apdat_.DrawFukidashiWindow(g, px, py - 35, TYPE_NEW_CUSTOMER);
+				apdat_.DrawFukidashiWindow(g, px, py - 35, 75);
 				int gy = py - 35 - 15;
 				int[] ratio = horse_.GetAbilityAcquireRatio(abilityData_, value3_);
 				g.SetColor(55, 100, 200);
@@ -224,9 +224,9 @@ public partial class SubForm : MyFormBase
 				y = drawn[WNDRET_BOX_BOTTOM] - 18 - 20;
 				g.SetColor(247, 221, 177);
 				g.DrawRect2(90, y - 6, 60, 23);
-				apdat_.resCom_.DrawSeb(g, 94, y - 4, TYPE_CHARALIST, 0);
+				apdat_.resCom_.DrawSeb(g, 94, y - 4, 45, 0);
 				DrawInputValue(g, 145, y, value3_, inputMode_, true, 3);
-				int buttonX = TYPE_TRIPLE_CROWN;
+				int buttonX = 77;
 				int buttonX2 = 160;
 				GameView.AddTouch(g, 23, buttonX, y + 5, apdat_.resCom_.seb[5], 3, 16, TouchOption.Create().Margin(30, 15, 25, 25));
 				GameView.AddTouch(g, 23, buttonX2, y + 5, apdat_.resCom_.seb[5], 1, 18, TouchOption.Create().Margin(15, 30, 25, 25));
@@ -426,7 +426,7 @@ public partial class SubForm : MyFormBase
 			g.DrawString(LT("<0>種", list1_.Length), drawn[WNDRET_BOX_LEFT] + 10 + 4 + 38, y, 4);
 			if (page_ == 0) {
 				apdat_.resCom_.DrawSebAnchor(g, drawn[WNDRET_BOX_RIGHT] - 32, y, 17, 0, 2);
-				apdat_.resCom_.DrawSebAnchor(g, drawn[WNDRET_BOX_RIGHT] - 10, y - 4, TYPE_CHARALIST, 0, 4);
+				apdat_.resCom_.DrawSebAnchor(g, drawn[WNDRET_BOX_RIGHT] - 10, y - 4, 45, 0, 4);
 			} else {
 				g.DrawString("習得難度", drawn[WNDRET_BOX_RIGHT] - 32, y, 2);
 				apdat_.resCom_.DrawSebAnchor(g, drawn[WNDRET_BOX_RIGHT] - 10, y, 17, 0, 2);
@@ -459,9 +459,9 @@ public partial class SubForm : MyFormBase
 					//ポイント
 					if (ability.level_ < ability.levelMax_) {
 						int pt = ability.GetLevelupPoint();
-						int sprt = TYPE_SORT_MENU;
+						int sprt = 63;
 						if (apdat_.save_.ints[17] >= pt) {
-							sprt = TYPE_HORSEBUYLIST;
+							sprt = 44;
 						}
 						apdat_.DrawNumImage(g, sprt, pt, drawn[WNDRET_BOX_RIGHT] - 10, y, 0, 4);
 					}
@@ -501,7 +501,7 @@ public partial class SubForm : MyFormBase
 			g.SetColor(55, 100, 200);
 			g.DrawString("全", drawn[WNDRET_BOX_LEFT] + 10, y);
 			g.DrawString(LT("<0>種", list1_.Length), drawn[WNDRET_BOX_LEFT] + 10 + 4 + 38, y, 4);
-			apdat_.resCom_.DrawSebAnchor(g, drawn[WNDRET_BOX_RIGHT] - 10, y - 4, TYPE_CHARALIST, 0, 4);
+			apdat_.resCom_.DrawSebAnchor(g, drawn[WNDRET_BOX_RIGHT] - 10, y - 4, 45, 0, 4);
 			//リスト
 			y = drawn[WNDRET_BOX_TOP] + 10;
 			for (int i = scrollValue_; i < scrollValue_ + 5; i++) {
@@ -527,9 +527,9 @@ public partial class SubForm : MyFormBase
 					g.SetColor(30, 30, 30);
 					g.DrawString(LF("10,,+1"), prog + "%", drawn[WNDRET_BOX_RIGHT] - 10, y, 4);
 				} else {
-					int sprt = TYPE_HORSEBUYLIST;
+					int sprt = 44;
 					if (item.GetResearchData() > apdat_.save_.ints[17]) {
-						sprt = TYPE_SORT_MENU;
+						sprt = 63;
 					}
 					apdat_.DrawNumImage(g, sprt, item.GetResearchData(), drawn[WNDRET_BOX_RIGHT] - 10, y, 0, 4);
 				}
@@ -808,9 +808,9 @@ public partial class SubForm : MyFormBase
 				}
 				g.DrawString(LF("10,,+1"), entry.name_, left + 10, y);
 				if (entry.tripleCrown_ == -1) {
-					apdat_.resCom_.DrawSebAnchor(g, drawn[WNDRET_BOX_RIGHT] - 40, y + 12, 94, entry.grade_, TYPE_POWERUP_FACIEXEC);
+					apdat_.resCom_.DrawSebAnchor(g, drawn[WNDRET_BOX_RIGHT] - 40, y + 12, 94, entry.grade_, 66);
 				} else {
-					apdat_.resFarm_.DrawSebAnchor(g, drawn[WNDRET_BOX_RIGHT] - 40, y + 12, 2, TYPE_POWERUP_FACIEXEC);
+					apdat_.resFarm_.DrawSebAnchor(g, drawn[WNDRET_BOX_RIGHT] - 40, y + 12, 2, 66);
 				}
 				g.DrawString(LF("10,,+1"), YEN(entry.prize_, "万"), drawn[WNDRET_BOX_RIGHT] - 10, y, 4);
 				if (entry.new_) {
@@ -956,7 +956,7 @@ public partial class SubForm : MyFormBase
 					g.SetColor(sc1);
 					g.DrawString(LF("10,,+1"), "来客", 120 + 20, y);
 					g.SetColor(30, 30, 30);
-					g.DrawString(LF("10,,+1"), LT("<0>人", apdat_.save_.ints[TYPE_DECLINE]), drawn[WNDRET_BOX_RIGHT] - 10, y, 4);
+					g.DrawString(LF("10,,+1"), LT("<0>人", apdat_.save_.ints[76]), drawn[WNDRET_BOX_RIGHT] - 10, y, 4);
 				} finally {
 					g.SetOrigin(0, 0);
 				}
