@@ -491,7 +491,7 @@ public partial class SubForm : MyFormBase
 			g.DrawString("タッチで技能をレベルアップします", 120, y, 2);
 			return;
 		}
-		if (type_ == 20) {
+		if (type_ == TYPE_LABORATORY) {
 			int[] drawn = DrawWindow(g, 218, 186, "研究室", 8, 24, 21, WNDFLAG_BOX);
 			int left = drawn[WNDRET_BOX_LEFT] + 10;
 			int y = GetBoxHeaderY(drawn[WNDRET_BOX_TOP]);
