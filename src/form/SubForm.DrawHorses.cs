@@ -27,16 +27,16 @@ namespace form
                 {
                     boxCaption = "三冠競走 ｴﾝﾄﾘｰ";
                 }
-                int[] wnd2 = this.DrawWindow(g, boxWidth, boxHeight, boxCaption, 8, 30, 21, MyFormBase.WNDFLAG_BOX, page_, list1_.Length);
-                int boxX = wnd2[MyFormBase.WNDRET_BOX_LEFT] + 10;
-                int boxY = GetBoxHeaderY(wnd2[MyFormBase.WNDRET_BOX_TOP]);
+                int[] wnd = this.DrawWindow(g, boxWidth, boxHeight, boxCaption, 8, 30, 21, MyFormBase.WNDFLAG_BOX, page_, list1_.Length);
+                int boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
+                int boxY = GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
 
                 if (entry != null && entry.tripleCrown_ != -1) {
-                    DrawScroll(g, wnd2, 2, 1, 0, 131072);
+                    DrawScroll(g, wnd, 2, 1, 0, 131072);
                 }
 
                 if (select_ == 0 || entry == null || entry.tripleCrown_ == -1) {
-                    boxY = MyFormBase.GetBoxHeaderY(wnd2[MyFormBase.WNDRET_BOX_TOP]);
+                    boxY = MyFormBase.GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
                     if (entry != null)
                     {
                         if (entry.highRank_ == 0)
@@ -52,7 +52,7 @@ namespace form
                             {
                                 trophyY += trophySprite[5] - 23;
                             }
-                            apdat_.resCom_.DrawSeb(g, wnd2[MyFormBase.WNDRET_BOX_RIGHT] - 7, trophyY, 40, trophyId);
+                            apdat_.resCom_.DrawSeb(g, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 7, trophyY, 40, trophyId);
                         }
                         if (entry.type_ == 0)
                         {
@@ -74,24 +74,24 @@ namespace form
                             badgeOffsetY = 4;
                         }
                         badgeOffsetX = 13;
-                        apdat_.resCom_.DrawSeb(g, wnd2[MyFormBase.WNDRET_BOX_LEFT] - badgeOffsetX, wnd2[MyFormBase.WNDRET_BOX_TOP] - 1 - badgeOffsetY, 16);
+                        apdat_.resCom_.DrawSeb(g, wnd[MyFormBase.WNDRET_BOX_LEFT] - badgeOffsetX, wnd[MyFormBase.WNDRET_BOX_TOP] - 1 - badgeOffsetY, 16);
                         list2_[entry.id_]++;
                     }
                     if (entry != null)
                     {
                         if (entry.tripleCrown_ == -1)
                         {
-                            apdat_.resCom_.DrawSebAnchor(g, wnd2[MyFormBase.WNDRET_BOX_LEFT], boxY + 12, 94, entry.grade_, TYPE_HORSE_COMMAND);
+                            apdat_.resCom_.DrawSebAnchor(g, wnd[MyFormBase.WNDRET_BOX_LEFT], boxY + 12, 94, entry.grade_, TYPE_HORSE_COMMAND);
                         }
                         else
                         {
-                            apdat_.resFarm_.DrawSeb(g, wnd2[MyFormBase.WNDRET_BOX_LEFT], boxY + 1, 2);
+                            apdat_.resFarm_.DrawSeb(g, wnd[MyFormBase.WNDRET_BOX_LEFT], boxY + 1, 2);
                         }
                     }
-                    boxY = wnd2[MyFormBase.WNDRET_BOX_TOP] + 8;
+                    boxY = wnd[MyFormBase.WNDRET_BOX_TOP] + 8;
                     if (entry == null)
                     {
-                        int centerY = wnd2[MyFormBase.WNDRET_BOX_TOP] + (wnd2[MyFormBase.WNDRET_BOX_BOTTOM] - wnd2[MyFormBase.WNDRET_BOX_TOP]) / 2;
+                        int centerY = wnd[MyFormBase.WNDRET_BOX_TOP] + (wnd[MyFormBase.WNDRET_BOX_BOTTOM] - wnd[MyFormBase.WNDRET_BOX_TOP]) / 2;
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                         g.DrawString("エントリー出来る競馬は", 120f, centerY - 14, 2);
                         g.DrawString("開催されていません", 120f, centerY - 14 + 16, 2);
@@ -99,16 +99,16 @@ namespace form
                     else
                     {
                         data.RaceTrackData rtd = apdat_.circuitData_[entry.raceInfo_[0][0]];
-                        int boxX2 = 130;
+                        int dividerX = 130;
                         g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
                         g.DrawString(LF("11,,+1"), "優勝", boxX, boxY);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString(LF("11,,+1"), MyFormBase.YEN((long)entry.GetPrize(0)), boxX2 - 5, boxY, 4);
+                        g.DrawString(LF("11,,+1"), MyFormBase.YEN((long)entry.GetPrize(0)), dividerX - 5, boxY, 4);
                         boxY += 18;
                         g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
                         g.DrawString(LF("11,,+1"), "成績", boxX, boxY);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString(LF("11,,+1"), MyFormBase.LT("<0>戦<1>勝", "" + entry.entryCount_ + "" + "\t" + entry.championCount_ + ""), boxX2 - 5, boxY, 4);
+                        g.DrawString(LF("11,,+1"), MyFormBase.LT("<0>戦<1>勝", "" + entry.entryCount_ + "" + "\t" + entry.championCount_ + ""), dividerX - 5, boxY, 4);
                         boxY += 18;
                         int trackType = entry.GetTrackType();
                         int trackLevel = entry.GetTrackLevel();
@@ -116,20 +116,20 @@ namespace form
                         g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
                         g.DrawString(LF("11,,+1"), "馬場", boxX, boxY);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString(LF("11,,+1"), MyFormBase.LT(AppData.TRACKNAME[trackType]) + ((!MyFormBase.Jp()) ? "･" : "・") + MyFormBase.LT(data.EntryData.TRACKLEVELNAMES[trackLevel]), boxX2 - 5, boxY, 4);
+                        g.DrawString(LF("11,,+1"), MyFormBase.LT(AppData.TRACKNAME[trackType]) + ((!MyFormBase.Jp()) ? "･" : "・") + MyFormBase.LT(data.EntryData.TRACKLEVELNAMES[trackLevel]), dividerX - 5, boxY, 4);
                         boxY += 18;
                         for (int level = 0; level < trackLevel; level++)
                         {
-                            apdat_.resCom_.DrawSebAnchor(g, boxX2 - 5 - level * 16, boxY - 1, TYPE_BUYHORSE_BLOOD, iconId, 4);
+                            apdat_.resCom_.DrawSebAnchor(g, dividerX - 5 - level * 16, boxY - 1, TYPE_BUYHORSE_BLOOD, iconId, 4);
                         }
-                        g.SetClip(boxX2, 0f, wnd2[MyFormBase.WNDRET_BOX_RIGHT] - 2 - boxX2, 240f);
+                        g.SetClip(dividerX, 0f, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 2 - dividerX, 240f);
                         int mapWidth = TYPE_MATE_START;
                         int mapHeight = TYPE_TRAINER_SELECT;
-                        int mapX = boxX2 + (wnd2[MyFormBase.WNDRET_BOX_RIGHT] - boxX2) / 2 - mapWidth / 2;
-                        int mapY = wnd2[MyFormBase.WNDRET_BOX_TOP] + 19;
-                        Image rm = this.imgCircuits_[page_];
+                        int mapX = dividerX + (wnd[MyFormBase.WNDRET_BOX_RIGHT] - dividerX) / 2 - mapWidth / 2;
+                        int mapY = wnd[MyFormBase.WNDRET_BOX_TOP] + 19;
+                        Image mapImage = this.imgCircuits_[page_];
                         int[] mapInfo = apdat_.mapInfo_[rtd.GetCourseMiniMap()];
-                        g.DrawImage(rm, mapX + (mapWidth - mapInfo[3]) / 2, mapY + (mapHeight - mapInfo[4]) / 2, mapInfo[1], mapInfo[2], mapInfo[3], mapInfo[4]);
+                        g.DrawImage(mapImage, mapX + (mapWidth - mapInfo[3]) / 2, mapY + (mapHeight - mapInfo[4]) / 2, mapInfo[1], mapInfo[2], mapInfo[3], mapInfo[4]);
                         g.ClearClip();
                         int kcOffsetX = 0;
                         int kcOffsetY = 0;
@@ -138,15 +138,15 @@ namespace form
                             kcOffsetX = -4;
                             kcOffsetY = -4;
                         }
-                        apdat_.resCom_.DrawSeb(g, boxX2 + 5 + 5 + kcOffsetX, wnd2[MyFormBase.WNDRET_BOX_TOP] + 5 + 3 + kcOffsetY, TYPE_HORSE_COMMAND);
+                        apdat_.resCom_.DrawSeb(g, dividerX + 5 + 5 + kcOffsetX, wnd[MyFormBase.WNDRET_BOX_TOP] + 5 + 3 + kcOffsetY, TYPE_HORSE_COMMAND);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString(apdat_.GetTimeString(rtd.GetRecordTime(entry, 0)), wnd2[MyFormBase.WNDRET_BOX_RIGHT] - 10, wnd2[MyFormBase.WNDRET_BOX_TOP] + 5, 4);
+                        g.DrawString(apdat_.GetTimeString(rtd.GetRecordTime(entry, 0)), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, wnd[MyFormBase.WNDRET_BOX_TOP] + 5, 4);
                         int courseMeter = entry.GetCourseMeter();
-                        apdat_.DrawNumImage(g, 96, string.Empty, courseMeter, ":", wnd2[MyFormBase.WNDRET_BOX_RIGHT] - 5, boxY + 16 - 12 + 2, 0, 4);
+                        apdat_.DrawNumImage(g, 96, string.Empty, courseMeter, ":", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5, boxY + 16 - 12 + 2, 0, 4);
                         boxY += 16;
                         g.SetColor(Graphics.GetColorOfRGB(153, 153, 153));
-                        g.DrawLine(wnd2[MyFormBase.WNDRET_BOX_LEFT] + 2, boxY, wnd2[MyFormBase.WNDRET_BOX_RIGHT] - 3, boxY, 1f);
-                        g.DrawLine(boxX2, wnd2[MyFormBase.WNDRET_BOX_TOP] + 2, boxX2, boxY, 1f);
+                        g.DrawLine(wnd[MyFormBase.WNDRET_BOX_LEFT] + 2, boxY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 3, boxY, 1f);
+                        g.DrawLine(dividerX, wnd[MyFormBase.WNDRET_BOX_TOP] + 2, dividerX, boxY, 1f);
                         boxY += 4;
                         g.SetColor(TYPE_NEWGAME, 100, 200);
                         g.DrawString("資格", boxX, boxY);
@@ -188,21 +188,21 @@ namespace form
                         g.DrawString(qualification, boxX + TYPE_MATE_START + 6, boxY);
                         boxY += 14;
                         g.SetColor(153, 153, 153);
-                        g.DrawLine(wnd2[MyFormBase.WNDRET_BOX_LEFT] + 2, boxY, wnd2[MyFormBase.WNDRET_BOX_RIGHT] - 3, boxY, 1f);
+                        g.DrawLine(wnd[MyFormBase.WNDRET_BOX_LEFT] + 2, boxY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 3, boxY, 1f);
                         if (entry.raceInfo_.Length == 1)
                         {
-                            boxY = wnd2[MyFormBase.WNDRET_BOX_BOTTOM] - 35 + 2;
-                            int hintX = wnd2[MyFormBase.WNDRET_BOX_LEFT] + 40;
-                            TextLayout.Draw(LF("10,,+1"), g, entry.hint_, hintX, boxY, wnd2[MyFormBase.WNDRET_BOX_RIGHT] - 10 - hintX, 28f, Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200), 4, 0);
-                            apdat_.DrawResident(g, wnd2[MyFormBase.WNDRET_BOX_LEFT] + 20, boxY + 16 + 12, 2, loopCounter_ % apdat_.resResident_.seb[2].GetMaxFrame(), apdat_.characters_[0].talk_);
+                            boxY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 35 + 2;
+                            int hintX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 40;
+                            TextLayout.Draw(LF("10,,+1"), g, entry.hint_, hintX, boxY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - hintX, 28f, Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200), 4, 0);
+                            apdat_.DrawResident(g, wnd[MyFormBase.WNDRET_BOX_LEFT] + 20, boxY + 16 + 12, 2, loopCounter_ % apdat_.resResident_.seb[2].GetMaxFrame(), apdat_.characters_[0].talk_);
                         }
                     }
                 }
                 else
                 {
-                    this.DrawTripleCrownWindow(g, wnd2, apdat_.tripleCrownData_[entry.tripleCrown_], entry);
+                    this.DrawTripleCrownWindow(g, wnd, apdat_.tripleCrownData_[entry.tripleCrown_], entry);
                 }
-                boxY = GetBoxFooterY(wnd2[MyFormBase.WNDRET_BOX_BOTTOM]);
+                boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
                 g.SetColor(30, 30, 30);
                 if (entry == null || qlist1_[page_].Length == 0)
                 {
@@ -253,7 +253,7 @@ namespace form
                 }
                 if (type_ == 30)
                 {
-                    ResourceManager rm2 = apdat_.resChip_[chipModel_.seb_ / 1000];
+                    ResourceManager chipRes = apdat_.resChip_[chipModel_.seb_ / 1000];
                     resEvents_[eventId].DrawSeb(g, 120f, baseY + 42, 3);
                     g.SetClip(84f, baseY + 42 - 32, 72f, 64f);
                     int chipFrame = AppData.ClampMin(chipModel_.frame_, 0);
@@ -286,17 +286,17 @@ namespace form
                 }
                 else if (type_ == TYPE_NEW_CUSTOMER)
                 {
-                    int tx3 = 120;
-                    int ty3 = baseY + TYPE_NEW_CUSTOMER;
-                    apdat_.DrawHuman(g, tx3, ty3, 11, apdat_.GetBodyFrame(11, loopCounter_), chara_.id_);
-                    apdat_.DrawFukidashi(g, tx3, ty3 - 32, 7, 0);
+                    int humanX = 120;
+                    int humanY = baseY + TYPE_NEW_CUSTOMER;
+                    apdat_.DrawHuman(g, humanX, humanY, 11, apdat_.GetBodyFrame(11, loopCounter_), chara_.id_);
+                    apdat_.DrawFukidashi(g, humanX, humanY - 32, 7, 0);
                 }
                 else if (type_ == TYPE_NEW_BLOOD)
                 {
-                    int tx4 = 120;
-                    int ty2 = baseY + TYPE_NEW_CUSTOMER;
-                    apdat_.DrawHorse(g, tx4, ty2, this.horse_, 0, 1);
-                    apdat_.DrawHorse(g, tx4, ty2, this.horse_, 3, apdat_.GetHorseFrame(3, loopCounter_, 1));
+                    int horseX = 120;
+                    int horseY = baseY + TYPE_NEW_CUSTOMER;
+                    apdat_.DrawHorse(g, horseX, horseY, this.horse_, 0, 1);
+                    apdat_.DrawHorse(g, horseX, horseY, this.horse_, 3, apdat_.GetHorseFrame(3, loopCounter_, 1));
                 }
                 resEvents_[eventId].DrawSeb(g, 60f, baseY + TYPE_RESEARCH_PETIGREE, 4, loopCounter_ % resEvents_[eventId].seb[4].GetMaxFrame());
                 resEvents_[eventId].DrawSeb(g, 180f, baseY + TYPE_RESEARCH_PETIGREE, 5, loopCounter_ % resEvents_[eventId].seb[5].GetMaxFrame());
@@ -331,69 +331,69 @@ namespace form
             }
             else if (type_ == 31 || type_ == 39 || type_ == TYPE_HORSE_SALE || type_ == TYPE_HORSE_RETIRE || type_ == 40 || type_ == TYPE_MATE_MALE || type_ == TYPE_FOAL_GROWTH_STATUS)
             {
-                int boxWidth4 = 218;
-                int boxHeight3 = 186;
+                int boxWidth = 218;
+                int boxHeight = 186;
                 string caption = "馬の購入";
                 if (type_ == 39)
                 {
-                    boxWidth4 = 218;
-                    boxHeight3 = 186;
+                    boxWidth = 218;
+                    boxHeight = 186;
                     caption = "馬の情報";
                 }
                 if (type_ == TYPE_HORSE_SALE)
                 {
-                    boxWidth4 = 218;
-                    boxHeight3 = 186;
+                    boxWidth = 218;
+                    boxHeight = 186;
                     caption = "馬の売却";
                 }
                 if (type_ == TYPE_HORSE_RETIRE)
                 {
-                    boxWidth4 = 218;
-                    boxHeight3 = 186;
+                    boxWidth = 218;
+                    boxHeight = 186;
                     caption = "競走馬の引退";
                 }
                 if (type_ == 40)
                 {
-                    boxWidth4 = 204;
-                    boxHeight3 = 186;
+                    boxWidth = 204;
+                    boxHeight = 186;
                     caption = "出走馬の選択";
                 }
                 if (type_ == TYPE_MATE_MALE)
                 {
-                    boxWidth4 = 218;
-                    boxHeight3 = 186;
+                    boxWidth = 218;
+                    boxHeight = 186;
                     caption = "種馬の選択";
                 }
                 if (type_ == TYPE_FOAL_GROWTH_STATUS)
                 {
-                    boxWidth4 = 218;
-                    boxHeight3 = 186;
+                    boxWidth = 218;
+                    boxHeight = 186;
                     caption = "仔馬の成長";
                 }
                 int step = 20;
                 int frame = this.frame_;
                 data.HorseData horse = (data.HorseData)apdat_.horseData_.ElementAt(list1_[page_]);
                 list2_[horse.id_]++;
-                int[] wnd4;
+                int[] wnd;
                 if (type_ == TYPE_FOAL_GROWTH_STATUS)
                 {
-                    wnd4 = DrawWindow(g, boxWidth4, boxHeight3, caption, 8, 8, 21, MyFormBase.WNDFLAG_BOX);
+                    wnd = DrawWindow(g, boxWidth, boxHeight, caption, 8, 8, 21, MyFormBase.WNDFLAG_BOX);
                 }
                 else
                 {
-                    wnd4 = DrawWindow(g, boxWidth4, boxHeight3, caption, 8, 8, 21, MyFormBase.WNDFLAG_BOX, page_, list1_.Length, true);
+                    wnd = DrawWindow(g, boxWidth, boxHeight, caption, 8, 8, 21, MyFormBase.WNDFLAG_BOX, page_, list1_.Length, true);
                 }
-                int boxX6 = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 10;
-                int boxY5 = GetBoxHeaderY(wnd4[MyFormBase.WNDRET_BOX_TOP]);
+                int boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
+                int boxY = GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
                 if (type_ != TYPE_FOAL_GROWTH_STATUS)
                 {
                     if (horse.foal_)
                     {
-                        DrawScroll(g, wnd4, 1, 1, 0, 1114112);
+                        DrawScroll(g, wnd, 1, 1, 0, 1114112);
                     }
                     else
                     {
-                        DrawScroll(g, wnd4, this.tabs_.Length, 1, 0, 1114112);
+                        DrawScroll(g, wnd, this.tabs_.Length, 1, 0, 1114112);
                     }
                 }
                 int tabId = this.tabs_[this.tab_];
@@ -402,9 +402,9 @@ namespace form
                     tabId = 2;
                 }
                 int lineHeight = 18;
-                boxY5 = wnd4[MyFormBase.WNDRET_BOX_TOP] + 10;
-                int portraitX = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 2;
-                int portraitY = wnd4[MyFormBase.WNDRET_BOX_TOP] + 2;
+                boxY = wnd[MyFormBase.WNDRET_BOX_TOP] + 10;
+                int portraitX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 2;
+                int portraitY = wnd[MyFormBase.WNDRET_BOX_TOP] + 2;
                 int portraitWidth = TYPE_HORSEITEM_EXEC;
                 int portraitHeight = TYPE_TACTICS;
                 int dividerX = portraitX + portraitWidth;
@@ -441,41 +441,41 @@ namespace form
                 {
                     apdat_.DrawHealthState(g, portraitX + portraitWidth / 2, portraitY + 1, horse);
                 }
-                int boxBottom = wnd4[MyFormBase.WNDRET_BOX_BOTTOM] - 3;
+                int boxBottom = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 3;
                 g.SetColor(AppData.COLOR_RULED_LINE);
-                g.DrawLine(wnd4[MyFormBase.WNDRET_BOX_LEFT] + 2, portraitY + portraitHeight, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 3, portraitY + portraitHeight, 1f);
-                g.DrawLine(portraitX + portraitWidth, wnd4[MyFormBase.WNDRET_BOX_TOP] + 2, portraitX + portraitWidth, portraitY + portraitHeight - 1, 1f);
-                apdat_.resCom_.DrawSeb(g, wnd4[MyFormBase.WNDRET_BOX_LEFT], wnd4[MyFormBase.WNDRET_BOX_TOP], 2, 4);
-                boxX6 = dividerX + 10;
+                g.DrawLine(wnd[MyFormBase.WNDRET_BOX_LEFT] + 2, portraitY + portraitHeight, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 3, portraitY + portraitHeight, 1f);
+                g.DrawLine(portraitX + portraitWidth, wnd[MyFormBase.WNDRET_BOX_TOP] + 2, portraitX + portraitWidth, portraitY + portraitHeight - 1, 1f);
+                apdat_.resCom_.DrawSeb(g, wnd[MyFormBase.WNDRET_BOX_LEFT], wnd[MyFormBase.WNDRET_BOX_TOP], 2, 4);
+                boxX = dividerX + 10;
                 int iconX = 0;
                 int textY = portraitY + 6;
                 g.SetColor(30, 30, 30);
-                TextLayout.Draw(LF("10,,+1"), g, horse.name_, boxX6, textY, 72f, 12f, g.GetColor(), 0, 32);
+                TextLayout.Draw(LF("10,,+1"), g, horse.name_, boxX, textY, 72f, 12f, g.GetColor(), 0, 32);
                 g.SetColor(TYPE_NEWGAME, 100, 200);
-                g.DrawString(MyFormBase.LT("<0>歳", horse.age_), wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
+                g.DrawString(MyFormBase.LT("<0>歳", horse.age_), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
                 textY += lineHeight;
                 if (tabId == 0)
                 {
                     if (type_ == TYPE_FOAL_GROWTH_STATUS)
                     {
                         g.SetColor(TYPE_NEWGAME, 100, 200);
-                        g.DrawString("血統", boxX6, textY);
+                        g.DrawString("血統", boxX, textY);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString(apdat_.bloodData_[horse.blood_].name_, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
+                        g.DrawString(apdat_.bloodData_[horse.blood_].name_, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
                         textY += lineHeight;
                     }
                     g.SetColor(30, 30, 30);
                     if (horse.foal_)
                     {
-                        g.DrawString("----", boxX6, textY);
+                        g.DrawString("----", boxX, textY);
                     }
                     else
                     {
-                        apdat_.resCom_.DrawSebAnchor(g, boxX6, textY + 12, 94, horse.grade_, TYPE_HORSE_COMMAND);
+                        apdat_.resCom_.DrawSebAnchor(g, boxX, textY + 12, 94, horse.grade_, TYPE_HORSE_COMMAND);
                     }
                     for (int i = 0; i < 2; i++)
                     {
-                        iconX = wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 23 - (2 - i) * 16;
+                        iconX = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 23 - (2 - i) * 16;
                         int statusId = data.HorseData.TRACK_STATUS[i];
                         int statusIcon = data.HorseData.GetStatusIcon(statusId);
                         if (statusIcon != -1)
@@ -484,14 +484,14 @@ namespace form
                         }
                         apdat_.resCom_.DrawSeb(g, iconX, textY - 2, 43, 4 + horse.GetStatusCompati(statusId));
                     }
-                    apdat_.DrawCondition(g, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 20, textY, horse);
+                    apdat_.DrawCondition(g, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 20, textY, horse);
                     if (type_ != TYPE_FOAL_GROWTH_STATUS)
                     {
                         textY += lineHeight;
                         g.SetColor(TYPE_NEWGAME, 100, 200);
-                        g.DrawString(data.HorseData.STATUSNAME[1], boxX6, textY);
-                        int gaugeX = boxX6 + 36 + 3;
-                        apdat_.DrawStatusGauge(g, gaugeX, textY, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10 - gaugeX, horse.GetStatus(1), 1, horse);
+                        g.DrawString(data.HorseData.STATUSNAME[1], boxX, textY);
+                        int gaugeX = boxX + 36 + 3;
+                        apdat_.DrawStatusGauge(g, gaugeX, textY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - gaugeX, horse.GetStatus(1), 1, horse);
                     }
                 }
                 else if (tabId == 1)
@@ -499,17 +499,17 @@ namespace form
                     if (type_ == TYPE_FOAL_GROWTH_STATUS)
                     {
                         g.SetColor(TYPE_NEWGAME, 100, 200);
-                        g.DrawString("血統", boxX6, textY);
+                        g.DrawString("血統", boxX, textY);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString(apdat_.bloodData_[horse.blood_].name_, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
+                        g.DrawString(apdat_.bloodData_[horse.blood_].name_, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
                         textY += lineHeight;
                     }
                     g.SetColor(TYPE_NEWGAME, 100, 200);
-                    g.DrawString("技能", boxX6, textY);
+                    g.DrawString("技能", boxX, textY);
                     int[][] abilities = horse.GetAbilities();
                     for (int j = 0; j < abilities.Length; j++)
                     {
-                        iconX = wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 17 - (abilities.Length - 1 - j) * 19;
+                        iconX = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 17 - (abilities.Length - 1 - j) * 19;
                         if (abilities[j][0] == -1)
                         {
                             apdat_.DrawAbilityIcon(g, iconX, textY - 1, (data.AbilityData)null, false);
@@ -524,47 +524,47 @@ namespace form
                     {
                         textY += lineHeight;
                         g.SetColor(TYPE_NEWGAME, 100, 200);
-                        g.DrawString(data.HorseData.STATUSNAME[1], boxX6, textY);
-                        int skillGaugeX = boxX6 + 36 + 3;
-                        apdat_.DrawStatusGauge(g, skillGaugeX, textY, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10 - skillGaugeX, horse.GetStatus(1), 1, horse);
+                        g.DrawString(data.HorseData.STATUSNAME[1], boxX, textY);
+                        int skillGaugeX = boxX + 36 + 3;
+                        apdat_.DrawStatusGauge(g, skillGaugeX, textY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - skillGaugeX, horse.GetStatus(1), 1, horse);
                     }
                 }
                 else if (tabId == 3)
                 {
                     g.SetColor(TYPE_NEWGAME, 100, 200);
-                    g.DrawString("成績", boxX6, textY);
+                    g.DrawString("成績", boxX, textY);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(MyFormBase.LT("<0> 戦 <1> 勝", MyFormBase.Format(horse.entryCount_, 2) + "\t" + MyFormBase.Format(horse.winningCount_, 2)), wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
+                    g.DrawString(MyFormBase.LT("<0> 戦 <1> 勝", MyFormBase.Format(horse.entryCount_, 2) + "\t" + MyFormBase.Format(horse.winningCount_, 2)), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
                     textY += lineHeight;
                     g.SetColor(TYPE_NEWGAME, 100, 200);
-                    g.DrawString("賞金", boxX6, textY);
+                    g.DrawString("賞金", boxX, textY);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     if (horse.acquirePrize_ <= 0L)
                     {
-                        g.DrawString("無し", wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
+                        g.DrawString("無し", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
                     }
                     else
                     {
-                        g.DrawString(MyFormBase.YEN(horse.acquirePrize_), wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
+                        g.DrawString(MyFormBase.YEN(horse.acquirePrize_), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
                     }
                 }
                 else if (tabId == 2)
                 {
                     g.SetColor(TYPE_NEWGAME, 100, 200);
-                    g.DrawString("血統", boxX6, textY);
+                    g.DrawString("血統", boxX, textY);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(apdat_.bloodData_[horse.blood_].name_, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
+                    g.DrawString(apdat_.bloodData_[horse.blood_].name_, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
                     textY += lineHeight;
                     g.SetColor(TYPE_NEWGAME, 100, 200);
                     if (horse.factors_.Length <= 3)
                     {
-                        g.DrawString("遺伝因子", boxX6, textY);
+                        g.DrawString("遺伝因子", boxX, textY);
                     }
                     else
                     {
-                        g.DrawString("因子", boxX6, textY);
+                        g.DrawString("因子", boxX, textY);
                     }
-                    iconX = wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10;
+                    iconX = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10;
                     for (int k = horse.factors_.Length - 1; k >= 0; k--)
                     {
                         int factorId = horse.factors_[k][0];
@@ -573,14 +573,14 @@ namespace form
                         iconX -= 19;
                     }
                 }
-                boxY5 = portraitY + portraitHeight + 7;
+                boxY = portraitY + portraitHeight + 7;
                 if (type_ == TYPE_FOAL_GROWTH_STATUS)
                 {
                     frame -= 5;
                 }
                 if (type_ == TYPE_FOAL_GROWTH_STATUS && this.mode_ == 1)
                 {
-                    boxX6 = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 10;
+                    boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
                     int firstVisible = frame / (step * 4) * 4;
                     int[][] newAbilities = this.horse_.GetAbilities();
                     for (int l = 0; l < newAbilities.Length; l++)
@@ -591,14 +591,14 @@ namespace form
                         data.AbilityData ability = apdat_.abilityData_[abilityId];
                         if (l >= firstVisible)
                         {
-                            int rowY = boxY5;
+                            int rowY = boxY;
                             g.SetClip(0f, rowY - 2, 240f, 16f);
                             rowY -= Graph.Easing(18, 0, 5, frame - step * l, -80);
-                            apdat_.DrawAbilityIcon(g, boxX6, rowY - 1, ability, abilityValue, red);
+                            apdat_.DrawAbilityIcon(g, boxX, rowY - 1, ability, abilityValue, red);
                             g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                            g.DrawString(ability.name_, boxX6 + 20, rowY);
+                            g.DrawString(ability.name_, boxX + 20, rowY);
                             g.ClearClip();
-                            boxY5 += lineHeight;
+                            boxY += lineHeight;
                         }
                     }
                 }
@@ -612,8 +612,8 @@ namespace form
                         iconX = portraitX + 10;
                         g.SetColor(Graphics.GetColorOfRGB(217, 206, 190));
                         g.DrawLine(dividerX, portraitY + portraitHeight + 1, dividerX, boxBottom, 1f);
-                        boxX6 = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 10;
-                        int rowY = boxY5;
+                        boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
+                        int rowY = boxY;
                         for (int m = 0; m < data.HorseData.SUB_STATUS.Length; m++)
                         {
                             int statusId = data.HorseData.SUB_STATUS[m];
@@ -636,31 +636,31 @@ namespace form
                             }
                             rowY += lineHeight;
                         }
-                        boxX6 = dividerX + 10;
+                        boxX = dividerX + 10;
                         for (int mainIndex = 0; mainIndex < data.HorseData.MAIN_STATUS.Length; mainIndex++)
                         {
                             int statusId = data.HorseData.MAIN_STATUS[mainIndex];
-                            rowY = boxY5 + mainIndex * lineHeight;
+                            rowY = boxY + mainIndex * lineHeight;
                             int statusIcon = data.HorseData.GetStatusIcon(statusId);
                             if (statusIcon != -1)
                             {
-                                apdat_.resCom_.DrawSeb(g, boxX6, rowY - 1, TYPE_BUYHORSE_BLOOD, statusIcon);
+                                apdat_.resCom_.DrawSeb(g, boxX, rowY - 1, TYPE_BUYHORSE_BLOOD, statusIcon);
                             }
                             g.SetColor(TYPE_NEWGAME, 100, 200);
-                            g.DrawString(LF(",-2"), data.HorseData.STATUSNAME[statusId], boxX6 + 20, rowY);
-                            int gaugeX = boxX6 + 20 + TYPE_MATE_MARE + 2;
+                            g.DrawString(LF(",-2"), data.HorseData.STATUSNAME[statusId], boxX + 20, rowY);
+                            int gaugeX = boxX + 20 + TYPE_MATE_MARE + 2;
                             if (type_ == TYPE_FOAL_GROWTH_STATUS)
                             {
                                 g.SetClip(0f, rowY - 1, 240f, 14f);
-                                apdat_.DrawNumImage(g, TYPE_NEWGAME, (long)horse.GetStatus(statusId), boxX6 + 20 + TYPE_MATE_MARE, rowY + 1 - Graph.Easing(18, 0, 5, frame - step * mainIndex, -80), 0, 4);
+                                apdat_.DrawNumImage(g, TYPE_NEWGAME, (long)horse.GetStatus(statusId), boxX + 20 + TYPE_MATE_MARE, rowY + 1 - Graph.Easing(18, 0, 5, frame - step * mainIndex, -80), 0, 4);
                                 g.ClearClip();
                                 int gaugeValue = Graph.Easing(0, horse.GetStatus(statusId), 6, frame - step * mainIndex - 1, TYPE_RESEARCH_PETIGREE);
-                                apdat_.DrawStatusGauge(g, gaugeX, rowY, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 5 - gaugeX, gaugeValue, statusId, horse);
+                                apdat_.DrawStatusGauge(g, gaugeX, rowY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5 - gaugeX, gaugeValue, statusId, horse);
                             }
                             else
                             {
-                                apdat_.DrawNumImage(g, TYPE_NEWGAME, (long)horse.GetStatus(statusId), boxX6 + 20 + TYPE_MATE_MARE, rowY + 1, 0, 4);
-                                apdat_.DrawStatusGauge(g, gaugeX, rowY, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 5 - gaugeX, horse.GetStatus(statusId), statusId, horse);
+                                apdat_.DrawNumImage(g, TYPE_NEWGAME, (long)horse.GetStatus(statusId), boxX + 20 + TYPE_MATE_MARE, rowY + 1, 0, 4);
+                                apdat_.DrawStatusGauge(g, gaugeX, rowY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5 - gaugeX, horse.GetStatus(statusId), statusId, horse);
                             }
                         }
                     }
@@ -669,8 +669,8 @@ namespace form
                         dividerX = 130;
                         g.SetColor(Graphics.GetColorOfRGB(217, 206, 190));
                         g.DrawLine(dividerX, portraitY + portraitHeight + 1, dividerX, boxBottom, 1f);
-                        boxX6 = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 10;
-                        int rowY = boxY5;
+                        boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
+                        int rowY = boxY;
                         iconX = portraitX + 10;
                         for (int s = 0; s < data.HorseData.SUB_STATUS.Length; s++)
                         {
@@ -703,7 +703,7 @@ namespace form
                             14,
                             10
                         };
-                        rowY = boxY5;
+                        rowY = boxY;
                         iconX = dividerX + 10;
                         for (int e = 0; e < extraStatus.Length; e++)
                         {
@@ -717,30 +717,30 @@ namespace form
                             g.DrawString(data.HorseData.STATUSNAME[statusId], iconX + 20, rowY);
                             if (statusId == 13 || statusId == 14)
                             {
-                                apdat_.resCom_.DrawSebAnchor(g, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY - 2, 43, horse.GetStatusCompati(statusId), 4);
+                                apdat_.resCom_.DrawSebAnchor(g, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY - 2, 43, horse.GetStatusCompati(statusId), 4);
                             }
                             else if (statusId == 10)
                             {
-                                apdat_.DrawCondition(g, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 13, rowY, horse);
+                                apdat_.DrawCondition(g, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 13, rowY, horse);
                                 rowY += lineHeight;
                                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                                g.DrawString(horse.GetConditionZone(), wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY, 4);
+                                g.DrawString(horse.GetConditionZone(), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY, 4);
                             }
                             rowY += lineHeight;
                         }
                     }
                     else if (tabId == 3)
                     {
-                        int rowY = boxY5 - 2;
+                        int rowY = boxY - 2;
                         int count = 0;
                         for (int n = 0; n < apdat_.tripleCrownData_.Length && count < 4; n++ )
                         {
                             if (true == horse.tripleCrowns_[n])
                             {
                                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                                g.DrawString(apdat_.tripleCrownData_[n].name_, wnd4[MyFormBase.WNDRET_BOX_LEFT] + TYPE_CANDIDACY_VOTE, rowY);
+                                g.DrawString(apdat_.tripleCrownData_[n].name_, wnd[MyFormBase.WNDRET_BOX_LEFT] + TYPE_CANDIDACY_VOTE, rowY);
                                 g.SetColor(TYPE_NEWGAME, 100, 200);
-                                g.DrawString("達成", wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY, 4);
+                                g.DrawString("達成", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY, 4);
                                 rowY += lineHeight;
                                 count++;
                             }
@@ -753,8 +753,8 @@ namespace form
                             }
                             data.EntryData race = apdat_.entryData_[raceId];
                             g.SetColor(TYPE_NEWGAME, 100, 200);
-                            g.DrawString(race.name_, wnd4[MyFormBase.WNDRET_BOX_LEFT] + 10, rowY);
-                            apdat_.resCom_.DrawSebAnchor(g, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY + 12, 94, race.grade_, TYPE_HORSE_DIE);
+                            g.DrawString(race.name_, wnd[MyFormBase.WNDRET_BOX_LEFT] + 10, rowY);
+                            apdat_.resCom_.DrawSebAnchor(g, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY + 12, 94, race.grade_, TYPE_HORSE_DIE);
                             rowY += lineHeight;
                             count++;
                         }
@@ -767,7 +767,7 @@ namespace form
                     else if (tabId == 2)
                     {
                         int indent = 10;
-                        int rowY = boxY5 - 2;
+                        int rowY = boxY - 2;
                         int cellHeight = 14;
                         int rowStep = 18;
                         int drawnRows = 0;
@@ -777,13 +777,13 @@ namespace form
                             int lineLength = 14;
                             if (order == data.HorseData.GENORDERS.Length)
                             {
-                                int cellWidth = (wnd4[MyFormBase.WNDRET_BOX_WIDTH] - 20 - indent) / 2 + 40;
-                                iconX = wnd4[MyFormBase.WNDRET_BOX_LEFT] + wnd4[MyFormBase.WNDRET_BOX_WIDTH] / 2 - cellWidth / 2;
+                                int cellWidth = (wnd[MyFormBase.WNDRET_BOX_WIDTH] - 20 - indent) / 2 + 40;
+                                iconX = wnd[MyFormBase.WNDRET_BOX_LEFT] + wnd[MyFormBase.WNDRET_BOX_WIDTH] / 2 - cellWidth / 2;
                                 if (drawnRows > 0)
                                 {
                                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                                    g.FillRect(wnd4[MyFormBase.WNDRET_BOX_LEFT] + wnd4[MyFormBase.WNDRET_BOX_WIDTH] / 2 - 4, lineY, 7f, 1f);
-                                    g.FillRect(wnd4[MyFormBase.WNDRET_BOX_LEFT] + wnd4[MyFormBase.WNDRET_BOX_WIDTH] / 2 - 1, lineY, 1f, rowY - lineY);
+                                    g.FillRect(wnd[MyFormBase.WNDRET_BOX_LEFT] + wnd[MyFormBase.WNDRET_BOX_WIDTH] / 2 - 4, lineY, 7f, 1f);
+                                    g.FillRect(wnd[MyFormBase.WNDRET_BOX_LEFT] + wnd[MyFormBase.WNDRET_BOX_WIDTH] / 2 - 1, lineY, 1f, rowY - lineY);
                                 }
                                 g.SetColor(Graphics.GetColorOfRGB(255, 255, 128));
                                 g.FillRect(iconX, rowY, cellWidth, cellHeight);
@@ -807,14 +807,14 @@ namespace form
                                 if (drawnRows > 0)
                                 {
                                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                                    g.FillRect(wnd4[MyFormBase.WNDRET_BOX_LEFT] + wnd4[MyFormBase.WNDRET_BOX_WIDTH] / 2 - 4, lineY, 7f, 1f);
-                                    g.FillRect(wnd4[MyFormBase.WNDRET_BOX_LEFT] + wnd4[MyFormBase.WNDRET_BOX_WIDTH] / 2 - 1, lineY, 1f, lineLength);
-                                    g.FillRect(wnd4[MyFormBase.WNDRET_BOX_LEFT] + wnd4[MyFormBase.WNDRET_BOX_WIDTH] / 2 - 4, lineY + lineLength, 4f, 1f);
+                                    g.FillRect(wnd[MyFormBase.WNDRET_BOX_LEFT] + wnd[MyFormBase.WNDRET_BOX_WIDTH] / 2 - 4, lineY, 7f, 1f);
+                                    g.FillRect(wnd[MyFormBase.WNDRET_BOX_LEFT] + wnd[MyFormBase.WNDRET_BOX_WIDTH] / 2 - 1, lineY, 1f, lineLength);
+                                    g.FillRect(wnd[MyFormBase.WNDRET_BOX_LEFT] + wnd[MyFormBase.WNDRET_BOX_WIDTH] / 2 - 4, lineY + lineLength, 4f, 1f);
                                 }
                                 for (int side = 0; side < indices.Length; side++)
                                 {
                                     int ancestor = indices[side];
-                                    int[] area = apdat_.GetEvenlyDivisionArea(wnd4[MyFormBase.WNDRET_BOX_LEFT] + 7, wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 7, 9, side, indices.Length);
+                                    int[] area = apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 7, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 7, 9, side, indices.Length);
                                     if (side == 0)
                                     {
                                         g.SetColor(Graphics.GetColorOfRGB(200, 240, 255));
@@ -865,10 +865,10 @@ namespace form
                 }
                 if (type_ == 31)
                 {
-                    boxX6 = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 5;
-                    boxY5 = GetBoxFooterY(wnd4[MyFormBase.WNDRET_BOX_BOTTOM]);
+                    boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
+                    boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
                     g.SetColor(TYPE_NEWGAME, 100, 200);
-                    g.DrawString("金額", wnd4[MyFormBase.WNDRET_BOX_LEFT] + 10, boxY5);
+                    g.DrawString("金額", wnd[MyFormBase.WNDRET_BOX_LEFT] + 10, boxY);
                     if (apdat_.CheckMoney(horse.price_))
                     {
                         g.SetColor(30, 30, 30);
@@ -877,14 +877,14 @@ namespace form
                     {
                         g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
                     }
-                    g.DrawString(MyFormBase.YEN((long)horse.price_), 130f, boxY5, 4);
-                    int[] touch = DrawCommand(g, "購入する", wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 20, boxY5, 4, true, 10, true);
+                    g.DrawString(MyFormBase.YEN((long)horse.price_), 130f, boxY, 4);
+                    int[] touch = DrawCommand(g, "購入する", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 20, boxY, 4, true, 10, true);
                     surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
                 }
                 else if (type_ == 39)
                 {
-                    boxX6 = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 5;
-                    boxY5 = GetBoxFooterY(wnd4[MyFormBase.WNDRET_BOX_BOTTOM]);
+                    boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
+                    boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     if (horse.foal_)
                     {
@@ -898,7 +898,7 @@ namespace form
                     if (this.arg1_ == 1)
                     {
                         g.SetColor(TYPE_NEWGAME, 100, 200);
-                        g.DrawString(MyFormBase.LT("<0>へ参加中", entry.name_), 120f, boxY5, 2);
+                        g.DrawString(MyFormBase.LT("<0>へ参加中", entry.name_), 120f, boxY, 2);
                     }
                     else if (horse.CheckMating())
                     {
@@ -910,15 +910,15 @@ namespace form
                             int days = (apdat_.GetTime() + remaining) / 86400;
                             if (days > 0)
                             {
-                                g.DrawString(MyFormBase.LT("あと<0>日で産まれます", days), 120f, boxY5, 2);
+                                g.DrawString(MyFormBase.LT("あと<0>日で産まれます", days), 120f, boxY, 2);
                             }
                             else if (task[4] != 0)
                             {
-                                g.DrawString("牧場へ向かっています", 120f, boxY5, 2);
+                                g.DrawString("牧場へ向かっています", 120f, boxY, 2);
                             }
                             else
                             {
-                                g.DrawString("そろそろ産まれそうです", 120f, boxY5, 2);
+                                g.DrawString("そろそろ産まれそうです", 120f, boxY, 2);
                             }
                         }
                     }
@@ -927,11 +927,11 @@ namespace form
                         if (horse.state_ == 3)
                         {
                             g.SetColor(TYPE_NEWGAME, 100, 200);
-                            g.DrawString("この馬は引退済みです", 120f, boxY5, 2);
+                            g.DrawString("この馬は引退済みです", 120f, boxY, 2);
                         }
                         else
                         {
-                            int[] touch = DrawCommand(g, "調教する", 120, boxY5, 2, true, 5, true);
+                            int[] touch = DrawCommand(g, "調教する", 120, boxY, 2, true, 5, true);
                             surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
                         }
                     }
@@ -940,7 +940,7 @@ namespace form
                         if (entry != null)
                         {
                             g.SetColor(TYPE_NEWGAME, 100, 200);
-                            g.DrawString(MyFormBase.LT("<0>へ参加中", entry.name_), 120f, boxY5, 2);
+                            g.DrawString(MyFormBase.LT("<0>へ参加中", entry.name_), 120f, boxY, 2);
                         }
                         else if (!horse.foal_)
                         {
@@ -948,41 +948,41 @@ namespace form
                             {
                                 g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
                             }
-                            int[] touch = DrawCommand(g, "種付けを行う", 120, boxY5, 2, true, 5, true);
+                            int[] touch = DrawCommand(g, "種付けを行う", 120, boxY, 2, true, 5, true);
                             surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
                         }
                         else
                         {
                             g.SetColor(TYPE_NEWGAME, 100, 200);
-                            g.DrawString(horse.GetGrowthTimeText(), 120f, boxY5, 2);
+                            g.DrawString(horse.GetGrowthTimeText(), 120f, boxY, 2);
                         }
                     }
                     else if (tabId == 3)
                     {
                         g.SetColor(TYPE_NEWGAME, 100, 200);
-                        g.DrawString(MyFormBase.LT("<0>で売却可能です", MyFormBase.YEN(horse.GetSalePrice())), 120f, boxY5, 2);
+                        g.DrawString(MyFormBase.LT("<0>で売却可能です", MyFormBase.YEN(horse.GetSalePrice())), 120f, boxY, 2);
                     }
                 }
                 else if (type_ == TYPE_HORSE_SALE)
                 {
-                    boxX6 = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 5;
-                    boxY5 = GetBoxFooterY(wnd4[MyFormBase.WNDRET_BOX_BOTTOM]);
+                    boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
+                    boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
                     g.SetColor(TYPE_NEWGAME, 100, 200);
-                    g.DrawString("金額", wnd4[MyFormBase.WNDRET_BOX_LEFT] + 10, boxY5);
+                    g.DrawString("金額", wnd[MyFormBase.WNDRET_BOX_LEFT] + 10, boxY);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(MyFormBase.YEN((long)horse.GetSalePrice()), 130f, boxY5, 4);
+                    g.DrawString(MyFormBase.YEN((long)horse.GetSalePrice()), 130f, boxY, 4);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     if (horse.CheckMating())
                     {
                         g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
                     }
-                    int[] touch = DrawCommand(g, "売却する", wnd4[MyFormBase.WNDRET_BOX_RIGHT] - 20, boxY5, 4, true, 10, true);
+                    int[] touch = DrawCommand(g, "売却する", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 20, boxY, 4, true, 10, true);
                     surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
                 }
                 else if (type_ == TYPE_HORSE_RETIRE)
                 {
-                    boxX6 = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 5;
-                    boxY5 = GetBoxFooterY(wnd4[MyFormBase.WNDRET_BOX_BOTTOM]);
+                    boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
+                    boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     if (horse.foal_)
                     {
@@ -992,21 +992,21 @@ namespace form
                     {
                         g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
                     }
-                    int[] touch = DrawCommand(g, "引退する", 120, boxY5, 2, true, 5, true);
+                    int[] touch = DrawCommand(g, "引退する", 120, boxY, 2, true, 5, true);
                     surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
                 }
                 else if (type_ == 40)
                 {
-                    boxX6 = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 5;
-                    boxY5 = GetBoxFooterY(wnd4[MyFormBase.WNDRET_BOX_BOTTOM]);
+                    boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
+                    boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    int[] touch = DrawCommand(g, "設定する", 120, boxY5, 2, true, 5, true);
+                    int[] touch = DrawCommand(g, "設定する", 120, boxY, 2, true, 5, true);
                     surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
                 }
                 else if (type_ == TYPE_MATE_MALE)
                 {
-                    boxX6 = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 5;
-                    boxY5 = GetBoxFooterY(wnd4[MyFormBase.WNDRET_BOX_BOTTOM]);
+                    boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
+                    boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
                     data.EntryData entry = this.entry_;
                     if (entry == null && horse.GetEntryRace() != -1)
                     {
@@ -1018,29 +1018,29 @@ namespace form
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                         if (horse.mating_)
                         {
-                            touch = DrawCommand(g, "種付けを中止", 120, boxY5, 2, true, 5, true);
+                            touch = DrawCommand(g, "種付けを中止", 120, boxY, 2, true, 5, true);
                         }
                         else
                         {
-                            touch = DrawCommand(g, "次へ", 120, boxY5, 2, true, 5, true);
+                            touch = DrawCommand(g, "次へ", 120, boxY, 2, true, 5, true);
                         }
                         surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
                     }
                     else
                     {
                         g.SetColor(TYPE_NEWGAME, 100, 200);
-                        g.DrawString(MyFormBase.LT("<0>へ参加中", entry.name_), 120f, boxY5, 2);
+                        g.DrawString(MyFormBase.LT("<0>へ参加中", entry.name_), 120f, boxY, 2);
                     }
                 }
                 else if (type_ == TYPE_FOAL_GROWTH_STATUS)
                 {
-                    boxX6 = wnd4[MyFormBase.WNDRET_BOX_LEFT] + 5;
-                    boxY5 = GetBoxFooterY(wnd4[MyFormBase.WNDRET_BOX_BOTTOM]);
+                    boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
+                    boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
                     if (this.mode_ == 0 && frame > step * 3 + 12)
                     {
                         this.value1_ = 1;
                         g.SetColor(30, 30, 30);
-                        int[] touch = DrawCommand(g, "完了", 120, boxY5, 2, true, 5, true);
+                        int[] touch = DrawCommand(g, "完了", 120, boxY, 2, true, 5, true);
                         surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
                     }
                 }
