@@ -81,7 +81,7 @@ namespace form
                     {
                         if (entry.tripleCrown_ == -1)
                         {
-                            apdat_.resCom_.DrawSebAnchor(g, wnd[MyFormBase.WNDRET_BOX_LEFT], boxY + 12, 94, entry.grade_, TYPE_HORSE_COMMAND);
+                            apdat_.resCom_.DrawSebAnchor(g, wnd[MyFormBase.WNDRET_BOX_LEFT], boxY + 12, 94, entry.grade_, 64);
                         }
                         else
                         {
@@ -100,12 +100,12 @@ namespace form
                     {
                         data.RaceTrackData rtd = apdat_.circuitData_[entry.raceInfo_[0][0]];
                         int dividerX = 130;
-                        g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+                        g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                         g.DrawString(LF("11,,+1"), "優勝", boxX, boxY);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                         g.DrawString(LF("11,,+1"), MyFormBase.YEN((long)entry.GetPrize(0)), dividerX - 5, boxY, 4);
                         boxY += 18;
-                        g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+                        g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                         g.DrawString(LF("11,,+1"), "成績", boxX, boxY);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                         g.DrawString(LF("11,,+1"), MyFormBase.LT("<0>戦<1>勝", "" + entry.entryCount_ + "" + "\t" + entry.championCount_ + ""), dividerX - 5, boxY, 4);
@@ -113,18 +113,18 @@ namespace form
                         int trackType = entry.GetTrackType();
                         int trackLevel = entry.GetTrackLevel();
                         int iconId = data.HorseData.GetStatusIcon((trackType == 0) ? 13 : 14);
-                        g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+                        g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                         g.DrawString(LF("11,,+1"), "馬場", boxX, boxY);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                         g.DrawString(LF("11,,+1"), MyFormBase.LT(AppData.TRACKNAME[trackType]) + ((!MyFormBase.Jp()) ? "･" : "・") + MyFormBase.LT(data.EntryData.TRACKLEVELNAMES[trackLevel]), dividerX - 5, boxY, 4);
                         boxY += 18;
                         for (int level = 0; level < trackLevel; level++)
                         {
-                            apdat_.resCom_.DrawSebAnchor(g, dividerX - 5 - level * 16, boxY - 1, TYPE_BUYHORSE_BLOOD, iconId, 4);
+                            apdat_.resCom_.DrawSebAnchor(g, dividerX - 5 - level * 16, boxY - 1, 74, iconId, 4);
                         }
                         g.SetClip(dividerX, 0f, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 2 - dividerX, 240f);
-                        int mapWidth = TYPE_MATE_START;
-                        int mapHeight = TYPE_TRAINER_SELECT;
+                        int mapWidth = 55;
+                        int mapHeight = 48;
                         int mapX = dividerX + (wnd[MyFormBase.WNDRET_BOX_RIGHT] - dividerX) / 2 - mapWidth / 2;
                         int mapY = wnd[MyFormBase.WNDRET_BOX_TOP] + 19;
                         Image mapImage = this.imgCircuits_[page_];
@@ -138,7 +138,7 @@ namespace form
                             kcOffsetX = -4;
                             kcOffsetY = -4;
                         }
-                        apdat_.resCom_.DrawSeb(g, dividerX + 5 + 5 + kcOffsetX, wnd[MyFormBase.WNDRET_BOX_TOP] + 5 + 3 + kcOffsetY, TYPE_HORSE_COMMAND);
+                        apdat_.resCom_.DrawSeb(g, dividerX + 5 + 5 + kcOffsetX, wnd[MyFormBase.WNDRET_BOX_TOP] + 5 + 3 + kcOffsetY, 64);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                         g.DrawString(apdat_.GetTimeString(rtd.GetRecordTime(entry, 0)), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, wnd[MyFormBase.WNDRET_BOX_TOP] + 5, 4);
                         int courseMeter = entry.GetCourseMeter();
@@ -148,10 +148,10 @@ namespace form
                         g.DrawLine(wnd[MyFormBase.WNDRET_BOX_LEFT] + 2, boxY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 3, boxY, 1f);
                         g.DrawLine(dividerX, wnd[MyFormBase.WNDRET_BOX_TOP] + 2, dividerX, boxY, 1f);
                         boxY += 4;
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         g.DrawString("資格", boxX, boxY);
                         g.SetColor(30, 30, 30);
-                        g.DrawString(MyFormBase.LT("<0>頭", qlist1_[page_].Length), boxX + TYPE_MATE_START, boxY, 4);
+                        g.DrawString(MyFormBase.LT("<0>頭", qlist1_[page_].Length), boxX + 55, boxY, 4);
                         string qualification = string.Empty;
                         if (entry.grade_ == 0)
                         {
@@ -184,8 +184,8 @@ namespace form
                                 qualification += MyFormBase.LT("馬");
                             }
                         }
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
-                        g.DrawString(qualification, boxX + TYPE_MATE_START + 6, boxY);
+                        g.SetColor(60, 100, 200);
+                        g.DrawString(qualification, boxX + 55 + 6, boxY);
                         boxY += 14;
                         g.SetColor(153, 153, 153);
                         g.DrawLine(wnd[MyFormBase.WNDRET_BOX_LEFT] + 2, boxY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 3, boxY, 1f);
@@ -193,7 +193,7 @@ namespace form
                         {
                             boxY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 35 + 2;
                             int hintX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 40;
-                            TextLayout.Draw(LF("10,,+1"), g, entry.hint_, hintX, boxY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - hintX, 28f, Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200), 4, 0);
+                            TextLayout.Draw(LF("10,,+1"), g, entry.hint_, hintX, boxY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - hintX, 28f, Graphics.GetColorOfRGB(60, 100, 200), 4, 0);
                             apdat_.DrawResident(g, wnd[MyFormBase.WNDRET_BOX_LEFT] + 20, boxY + 16 + 12, 2, loopCounter_ % apdat_.resResident_.seb[2].GetMaxFrame(), apdat_.characters_[0].talk_);
                         }
                     }
@@ -241,15 +241,15 @@ namespace form
                     caption = "新しい血統";
                 }
                 apdat_.DrawWindow(g, 200, 170, 0, caption);
-                apdat_.DrawBox(g, 26, TYPE_MATE_MARE, 212, 199);
+                apdat_.DrawBox(g, 26, 54, 212, 199);
                 int eventId = eventIds_[page_];
-                int baseY = TYPE_BIRTH_FOAL;
+                int baseY = 56;
                 resEvents_[eventId].seb[0].DrawFrame(g, 29f, baseY + 2, resEvents_[eventId].img, 0, -1);
                 this.frame_++;
                 int clipHeight = this.frame_ * 3;
-                if (clipHeight >= TYPE_FACILITY_SELECT)
+                if (clipHeight >= 49)
                 {
-                    clipHeight = TYPE_FACILITY_SELECT;
+                    clipHeight = 49;
                 }
                 if (type_ == 30)
                 {
@@ -258,7 +258,7 @@ namespace form
                     g.SetClip(84f, baseY + 42 - 32, 72f, 64f);
                     int chipFrame = AppData.ClampMin(chipModel_.frame_, 0);
                     int chipX = 90;
-                    int ty = baseY + TYPE_HORSE_ABILITY - 29;
+                    int ty = baseY + 70 - 29;
                     int widthNum = chipModel_.GetWidthNum(chipFrame);
                     int heightNum = chipModel_.GetHeightNum(chipFrame);
                     if (widthNum * heightNum == 9)
@@ -287,19 +287,19 @@ namespace form
                 else if (type_ == TYPE_NEW_CUSTOMER)
                 {
                     int humanX = 120;
-                    int humanY = baseY + TYPE_NEW_CUSTOMER;
+                    int humanY = baseY + 75;
                     apdat_.DrawHuman(g, humanX, humanY, 11, apdat_.GetBodyFrame(11, loopCounter_), chara_.id_);
                     apdat_.DrawFukidashi(g, humanX, humanY - 32, 7, 0);
                 }
                 else if (type_ == TYPE_NEW_BLOOD)
                 {
                     int horseX = 120;
-                    int horseY = baseY + TYPE_NEW_CUSTOMER;
+                    int horseY = baseY + 75;
                     apdat_.DrawHorse(g, horseX, horseY, this.horse_, 0, 1);
                     apdat_.DrawHorse(g, horseX, horseY, this.horse_, 3, apdat_.GetHorseFrame(3, loopCounter_, 1));
                 }
-                resEvents_[eventId].DrawSeb(g, 60f, baseY + TYPE_RESEARCH_PETIGREE, 4, loopCounter_ % resEvents_[eventId].seb[4].GetMaxFrame());
-                resEvents_[eventId].DrawSeb(g, 180f, baseY + TYPE_RESEARCH_PETIGREE, 5, loopCounter_ % resEvents_[eventId].seb[5].GetMaxFrame());
+                resEvents_[eventId].DrawSeb(g, 60f, baseY + 80, 4, loopCounter_ % resEvents_[eventId].seb[4].GetMaxFrame());
+                resEvents_[eventId].DrawSeb(g, 180f, baseY + 80, 5, loopCounter_ % resEvents_[eventId].seb[5].GetMaxFrame());
                 g.SetClip(28f, baseY + 90, 182f, clipHeight);
                 string message = null;
                 if (type_ == 30)
@@ -321,7 +321,7 @@ namespace form
                 {
                     message = MyFormBase.LT("新しい血統 <co=3c64c8><0></co>を<br>扱えるようになりました!!", blood_.name_);
                 }
-                TextLayout.Draw(g, message, 28f, baseY + 90, 182f, 44f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+                TextLayout.Draw(g, message, 28f, baseY + 90, 182f, 44f, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
                 g.ClearClip();
                 if (this.frame_ >= 17)
                 {
@@ -405,10 +405,10 @@ namespace form
                 boxY = wnd[MyFormBase.WNDRET_BOX_TOP] + 10;
                 int portraitX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 2;
                 int portraitY = wnd[MyFormBase.WNDRET_BOX_TOP] + 2;
-                int portraitWidth = TYPE_HORSEITEM_EXEC;
-                int portraitHeight = TYPE_TACTICS;
+                int portraitWidth = 62;
+                int portraitHeight = 59;
                 int dividerX = portraitX + portraitWidth;
-                apdat_.resCom_.DrawSeb(g, portraitX, portraitY, TYPE_CUSTOMER_LIST);
+                apdat_.resCom_.DrawSeb(g, portraitX, portraitY, 79);
                 g.SetClip(portraitX, portraitY, portraitWidth, portraitHeight);
                 int horseDir = 1;
                 int horseX = portraitX + portraitWidth / 2 - 5;
@@ -451,14 +451,14 @@ namespace form
                 int textY = portraitY + 6;
                 g.SetColor(30, 30, 30);
                 TextLayout.Draw(LF("10,,+1"), g, horse.name_, boxX, textY, 72f, 12f, g.GetColor(), 0, 32);
-                g.SetColor(TYPE_NEWGAME, 100, 200);
+                g.SetColor(60, 100, 200);
                 g.DrawString(MyFormBase.LT("<0>歳", horse.age_), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
                 textY += lineHeight;
                 if (tabId == 0)
                 {
                     if (type_ == TYPE_FOAL_GROWTH_STATUS)
                     {
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         g.DrawString("血統", boxX, textY);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                         g.DrawString(apdat_.bloodData_[horse.blood_].name_, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
@@ -471,7 +471,7 @@ namespace form
                     }
                     else
                     {
-                        apdat_.resCom_.DrawSebAnchor(g, boxX, textY + 12, 94, horse.grade_, TYPE_HORSE_COMMAND);
+                        apdat_.resCom_.DrawSebAnchor(g, boxX, textY + 12, 94, horse.grade_, 64);
                     }
                     for (int i = 0; i < 2; i++)
                     {
@@ -480,7 +480,7 @@ namespace form
                         int statusIcon = data.HorseData.GetStatusIcon(statusId);
                         if (statusIcon != -1)
                         {
-                            apdat_.resCom_.DrawSeb(g, iconX, textY - 1, TYPE_BUYHORSE_BLOOD, statusIcon);
+                            apdat_.resCom_.DrawSeb(g, iconX, textY - 1, 74, statusIcon);
                         }
                         apdat_.resCom_.DrawSeb(g, iconX, textY - 2, 43, 4 + horse.GetStatusCompati(statusId));
                     }
@@ -488,7 +488,7 @@ namespace form
                     if (type_ != TYPE_FOAL_GROWTH_STATUS)
                     {
                         textY += lineHeight;
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         g.DrawString(data.HorseData.STATUSNAME[1], boxX, textY);
                         int gaugeX = boxX + 36 + 3;
                         apdat_.DrawStatusGauge(g, gaugeX, textY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - gaugeX, horse.GetStatus(1), 1, horse);
@@ -498,13 +498,13 @@ namespace form
                 {
                     if (type_ == TYPE_FOAL_GROWTH_STATUS)
                     {
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         g.DrawString("血統", boxX, textY);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                         g.DrawString(apdat_.bloodData_[horse.blood_].name_, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
                         textY += lineHeight;
                     }
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("技能", boxX, textY);
                     int[][] abilities = horse.GetAbilities();
                     for (int j = 0; j < abilities.Length; j++)
@@ -523,7 +523,7 @@ namespace form
                     if (type_ != TYPE_FOAL_GROWTH_STATUS)
                     {
                         textY += lineHeight;
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         g.DrawString(data.HorseData.STATUSNAME[1], boxX, textY);
                         int skillGaugeX = boxX + 36 + 3;
                         apdat_.DrawStatusGauge(g, skillGaugeX, textY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - skillGaugeX, horse.GetStatus(1), 1, horse);
@@ -531,12 +531,12 @@ namespace form
                 }
                 else if (tabId == 3)
                 {
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("成績", boxX, textY);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     g.DrawString(MyFormBase.LT("<0> 戦 <1> 勝", MyFormBase.Format(horse.entryCount_, 2) + "\t" + MyFormBase.Format(horse.winningCount_, 2)), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
                     textY += lineHeight;
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("賞金", boxX, textY);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     if (horse.acquirePrize_ <= 0L)
@@ -550,12 +550,12 @@ namespace form
                 }
                 else if (tabId == 2)
                 {
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("血統", boxX, textY);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     g.DrawString(apdat_.bloodData_[horse.blood_].name_, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, textY, 4);
                     textY += lineHeight;
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     if (horse.factors_.Length <= 3)
                     {
                         g.DrawString("遺伝因子", boxX, textY);
@@ -621,7 +621,7 @@ namespace form
                             if (statusIcon != -1)
                             {
                                 g.SetRenderMode(1, 32, 223);
-                                apdat_.resCom_.DrawSeb(g, iconX - 5, rowY - 5, TYPE_BUYHORSE_BLOOD, statusIcon);
+                                apdat_.resCom_.DrawSeb(g, iconX - 5, rowY - 5, 74, statusIcon);
                                 g.SetRenderMode();
                             }
                             if (type_ == TYPE_FOAL_GROWTH_STATUS)
@@ -644,22 +644,22 @@ namespace form
                             int statusIcon = data.HorseData.GetStatusIcon(statusId);
                             if (statusIcon != -1)
                             {
-                                apdat_.resCom_.DrawSeb(g, boxX, rowY - 1, TYPE_BUYHORSE_BLOOD, statusIcon);
+                                apdat_.resCom_.DrawSeb(g, boxX, rowY - 1, 74, statusIcon);
                             }
-                            g.SetColor(TYPE_NEWGAME, 100, 200);
+                            g.SetColor(60, 100, 200);
                             g.DrawString(LF(",-2"), data.HorseData.STATUSNAME[statusId], boxX + 20, rowY);
-                            int gaugeX = boxX + 20 + TYPE_MATE_MARE + 2;
+                            int gaugeX = boxX + 20 + 54 + 2;
                             if (type_ == TYPE_FOAL_GROWTH_STATUS)
                             {
                                 g.SetClip(0f, rowY - 1, 240f, 14f);
-                                apdat_.DrawNumImage(g, TYPE_NEWGAME, (long)horse.GetStatus(statusId), boxX + 20 + TYPE_MATE_MARE, rowY + 1 - Graph.Easing(18, 0, 5, frame - step * mainIndex, -80), 0, 4);
+                                apdat_.DrawNumImage(g, 60, (long)horse.GetStatus(statusId), boxX + 20 + 54, rowY + 1 - Graph.Easing(18, 0, 5, frame - step * mainIndex, -80), 0, 4);
                                 g.ClearClip();
-                                int gaugeValue = Graph.Easing(0, horse.GetStatus(statusId), 6, frame - step * mainIndex - 1, TYPE_RESEARCH_PETIGREE);
+                                int gaugeValue = Graph.Easing(0, horse.GetStatus(statusId), 6, frame - step * mainIndex - 1, 80);
                                 apdat_.DrawStatusGauge(g, gaugeX, rowY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5 - gaugeX, gaugeValue, statusId, horse);
                             }
                             else
                             {
-                                apdat_.DrawNumImage(g, TYPE_NEWGAME, (long)horse.GetStatus(statusId), boxX + 20 + TYPE_MATE_MARE, rowY + 1, 0, 4);
+                                apdat_.DrawNumImage(g, 60, (long)horse.GetStatus(statusId), boxX + 20 + 54, rowY + 1, 0, 4);
                                 apdat_.DrawStatusGauge(g, gaugeX, rowY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5 - gaugeX, horse.GetStatus(statusId), statusId, horse);
                             }
                         }
@@ -678,9 +678,9 @@ namespace form
                             int statusIcon = data.HorseData.GetStatusIcon(statusId);
                             if (statusIcon != -1)
                             {
-                                apdat_.resCom_.DrawSeb(g, iconX, rowY - 1, TYPE_BUYHORSE_BLOOD, statusIcon);
+                                apdat_.resCom_.DrawSeb(g, iconX, rowY - 1, 74, statusIcon);
                             }
-                            g.SetColor(TYPE_NEWGAME, 100, 200);
+                            g.SetColor(60, 100, 200);
                             g.DrawString(data.HorseData.STATUSNAME[statusId], iconX + 20, rowY);
                             g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                             if (type_ == TYPE_FOAL_GROWTH_STATUS)
@@ -711,9 +711,9 @@ namespace form
                             int statusIcon = data.HorseData.GetStatusIcon(statusId);
                             if (statusIcon != -1)
                             {
-                                apdat_.resCom_.DrawSeb(g, iconX, rowY - 1, TYPE_BUYHORSE_BLOOD, statusIcon);
+                                apdat_.resCom_.DrawSeb(g, iconX, rowY - 1, 74, statusIcon);
                             }
-                            g.SetColor(TYPE_NEWGAME, 100, 200);
+                            g.SetColor(60, 100, 200);
                             g.DrawString(data.HorseData.STATUSNAME[statusId], iconX + 20, rowY);
                             if (statusId == 13 || statusId == 14)
                             {
@@ -738,8 +738,8 @@ namespace form
                             if (true == horse.tripleCrowns_[n])
                             {
                                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                                g.DrawString(apdat_.tripleCrownData_[n].name_, wnd[MyFormBase.WNDRET_BOX_LEFT] + TYPE_CANDIDACY_VOTE, rowY);
-                                g.SetColor(TYPE_NEWGAME, 100, 200);
+                                g.DrawString(apdat_.tripleCrownData_[n].name_, wnd[MyFormBase.WNDRET_BOX_LEFT] + 50, rowY);
+                                g.SetColor(60, 100, 200);
                                 g.DrawString("達成", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY, 4);
                                 rowY += lineHeight;
                                 count++;
@@ -752,9 +752,9 @@ namespace form
                                 continue;
                             }
                             data.EntryData race = apdat_.entryData_[raceId];
-                            g.SetColor(TYPE_NEWGAME, 100, 200);
+                            g.SetColor(60, 100, 200);
                             g.DrawString(race.name_, wnd[MyFormBase.WNDRET_BOX_LEFT] + 10, rowY);
-                            apdat_.resCom_.DrawSebAnchor(g, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY + 12, 94, race.grade_, TYPE_HORSE_DIE);
+                            apdat_.resCom_.DrawSebAnchor(g, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY + 12, 94, race.grade_, 68);
                             rowY += lineHeight;
                             count++;
                         }
@@ -791,7 +791,7 @@ namespace form
                                 g.DrawRect2(iconX - 1, rowY - 1, cellWidth + 2, cellHeight + 2);
                                 g.DrawLine(iconX + 15, rowY - 1, iconX + 15, rowY + cellHeight, 1f);
                                 g.SetClip(iconX, rowY, 15f, cellHeight);
-                                apdat_.resCom_.DrawSeb(g, iconX - 20, rowY - 32, TYPE_CUSTOMER_LIST);
+                                apdat_.resCom_.DrawSeb(g, iconX - 20, rowY - 32, 79);
                                 apdat_.DrawHorse(g, iconX + 10, rowY + cellHeight, horse, 1, 0);
                                 g.ClearClip();
                                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -851,7 +851,7 @@ namespace form
                                         ancestorName = ancestorHorse.name_;
                                     }
                                     g.SetClip(area[0], rowY, 15f, cellHeight);
-                                    apdat_.resCom_.DrawSeb(g, area[0] - 20, rowY - 32, TYPE_CUSTOMER_LIST);
+                                    apdat_.resCom_.DrawSeb(g, area[0] - 20, rowY - 32, 79);
                                     apdat_.DrawHorse(g, area[0] + 10, rowY + cellHeight, ancestorHorse, 1, 0);
                                     g.ClearClip();
                                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -867,7 +867,7 @@ namespace form
                 {
                     boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
                     boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("金額", wnd[MyFormBase.WNDRET_BOX_LEFT] + 10, boxY);
                     if (apdat_.CheckMoney(horse.price_))
                     {
@@ -897,13 +897,13 @@ namespace form
                     }
                     if (this.arg1_ == 1)
                     {
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         g.DrawString(MyFormBase.LT("<0>へ参加中", entry.name_), 120f, boxY, 2);
                     }
                     else if (horse.CheckMating())
                     {
                         int[] task = horse.GetMatingTask();
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         if (task != null)
                         {
                             int remaining = (task[3] - task[2]) / 4;
@@ -926,7 +926,7 @@ namespace form
                     {
                         if (horse.state_ == 3)
                         {
-                            g.SetColor(TYPE_NEWGAME, 100, 200);
+                            g.SetColor(60, 100, 200);
                             g.DrawString("この馬は引退済みです", 120f, boxY, 2);
                         }
                         else
@@ -939,7 +939,7 @@ namespace form
                     {
                         if (entry != null)
                         {
-                            g.SetColor(TYPE_NEWGAME, 100, 200);
+                            g.SetColor(60, 100, 200);
                             g.DrawString(MyFormBase.LT("<0>へ参加中", entry.name_), 120f, boxY, 2);
                         }
                         else if (!horse.foal_)
@@ -953,13 +953,13 @@ namespace form
                         }
                         else
                         {
-                            g.SetColor(TYPE_NEWGAME, 100, 200);
+                            g.SetColor(60, 100, 200);
                             g.DrawString(horse.GetGrowthTimeText(), 120f, boxY, 2);
                         }
                     }
                     else if (tabId == 3)
                     {
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         g.DrawString(MyFormBase.LT("<0>で売却可能です", MyFormBase.YEN(horse.GetSalePrice())), 120f, boxY, 2);
                     }
                 }
@@ -967,7 +967,7 @@ namespace form
                 {
                     boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
                     boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
-                    g.SetColor(TYPE_NEWGAME, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("金額", wnd[MyFormBase.WNDRET_BOX_LEFT] + 10, boxY);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     g.DrawString(MyFormBase.YEN((long)horse.GetSalePrice()), 130f, boxY, 4);
@@ -1028,7 +1028,7 @@ namespace form
                     }
                     else
                     {
-                        g.SetColor(TYPE_NEWGAME, 100, 200);
+                        g.SetColor(60, 100, 200);
                         g.DrawString(MyFormBase.LT("<0>へ参加中", entry.name_), 120f, boxY, 2);
                     }
                 }
