@@ -11,7 +11,7 @@ namespace form
         private void _draw2(Graphics g)
         {
             Font font = g.GetFont(null);
-            if (type_ == 21)
+            if (type_ == TYPE_ENTRY_RACE)
             {
                 //レースエントリー
                 data.EntryData entry = null;
@@ -211,7 +211,7 @@ namespace form
                 int[] touch = DrawCommand(g, "エントリーする", 120, boxY, 2, true, 10, true);
                 surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
             }
-            else if (type_ == 30 || type_ == TYPE_NEW_CUSTOMER || type_ == TYPE_NEW_BLOOD)
+            else if (type_ == TYPE_NEW_BUILD || type_ == TYPE_NEW_CUSTOMER || type_ == TYPE_NEW_BLOOD)
             {
                 //施設取得
                 //見学者取得
@@ -221,7 +221,7 @@ namespace form
                     return;
                 }
                 string caption = string.Empty;
-                if (type_ == 30)
+                if (type_ == TYPE_NEW_BUILD)
                 {
                     if (arg1_ == 1)
                     {
@@ -251,7 +251,7 @@ namespace form
                 {
                     clipHeight = 49;
                 }
-                if (type_ == 30)
+                if (type_ == TYPE_NEW_BUILD)
                 {
                     ResourceManager chipRes = apdat_.resChip_[chipModel_.seb_ / 1000];
                     resEvents_[eventId].DrawSeb(g, 120f, baseY + 42, 3);
@@ -302,7 +302,7 @@ namespace form
                 resEvents_[eventId].DrawSeb(g, 180f, baseY + 80, 5, loopCounter_ % resEvents_[eventId].seb[5].GetMaxFrame());
                 g.SetClip(28f, baseY + 90, 182f, clipHeight);
                 string message = null;
-                if (type_ == 30)
+                if (type_ == TYPE_NEW_BUILD)
                 {
                     if (!chipModel_.Check(512))
                     {
@@ -329,12 +329,12 @@ namespace form
                 }
                 surface.GameView.AddTouch(2);
             }
-            else if (type_ == 31 || type_ == 39 || type_ == TYPE_HORSE_SALE || type_ == TYPE_HORSE_RETIRE || type_ == 40 || type_ == TYPE_MATE_MALE || type_ == TYPE_FOAL_GROWTH_STATUS)
+            else if (type_ == TYPE_HORSE_BUY || type_ == TYPE_HORSE_INFO || type_ == TYPE_HORSE_SALE || type_ == TYPE_HORSE_RETIRE || type_ == TYPE_HORSE_ENTRY || type_ == TYPE_MATE_MALE || type_ == TYPE_FOAL_GROWTH_STATUS)
             {
                 int boxWidth = 218;
                 int boxHeight = 186;
                 string caption = "馬の購入";
-                if (type_ == 39)
+                if (type_ == TYPE_HORSE_INFO)
                 {
                     boxWidth = 218;
                     boxHeight = 186;
@@ -352,7 +352,7 @@ namespace form
                     boxHeight = 186;
                     caption = "競走馬の引退";
                 }
-                if (type_ == 40)
+                if (type_ == TYPE_HORSE_ENTRY)
                 {
                     boxWidth = 204;
                     boxHeight = 186;
@@ -863,7 +863,7 @@ namespace form
                         }
                     }
                 }
-                if (type_ == 31)
+                if (type_ == TYPE_HORSE_BUY)
                 {
                     boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
                     boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
@@ -881,7 +881,7 @@ namespace form
                     int[] touch = DrawCommand(g, "購入する", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 20, boxY, 4, true, 10, true);
                     surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
                 }
-                else if (type_ == 39)
+                else if (type_ == TYPE_HORSE_INFO)
                 {
                     boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
                     boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
@@ -995,7 +995,7 @@ namespace form
                     int[] touch = DrawCommand(g, "引退する", 120, boxY, 2, true, 5, true);
                     surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
                 }
-                else if (type_ == 40)
+                else if (type_ == TYPE_HORSE_ENTRY)
                 {
                     boxX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
                     boxY = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
