@@ -91,7 +91,7 @@ namespace form
 				{
 					select_ = (select_ - 1 + selectButtons_.Length) % selectButtons_.Length;
 				}
-				else if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+				else if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 				{
 					result_ = select_;
 					formMan.Pop();
@@ -127,7 +127,7 @@ namespace form
 					}
 				}
 
-				int px = x_ + TYPE_NEW_BLOOD;
+				int px = x_ + 81;
 				int py = y_;
 				int[] sel = FrameMenu();
 				if (sel != null)
@@ -510,7 +510,7 @@ namespace form
 					{
 						if (apdat_.save_.ints[42] != -1)
 						{
-							string str = LT("<0>を <1>% 強化中です。", apdat_.abilityData_[apdat_.save_.ints[42]].name_ + "\t" + (apdat_.save_.ints[43] * 100 / apdat_.save_.ints[TYPE_HORSEBUYLIST]));
+							string str = LT("<0>を <1>% 強化中です。", apdat_.abilityData_[apdat_.save_.ints[42]].name_ + "\t" + (apdat_.save_.ints[43] * 100 / apdat_.save_.ints[44]));
 							return Push(MakeTalkForm(0, str, null));
 						}
 						else if (arg == 0)
@@ -568,7 +568,7 @@ namespace form
 			{
 				textLay_.Frame();
 				apdat_.resCom_.seb[4].Frame();
-				if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+				if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 				{
 					if (textLay_.IsEnd())
 					{
@@ -627,14 +627,14 @@ namespace form
 			{
 				if (type_ == 8)
 				{
-					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
 						frame_ = 17;
 					}
 					if (frame_ >= 17)
 					{
 						apdat_.resCom_.seb[4].Frame();
-						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 						{
 							page_++;
 
@@ -662,14 +662,14 @@ namespace form
 				}
 				else if (type_ == 24)
 				{
-					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
 						frame_ = 17;
 					}
 					if (frame_ >= 17)
 					{
 						apdat_.resCom_.seb[4].Frame();
-						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 						{
 							return Pop();
 						}
@@ -811,7 +811,7 @@ namespace form
 					{
 						page_ = (page_ + 1 + pagesNum_) % pagesNum_;
 					}
-					if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+					if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
 						page_++;
 						if (page_ >= pagesNum_)
@@ -1140,7 +1140,7 @@ namespace form
 							int[] useItems = apdat_.GetFacilityItemList();
 							if (useItems.Length == 0)
 							{
-								if (apdat_.save_.ints[TYPE_HORSE_ACCIDENT] == 0)
+								if (apdat_.save_.ints[67] == 0)
 								{
 									apdat_.ExecEvent(184);
 								}
@@ -1323,8 +1323,8 @@ namespace form
 						{
 							if (dialog_.result_ != -1)
 							{
-								apdat_.save_.ints[TYPE_NEWGAME] = dialog_.result_;
-								return Push(LT("<0>の<br>研究を開始します", apdat_.bloodData_[apdat_.save_.ints[TYPE_NEWGAME]].name_), BUTTONSTR_HAI_IIE);
+								apdat_.save_.ints[60] = dialog_.result_;
+								return Push(LT("<0>の<br>研究を開始します", apdat_.bloodData_[apdat_.save_.ints[60]].name_), BUTTONSTR_HAI_IIE);
 							}
 						}
 						else if (dialog_.result_ == 0)
@@ -1338,7 +1338,7 @@ namespace form
 							item.researchingTimeMax_ = item.researchTime_ + apdat_.GetResearchNowCount() * 97;
 							item.ChangeState(2);
 
-							apdat_.save_.ints[TYPE_POWERUP_FACIEXEC]++;
+							apdat_.save_.ints[66]++;
 
 							apdat_.ExecEvent(186, item.name_);
 						}
@@ -1353,7 +1353,7 @@ namespace form
 						{
 							return Push(LT("研究を <0>% 進行中です", (long)(item.researchingTime_ * 100 / item.researchingTimeMax_)));
 						}
-						if (apdat_.GetResearchNowCount() >= apdat_.save_.ints[TYPE_POWERUP_FACIITEM])
+						if (apdat_.GetResearchNowCount() >= apdat_.save_.ints[65])
 						{
 							return Push("今の研究が終わるまで<br>暫くお待ちください");
 						}
@@ -1408,7 +1408,7 @@ namespace form
 							{
 								item.RaisePrice();
 							}
-							if (item.Check(TYPE_HORSE_COMMAND))
+							if (item.Check(64))
 							{
 								item.stock_++;
 							}
@@ -1444,7 +1444,7 @@ namespace form
 											totalBuy += apdat_.itemData_[i].buyNum_;
 										}
 									}
-									if (!apdat_.CheckAlreadyEvent(170) && totalBuy >= TYPE_MATE_START)
+									if (!apdat_.CheckAlreadyEvent(170) && totalBuy >= 55)
 									{
 										apdat_.ExecEvent(170, null, null);
 									}
@@ -1487,14 +1487,14 @@ namespace form
 				}
 				else if (type_ == 30 || type_ == TYPE_NEW_CUSTOMER || type_ == TYPE_NEW_BLOOD)
 				{
-					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
 						frame_ = 17;
 					}
 					if (frame_ >= 17)
 					{
 						apdat_.resCom_.seb[4].Frame();
-						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 						{
 							return Pop();
 						}
@@ -2708,7 +2708,7 @@ namespace form
 					{
 						frame_++;
 						int t = entry_.GetRaceTrack().transport_;
-						int span = TYPE_RESEARCH_PETIGREE;
+						int span = 80;
 						if (t == 1)
 						{
 							span -= 10;
@@ -2803,7 +2803,7 @@ namespace form
 							start.blood_ = blood;
 							Push(start);
 
-							apdat_.save_.ints[TYPE_HORSE_ABILITY_SELECT]++;
+							apdat_.save_.ints[71]++;
 
 							apdat_.ExecEvent(159, horse_.name_);
 
@@ -2837,14 +2837,14 @@ namespace form
 				}
 				else if (type_ == TYPE_MATE_START)
 				{
-					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
 						frame_ = 17;
 					}
 					if (frame_ >= 17)
 					{
 						apdat_.resCom_.seb[4].Frame();
-						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 						{
 							return Pop();
 						}
@@ -2872,14 +2872,14 @@ namespace form
 				}
 				else if (type_ == TYPE_BIRTH_FOAL)
 				{
-					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
 						frame_ = 17;
 					}
 					if (frame_ >= 17)
 					{
 						apdat_.resCom_.seb[4].Frame();
-						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 						{
 							return Pop();
 						}
@@ -3115,7 +3115,7 @@ namespace form
 							{
 								int procId = 0;
 								int end = 12;
-								c[3] = Graph.Easing(c[5], procId, end, c[7], TYPE_RESEARCH_PETIGREE);
+								c[3] = Graph.Easing(c[5], procId, end, c[7], 80);
 								c[7]++;
 								if (c[7] >= 12)
 								{
@@ -3298,7 +3298,7 @@ namespace form
 							else if (c[9] == 5)
 							{
 								c[7]++;
-								c[3] = Util.Easing2(c[5], c[5] - 8, 5, c[7], TYPE_RESEARCH_PETIGREE);
+								c[3] = Util.Easing2(c[5], c[5] - 8, 5, c[7], 80);
 								if (c[7] >= 10)
 								{
 									c[9] = -1;
@@ -3753,7 +3753,7 @@ namespace form
 										subList = apdat_.GetHorseItemList();
 										if (subList.Length == 0)
 										{
-											if (apdat_.save_.ints[TYPE_HORSE_ACCIDENT] == 0)
+											if (apdat_.save_.ints[67] == 0)
 											{
 												apdat_.ExecEvent(184);
 											}
@@ -3873,7 +3873,7 @@ namespace form
 											int per = 0;
 											if (bs >= 5)
 											{
-												per = TYPE_CANDIDACY_VOTE;
+												per = 50;
 											}
 											else if (bs >= 4)
 											{
@@ -3935,11 +3935,11 @@ namespace form
 												{
 													p0 = 0;
 												}
-												if (rate >= TYPE_NEW_CUSTOMER)
+												if (rate >= 75)
 												{
 													p0 /= 2;
 												}
-												else if (rate >= TYPE_CANDIDACY_VOTE && Util.Random(2) == 0)
+												else if (rate >= 50 && Util.Random(2) == 0)
 												{
 													p0 /= 2;
 												}
@@ -4059,7 +4059,7 @@ namespace form
 
 										qlist1_ = JTool.MakeArray<int[][]>(new int[] { 16, 3 });
 										item.stock_--;
-										apdat_.save_.ints[TYPE_HORSE_ACCIDENT]++;
+										apdat_.save_.ints[67]++;
 
 										int[][] effect = horse_.GetItemUseEffect(itemData_);
 										Vector vec = new Vector();
@@ -4140,7 +4140,7 @@ namespace form
 								int v = 2;
 								int seb = training_.GetSeb();
 								int seblen = AppData.HORSE_PARAMS[seb][1] * AppData.HORSE_PARAMS[seb][0];
-								int m = ((TYPE_FOAL_GROWTH_STATUS + (seblen - 1)) / seblen) * seblen - 1;
+								int m = ((58 + (seblen - 1)) / seblen) * seblen - 1;
 								if (seb == 4 || seb == 5)
 								{
 									m += AppData.HORSE_PARAMS[seb][0] * 0;
@@ -4169,7 +4169,7 @@ namespace form
 							frame_ = 5;
 							if (value2_ == 0)
 							{
-								frame_ = TYPE_MATE_MALE;
+								frame_ = 52;
 							}
 						}
 						if (value3_ == 2)
@@ -4182,7 +4182,7 @@ namespace form
 								}
 							}
 						}
-						if (value3_ == 2 && TYPE_BIRTH_FOAL < frame_ && frame_ % 2 == 0)
+						if (value3_ == 2 && 56 < frame_ && frame_ % 2 == 0)
 						{
 							for (int i = 0; i < qlist1_.Length; i++)
 							{
@@ -4203,7 +4203,7 @@ namespace form
 								qlist1_[i][0] += oofs;
 							}
 						}
-						if (value3_ == 2 && TYPE_HORSE_RECOVER < frame_ && canvas_.CheckKeyPulse(KEYBIT_SELECT))
+						if (value3_ == 2 && 69 < frame_ && canvas_.CheckKeyPulse(KEYBIT_SELECT))
 						{
 							horse_.status_[0] = AppData.ClampMin(horse_.status_[0] - training_.energy_, 0);
 							for (int i = 0; i < qlist1_.Length; i++)
@@ -4254,15 +4254,15 @@ namespace form
 							}
 							if (isItemUse)
 							{
-								if (frame_ == TYPE_NEWGAME)
+								if (frame_ == 60)
 								{
 									value3_ = 2;
-									frame_ = TYPE_HORSE_ABILITY;
+									frame_ = 70;
 								}
 							}
 							else
 							{
-								if (frame_ == TYPE_CANDIDACY_VOTE)
+								if (frame_ == 50)
 								{
 									value3_ = 2;
 									frame_ = 13;
@@ -4270,7 +4270,7 @@ namespace form
 							}
 						}
 
-						if (value3_ == 2 && TYPE_BIRTH_FOAL < frame_ && frame_ % 2 == 0)
+						if (value3_ == 2 && 56 < frame_ && frame_ % 2 == 0)
 						{
 							for (int i = 0; i < qlist1_.Length; i++)
 							{
@@ -4291,7 +4291,7 @@ namespace form
 								qlist1_[i][0] += oofs;
 							}
 						}
-						if (value3_ == 2 && TYPE_HORSE_RECOVER < frame_ && canvas_.CheckKeyPulse(KEYBIT_SELECT))
+						if (value3_ == 2 && 69 < frame_ && canvas_.CheckKeyPulse(KEYBIT_SELECT))
 						{
 							for (int i = 0; i < qlist1_.Length; i++)
 							{
@@ -4327,7 +4327,7 @@ namespace form
 								return Push("そのｱｲﾃﾑは持っていません");
 							}
 							item.stock_--;
-							apdat_.save_.ints[TYPE_HORSE_ACCIDENT]++;
+							apdat_.save_.ints[67]++;
 							dialog_ = new SubForm(TYPE_POWERUP_FACIEXEC);
 							dialog_.chipModel_ = chipModel_;
 							dialog_.mapchip_ = mapchip_;
@@ -4361,7 +4361,7 @@ namespace form
 						}
 						if (isItemUse)
 						{
-							if (frame_ >= TYPE_MATE_START)
+							if (frame_ >= 55)
 							{
 								if (ary1_.Size() >= 3)
 								{
@@ -4402,7 +4402,7 @@ namespace form
 					}
 					else
 					{
-						if (frame_ >= TYPE_NEWGAME && canvas_.CheckKeyPulse(KEYBIT_SELECT))
+						if (frame_ >= 60 && canvas_.CheckKeyPulse(KEYBIT_SELECT))
 						{
 							ary1_.RemoveElementAt(0);
 							ary1_.RemoveElementAt(0);
@@ -4424,14 +4424,14 @@ namespace form
 				}
 				else if (type_ == TYPE_HORSE_ACCIDENT)
 				{
-					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
 						frame_ = 17;
 					}
 					if (frame_ >= 17)
 					{
 						apdat_.resCom_.seb[4].Frame();
-						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 						{
 							return Pop();
 						}
@@ -4439,14 +4439,14 @@ namespace form
 				}
 				else if (type_ == TYPE_HORSE_DIE)
 				{
-					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
 						frame_ = 17;
 					}
 					if (frame_ >= 17)
 					{
 						apdat_.resCom_.seb[4].Frame();
-						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 						{
 							return Pop();
 						}
@@ -4454,14 +4454,14 @@ namespace form
 				}
 				else if (type_ == TYPE_HORSE_RECOVER)
 				{
-					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
 						frame_ = 17;
 					}
 					if (frame_ >= 17)
 					{
 						apdat_.resCom_.seb[4].Frame();
-						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(TYPE_HORSE_COMMAND))
+						if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 						{
 							return Pop();
 						}
@@ -4637,7 +4637,7 @@ namespace form
 						else
 						{
 							pressFrame_++;
-							if (pressFrame_ > TYPE_NEWGAME)
+							if (pressFrame_ > 60)
 							{
 								inc *= 5;
 							}
@@ -4671,14 +4671,14 @@ namespace form
 							apdat_.SubPoint(abilityMedal_);
 							value3_ = 0;
 
-							apdat_.save_.ints[TYPE_BUYHORSE_BLOOD]++;
+							apdat_.save_.ints[74]++;
 							if (value1_ == 0)
 							{
-								apdat_.save_.ints[TYPE_NEW_CUSTOMER]++;
+								apdat_.save_.ints[75]++;
 							}
 							else
 							{
-								apdat_.save_.ints[TYPE_NEW_CUSTOMER] = 0;
+								apdat_.save_.ints[75] = 0;
 							}
 						}
 						else if (apdat_.IsPushSoftLabel(2))
@@ -4731,7 +4731,7 @@ namespace form
 							apdat_.AddPopupMessage(0, LT("技能『<co=0,0,200><0></co>』の強化開始", abiData.name_));
 							apdat_.save_.ints[42] = abiData.id_;
 							apdat_.save_.ints[43] = 0;
-							apdat_.save_.ints[TYPE_HORSEBUYLIST] = 10 * 3600 / 45;
+							apdat_.save_.ints[44] = 10 * 3600 / 45;
 							return Pop();
 						}
 
@@ -5061,7 +5061,7 @@ namespace form
 					}
 					else if (processStep_ == 2)
 					{
-						frame_ = (frame_ + 1) % apdat_.resFarm_.seb[TYPE_TRANSPORT_READY].GetMaxFrame();
+						frame_ = (frame_ + 1) % apdat_.resFarm_.seb[51].GetMaxFrame();
 						if (frame_ == 0 || stop)
 						{
 							jingle_ = 5;
