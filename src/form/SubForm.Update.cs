@@ -81,7 +81,7 @@ namespace form
 			}
 
 
-			if (type_ == 1 || type_ == 16)
+			if (type_ == TYPE_DIALOG || type_ == TYPE_NO_MYMENU)
 			{
 				if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
 				{
@@ -95,7 +95,7 @@ namespace form
 				{
 					result_ = select_;
 					formMan.Pop();
-					if (type_ == 16)
+					if (type_ == TYPE_NO_MYMENU)
 					{
 						if (result_ == 0)
 						{
@@ -115,7 +115,7 @@ namespace form
 					formMan.Pop();
 				}
 			}
-			else if (type_ == 2)
+			else if (type_ == TYPE_MAIN_MENU)
 			{
 				if (dialog_ != null)
 				{
@@ -136,11 +136,11 @@ namespace form
 					int arg = sel[1];
 					if (id == 22)
 					{
-						Push(new SubForm(27));
+						Push(new SubForm(TYPE_BUILD));
 					}
 					else if (id == 11)
 					{
-						return Push(MakeSubMenu(6, px, py, select_));
+						return Push(MakeSubMenu(TYPE_FARM_MENU, px, py, select_));
 					}
 					else if (id == 13)
 					{
@@ -158,7 +158,7 @@ namespace form
 							int[] tripleIds = apdat_.GetTripleCrownEntries();
 							if (tripleIds.Length > 0)
 							{
-								return Push(MakeSubMenu(25, px, py, select_));
+								return Push(MakeSubMenu(TYPE_ENTRY_MENU, px, py, select_));
 							}
 							else
 							{
@@ -170,29 +170,29 @@ namespace form
 					}
 					else if (id == 39)
 					{
-						return Push(MakeSubMenu(7, px, py, select_));
+						return Push(MakeSubMenu(TYPE_ACTION_MENU, px, py, select_));
 					}
 					else if (id == 14)
 					{
-						return Push(MakeSubMenu(23, px, py, select_));
+						return Push(MakeSubMenu(TYPE_TALENT_MENU, px, py, select_));
 					}
 					else if (id == 24)
 					{
-						return Push(MakeSubMenu(41, px, py, select_));
+						return Push(MakeSubMenu(TYPE_HORSE_MENU, px, py, select_));
 					}
 					else if (id == 0)
 					{
-						return Push(MakeSubMenu(4, px, py, select_));
+						return Push(MakeSubMenu(TYPE_SYSTEM_MENU, px, py, select_));
 					}
 					return apdat_.RemoveAllMenuForms();
 				}
 				if (apdat_.IsPushSoftLabel(3))
 				{
-					Push(new SubForm(11));
+					Push(new SubForm(TYPE_SAVE));
 					return apdat_.RemoveAllMenuForms();
 				}
 			}
-			else if (type_ == 5)
+			else if (type_ == TYPE_RACE_MENU)
 			{
 				if (dialog_ != null)
 				{
@@ -210,11 +210,11 @@ namespace form
 					int id = ret[0];
 					if (id == 2)
 					{
-						Push(new SubForm(9));
+						Push(new SubForm(TYPE_CONFIG));
 					}
 					else if (id == 3)
 					{
-						Push(new SubForm(10));
+						Push(new SubForm(TYPE_MANUAL));
 					}
 					else if (id == 17)
 					{
@@ -224,7 +224,7 @@ namespace form
 					return apdat_.RemoveAllMenuForms();
 				}
 			}
-			else if (type_ == 6)
+			else if (type_ == TYPE_FARM_MENU)
 			{
 				int[] ret = FrameMenu();
 				if (ret != null)
@@ -249,7 +249,7 @@ namespace form
 						{
 							return Push("所有している馬はいません");
 						}
-						Push(new SubForm(43));
+						Push(new SubForm(TYPE_HORSELIST));
 					}
 					else if (id == 40)
 					{
@@ -266,7 +266,7 @@ namespace form
 					return apdat_.RemoveAllMenuForms();
 				}
 			}
-			else if (type_ == 4)
+			else if (type_ == TYPE_SYSTEM_MENU)
 			{
 				if (dialog_ != null)
 				{
@@ -296,15 +296,15 @@ namespace form
 					int id = ret[0];
 					if (id == 1)
 					{
-						Push(new SubForm(11));
+						Push(new SubForm(TYPE_SAVE));
 					}
 					else if (id == 2)
 					{
-						Push(new SubForm(9));
+						Push(new SubForm(TYPE_CONFIG));
 					}
 					else if (id == 3)
 					{
-						Push(new SubForm(10));
+						Push(new SubForm(TYPE_MANUAL));
 					}
 					else if (id == 4)
 					{
@@ -338,7 +338,7 @@ namespace form
 					return true;
 				}
 			}
-			else if (type_ == 23)
+			else if (type_ == TYPE_TALENT_MENU)
 			{
 				int[] ret = FrameMenu();
 				if (ret != null)
@@ -351,7 +351,7 @@ namespace form
 						{
 							return Push("騎手を雇っていません");
 						}
-						Push(new SubForm(32));
+						Push(new SubForm(TYPE_CHARAINFO));
 					}
 					else if (id == 15)
 					{
@@ -359,7 +359,7 @@ namespace form
 						{
 							return Push("雇える騎手がいません");
 						}
-						Push(new SubForm(33));
+						Push(new SubForm(TYPE_EMPLOY));
 					}
 					else if (id == 16)
 					{
@@ -367,12 +367,12 @@ namespace form
 						{
 							return Push("騎手を雇っていません");
 						}
-						Push(new SubForm(34));
+						Push(new SubForm(TYPE_LAYOFF));
 					}
 					return apdat_.RemoveAllMenuForms();
 				}
 			}
-			else if (type_ == 25)
+			else if (type_ == TYPE_ENTRY_MENU)
 			{
 				int[] ret = FrameMenu();
 				if (ret != null)
@@ -385,7 +385,7 @@ namespace form
 						{
 							return Push(MakeDialog("開催予定の三冠競走が<br>ありません"));
 						}
-						SubForm subMenu = new SubForm(21);
+						SubForm subMenu = new SubForm(TYPE_ENTRY_RACE);
 						subMenu.list1_ = apdat_.GetTripleCrownEntries();
 						Push(subMenu);
 					}
@@ -402,7 +402,7 @@ namespace form
 					return apdat_.RemoveAllMenuForms();
 				}
 			}
-			else if (type_ == 41)
+			else if (type_ == TYPE_HORSE_MENU)
 			{
 				int[] ret = FrameMenu();
 				if (ret != null)
@@ -428,11 +428,11 @@ namespace form
 					}
 					else if (id == 27)
 					{
-						Push(new SubForm(42));
+						Push(new SubForm(TYPE_TRAIN_PLAN));
 					}
 					else if (id == 31)
 					{
-						Push(new SubForm(43));
+						Push(new SubForm(TYPE_HORSELIST));
 					}
 					else if (id == 25)
 					{
@@ -454,7 +454,7 @@ namespace form
 					return apdat_.RemoveAllMenuForms();
 				}
 			}
-			else if (type_ == 7)
+			else if (type_ == TYPE_ACTION_MENU)
 			{
 				int[] ret = FrameMenu();
 				if (ret != null)
@@ -464,7 +464,7 @@ namespace form
 					if (id == 23)
 					{
 						if (arg == 0) return true;
-						Push(new SubForm(29));
+						Push(new SubForm(TYPE_SHOP));
 					}
 					else if (id == 10)
 					{
@@ -473,7 +473,7 @@ namespace form
 							apdat_.ExecEvent(177);
 							return true;
 						}
-						SubForm sf10 = new SubForm(20);
+						SubForm sf10 = new SubForm(TYPE_LABORATORY);
 						Push(sf10);
 					}
 					else if (id == 28)
@@ -530,7 +530,7 @@ namespace form
 					return apdat_.RemoveAllMenuForms();
 				}
 			}
-			else if (type_ == 17)
+			else if (type_ == TYPE_SAVE_MENU)
 			{
 				if (dialog_ != null)
 				{
@@ -564,7 +564,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 0)
+			else if (type_ == TYPE_TALK)
 			{
 				textLay_.Frame();
 				apdat_.resCom_.seb[4].Frame();
@@ -625,7 +625,7 @@ namespace form
 			}
 			else
 			{
-				if (type_ == 8)
+				if (type_ == TYPE_EVENT)
 				{
 					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
@@ -660,7 +660,7 @@ namespace form
 						}
 					}
 				}
-				else if (type_ == 24)
+				else if (type_ == TYPE_GETITEM)
 				{
 					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
@@ -675,7 +675,7 @@ namespace form
 						}
 					}
 				}
-				else if (type_ == 9)
+				else if (type_ == TYPE_CONFIG)
 				{
 					frame_ = (frame_ + 1) % 20;
 					if (canvas_.CheckKeyRepeat(KEYBIT_UP))
@@ -749,7 +749,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 10)
+				else if (type_ == TYPE_MANUAL)
 				{
 					frame_ = (frame_ + 1) % 20;
 					frame2_ = (frame2_ + 1) % int.MaxValue;
@@ -772,7 +772,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 11)
+				else if (type_ == TYPE_SAVE)
 				{
 					if (saveState_ == 0)
 					{
@@ -800,7 +800,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 12)
+				else if (type_ == TYPE_NEWS)
 				{
 					frame_ = (frame_ + 1) % 20;
 					if (canvas_.CheckKeyRepeat(KEYBIT_LEFT))
@@ -824,7 +824,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 13)
+				else if (type_ == TYPE_WAIT)
 				{
 					value1_--;
 					if (value1_ <= 0)
@@ -832,7 +832,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 14)
+				else if (type_ == TYPE_CLEARPOINT)
 				{
 					if (select_ < POINT_PAGE[page_])
 					{
@@ -864,7 +864,7 @@ namespace form
 						}
 					}
 				}
-				else if (type_ == 27)
+				else if (type_ == TYPE_BUILD)
 				{
 					formMan_.DrawAllForms();
 					int max;
@@ -1037,7 +1037,7 @@ namespace form
 						}
 						else if (apdat_.IsPushSoftLabel(6))
 						{
-							SubForm subMenu = new SubForm(28);
+							SubForm subMenu = new SubForm(TYPE_BUILD_INFO);
 							subMenu.chipModel_ = apdat_.chipModels_[buildList_[buildCategory_][select_][1]];
 							return Push(subMenu);
 						}
@@ -1047,7 +1047,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 28)
+				else if (type_ == TYPE_BUILD_INFO)
 				{
 					if (dialog_ != null)
 					{
@@ -1055,7 +1055,7 @@ namespace form
 						{
 							return Pop();
 						}
-						if (dialog_.type_ == 39)
+						if (dialog_.type_ == TYPE_HORSE_INFO)
 						{
 							int horseId = dialog_.list1_[dialog_.page_];
 							for (int i = 0; i < list2_.Length; i++)
@@ -1173,7 +1173,7 @@ namespace form
 							{
 								int horseId = list1_[list2_[select_]];
 
-								SubForm sf = new SubForm(39);
+								SubForm sf = new SubForm(TYPE_HORSE_INFO);
 								Vector v = new Vector();
 								for (int i = 0; i < list1_.Length; i++)
 								{
@@ -1220,11 +1220,11 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 21)
+				else if (type_ == TYPE_ENTRY_RACE)
 				{
 					if (dialog_ != null)
 					{
-						if (dialog_.type_ == 1)
+						if (dialog_.type_ == TYPE_DIALOG)
 						{
 							if (dialog_.result_ == 0)
 							{
@@ -1315,7 +1315,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 20)
+				else if (type_ == TYPE_LABORATORY)
 				{
 					if (dialog_ != null)
 					{
@@ -1385,7 +1385,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 29)
+				else if (type_ == TYPE_SHOP)
 				{
 					frame_ = (frame_ + 1) % 20;
 					if (list1_.Length > 0)
@@ -1477,7 +1477,7 @@ namespace form
 							{
 								if (item.purchaseScript_[i][0] == 16)
 								{
-									SubForm subMenu = new SubForm(28);
+									SubForm subMenu = new SubForm(TYPE_BUILD_INFO);
 									subMenu.chipModel_ = apdat_.chipModels_[item.purchaseScript_[i][1]];
 									return Push(subMenu);
 								}
@@ -1485,7 +1485,7 @@ namespace form
 						}
 					}
 				}
-				else if (type_ == 30 || type_ == TYPE_NEW_CUSTOMER || type_ == TYPE_NEW_BLOOD)
+				else if (type_ == TYPE_NEW_BUILD || type_ == TYPE_NEW_CUSTOMER || type_ == TYPE_NEW_BLOOD)
 				{
 					if (appmain.DEBUG_CMD && canvas_.CheckKeyState(64))
 					{
@@ -1500,14 +1500,14 @@ namespace form
 						}
 					}
 				}
-				else if (type_ == 39 || type_ == 31 || type_ == TYPE_HORSE_SALE || type_ == TYPE_HORSE_RETIRE || type_ == 40 || type_ == TYPE_MATE_MALE)
+				else if (type_ == TYPE_HORSE_INFO || type_ == TYPE_HORSE_BUY || type_ == TYPE_HORSE_SALE || type_ == TYPE_HORSE_RETIRE || type_ == TYPE_HORSE_ENTRY || type_ == TYPE_MATE_MALE)
 				{
 					if (dialog_ != null)
 					{
 						if (dialog_.result_ == 0)
 						{
 							data.HorseData target = (data.HorseData)apdat_.horseData_.ElementAt(list1_[page_]);
-							if (type_ == TYPE_MATE_MALE && dialog_.type_ == 1)
+							if (type_ == TYPE_MATE_MALE && dialog_.type_ == TYPE_DIALOG)
 							{
 								dialog_ = null;
 								target.CancelMating();
@@ -1605,7 +1605,7 @@ namespace form
 							return true;
 						}
 						int tabId = tabs_[tab_];
-						if (type_ == 39)
+						if (type_ == TYPE_HORSE_INFO)
 						{
 							if (arg1_ == 1)
 							{
@@ -1649,7 +1649,7 @@ namespace form
 								}
 							}
 						}
-						else if (type_ == 31)
+						else if (type_ == TYPE_HORSE_BUY)
 						{
 							if (apdat_.GetStableSpace() <= 0)
 							{
@@ -1663,7 +1663,7 @@ namespace form
 							horse.ChangeState(2);
 							apdat_.SubMoney(horse.price_, 5);
 							list1_ = Util.ArrayRemove(list1_, page_);
-							SubForm bought = new SubForm(24);
+							SubForm bought = new SubForm(TYPE_GETITEM);
 							bought.list1_ = new int[] { 0, horse.id_ };
 							Push(bought);
 							if (list1_.Length == 0)
@@ -1682,7 +1682,7 @@ namespace form
 						{
 							return Push(LT("<0>を<br>競走から引退させます", horse.name_), BUTTONSTR_HAI_IIE);
 						}
-						else if (type_ == 40)
+						else if (type_ == TYPE_HORSE_ENTRY)
 						{
 							return Pop(horse.id_);
 						}
@@ -1734,7 +1734,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 32)
+				else if (type_ == TYPE_CHARAINFO)
 				{
 					if (canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 					{
@@ -1746,7 +1746,7 @@ namespace form
 					}
 					if (canvas_.CheckKeyPulse(KEYBIT_SELECT))
 					{
-						SubForm trainingMenu = new SubForm(36);
+						SubForm trainingMenu = new SubForm(TYPE_TRAINING_SELECT);
 						trainingMenu.chara_ = apdat_.characters_[list1_[page_]];
 						Push(trainingMenu);
 					}
@@ -1755,7 +1755,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 33)
+				else if (type_ == TYPE_EMPLOY)
 				{
 					if (dialog_ != null)
 					{
@@ -1813,7 +1813,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 34)
+				else if (type_ == TYPE_LAYOFF)
 				{
 					if (dialog_ != null)
 					{
@@ -1892,7 +1892,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 35)
+				else if (type_ == TYPE_JOCKEY_ENTRY)
 				{
 					if (canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 					{
@@ -1911,7 +1911,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 36)
+				else if (type_ == TYPE_TRAINING_SELECT)
 				{
 					int max = (list1_.Length + 5 - 1) / 5;
 					int max2 = 5;
@@ -1953,7 +1953,7 @@ namespace form
 								formMan_.DrawAllForms();
 							}
 							chara_.status_[0] = AppData.ClampMin(chara_.status_[0] - training.energy_, 0);
-							SubForm exec = new SubForm(37);
+							SubForm exec = new SubForm(TYPE_TRAINING);
 							exec.chara_ = chara_;
 							exec.training_ = training;
 							return Push(exec);
@@ -1964,7 +1964,7 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 37)
+				else if (type_ == TYPE_TRAINING)
 				{
 					frame_++;
 					if (mode_ == 0)
@@ -2064,7 +2064,7 @@ namespace form
 					{
 						if (select_ < list1_.Length)
 						{
-							SubForm sf = new SubForm(32);
+							SubForm sf = new SubForm(TYPE_CHARAINFO);
 							sf.list1_ = list1_;
 							sf.page_ = select_;
 							Push(sf);
@@ -2076,11 +2076,11 @@ namespace form
 						return Pop();
 					}
 				}
-				else if (type_ == 43)
+				else if (type_ == TYPE_HORSELIST)
 				{
 					if (dialog_ != null)
 					{
-						if (dialog_.type_ == 39 && dialog_.result_ == 0)
+						if (dialog_.type_ == TYPE_HORSE_INFO && dialog_.result_ == 0)
 						{
 							return Pop(0);
 						}
@@ -2099,7 +2099,7 @@ namespace form
 					{
 						if (select_ < list1_.Length)
 						{
-							dialog_ = new SubForm(39);
+							dialog_ = new SubForm(TYPE_HORSE_INFO);
 							dialog_.list1_ = list1_;
 							dialog_.page_ = select_;
 							return Push(dialog_);
@@ -2123,7 +2123,7 @@ namespace form
 				{
 					if (dialog_ != null)
 					{
-						if (dialog_.type_ == 31)
+						if (dialog_.type_ == TYPE_HORSE_BUY)
 						{
 							ary1_ = dialog_.ary1_;
 							list1_ = dialog_.list1_;
@@ -2152,7 +2152,7 @@ namespace form
 					ScrollControl(list1_.Length, 6);
 					if (canvas_.CheckKeyPulse(KEYBIT_SELECT))
 					{
-						dialog_ = new SubForm(31);
+						dialog_ = new SubForm(TYPE_HORSE_BUY);
 						dialog_.ary1_ = ary1_;
 						dialog_.list1_ = list1_;
 						dialog_.list2_ = list2_;
@@ -2170,7 +2170,7 @@ namespace form
 						return Push(sortMenu);
 					}
 				}
-				else if (type_ == 42)
+				else if (type_ == TYPE_TRAIN_PLAN)
 				{
 					if (dialog_ != null)
 					{
@@ -2282,7 +2282,7 @@ namespace form
 				{
 					if (dialog_ != null)
 					{
-						if (dialog_.type_ == 40 && dialog_.result_ != -1)
+						if (dialog_.type_ == TYPE_HORSE_ENTRY && dialog_.result_ != -1)
 						{
 							int horseId = dialog_.result_;
 							for (int i = 0; i < qlist1_.Length; i++)
@@ -2306,7 +2306,7 @@ namespace form
 								}
 							}
 						}
-						else if (dialog_.type_ == 35 && dialog_.result_ != -1)
+						else if (dialog_.type_ == TYPE_JOCKEY_ENTRY && dialog_.result_ != -1)
 						{
 							int charaId = dialog_.result_;
 							for (int i = 0; i < qlist1_.Length; i++)
@@ -2319,7 +2319,7 @@ namespace form
 							qlist1_[select_ / 2][1] = charaId;
 							select_++;
 						}
-						else if (dialog_.type_ == 1 && dialog_.result_ == 0)
+						else if (dialog_.type_ == TYPE_DIALOG && dialog_.result_ == 0)
 						{
 							Vector v = new Vector();
 							for (int i = 0; i < qlist1_.Length; i++)
@@ -2513,7 +2513,7 @@ namespace form
 									{
 										return Push("出走可能な馬がいません");
 									}
-									dialog_ = new SubForm(40);
+									dialog_ = new SubForm(TYPE_HORSE_ENTRY);
 									dialog_.list1_ = Util.IntegerVectorToIntAry(v);
 									if (qlist1_[j][0] != -1)
 									{
@@ -2564,7 +2564,7 @@ namespace form
 											}
 										}
 									}
-									dialog_ = new SubForm(35);
+									dialog_ = new SubForm(TYPE_JOCKEY_ENTRY);
 									dialog_.list1_ = ids;
 									if (qlist1_[j][1] != -1)
 									{
@@ -3340,7 +3340,7 @@ namespace form
 					}
 					else if (canvas_.CheckKeyPulse(KEYBIT_SELECT))
 					{
-						dialog_ = new SubForm(39);
+						dialog_ = new SubForm(TYPE_HORSE_INFO);
 						dialog_.list1_ = new int[list1_.Length];
 						for (int i = 0; i < list1_.Length; i++)
 						{
@@ -3597,7 +3597,7 @@ namespace form
 				{
 					if (dialog_ != null)
 					{
-						if (dialog_.type_ == 39)
+						if (dialog_.type_ == TYPE_HORSE_INFO)
 						{
 							horse_ = (data.HorseData)apdat_.horseData_.ElementAt(dialog_.list1_[dialog_.page_]);
 							if (dialog_.result_ == 0)
@@ -3676,7 +3676,7 @@ namespace form
 							{
 								return Pop();
 							}
-							dialog_ = new SubForm(39);
+							dialog_ = new SubForm(TYPE_HORSE_INFO);
 							dialog_.list1_ = new int[horseList_.Size()];
 							for (int i = 0; i < dialog_.list1_.Length; i++)
 							{
@@ -3785,7 +3785,7 @@ namespace form
 									}
 									else if (command == 3)
 									{
-										SubForm planForm = new SubForm(42);
+										SubForm planForm = new SubForm(TYPE_TRAIN_PLAN);
 										planForm.horse_ = horse_;
 										return Push(planForm);
 									}
@@ -5020,7 +5020,7 @@ namespace form
 						int[] ary = qlist1_[tabs_[page_]];
 						if (select_ < ary.Length)
 						{
-							dialog_ = new SubForm(21);
+							dialog_ = new SubForm(TYPE_ENTRY_RACE);
 							dialog_.list1_ = ary;
 							dialog_.page_ = select_;
 							dialog_.horse_ = horse_;
