@@ -473,8 +473,8 @@ namespace form
 							apdat_.ExecEvent(177);
 							return true;
 						}
-						SubForm sf10 = new SubForm(TYPE_LABORATORY);
-						Push(sf10);
+						SubForm laboratory = new SubForm(TYPE_LABORATORY);
+						Push(laboratory);
 					}
 					else if (id == 28)
 					{
@@ -1914,7 +1914,7 @@ namespace form
 				else if (type_ == TYPE_TRAINING_SELECT)
 				{
 					int max = (list1_.Length + 5 - 1) / 5;
-					int max2 = 5;
+					int rows = 5;
 					if (canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 					{
 						page_ = (page_ - 1 + max) % max;
@@ -1925,11 +1925,11 @@ namespace form
 					}
 					if (canvas_.CheckKeyRepeat(KEYBIT_UP))
 					{
-						select_ = (select_ - 1 + max2) % max2;
+						select_ = (select_ - 1 + rows) % rows;
 					}
 					else if (canvas_.CheckKeyRepeat(KEYBIT_DOWN))
 					{
-						select_ = (select_ + 1 + max2) % max2;
+						select_ = (select_ + 1 + rows) % rows;
 					}
 					if (canvas_.CheckKeyPulse(KEYBIT_SELECT))
 					{
@@ -2379,25 +2379,25 @@ namespace form
 					{
 						if (select_ == max - 1)
 						{
-							bool b0 = false;
-							bool b1 = false;
-							bool b2 = false;
+							bool anyReady = false;
+							bool horseMissing = false;
+							bool jockeyMissing = false;
 							for (int i = 0; i < qlist1_.Length; i++)
 							{
 								if (qlist1_[i][0] != -1 && qlist1_[i][1] != -1)
 								{
-									b0 = true;
+									anyReady = true;
 								}
 								else if (qlist1_[i][0] == -1)
 								{
-									b1 = true;
+									horseMissing = true;
 								}
 								else
 								{
-									b2 = true;
+									jockeyMissing = true;
 								}
 							}
-							if (b0)
+							if (anyReady)
 							{
 								if (entry_.tripleCrown_ != -1 && qlist1_[0][0] != -1)
 								{
@@ -2477,11 +2477,11 @@ namespace form
 								apdat_.lastCandidacyVotes_ = Util.ArrayCopy(apdat_.candidacyVotes_);
 								return Pop(0);
 							}
-							else if (b1)
+							else if (horseMissing)
 							{
 								return Push("出走馬が未設定です");
 							}
-							else if (b2)
+							else if (jockeyMissing)
 							{
 								return Push("騎手が未設定です");
 							}
@@ -3125,7 +3125,7 @@ namespace form
 							}
 							else if (c[9] == 1)
 							{
-								int c0 = qlist1_[c[8]][0];
+								int targetX = qlist1_[c[8]][0];
 								c[7]++;
 								if (c[7] == 1)
 								{
@@ -3139,13 +3139,13 @@ namespace form
 								{
 									c[2] -= 0;
 								}
-								else if (c[2] < c0)
+								else if (c[2] < targetX)
 								{
 									c[6] = AppData.ClampMax(c[6] + 10, 30);
 									c[2] += c[6];
-									if (c0 <= c[2])
+									if (targetX <= c[2])
 									{
-										c[2] = c0;
+										c[2] = targetX;
 										c[10] = 0;
 										c[9] = -1;
 										ary2_.AddElement(new int[] { 0, c[2] - 1, c[3] - 1, 1 });
@@ -3161,9 +3161,9 @@ namespace form
 							}
 							else if (c[9] == 3)
 							{
-								int c0 = qlist1_[c[8]][0];
+								int targetX = qlist1_[c[8]][0];
 
-								int[] c1 = null;
+								int[] other = null;
 								for (int j = 0; j < ary1_.Size(); j++)
 								{
 									if (i == j)
@@ -3173,7 +3173,7 @@ namespace form
 									int[] cc = (int[])ary1_.ElementAt(j);
 									if (cc[8] == c[8])
 									{
-										c1 = cc;
+										other = cc;
 										break;
 									}
 								}
@@ -3190,39 +3190,39 @@ namespace form
 								{
 									c[2] += 0;
 								}
-								else if (c[2] > c0)
+								else if (c[2] > targetX)
 								{
 									int last = c[2];
 									c[6] = AppData.ClampMax(c[6] + 10, 30);
 									c[2] -= c[6];
-									if (c1 != null)
+									if (other != null)
 									{
-										int l0 = last - c1[2];
-										int l1 = c[2] - c1[2];
-										if (l1 <= 12 && 12 < l0)
+										int gapBefore = last - other[2];
+										int gapAfter = c[2] - other[2];
+										if (gapAfter <= 12 && 12 < gapBefore)
 										{
-											if (c[0] == c1[0] && c[1] == c1[1])
+											if (c[0] == other[0] && c[1] == other[1])
 											{
 												ary1_.RemoveElementAt(i);
-												c1[1]++;
-												if (c1[1] == 2)
+												other[1]++;
+												if (other[1] == 2)
 												{
-													ary2_.AddElement(new int[] { 0, c1[2] + 1, c1[3] - 1 + 1, 1 });
-													ary2_.AddElement(new int[] { 0, c1[2] + 1 - 4, c1[3] - 1 - 5, 0 });
+													ary2_.AddElement(new int[] { 0, other[2] + 1, other[3] - 1 + 1, 1 });
+													ary2_.AddElement(new int[] { 0, other[2] + 1 - 4, other[3] - 1 - 5, 0 });
 												}
-												else if (c1[1] >= 3)
+												else if (other[1] >= 3)
 												{
-													ary2_.AddElement(new int[] { 0, c1[2] + 3, c1[3] - 1, 2 });
-													ary2_.AddElement(new int[] { 0, c1[2] + 1 - 4, c1[3] - 1 + 4, 1 });
-													ary2_.AddElement(new int[] { 0, c1[2] + 1 - 7, c1[3] - 1 - 5, 0 });
+													ary2_.AddElement(new int[] { 0, other[2] + 3, other[3] - 1, 2 });
+													ary2_.AddElement(new int[] { 0, other[2] + 1 - 4, other[3] - 1 + 4, 1 });
+													ary2_.AddElement(new int[] { 0, other[2] + 1 - 7, other[3] - 1 - 5, 0 });
 												}
 												apdat_.PlaySe(7);
-												c1[9] = 5;
-												c1[7] = 0;
-												c1[5] = c1[3];
-												int qlistID = c1[8];
-												qlist2_[qlistID][0] = c1[0];
-												qlist2_[qlistID][1] = c1[1];
+												other[9] = 5;
+												other[7] = 0;
+												other[5] = other[3];
+												int qlistID = other[8];
+												qlist2_[qlistID][0] = other[0];
+												qlist2_[qlistID][1] = other[1];
 											}
 											else
 											{
@@ -3244,7 +3244,7 @@ namespace form
 													nci[8] = next;
 													nci[9] = 4;  // fade out
 													nci[7] = 0;
-													nci[2] = nci[2] - (12 - l1);
+													nci[2] = nci[2] - (12 - gapAfter);
 													nci[6] = c[6] / 2;
 													if (next != -1)
 													{
@@ -3253,13 +3253,13 @@ namespace form
 														qlist2_[next][1] = nci[1];
 													}
 												}
-												c1 = null;
+												other = null;
 											}
 										}
 									}
-									if (c1 == null && c[2] <= c0)
+									if (other == null && c[2] <= targetX)
 									{
-										c[2] = c0;
+										c[2] = targetX;
 										c[10] = 0;
 										c[9] = -1;
 										ary2_.AddElement(new int[] { 0, c[2] - 1, c[3] - 1, 1 });
@@ -3622,7 +3622,7 @@ namespace form
 						dialog_ = null;
 					}
 					int max = (list1_.Length + 5 - 1) / 5;
-					int max2 = 5;
+					int rows = 5;
 					if (value3_ == 0)
 					{
 						if (mode_ == -1)
@@ -3653,11 +3653,11 @@ namespace form
 						}
 						if (canvas_.CheckKeyRepeat(KEYBIT_UP))
 						{
-							select_ = (select_ - 1 + max2) % max2;
+							select_ = (select_ - 1 + rows) % rows;
 						}
 						else if (canvas_.CheckKeyRepeat(KEYBIT_DOWN))
 						{
-							select_ = (select_ + 1 + max2) % max2;
+							select_ = (select_ + 1 + rows) % rows;
 						}
 						if (apdat_.IsPushSoftLabel(15))
 						{
@@ -3694,10 +3694,10 @@ namespace form
 						{
 							if (canvas_.CheckKeyPulse(KEYBIT_SELECT))
 							{
-								int idx1 = page_ * 5 + select_;
-								if (idx1 < list1_.Length)
+								int commandIndex = page_ * 5 + select_;
+								if (commandIndex < list1_.Length)
 								{
-									int command = list1_[idx1];
+									int command = list1_[commandIndex];
 									horseCommandClassShow_ = 1000;
 									int[] subList = null;
 									if (command == 0)
@@ -3905,45 +3905,45 @@ namespace form
 											int key = data.TrainingData.HEFFIDSTATUS[i];
 											bool display = data.HorseData.STATUSPARAMS[key][0] == 1;
 											int[] effect = t.effect_[i];
-											int max3 = effect[1];
+											int upMax = effect[1];
 											int oldV = horse_.trainingUp_[i];
 
-											int p0 = effect[0];
-											if (!display && p0 > 0)
+											int add = effect[0];
+											if (!display && add > 0)
 											{
-												if (p0 <= 3)
+												if (add <= 3)
 												{
-													p0 += Util.Random(2);
+													add += Util.Random(2);
 												}
-												else if (p0 <= 6)
+												else if (add <= 6)
 												{
-													p0 += Util.Random(3);
+													add += Util.Random(3);
 												}
 												else
 												{
-													p0 += Util.Random(4);
+													add += Util.Random(4);
 												}
 											}
 
-											int p1Pre = p0;
+											int addBefore = add;
 											bool prev = bonus;
 
-											if (max3 > 0)
+											if (upMax > 0)
 											{
-												int rate = oldV * 100 / max3;
+												int rate = oldV * 100 / upMax;
 												if (rate >= 100)
 												{
-													p0 = 0;
+													add = 0;
 												}
 												if (rate >= 75)
 												{
-													p0 /= 2;
+													add /= 2;
 												}
 												else if (rate >= 50 && Util.Random(2) == 0)
 												{
-													p0 /= 2;
+													add /= 2;
 												}
-												if (p1Pre == p0 && p0 >= 2)
+												if (addBefore == add && add >= 2)
 												{
 													if (init)
 													{
@@ -3954,31 +3954,31 @@ namespace form
 
 											if (key == 1)
 											{
-												p0 = horse_.GetStrongFatigue(p0);
+												add = horse_.GetStrongFatigue(add);
 											}
 											int lim = horse_.GetStatusMax(key);
 											if (lim < horse_.status_[key])
 											{
 												lim = horse_.status_[key];
 											}
-											if (p0 < 0)
+											if (add < 0)
 											{
-												p0 = AppData.ClampMin(p0, -horse_.status_[key]);
+												add = AppData.ClampMin(add, -horse_.status_[key]);
 											}
-											if (p0 > 0 && data.HorseData.STATUSPARAMS[key][1] == 1)
+											if (add > 0 && data.HorseData.STATUSPARAMS[key][1] == 1)
 											{
-												p0 = AppData.ClampMax(p0, lim - horse_.status_[key]);
+												add = AppData.ClampMax(add, lim - horse_.status_[key]);
 											}
-											if (bonus && !prev && p0 == 0)
+											if (bonus && !prev && add == 0)
 											{
 												bonus = false;
 											}
-											if (key == 1 && p0 == 0 && p1Pre > 0)
+											if (key == 1 && add == 0 && addBefore > 0)
 											{
-												p0 = 1;
+												add = 1;
 											}
 
-											qlist1_[key][1] = p0;
+											qlist1_[key][1] = add;
 										}
 
 										if (bonus)
