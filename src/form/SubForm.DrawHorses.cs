@@ -103,7 +103,7 @@ namespace form
                         g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                         g.DrawString(LF("11,,+1"), "優勝", boxX, boxY);
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString(LF("11,,+1"), MyFormBase.YEN((long)entry.GetPrize(0)), dividerX - 5, boxY, 4);
+                        g.DrawString(LF("11,,+1"), MyFormBase.YEN(entry.GetPrize(0)), dividerX - 5, boxY, 4);
                         boxY += 18;
                         g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                         g.DrawString(LF("11,,+1"), "成績", boxX, boxY);
@@ -686,13 +686,13 @@ namespace form
                             if (type_ == TYPE_FOAL_GROWTH_STATUS)
                             {
                                 g.SetClip(0f, rowY - 1, 240f, 14f);
-                                g.DrawString((long)horse.GetStatus(statusId), dividerX - 25, rowY - Graph.Easing(18, 0, 5, frame - step * s, -80), 4);
+                                g.DrawString(horse.GetStatus(statusId), dividerX - 25, rowY - Graph.Easing(18, 0, 5, frame - step * s, -80), 4);
                                 apdat_.resCom_.DrawSeb(g, dividerX - 18, rowY - Graph.Easing(18, 0, 5, frame - step * s, -80), 98, horse.GetStatusRank(statusId));
                                 g.ClearClip();
                             }
                             else
                             {
-                                g.DrawString((long)horse.GetStatus(statusId), dividerX - 25, rowY, 4);
+                                g.DrawString(horse.GetStatus(statusId), dividerX - 25, rowY, 4);
                                 apdat_.resCom_.DrawSeb(g, dividerX - 18, rowY, 98, horse.GetStatusRank(statusId));
                             }
                             rowY += lineHeight;
@@ -877,7 +877,7 @@ namespace form
                     {
                         g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
                     }
-                    g.DrawString(MyFormBase.YEN((long)horse.price_), 130f, boxY, 4);
+                    g.DrawString(MyFormBase.YEN(horse.price_), 130f, boxY, 4);
                     int[] touch = DrawCommand(g, "購入する", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 20, boxY, 4, true, 10, true);
                     surface.GameView.AddTouch(g, 2, touch[0], touch[1], touch[2], touch[3]);
                 }
@@ -970,7 +970,7 @@ namespace form
                     g.SetColor(60, 100, 200);
                     g.DrawString("金額", wnd[MyFormBase.WNDRET_BOX_LEFT] + 10, boxY);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(MyFormBase.YEN((long)horse.GetSalePrice()), 130f, boxY, 4);
+                    g.DrawString(MyFormBase.YEN(horse.GetSalePrice()), 130f, boxY, 4);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     if (horse.CheckMating())
                     {

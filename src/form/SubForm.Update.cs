@@ -1676,7 +1676,7 @@ namespace form
 						else if (type_ == TYPE_HORSE_SALE)
 						{
 							int salePrice = horse.GetSalePrice();
-							return Push(LT("<0>を<br><1>で売却します", horse.name_ + "\t" + YEN((long)salePrice)), BUTTONSTR_HAI_IIE);
+							return Push(LT("<0>を<br><1>で売却します", horse.name_ + "\t" + YEN(salePrice)), BUTTONSTR_HAI_IIE);
 						}
 						else if (type_ == TYPE_HORSE_RETIRE)
 						{
