@@ -14,61 +14,61 @@ namespace form
 	{
 		internal void DrawHorseList(Graphics g, int[] wnd, int pageId, int showMax)
 		{
-			bool flag = this.type_ == 42;
+			bool trainPlan = this.type_ == 42;
 			base.DrawScroll(g, wnd, this.list1_.Length, showMax, 0, 131072);
-			int num = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
-			int num2 = MyFormBase.GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
+			int left = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
+			int y = MyFormBase.GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
 			g.SetColor(60, 100, 200);
 			if (pageId == 0)
 			{
-				if (flag)
+				if (trainPlan)
 				{
 					for (int i = 0; i < SubForm.TRAINPLAN_TEXT.Length; i++)
 					{
-						int[] evenlyDivisionArea = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 20, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5, 0, i, SubForm.TRAINPLAN_TEXT.Length);
-						g.DrawString(SubForm.TRAINPLAN_TEXT[i], (float)evenlyDivisionArea[2], (float)num2, 2);
+						int[] area = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 20, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5, 0, i, SubForm.TRAINPLAN_TEXT.Length);
+						g.DrawString(SubForm.TRAINPLAN_TEXT[i], (float)area[2], (float)y, 2);
 					}
 				}
 				else
 				{
-					g.DrawString("クラス", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60), (float)num2, 2);
-					g.DrawString("馬齢", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+					g.DrawString("クラス", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60), (float)y, 2);
+					g.DrawString("馬齢", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 				}
 			}
 			else if (pageId == 1)
 			{
 				for (int j = 0; j < HorseData.MAINLIST_STATUS.Length; j++)
 				{
-					int num3 = HorseData.MAINLIST_STATUS[j];
-					int[] evenlyDivisionArea2 = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 15, wnd[MyFormBase.WNDRET_BOX_RIGHT], 6, j, HorseData.MAINLIST_STATUS.Length);
-					if (num3 == 2)
+					int statusId = HorseData.MAINLIST_STATUS[j];
+					int[] area = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 15, wnd[MyFormBase.WNDRET_BOX_RIGHT], 6, j, HorseData.MAINLIST_STATUS.Length);
+					if (statusId == 2)
 					{
 						g.SetColor(255, 91, 0);
 					}
-					else if (num3 == 3)
+					else if (statusId == 3)
 					{
 						g.SetColor(0, 102, 255);
 					}
-					else if (num3 == 4)
+					else if (statusId == 4)
 					{
 						g.SetColor(14, 159, 0);
 					}
-					else if (num3 == 5)
+					else if (statusId == 5)
 					{
 						g.SetColor(255, 26, 255);
 					}
-					int statusIcon = HorseData.GetStatusIcon(num3);
+					int statusIcon = HorseData.GetStatusIcon(statusId);
 					if (statusIcon != -1)
 					{
-						this.apdat_.resCom_.DrawSeb(g, (float)evenlyDivisionArea2[0], (float)(num2 - 1), 74, statusIcon);
+						this.apdat_.resCom_.DrawSeb(g, (float)area[0], (float)(y - 1), 74, statusIcon);
 					}
 					if (MyFormBase.Jp())
 					{
-						g.DrawStringBold(HorseData.STATUSNAME[num3], (float)evenlyDivisionArea2[1], (float)num2, Graphics.GetColorOfRGB(255, 255, 255), 4);
+						g.DrawStringBold(HorseData.STATUSNAME[statusId], (float)area[1], (float)y, Graphics.GetColorOfRGB(255, 255, 255), 4);
 					}
 					else
 					{
-						g.DrawStringBold(HorseData.STATUSNAME[num3], (float)(evenlyDivisionArea2[0] + 16), (float)num2, Graphics.GetColorOfRGB(255, 255, 255));
+						g.DrawStringBold(HorseData.STATUSNAME[statusId], (float)(area[0] + 16), (float)y, Graphics.GetColorOfRGB(255, 255, 255));
 					}
 				}
 			}
@@ -76,69 +76,69 @@ namespace form
 			{
 				for (int k = 0; k < HorseData.SUBLIST_STATUS.Length; k++)
 				{
-					int num4 = HorseData.SUBLIST_STATUS[k];
-					int[] evenlyDivisionArea3 = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, k, HorseData.SUBLIST_STATUS.Length);
-					int statusIcon2 = HorseData.GetStatusIcon(num4);
-					if (statusIcon2 != -1)
+					int statusId = HorseData.SUBLIST_STATUS[k];
+					int[] area = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, k, HorseData.SUBLIST_STATUS.Length);
+					int statusIcon = HorseData.GetStatusIcon(statusId);
+					if (statusIcon != -1)
 					{
-						this.apdat_.resCom_.DrawSebAnchor(g, (float)evenlyDivisionArea3[2], (float)(num2 - 1), 74, statusIcon2, 2);
+						this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)(y - 1), 74, statusIcon, 2);
 					}
 					else
 					{
 						g.SetColor(60, 100, 200);
-						g.DrawString(HorseData.STATUSNAME[num4], (float)evenlyDivisionArea3[2], (float)num2, 2);
+						g.DrawString(HorseData.STATUSNAME[statusId], (float)area[2], (float)y, 2);
 					}
 				}
 			}
 			else if (pageId == 5)
 			{
-				g.DrawString2(MyFormBase.LT("あと <co=30,30,30><0>頭</co> 飼育可能です", (long)this.apdat_.GetStableSpace()), (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)num2);
-				g.DrawString("金額", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+				g.DrawString2(MyFormBase.LT("あと <co=30,30,30><0>頭</co> 飼育可能です", (long)this.apdat_.GetStableSpace()), (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)y);
+				g.DrawString("金額", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 			}
 			else if (pageId == 6)
 			{
-				g.DrawString("平均価格", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+				g.DrawString("平均価格", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 			}
 			else if (pageId == 3)
 			{
 				for (int l = 0; l < HorseData.MAINLIST_STATUS.Length; l++)
 				{
-					int num5 = HorseData.MAINLIST_STATUS[l];
-					int[] evenlyDivisionArea4 = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, l, HorseData.MAINLIST_STATUS.Length);
-					if (num5 == 2)
+					int statusId = HorseData.MAINLIST_STATUS[l];
+					int[] area = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, l, HorseData.MAINLIST_STATUS.Length);
+					if (statusId == 2)
 					{
 						g.SetColor(255, 91, 0);
 					}
-					else if (num5 == 3)
+					else if (statusId == 3)
 					{
 						g.SetColor(0, 102, 255);
 					}
-					else if (num5 == 4)
+					else if (statusId == 4)
 					{
 						g.SetColor(14, 159, 0);
 					}
-					else if (num5 == 5)
+					else if (statusId == 5)
 					{
 						g.SetColor(255, 26, 255);
 					}
-					g.DrawStringBold(HorseData.STATUSNAME[num5], (float)evenlyDivisionArea4[2], (float)num2, Graphics.GetColorOfRGB(255, 255, 255), 2);
+					g.DrawStringBold(HorseData.STATUSNAME[statusId], (float)area[2], (float)y, Graphics.GetColorOfRGB(255, 255, 255), 2);
 				}
 			}
 			else if (pageId == 4)
 			{
 				for (int m = 0; m < HorseData.SUBLIST_STATUS.Length; m++)
 				{
-					int num6 = HorseData.SUBLIST_STATUS[m];
-					int[] evenlyDivisionArea5 = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, m, HorseData.SUBLIST_STATUS.Length);
-					int statusIcon3 = HorseData.GetStatusIcon(num6);
-					if (statusIcon3 != -1)
+					int statusId = HorseData.SUBLIST_STATUS[m];
+					int[] area = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, m, HorseData.SUBLIST_STATUS.Length);
+					int statusIcon = HorseData.GetStatusIcon(statusId);
+					if (statusIcon != -1)
 					{
-						this.apdat_.resCom_.DrawSebAnchor(g, (float)evenlyDivisionArea5[2], (float)(num2 - 1), 74, statusIcon3, 2);
+						this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)(y - 1), 74, statusIcon, 2);
 					}
 					else
 					{
 						g.SetColor(60, 100, 200);
-						g.DrawString(HorseData.STATUSNAME[num6], (float)evenlyDivisionArea5[2], (float)num2, 2);
+						g.DrawString(HorseData.STATUSNAME[statusId], (float)area[2], (float)y, 2);
 					}
 				}
 			}
@@ -146,307 +146,307 @@ namespace form
 			{
 				if (this.type_ != 74)
 				{
-					g.DrawString("血統", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)num2);
+					g.DrawString("血統", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)y);
 				}
-				g.DrawString("遺伝因子", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+				g.DrawString("遺伝因子", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 			}
 			else if (pageId == 8)
 			{
 				g.SetColor(60, 100, 200);
-				g.DrawString("牝馬の血統", (float)(num + 20), (float)num2);
-				g.DrawString("遺伝因子", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 32), (float)num2, 4);
-				g.DrawString("費用", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 + 6), (float)num2, 4);
+				g.DrawString("牝馬の血統", (float)(left + 20), (float)y);
+				g.DrawString("遺伝因子", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 32), (float)y, 4);
+				g.DrawString("費用", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 + 6), (float)y, 4);
 			}
 			else if (pageId == 9)
 			{
-				g.DrawString("疲労度", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 64), (float)num2, 2);
-				g.DrawString("状態", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+				g.DrawString("疲労度", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 64), (float)y, 2);
+				g.DrawString("状態", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 			}
-			int num7 = 1;
+			int maxStatus = 1;
 			for (int n = 0; n < this.list1_.Length; n++)
 			{
 				HorseData horseData = (HorseData)this.apdat_.horseData_.ElementAt(this.list1_[n]);
-				for (int num8 = 0; num8 < HorseData.MAIN_STATUS.Length; num8++)
+				for (int j = 0; j < HorseData.MAIN_STATUS.Length; j++)
 				{
-					int status = horseData.GetStatus(HorseData.MAIN_STATUS[num8]);
-					if (status > num7)
+					int status = horseData.GetStatus(HorseData.MAIN_STATUS[j]);
+					if (status > maxStatus)
 					{
-						num7 = status;
+						maxStatus = status;
 					}
 				}
 			}
-			num2 = wnd[MyFormBase.WNDRET_BOX_TOP] + 9;
-			for (int num9 = this.scrollValue_; num9 < this.scrollValue_ + showMax; num9++)
+			y = wnd[MyFormBase.WNDRET_BOX_TOP] + 9;
+			for (int i = this.scrollValue_; i < this.scrollValue_ + showMax; i++)
 			{
-				if (num9 >= this.list1_.Length)
+				if (i >= this.list1_.Length)
 				{
 					break;
 				}
-				HorseData horseData2 = (HorseData)this.apdat_.horseData_.ElementAt(this.list1_[num9]);
-				string p_text = horseData2.name_;
+				HorseData horseData = (HorseData)this.apdat_.horseData_.ElementAt(this.list1_[i]);
+				string text = horseData.name_;
 				if (this.type_ == 53)
 				{
-					p_text = this.apdat_.bloodData_[horseData2.blood_].name_;
+					text = this.apdat_.bloodData_[horseData.blood_].name_;
 				}
-				if (!flag && this.select_ == num9)
+				if (!trainPlan && this.select_ == i)
 				{
 					g.SetColor(main.AppData.COLOR_SELECT_BG);
-					int num10 = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 + 1;
+					int right = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 + 1;
 					if (pageId == 1)
 					{
-						g.FillRectPoint(num + 20, num2 - 1, num10 + 1, num2 + 12 - 1);
+						g.FillRectPoint(left + 20, y - 1, right + 1, y + 12 - 1);
 					}
 					else
 					{
-						g.FillRectPoint(num + 20 - 1, num2 - 1, num10, num2 + 12 + 1);
+						g.FillRectPoint(left + 20 - 1, y - 1, right, y + 12 + 1);
 					}
 				}
-				if (!flag)
+				if (!trainPlan)
 				{
-					surface.GameView.AddTouch(g, 11, num - 1, num2 - 1, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - num + 1, 14, 131072 | num9);
+					surface.GameView.AddTouch(g, 11, left - 1, y - 1, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - left + 1, 14, 131072 | i);
 				}
-				g.SetClip(0f, (float)(num2 + 13 - 16), 240f, 16f);
-				HorseData horseData3 = null;
-				if (horseData2.CheckMating())
+				g.SetClip(0f, (float)(y + 13 - 16), 240f, 16f);
+				HorseData mare = null;
+				if (horseData.CheckMating())
 				{
-					horseData3 = horseData2.GetMatingMare();
+					mare = horseData.GetMatingMare();
 				}
-				if (horseData3 != null)
+				if (mare != null)
 				{
-					this.apdat_.DrawHorse(g, num + 7 - 6, num2 + 13, horseData3, 1, 0);
+					this.apdat_.DrawHorse(g, left + 7 - 6, y + 13, mare, 1, 0);
 				}
-				this.apdat_.DrawHorse(g, num + 7, num2 + 13, horseData2, 1, 0);
+				this.apdat_.DrawHorse(g, left + 7, y + 13, horseData, 1, 0);
 				g.ClearClip();
-				int num11 = (!flag && this.select_ == num9) ? main.AppData.COLOR_SELECT_TEXT : main.AppData.COLOR_FONT_BLACK;
-				if (flag)
+				int color = (!trainPlan && this.select_ == i) ? main.AppData.COLOR_SELECT_TEXT : main.AppData.COLOR_FONT_BLACK;
+				if (trainPlan)
 				{
-					num11 = Graphics.GetColorOfRGB(60, 100, 200);
+					color = Graphics.GetColorOfRGB(60, 100, 200);
 				}
-				g.SetColor(num11);
+				g.SetColor(color);
 				if (pageId == 0)
 				{
-					TextLayout.Draw(LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
-					if (horseData2.foal_)
+					TextLayout.Draw(LF("10,,+1"), g, text, (float)(left + 20), (float)y, 72f, 12f, g.GetColor(), 0, 32);
+					if (horseData.foal_)
 					{
 						g.SetColor(30, 30, 30);
-						g.DrawString(LF("10,,+1"), "----", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60), (float)num2, 2);
+						g.DrawString(LF("10,,+1"), "----", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60), (float)y, 2);
 					}
-					else if (horseData2.state_ != 3)
+					else if (horseData.state_ != 3)
 					{
-						this.apdat_.resCom_.DrawSebAnchor(g, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60), (float)(num2 + 12), 94, horseData2.grade_, 66);
+						this.apdat_.resCom_.DrawSebAnchor(g, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60), (float)(y + 12), 94, horseData.grade_, 66);
 					}
-					g.SetColor(num11);
-					if (horseData2.state_ == 3)
+					g.SetColor(color);
+					if (horseData.state_ == 3)
 					{
-						g.DrawString(LF("10,,+1"), "引退 ", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+						g.DrawString(LF("10,,+1"), "引退 ", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 					}
-					else if (horseData2.foal_)
+					else if (horseData.foal_)
 					{
-						g.DrawString(LF("10,,+1"), "仔馬 ", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+						g.DrawString(LF("10,,+1"), "仔馬 ", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 					}
 					else
 					{
-						g.DrawString(LF("10,,+1"), MyFormBase.LT("<0>歳", (long)horseData2.age_), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+						g.DrawString(LF("10,,+1"), MyFormBase.LT("<0>歳", (long)horseData.age_), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 					}
 				}
 				else if (pageId == 1)
 				{
-					int num12 = num + 20;
-					int num13 = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10;
-					int num14 = (num13 - num12) / HorseData.MAINLIST_STATUS.Length;
-					num12 = num13 - num14 * HorseData.MAINLIST_STATUS.Length;
-					if (!horseData2.foal_)
+					int barX = left + 20;
+					int barRight = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10;
+					int statusWidth = (barRight - barX) / HorseData.MAINLIST_STATUS.Length;
+					barX = barRight - statusWidth * HorseData.MAINLIST_STATUS.Length;
+					if (!horseData.foal_)
 					{
-						this.apdat_.resCom_.DrawSeb(g, (float)(num12 - 1), (float)num2, 91, 0);
-						this.apdat_.DrawSebRepeat(g, this.apdat_.resCom_, num12, num2, 91, 1, num13 - num12);
-						this.apdat_.resCom_.DrawSeb(g, (float)num13, (float)num2, 91, 2);
-						for (int num15 = 0; num15 < HorseData.MAINLIST_STATUS.Length; num15++)
+						this.apdat_.resCom_.DrawSeb(g, (float)(barX - 1), (float)y, 91, 0);
+						this.apdat_.DrawSebRepeat(g, this.apdat_.resCom_, barX, y, 91, 1, barRight - barX);
+						this.apdat_.resCom_.DrawSeb(g, (float)barRight, (float)y, 91, 2);
+						for (int j = 0; j < HorseData.MAINLIST_STATUS.Length; j++)
 						{
-							int p_type = HorseData.MAINLIST_STATUS[num15];
-							int status2 = horseData2.GetStatus(p_type);
-							int num16 = status2 * num14 / num7;
-							if (num16 > 0)
+							int statusId = HorseData.MAINLIST_STATUS[j];
+							int status = horseData.GetStatus(statusId);
+							int barWidth = status * statusWidth / maxStatus;
+							if (barWidth > 0)
 							{
-								this.apdat_.DrawSebRepeat(g, this.apdat_.resCom_, num12, num2 + 1, 92, num15, num16);
+								this.apdat_.DrawSebRepeat(g, this.apdat_.resCom_, barX, y + 1, 92, j, barWidth);
 							}
-							num12 += num16;
+							barX += barWidth;
 						}
 					}
 				}
 				else if (pageId == 2)
 				{
-					for (int num17 = 0; num17 < HorseData.SUBLIST_STATUS.Length; num17++)
+					for (int j = 0; j < HorseData.SUBLIST_STATUS.Length; j++)
 					{
-						int num18 = HorseData.SUBLIST_STATUS[num17];
-						int[] evenlyDivisionArea6 = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, num17, HorseData.SUBLIST_STATUS.Length);
-						if (horseData2.foal_)
+						int statusId = HorseData.SUBLIST_STATUS[j];
+						int[] area = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, j, HorseData.SUBLIST_STATUS.Length);
+						if (horseData.foal_)
 						{
 							g.SetColor(30, 30, 30);
-							g.DrawString(LF("10,,+1"), "--", (float)evenlyDivisionArea6[2], (float)num2, 2);
+							g.DrawString(LF("10,,+1"), "--", (float)area[2], (float)y, 2);
 						}
-						else if (HorseData.STATUSPARAMS[num18][3] == 1)
+						else if (HorseData.STATUSPARAMS[statusId][3] == 1)
 						{
-							int statusRank = horseData2.GetStatusRank(num18);
-							this.apdat_.resCom_.DrawSebAnchor(g, (float)evenlyDivisionArea6[2], (float)num2, 98, statusRank, 2);
+							int statusRank = horseData.GetStatusRank(statusId);
+							this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)y, 98, statusRank, 2);
 						}
-						else if (HorseData.STATUSPARAMS[num18][2] == 1)
+						else if (HorseData.STATUSPARAMS[statusId][2] == 1)
 						{
-							int statusCompati = horseData2.GetStatusCompati(num18);
-							this.apdat_.resCom_.DrawSebAnchor(g, (float)evenlyDivisionArea6[2], (float)(num2 - 1), 43, statusCompati, 2);
+							int statusCompati = horseData.GetStatusCompati(statusId);
+							this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)(y - 1), 43, statusCompati, 2);
 						}
 						else
 						{
 							g.SetColor(30, 30, 30);
-							g.DrawString(LF("10,,+1"), (long)horseData2.GetStatus(num18), (float)evenlyDivisionArea6[2], (float)num2, 2);
+							g.DrawString(LF("10,,+1"), (long)horseData.GetStatus(statusId), (float)area[2], (float)y, 2);
 						}
 					}
 				}
 				else if (pageId == 3)
 				{
-					for (int num19 = 0; num19 < HorseData.MAINLIST_STATUS.Length; num19++)
+					for (int j = 0; j < HorseData.MAINLIST_STATUS.Length; j++)
 					{
-						int num20 = HorseData.MAINLIST_STATUS[num19];
-						int[] evenlyDivisionArea7 = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, num19, HorseData.MAINLIST_STATUS.Length);
-						int num21 = horseData2.GetStatusMax(num20);
-						if (num21 <= 0)
+						int statusId = HorseData.MAINLIST_STATUS[j];
+						int[] area = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, j, HorseData.MAINLIST_STATUS.Length);
+						int value = horseData.GetStatusMax(statusId);
+						if (value <= 0)
 						{
-							num21 = horseData2.GetStatus(num20);
+							value = horseData.GetStatus(statusId);
 						}
-						int statusRank2 = HorseData.GetStatusRank(num20, num21);
-						this.apdat_.resCom_.DrawSebAnchor(g, (float)evenlyDivisionArea7[2], (float)num2, 98, statusRank2, 2);
+						int statusRank = HorseData.GetStatusRank(statusId, value);
+						this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)y, 98, statusRank, 2);
 					}
 				}
 				else if (pageId == 4)
 				{
-					for (int num22 = 0; num22 < HorseData.SUBLIST_STATUS.Length; num22++)
+					for (int j = 0; j < HorseData.SUBLIST_STATUS.Length; j++)
 					{
-						int num23 = HorseData.SUBLIST_STATUS[num22];
-						int[] evenlyDivisionArea8 = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, num22, HorseData.SUBLIST_STATUS.Length);
-						int status3 = horseData2.GetStatus(num23);
-						if (HorseData.STATUSPARAMS[num23][3] == 1)
+						int statusId = HorseData.SUBLIST_STATUS[j];
+						int[] area = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, j, HorseData.SUBLIST_STATUS.Length);
+						int status = horseData.GetStatus(statusId);
+						if (HorseData.STATUSPARAMS[statusId][3] == 1)
 						{
-							int statusRank3 = HorseData.GetStatusRank(num23, status3);
-							this.apdat_.resCom_.DrawSebAnchor(g, (float)evenlyDivisionArea8[2], (float)num2, 98, statusRank3, 2);
+							int statusRank = HorseData.GetStatusRank(statusId, status);
+							this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)y, 98, statusRank, 2);
 						}
-						else if (HorseData.STATUSPARAMS[num23][2] == 1)
+						else if (HorseData.STATUSPARAMS[statusId][2] == 1)
 						{
-							int statusCompati2 = HorseData.GetStatusCompati(num23, status3);
-							this.apdat_.resCom_.DrawSebAnchor(g, (float)evenlyDivisionArea8[2], (float)(num2 - 1), 43, statusCompati2, 2);
+							int statusCompati = HorseData.GetStatusCompati(statusId, status);
+							this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)(y - 1), 43, statusCompati, 2);
 						}
 						else
 						{
 							g.SetColor(30, 30, 30);
-							g.DrawString(LF("10,,+1"), (long)horseData2.GetStatus(num23), (float)evenlyDivisionArea8[2], (float)num2, 2);
+							g.DrawString(LF("10,,+1"), (long)horseData.GetStatus(statusId), (float)area[2], (float)y, 2);
 						}
 					}
 				}
 				else if (pageId == 5)
 				{
-					TextLayout.Draw(LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
-					if (!this.apdat_.CheckMoney(horseData2.price_))
+					TextLayout.Draw(LF("10,,+1"), g, text, (float)(left + 20), (float)y, 72f, 12f, g.GetColor(), 0, 32);
+					if (!this.apdat_.CheckMoney(horseData.price_))
 					{
 						g.SetColor(255, 0, 0);
 					}
-					g.DrawString(LF("10,,+1"), MyFormBase.YEN((long)horseData2.price_), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+					g.DrawString(LF("10,,+1"), MyFormBase.YEN((long)horseData.price_), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 				}
 				else if (pageId == 6)
 				{
-					BloodData bloodData = this.apdat_.bloodData_[horseData2.blood_];
-					g.DrawString(LF("10,,+1"), bloodData.name_, (float)(num + 20), (float)num2);
-					g.DrawString(LF("10,,+1"), MyFormBase.LT("約 <0>", MyFormBase.YEN((long)bloodData.purchase_)), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+					BloodData bloodData = this.apdat_.bloodData_[horseData.blood_];
+					g.DrawString(LF("10,,+1"), bloodData.name_, (float)(left + 20), (float)y);
+					g.DrawString(LF("10,,+1"), MyFormBase.LT("約 <0>", MyFormBase.YEN((long)bloodData.purchase_)), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 				}
 				else if (pageId == 7)
 				{
-					g.DrawString(LF("10,,+1"), this.apdat_.bloodData_[horseData2.blood_].name_, (float)(num + 20), (float)num2);
-					int num24 = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10;
-					for (int num25 = horseData2.factors_.Length - 1; num25 >= 0; num25--)
+					g.DrawString(LF("10,,+1"), this.apdat_.bloodData_[horseData.blood_].name_, (float)(left + 20), (float)y);
+					int factorX = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10;
+					for (int j = horseData.factors_.Length - 1; j >= 0; j--)
 					{
-						this.apdat_.DrawFactor(g, num24, num2, horseData2.factors_[num25][0], horseData2.factors_[num25][1], 4);
-						num24 -= 19;
+						this.apdat_.DrawFactor(g, factorX, y, horseData.factors_[j][0], horseData.factors_[j][1], 4);
+						factorX -= 19;
 					}
 				}
 				else if (pageId == 8)
 				{
-					BloodData bloodData2 = this.apdat_.bloodData_[horseData2.blood_];
-					TextLayout.Draw(LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
-					int num26 = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 48;
-					for (int num27 = horseData2.factors_.Length - 1; num27 >= 0; num27--)
+					BloodData bloodData = this.apdat_.bloodData_[horseData.blood_];
+					TextLayout.Draw(LF("10,,+1"), g, text, (float)(left + 20), (float)y, 72f, 12f, g.GetColor(), 0, 32);
+					int factorX = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 48;
+					for (int j = horseData.factors_.Length - 1; j >= 0; j--)
 					{
-						this.apdat_.DrawFactor(g, num26, num2, horseData2.factors_[num27][0], horseData2.factors_[num27][1], 4);
-						num26 -= 19;
+						this.apdat_.DrawFactor(g, factorX, y, horseData.factors_[j][0], horseData.factors_[j][1], 4);
+						factorX -= 19;
 					}
-					if (!this.apdat_.CheckMoney(bloodData2.fee_))
+					if (!this.apdat_.CheckMoney(bloodData.fee_))
 					{
 						g.SetColor(255, 0, 0);
 					}
-					g.DrawString(LF("10,,+1"), MyFormBase.YEN((long)bloodData2.fee_, "万"), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+					g.DrawString(LF("10,,+1"), MyFormBase.YEN((long)bloodData.fee_, "万"), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 				}
 				else if (pageId == 9)
 				{
-					TextLayout.Draw(LF("10,,+1"), g, p_text, (float)(num + 20), (float)num2, 72f, 12f, g.GetColor(), 0, 32);
-					this.apdat_.DrawStatusGauge(g, num + 105, num2, 45, horseData2.GetStatus(1), 1, horseData2);
-					if (horseData2.healthState_ == 0)
+					TextLayout.Draw(LF("10,,+1"), g, text, (float)(left + 20), (float)y, 72f, 12f, g.GetColor(), 0, 32);
+					this.apdat_.DrawStatusGauge(g, left + 105, y, 45, horseData.GetStatus(1), 1, horseData);
+					if (horseData.healthState_ == 0)
 					{
 						g.SetColor(0, 0, 255);
 					}
-					else if (horseData2.healthState_ == 1)
+					else if (horseData.healthState_ == 1)
 					{
 						g.SetColor(30, 30, 30);
 					}
-					else if (horseData2.healthState_ == 2)
+					else if (horseData.healthState_ == 2)
 					{
 						g.SetColor(255, 0, 0);
 					}
-					g.DrawString(LF("10,,+1"), HorseData.HEALTHNAMES[(int)horseData2.healthState_], (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+					g.DrawString(LF("10,,+1"), HorseData.HEALTHNAMES[(int)horseData.healthState_], (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 				}
-				if (!flag && this.apdat_.IsTopForm(this) && this.select_ == num9 && this.list1_.Length > 0 && this.list1_[this.select_] > -10)
+				if (!trainPlan && this.apdat_.IsTopForm(this) && this.select_ == i && this.list1_.Length > 0 && this.list1_[this.select_] > -10)
 				{
-					this.apdat_.resCom_.seb[1].Draw(g, (float)(num - 12), (float)(num2 + 6), this.apdat_.resCom_.img, -1);
+					this.apdat_.resCom_.seb[1].Draw(g, (float)(left - 12), (float)(y + 6), this.apdat_.resCom_.img, -1);
 				}
-				num2 += 19;
-				if (flag)
+				y += 19;
+				if (trainPlan)
 				{
-					for (int num28 = SubForm.TRAINPLAN_TEXT.Length - 1; num28 >= 0; num28--)
+					for (int j = SubForm.TRAINPLAN_TEXT.Length - 1; j >= 0; j--)
 					{
-						int[] evenlyDivisionArea9 = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 20, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5, 0, num28, SubForm.TRAINPLAN_TEXT.Length);
-						p_text = string.Empty;
-						if (num28 == 0)
+						int[] area = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 20, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5, 0, j, SubForm.TRAINPLAN_TEXT.Length);
+						text = string.Empty;
+						if (j == 0)
 						{
-							p_text = ((horseData2.trainingPlan_[0] != -1) ? this.apdat_.chipModels_[horseData2.trainingPlan_[0]].omit_ : "----");
+							text = ((horseData.trainingPlan_[0] != -1) ? this.apdat_.chipModels_[horseData.trainingPlan_[0]].omit_ : "----");
 						}
-						else if (num28 == 1)
+						else if (j == 1)
 						{
-							p_text = ((horseData2.trainingPlan_[1] != -1) ? this.apdat_.chipModels_[horseData2.trainingPlan_[1]].omit_ : "----");
+							text = ((horseData.trainingPlan_[1] != -1) ? this.apdat_.chipModels_[horseData.trainingPlan_[1]].omit_ : "----");
 						}
-						else if (num28 == 2)
+						else if (j == 2)
 						{
-							p_text = ((horseData2.trainer_ != -1) ? this.apdat_.characters_[horseData2.trainer_].omit_ : "----");
+							text = ((horseData.trainer_ != -1) ? this.apdat_.characters_[horseData.trainer_].omit_ : "----");
 						}
-						bool flag2 = this.select_ == num9 && this.select2_ == num28;
-						int num29 = 48;
-						if (num28 == 2)
+						bool selected = this.select_ == i && this.select2_ == j;
+						int width = 48;
+						if (j == 2)
 						{
 							g.SetColor(30, 30, 30);
-							if (flag2)
+							if (selected)
 							{
 								g.SetColor(main.AppData.COLOR_SELECT_BG);
-								g.FillRect((float)(evenlyDivisionArea9[2] - num29 / 2 - 1), (float)(num2 - 1), (float)(num29 + 2), 14f);
+								g.FillRect((float)(area[2] - width / 2 - 1), (float)(y - 1), (float)(width + 2), 14f);
 								g.SetColor(main.AppData.COLOR_SELECT_TEXT);
 							}
-							g.DrawString(LF("10,+2,+1"), p_text, (float)evenlyDivisionArea9[2], (float)num2, 2);
-							this.DrawSelect(LF("10,,+1"), g, string.Empty, evenlyDivisionArea9[2] - num29 / 2, num2, num29, 2, false, flag2);
-							if (horseData2.trainer_ != -1)
+							g.DrawString(LF("10,+2,+1"), text, (float)area[2], (float)y, 2);
+							this.DrawSelect(LF("10,,+1"), g, string.Empty, area[2] - width / 2, y, width, 2, false, selected);
+							if (horseData.trainer_ != -1)
 							{
-								this.apdat_.DrawHuman(g, evenlyDivisionArea9[0] + 8, num2 + 13, 0, 0, horseData2.trainer_);
+								this.apdat_.DrawHuman(g, area[0] + 8, y + 13, 0, 0, horseData.trainer_);
 							}
 						}
 						else
 						{
-							this.DrawSelect(LF("10,,+1"), g, p_text, evenlyDivisionArea9[2] - num29 / 2, num2, num29, 2, flag2, flag2);
+							this.DrawSelect(LF("10,,+1"), g, text, area[2] - width / 2, y, width, 2, selected, selected);
 						}
-						surface.GameView.AddTouch(g, 11, evenlyDivisionArea9[2] - num29 / 2 - 1, num2 - 1, num29 + 2, 14, 1310720 | BitUtil.Join((sbyte)num9, (sbyte)num28), TouchOption.Create(258).Margin(30, 30, 26, 6));
+						surface.GameView.AddTouch(g, 11, area[2] - width / 2 - 1, y - 1, width + 2, 14, 1310720 | BitUtil.Join((sbyte)i, (sbyte)j), TouchOption.Create(258).Margin(30, 30, 26, 6));
 					}
-					num2 += 27;
+					y += 27;
 				}
 			}
 		}
@@ -538,20 +538,20 @@ namespace form
 				}
 				if (this.type_ == 44)
 				{
-					for (int num = 0; num < this.ary1_.Size(); num++)
+					for (int i = 0; i < this.ary1_.Size(); i++)
 					{
-						HorseData horseData = (HorseData)this.ary1_.ElementAt(num);
+						HorseData horseData = (HorseData)this.ary1_.ElementAt(i);
 						if (horseData.state_ != 2)
 						{
 							this.apdat_.horseData_.RemoveElement(horseData);
 						}
 					}
-					for (int num2 = 0; num2 < this.ary1_.Size(); num2++)
+					for (int i = 0; i < this.ary1_.Size(); i++)
 					{
-						HorseData horseData2 = (HorseData)this.ary1_.ElementAt(num2);
-						if (horseData2.state_ == 2)
+						HorseData horseData = (HorseData)this.ary1_.ElementAt(i);
+						if (horseData.state_ == 2)
 						{
-							horseData2.id_ = this.apdat_.horseData_.IndexOf(horseData2);
+							horseData.id_ = this.apdat_.horseData_.IndexOf(horseData);
 						}
 					}
 				}
@@ -566,51 +566,51 @@ namespace form
 			}
 			if (this.type_ == 82)
 			{
-				for (int num3 = 0; num3 < this.list2_.Length; num3++)
+				for (int i = 0; i < this.list2_.Length; i++)
 				{
-					if (this.list2_[num3] > 0)
+					if (this.list2_[i] > 0)
 					{
-						this.apdat_.entryData_[num3].new_ = false;
+						this.apdat_.entryData_[i].new_ = false;
 					}
 				}
 			}
 			if (this.type_ == 71 || this.type_ == 73)
 			{
-				for (int num4 = 0; num4 < this.list2_.Length; num4++)
+				for (int i = 0; i < this.list2_.Length; i++)
 				{
-					if (this.list2_[num4] > 0)
+					if (this.list2_[i] > 0)
 					{
-						this.apdat_.abilityData_[num4].new_ = false;
+						this.apdat_.abilityData_[i].new_ = false;
 					}
 				}
 			}
 			if (this.type_ == 77)
 			{
-				for (int num5 = 0; num5 < this.list2_.Length; num5++)
+				for (int i = 0; i < this.list2_.Length; i++)
 				{
-					if (this.list2_[num5] > 0)
+					if (this.list2_[i] > 0)
 					{
-						this.apdat_.tripleCrownData_[num5].new_ = false;
+						this.apdat_.tripleCrownData_[i].new_ = false;
 					}
 				}
 			}
 			if (this.type_ == 21)
 			{
-				for (int num6 = 0; num6 < this.list2_.Length; num6++)
+				for (int i = 0; i < this.list2_.Length; i++)
 				{
-					if (this.list2_[num6] > 0)
+					if (this.list2_[i] > 0)
 					{
-						this.apdat_.entryData_[num6].new_ = false;
+						this.apdat_.entryData_[i].new_ = false;
 					}
 				}
 			}
 			if (this.type_ == 20)
 			{
-				for (int num7 = 0; num7 < this.list2_.Length; num7++)
+				for (int i = 0; i < this.list2_.Length; i++)
 				{
-					if (this.list2_[num7] > 0)
+					if (this.list2_[i] > 0)
 					{
-						this.apdat_.itemData_[num7].new_ = false;
+						this.apdat_.itemData_[i].new_ = false;
 					}
 				}
 			}
