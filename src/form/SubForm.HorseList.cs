@@ -14,7 +14,7 @@ namespace form
 	{
 		internal void DrawHorseList(Graphics g, int[] wnd, int pageId, int showMax)
 		{
-			bool trainPlan = this.type_ == 42;
+			bool trainPlan = this.type_ == SubForm.TYPE_TRAIN_PLAN;
 			base.DrawScroll(g, wnd, this.list1_.Length, showMax, 0, 131072);
 			int left = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
 			int y = MyFormBase.GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
@@ -144,7 +144,7 @@ namespace form
 			}
 			else if (pageId == 7)
 			{
-				if (this.type_ != 74)
+				if (this.type_ != SubForm.TYPE_BUYHORSE_BLOOD)
 				{
 					g.DrawString("血統", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)y);
 				}
@@ -184,7 +184,7 @@ namespace form
 				}
 				HorseData horseData = (HorseData)this.apdat_.horseData_.ElementAt(this.list1_[i]);
 				string text = horseData.name_;
-				if (this.type_ == 53)
+				if (this.type_ == SubForm.TYPE_MATE_MARE_LIST)
 				{
 					text = this.apdat_.bloodData_[horseData.blood_].name_;
 				}
@@ -458,7 +458,7 @@ namespace form
 				this.imgTmp_.Dispose();
 				this.imgTmp_ = null;
 			}
-			if (this.type_ == 51)
+			if (this.type_ == SubForm.TYPE_TRANSPORT_READY)
 			{
 				if (this.apdat_.resTransport_ != null)
 				{
@@ -493,11 +493,11 @@ namespace form
 				}
 				this.imgCircuits_ = null;
 			}
-			if (this.type_ == 10 && (Vector)this.ary3_ != null)
+			if (this.type_ == SubForm.TYPE_MANUAL && (Vector)this.ary3_ != null)
 			{
 				this.apdat_.UpdateResource(this.ary3_);
 			}
-			if (this.type_ == 29)
+			if (this.type_ == SubForm.TYPE_SHOP)
 			{
 				for (int k = 0; k < this.list2_.Length; k++)
 				{
@@ -507,7 +507,7 @@ namespace form
 					}
 				}
 			}
-			if (this.type_ == 32 || this.type_ == 33 || this.type_ == 34 || this.type_ == 48 || this.type_ == 35)
+			if (this.type_ == SubForm.TYPE_CHARAINFO || this.type_ == SubForm.TYPE_EMPLOY || this.type_ == SubForm.TYPE_LAYOFF || this.type_ == SubForm.TYPE_TRAINER_SELECT || this.type_ == SubForm.TYPE_JOCKEY_ENTRY)
 			{
 				for (int l = 0; l < this.list2_.Length; l++)
 				{
@@ -517,7 +517,7 @@ namespace form
 					}
 				}
 			}
-			if (this.type_ == 39 || this.type_ == 46 || this.type_ == 47 || this.type_ == 40 || this.type_ == 52 || this.type_ == 80)
+			if (this.type_ == SubForm.TYPE_HORSE_INFO || this.type_ == SubForm.TYPE_HORSE_SALE || this.type_ == SubForm.TYPE_HORSE_RETIRE || this.type_ == SubForm.TYPE_HORSE_ENTRY || this.type_ == SubForm.TYPE_MATE_MALE || this.type_ == SubForm.TYPE_RESEARCH_PETIGREE)
 			{
 				for (int m = 0; m < this.list2_.Length; m++)
 				{
@@ -527,7 +527,7 @@ namespace form
 					}
 				}
 			}
-			if (this.type_ == 44)
+			if (this.type_ == SubForm.TYPE_HORSEBUYLIST)
 			{
 				for (int n = 0; n < this.list2_.Length; n++)
 				{
@@ -536,7 +536,7 @@ namespace form
 						((HorseData)this.apdat_.horseData_.ElementAt(n)).new_ = false;
 					}
 				}
-				if (this.type_ == 44)
+				if (this.type_ == SubForm.TYPE_HORSEBUYLIST)
 				{
 					for (int i = 0; i < this.ary1_.Size(); i++)
 					{
@@ -556,15 +556,15 @@ namespace form
 					}
 				}
 			}
-			else if (this.type_ == 74 || this.type_ == 80 || this.type_ == 81)
+			else if (this.type_ == SubForm.TYPE_BUYHORSE_BLOOD || this.type_ == SubForm.TYPE_RESEARCH_PETIGREE || this.type_ == SubForm.TYPE_NEW_BLOOD)
 			{
 				this.ChangeBloodHorseGender(1);
 			}
-			else if (this.type_ == 28)
+			else if (this.type_ == SubForm.TYPE_BUILD_INFO)
 			{
 				this.ChangeBloodHorseGender(1);
 			}
-			if (this.type_ == 82)
+			if (this.type_ == SubForm.TYPE_ENTRY_LIST)
 			{
 				for (int i = 0; i < this.list2_.Length; i++)
 				{
@@ -574,7 +574,7 @@ namespace form
 					}
 				}
 			}
-			if (this.type_ == 71 || this.type_ == 73)
+			if (this.type_ == SubForm.TYPE_HORSE_ABILITY_SELECT || this.type_ == SubForm.TYPE_REINFORCE_ABILITY)
 			{
 				for (int i = 0; i < this.list2_.Length; i++)
 				{
@@ -584,7 +584,7 @@ namespace form
 					}
 				}
 			}
-			if (this.type_ == 77)
+			if (this.type_ == SubForm.TYPE_TRIPLE_CROWN)
 			{
 				for (int i = 0; i < this.list2_.Length; i++)
 				{
@@ -594,7 +594,7 @@ namespace form
 					}
 				}
 			}
-			if (this.type_ == 21)
+			if (this.type_ == SubForm.TYPE_ENTRY_RACE)
 			{
 				for (int i = 0; i < this.list2_.Length; i++)
 				{
@@ -604,7 +604,7 @@ namespace form
 					}
 				}
 			}
-			if (this.type_ == 20)
+			if (this.type_ == SubForm.TYPE_LABORATORY)
 			{
 				for (int i = 0; i < this.list2_.Length; i++)
 				{
@@ -614,7 +614,7 @@ namespace form
 					}
 				}
 			}
-			if (this.type_ == 33 && !this.apdat_.CheckAlreadyEvent(147))
+			if (this.type_ == SubForm.TYPE_EMPLOY && !this.apdat_.CheckAlreadyEvent(147))
 			{
 				this.apdat_.ExecEvent(147);
 			}
