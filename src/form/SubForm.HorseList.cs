@@ -26,13 +26,13 @@ namespace form
 					for (int i = 0; i < SubForm.TRAINPLAN_TEXT.Length; i++)
 					{
 						int[] area = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT] + 20, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5, 0, i, SubForm.TRAINPLAN_TEXT.Length);
-						g.DrawString(SubForm.TRAINPLAN_TEXT[i], (float)area[2], (float)y, 2);
+						g.DrawString(SubForm.TRAINPLAN_TEXT[i], area[2], y, 2);
 					}
 				}
 				else
 				{
-					g.DrawString("クラス", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60), (float)y, 2);
-					g.DrawString("馬齢", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+					g.DrawString("クラス", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60, y, 2);
+					g.DrawString("馬齢", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 				}
 			}
 			else if (pageId == 1)
@@ -60,15 +60,15 @@ namespace form
 					int statusIcon = HorseData.GetStatusIcon(statusId);
 					if (statusIcon != -1)
 					{
-						this.apdat_.resCom_.DrawSeb(g, (float)area[0], (float)(y - 1), 74, statusIcon);
+						this.apdat_.resCom_.DrawSeb(g, area[0], y - 1, 74, statusIcon);
 					}
 					if (MyFormBase.Jp())
 					{
-						g.DrawStringBold(HorseData.STATUSNAME[statusId], (float)area[1], (float)y, Graphics.GetColorOfRGB(255, 255, 255), 4);
+						g.DrawStringBold(HorseData.STATUSNAME[statusId], area[1], y, Graphics.GetColorOfRGB(255, 255, 255), 4);
 					}
 					else
 					{
-						g.DrawStringBold(HorseData.STATUSNAME[statusId], (float)(area[0] + 16), (float)y, Graphics.GetColorOfRGB(255, 255, 255));
+						g.DrawStringBold(HorseData.STATUSNAME[statusId], area[0] + 16, y, Graphics.GetColorOfRGB(255, 255, 255));
 					}
 				}
 			}
@@ -81,23 +81,23 @@ namespace form
 					int statusIcon = HorseData.GetStatusIcon(statusId);
 					if (statusIcon != -1)
 					{
-						this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)(y - 1), 74, statusIcon, 2);
+						this.apdat_.resCom_.DrawSebAnchor(g, area[2], y - 1, 74, statusIcon, 2);
 					}
 					else
 					{
 						g.SetColor(60, 100, 200);
-						g.DrawString(HorseData.STATUSNAME[statusId], (float)area[2], (float)y, 2);
+						g.DrawString(HorseData.STATUSNAME[statusId], area[2], y, 2);
 					}
 				}
 			}
 			else if (pageId == 5)
 			{
-				g.DrawString2(MyFormBase.LT("あと <co=30,30,30><0>頭</co> 飼育可能です", (long)this.apdat_.GetStableSpace()), (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)y);
-				g.DrawString("金額", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+				g.DrawString2(MyFormBase.LT("あと <co=30,30,30><0>頭</co> 飼育可能です", this.apdat_.GetStableSpace()), wnd[MyFormBase.WNDRET_BOX_LEFT] + 5, y);
+				g.DrawString("金額", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 			}
 			else if (pageId == 6)
 			{
-				g.DrawString("平均価格", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+				g.DrawString("平均価格", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 			}
 			else if (pageId == 3)
 			{
@@ -121,7 +121,7 @@ namespace form
 					{
 						g.SetColor(255, 26, 255);
 					}
-					g.DrawStringBold(HorseData.STATUSNAME[statusId], (float)area[2], (float)y, Graphics.GetColorOfRGB(255, 255, 255), 2);
+					g.DrawStringBold(HorseData.STATUSNAME[statusId], area[2], y, Graphics.GetColorOfRGB(255, 255, 255), 2);
 				}
 			}
 			else if (pageId == 4)
@@ -133,12 +133,12 @@ namespace form
 					int statusIcon = HorseData.GetStatusIcon(statusId);
 					if (statusIcon != -1)
 					{
-						this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)(y - 1), 74, statusIcon, 2);
+						this.apdat_.resCom_.DrawSebAnchor(g, area[2], y - 1, 74, statusIcon, 2);
 					}
 					else
 					{
 						g.SetColor(60, 100, 200);
-						g.DrawString(HorseData.STATUSNAME[statusId], (float)area[2], (float)y, 2);
+						g.DrawString(HorseData.STATUSNAME[statusId], area[2], y, 2);
 					}
 				}
 			}
@@ -146,21 +146,21 @@ namespace form
 			{
 				if (this.type_ != SubForm.TYPE_BUYHORSE_BLOOD)
 				{
-					g.DrawString("血統", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)y);
+					g.DrawString("血統", wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, y);
 				}
-				g.DrawString("遺伝因子", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+				g.DrawString("遺伝因子", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 			}
 			else if (pageId == 8)
 			{
 				g.SetColor(60, 100, 200);
-				g.DrawString("牝馬の血統", (float)(left + 20), (float)y);
-				g.DrawString("遺伝因子", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 32), (float)y, 4);
-				g.DrawString("費用", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 + 6), (float)y, 4);
+				g.DrawString("牝馬の血統", left + 20, y);
+				g.DrawString("遺伝因子", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 32, y, 4);
+				g.DrawString("費用", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 + 6, y, 4);
 			}
 			else if (pageId == 9)
 			{
-				g.DrawString("疲労度", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 64), (float)y, 2);
-				g.DrawString("状態", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+				g.DrawString("疲労度", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 64, y, 2);
+				g.DrawString("状態", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 			}
 			int maxStatus = 1;
 			for (int n = 0; n < this.list1_.Length; n++)
@@ -205,7 +205,7 @@ namespace form
 				{
 					surface.GameView.AddTouch(g, 11, left - 1, y - 1, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - left + 1, 14, 131072 | i);
 				}
-				g.SetClip(0f, (float)(y + 13 - 16), 240f, 16f);
+				g.SetClip(0f, y + 13 - 16, 240f, 16f);
 				HorseData mare = null;
 				if (horseData.CheckMating())
 				{
@@ -225,28 +225,28 @@ namespace form
 				g.SetColor(color);
 				if (pageId == 0)
 				{
-					TextLayout.Draw(LF("10,,+1"), g, text, (float)(left + 20), (float)y, 72f, 12f, g.GetColor(), 0, 32);
+					TextLayout.Draw(LF("10,,+1"), g, text, left + 20, y, 72f, 12f, g.GetColor(), 0, 32);
 					if (horseData.foal_)
 					{
 						g.SetColor(30, 30, 30);
-						g.DrawString(LF("10,,+1"), "----", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60), (float)y, 2);
+						g.DrawString(LF("10,,+1"), "----", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60, y, 2);
 					}
 					else if (horseData.state_ != 3)
 					{
-						this.apdat_.resCom_.DrawSebAnchor(g, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60), (float)(y + 12), 94, horseData.grade_, 66);
+						this.apdat_.resCom_.DrawSebAnchor(g, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 60, y + 12, 94, horseData.grade_, 66);
 					}
 					g.SetColor(color);
 					if (horseData.state_ == 3)
 					{
-						g.DrawString(LF("10,,+1"), "引退 ", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+						g.DrawString(LF("10,,+1"), "引退 ", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 					}
 					else if (horseData.foal_)
 					{
-						g.DrawString(LF("10,,+1"), "仔馬 ", (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+						g.DrawString(LF("10,,+1"), "仔馬 ", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 					}
 					else
 					{
-						g.DrawString(LF("10,,+1"), MyFormBase.LT("<0>歳", (long)horseData.age_), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+						g.DrawString(LF("10,,+1"), MyFormBase.LT("<0>歳", horseData.age_), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 					}
 				}
 				else if (pageId == 1)
@@ -257,9 +257,9 @@ namespace form
 					barX = barRight - statusWidth * HorseData.MAINLIST_STATUS.Length;
 					if (!horseData.foal_)
 					{
-						this.apdat_.resCom_.DrawSeb(g, (float)(barX - 1), (float)y, 91, 0);
+						this.apdat_.resCom_.DrawSeb(g, barX - 1, y, 91, 0);
 						this.apdat_.DrawSebRepeat(g, this.apdat_.resCom_, barX, y, 91, 1, barRight - barX);
-						this.apdat_.resCom_.DrawSeb(g, (float)barRight, (float)y, 91, 2);
+						this.apdat_.resCom_.DrawSeb(g, barRight, y, 91, 2);
 						for (int j = 0; j < HorseData.MAINLIST_STATUS.Length; j++)
 						{
 							int statusId = HorseData.MAINLIST_STATUS[j];
@@ -282,22 +282,22 @@ namespace form
 						if (horseData.foal_)
 						{
 							g.SetColor(30, 30, 30);
-							g.DrawString(LF("10,,+1"), "--", (float)area[2], (float)y, 2);
+							g.DrawString(LF("10,,+1"), "--", area[2], y, 2);
 						}
 						else if (HorseData.STATUSPARAMS[statusId][3] == 1)
 						{
 							int statusRank = horseData.GetStatusRank(statusId);
-							this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)y, 98, statusRank, 2);
+							this.apdat_.resCom_.DrawSebAnchor(g, area[2], y, 98, statusRank, 2);
 						}
 						else if (HorseData.STATUSPARAMS[statusId][2] == 1)
 						{
 							int statusCompati = horseData.GetStatusCompati(statusId);
-							this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)(y - 1), 43, statusCompati, 2);
+							this.apdat_.resCom_.DrawSebAnchor(g, area[2], y - 1, 43, statusCompati, 2);
 						}
 						else
 						{
 							g.SetColor(30, 30, 30);
-							g.DrawString(LF("10,,+1"), (long)horseData.GetStatus(statusId), (float)area[2], (float)y, 2);
+							g.DrawString(LF("10,,+1"), horseData.GetStatus(statusId), area[2], y, 2);
 						}
 					}
 				}
@@ -313,7 +313,7 @@ namespace form
 							value = horseData.GetStatus(statusId);
 						}
 						int statusRank = HorseData.GetStatusRank(statusId, value);
-						this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)y, 98, statusRank, 2);
+						this.apdat_.resCom_.DrawSebAnchor(g, area[2], y, 98, statusRank, 2);
 					}
 				}
 				else if (pageId == 4)
@@ -326,38 +326,38 @@ namespace form
 						if (HorseData.STATUSPARAMS[statusId][3] == 1)
 						{
 							int statusRank = HorseData.GetStatusRank(statusId, status);
-							this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)y, 98, statusRank, 2);
+							this.apdat_.resCom_.DrawSebAnchor(g, area[2], y, 98, statusRank, 2);
 						}
 						else if (HorseData.STATUSPARAMS[statusId][2] == 1)
 						{
 							int statusCompati = HorseData.GetStatusCompati(statusId, status);
-							this.apdat_.resCom_.DrawSebAnchor(g, (float)area[2], (float)(y - 1), 43, statusCompati, 2);
+							this.apdat_.resCom_.DrawSebAnchor(g, area[2], y - 1, 43, statusCompati, 2);
 						}
 						else
 						{
 							g.SetColor(30, 30, 30);
-							g.DrawString(LF("10,,+1"), (long)horseData.GetStatus(statusId), (float)area[2], (float)y, 2);
+							g.DrawString(LF("10,,+1"), horseData.GetStatus(statusId), area[2], y, 2);
 						}
 					}
 				}
 				else if (pageId == 5)
 				{
-					TextLayout.Draw(LF("10,,+1"), g, text, (float)(left + 20), (float)y, 72f, 12f, g.GetColor(), 0, 32);
+					TextLayout.Draw(LF("10,,+1"), g, text, left + 20, y, 72f, 12f, g.GetColor(), 0, 32);
 					if (!this.apdat_.CheckMoney(horseData.price_))
 					{
 						g.SetColor(255, 0, 0);
 					}
-					g.DrawString(LF("10,,+1"), MyFormBase.YEN((long)horseData.price_), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+					g.DrawString(LF("10,,+1"), MyFormBase.YEN(horseData.price_), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 				}
 				else if (pageId == 6)
 				{
 					BloodData bloodData = this.apdat_.bloodData_[horseData.blood_];
-					g.DrawString(LF("10,,+1"), bloodData.name_, (float)(left + 20), (float)y);
-					g.DrawString(LF("10,,+1"), MyFormBase.LT("約 <0>", MyFormBase.YEN((long)bloodData.purchase_)), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+					g.DrawString(LF("10,,+1"), bloodData.name_, left + 20, y);
+					g.DrawString(LF("10,,+1"), MyFormBase.LT("約 <0>", MyFormBase.YEN(bloodData.purchase_)), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 				}
 				else if (pageId == 7)
 				{
-					g.DrawString(LF("10,,+1"), this.apdat_.bloodData_[horseData.blood_].name_, (float)(left + 20), (float)y);
+					g.DrawString(LF("10,,+1"), this.apdat_.bloodData_[horseData.blood_].name_, left + 20, y);
 					int factorX = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10;
 					for (int j = horseData.factors_.Length - 1; j >= 0; j--)
 					{
@@ -368,7 +368,7 @@ namespace form
 				else if (pageId == 8)
 				{
 					BloodData bloodData = this.apdat_.bloodData_[horseData.blood_];
-					TextLayout.Draw(LF("10,,+1"), g, text, (float)(left + 20), (float)y, 72f, 12f, g.GetColor(), 0, 32);
+					TextLayout.Draw(LF("10,,+1"), g, text, left + 20, y, 72f, 12f, g.GetColor(), 0, 32);
 					int factorX = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 48;
 					for (int j = horseData.factors_.Length - 1; j >= 0; j--)
 					{
@@ -379,11 +379,11 @@ namespace form
 					{
 						g.SetColor(255, 0, 0);
 					}
-					g.DrawString(LF("10,,+1"), MyFormBase.YEN((long)bloodData.fee_, "万"), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+					g.DrawString(LF("10,,+1"), MyFormBase.YEN(bloodData.fee_, "万"), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 				}
 				else if (pageId == 9)
 				{
-					TextLayout.Draw(LF("10,,+1"), g, text, (float)(left + 20), (float)y, 72f, 12f, g.GetColor(), 0, 32);
+					TextLayout.Draw(LF("10,,+1"), g, text, left + 20, y, 72f, 12f, g.GetColor(), 0, 32);
 					this.apdat_.DrawStatusGauge(g, left + 105, y, 45, horseData.GetStatus(1), 1, horseData);
 					if (horseData.healthState_ == 0)
 					{
@@ -397,11 +397,11 @@ namespace form
 					{
 						g.SetColor(255, 0, 0);
 					}
-					g.DrawString(LF("10,,+1"), HorseData.HEALTHNAMES[(int)horseData.healthState_], (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+					g.DrawString(LF("10,,+1"), HorseData.HEALTHNAMES[horseData.healthState_], wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 				}
 				if (!trainPlan && this.apdat_.IsTopForm(this) && this.select_ == i && this.list1_.Length > 0 && this.list1_[this.select_] > -10)
 				{
-					this.apdat_.resCom_.seb[1].Draw(g, (float)(left - 12), (float)(y + 6), this.apdat_.resCom_.img, -1);
+					this.apdat_.resCom_.seb[1].Draw(g, left - 12, y + 6, this.apdat_.resCom_.img, -1);
 				}
 				y += 19;
 				if (trainPlan)
@@ -430,10 +430,10 @@ namespace form
 							if (selected)
 							{
 								g.SetColor(main.AppData.COLOR_SELECT_BG);
-								g.FillRect((float)(area[2] - width / 2 - 1), (float)(y - 1), (float)(width + 2), 14f);
+								g.FillRect(area[2] - width / 2 - 1, y - 1, width + 2, 14f);
 								g.SetColor(main.AppData.COLOR_SELECT_TEXT);
 							}
-							g.DrawString(LF("10,+2,+1"), text, (float)area[2], (float)y, 2);
+							g.DrawString(LF("10,+2,+1"), text, area[2], y, 2);
 							this.DrawSelect(LF("10,,+1"), g, string.Empty, area[2] - width / 2, y, width, 2, false, selected);
 							if (horseData.trainer_ != -1)
 							{
@@ -493,7 +493,7 @@ namespace form
 				}
 				this.imgCircuits_ = null;
 			}
-			if (this.type_ == SubForm.TYPE_MANUAL && (Vector)this.ary3_ != null)
+			if (this.type_ == SubForm.TYPE_MANUAL && this.ary3_ != null)
 			{
 				this.apdat_.UpdateResource(this.ary3_);
 			}
