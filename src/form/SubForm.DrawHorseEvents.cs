@@ -26,17 +26,17 @@ namespace form {
 			    int textLayoutPosY = eventSpriteY + eventSpriteHeight + 12;
 			    if (mode_ == 0) {
 			    	// 体が成長
-			    	if (frame_ < TYPE_FOAL_GROWTH) {
+			    	if (frame_ < 57) {
 	                    apdat_.DrawHorse(g, horsePosX, horsePosY, horse_, 14, apdat_.GetHorseFrame(14, 0, 1));
 	                    apdat_.DrawHorse(g, horsePosX, horsePosY, horse_, 16, apdat_.GetHorseFrame(16, loopCounter_, 1));
-	                } else if (TYPE_SORT_MENU <= frame_) {
+	                } else if (63 <= frame_) {
 			    		// 成体になった
 			    		apdat_.DrawHorse(g, horsePosX, horsePosY, horse_, 0, apdat_.GetHorseFrame(0, 0, 1));
 	                    apdat_.DrawHorse(g, horsePosX, horsePosY, horse_, 2, apdat_.GetHorseFrame(2, loopCounter_, 1));
 			    	}
 			    	
 		    		int barefootFrame = -1;
-	                if (frame_ < TYPE_FOAL_GROWTH) {
+	                if (frame_ < 57) {
 	                    int progress = 0;
 	                    if (frame_ < (progress += 15)) {
 	                        // 何もしない
@@ -57,26 +57,26 @@ namespace form {
 	                    }
 	                }
 	                if (barefootFrame != -1) {
-	                    apdat_.resFarm_.DrawSeb(g, horsePosX + 1, horsePosY + 2, TYPE_TRAINER_SELECT, barefootFrame);
+	                    apdat_.resFarm_.DrawSeb(g, horsePosX + 1, horsePosY + 2, 48, barefootFrame);
 	                }
-	                if (TYPE_FOAL_GROWTH <= frame_ && frame_ < TYPE_POWERUP_FACIITEM) {
-	                    apdat_.resFarm_.DrawSeb(g, horsePosX, horsePosY + 2, TYPE_FACILITY_SELECT, (frame_ - TYPE_FOAL_GROWTH) / 2);
+	                if (57 <= frame_ && frame_ < 65) {
+	                    apdat_.resFarm_.DrawSeb(g, horsePosX, horsePosY + 2, 49, (frame_ - 57) / 2);
 	                }
 	                g.ClearClip();
 
-                    if (frame_ < TYPE_POWERUP_FACIITEM) {
+                    if (frame_ < 65) {
                         // 競走馬の成長
                         int value = frame_;
                         g.SetClip(0, textLayoutPosY, 240, AppData.ClampMax(value * 3, 240));
-                        TextLayout.Draw(g, LT("…おや！？<br><co=60,100,200><0></co>のようすが…！", horse_.name_), eventSpriteX, textLayoutPosY, eventSpriteWidth, 28, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+                        TextLayout.Draw(g, LT("…おや！？<br><co=60,100,200><0></co>のようすが…！", horse_.name_), eventSpriteX, textLayoutPosY, eventSpriteWidth, 28, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
                         g.ClearClip();
                     } else {
-                        int value = frame_ - TYPE_POWERUP_FACIITEM;
+                        int value = frame_ - 65;
                         if (value == 0) {
                             value1_ = 1;
                         }
                         g.SetClip(0, textLayoutPosY, 240, AppData.ClampMax(value * 3, 240));
-                        TextLayout.Draw(g, LT("なんと!! <co=60,100,200><0></co>の<br>競走馬へ成長を遂げました!!", apdat_.bloodData_[horse_.blood_].name_), eventSpriteX, textLayoutPosY, eventSpriteWidth, 28, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+                        TextLayout.Draw(g, LT("なんと!! <co=60,100,200><0></co>の<br>競走馬へ成長を遂げました!!", apdat_.bloodData_[horse_.blood_].name_), eventSpriteX, textLayoutPosY, eventSpriteWidth, 28, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
                         g.ClearClip();
                         // 次へアイコン
                         if (10 <= value) {
@@ -159,13 +159,13 @@ namespace form {
 						    int x = effect[1];
 						    int y = eventSpriteY + qlist1_[0][1] + effect[2];
 						    if (effect[0] == 0) {
-							    apdat_.resFarm_.DrawSeb(g, x, y, TYPE_TRANSPORT_READY, effect[3]);
-							    if (++effect[3] >= apdat_.resFarm_.seb[TYPE_TRANSPORT_READY].GetMaxFrame()) {
+							    apdat_.resFarm_.DrawSeb(g, x, y, 51, effect[3]);
+							    if (++effect[3] >= apdat_.resFarm_.seb[51].GetMaxFrame()) {
 								    ary2_.RemoveElementAt(i);
 							    }
 						    } else {
-								apdat_.resFarm_.DrawSeb(g, x, y, TYPE_CANDIDACY_VOTE, effect[3]);
-							    if (++effect[3] >= apdat_.resFarm_.seb[TYPE_CANDIDACY_VOTE].GetMaxFrame()) {
+								apdat_.resFarm_.DrawSeb(g, x, y, 50, effect[3]);
+							    if (++effect[3] >= apdat_.resFarm_.seb[50].GetMaxFrame()) {
 								    ary2_.RemoveElementAt(i);
 							    }
 						    }
@@ -210,7 +210,7 @@ namespace form {
 				            g.SetClip(px2[0] + 1, py2 + 1, 14, 14);
 				            apdat_.DrawFactor(g, px2[0] + 8, py2 + 8, qlist2_[i2][0], qlist2_[i2][1], 34);
 				            g.ClearClip();
-				            g.SetColor(TYPE_NEWGAME, 100, 200);
+				            g.SetColor(60, 100, 200);
 				            g.DrawString2(LF("10,,+1"), data.BloodData.GetFactorFullExplain(qlist2_[i2][0], qlist2_[i2][1]), px2[0] + 16 + 4, py2 + 3);
 				        }
 				        
@@ -219,7 +219,7 @@ namespace form {
 		            // 受け継ぎ終了
 		            if (value1_ == 99) {
 		                int[] px = apdat_.GetEvenlyDivisionArea(q[WNDRET_BOX_LEFT] + 5, q[WNDRET_BOX_RIGHT] - 5, 5, 1, 2);
-		                g.SetColor(TYPE_NEWGAME, 100, 200);
+		                g.SetColor(60, 100, 200);
 		                g.DrawString("完了しました", px[2], eventSpriteY + eventSpriteHeight + 5 + 30 + 4, 2);
 		                apdat_.resCom_.DrawSeb(g, q[WNDRET_BOX_RIGHT] - 10, q[WNDRET_BOX_BOTTOM] - 8, 4, loopCounter_ % apdat_.resCom_.seb[4].GetMaxFrame());
 		            }
@@ -235,12 +235,12 @@ namespace form {
 	            for (int i = 0; i < spaceNum; i++) {
 	                title = " " + title;
 	            }
-	            int[] z = DrawWindow(g, 228, TYPE_UPKEEP + qlist1_.Length * 19, title, 4, 24, 37, WNDFLAG_BOX);
+	            int[] z = DrawWindow(g, 228, 85 + qlist1_.Length * 19, title, 4, 24, 37, WNDFLAG_BOX);
 
 	            int u = z[WNDRET_BOX_LEFT] + 10;
 	            int y = GetBoxHeaderY(z[WNDRET_BOX_TOP]);
-	            int x = z[WNDRET_BOX_RIGHT] - TYPE_CANDIDACY_VOTE;
-	            g.SetColor(TYPE_NEWGAME, 100, 200);
+	            int x = z[WNDRET_BOX_RIGHT] - 50;
+	            g.SetColor(60, 100, 200);
 	            g.DrawString("人気", z[WNDRET_BOX_LEFT] + 110 - 2, y);
 	            g.DrawString("脚質", x, y, 4);
 	            g.DrawString("戦法", z[WNDRET_BOX_RIGHT] - 12, y, 4);
@@ -252,7 +252,7 @@ namespace form {
 	                data.HorseData horseData = (data.HorseData) apdat_.horseData_.ElementAt(index);
 	                bool isSelect = list1_[select_] == i;
 
-                    apdat_.resCom_.DrawSeb(g, u - 3, y - 2, TYPE_ENTRY_LIST, i);
+                    apdat_.resCom_.DrawSeb(g, u - 3, y - 2, 82, i);
 	                
 	                int textLayoutPosX = u - 3 + 20;
 	                int textLayoutWidth = z[WNDRET_BOX_LEFT] + 110 + 10 - 5 - textLayoutPosX;
@@ -299,10 +299,10 @@ namespace form {
 	                	int tanicsNum2 = (horseData.tactics_ + 1 + 4) % 4;
 	                	int leftOffsetX = rightPosX - 6 - loopCounter_ / 6 % 2 - 3;
 		                surface.GameView.AddTouch(g, 25, leftOffsetX, y + 6, apdat_.resCom_.seb[5]
-		                , 3, 2 << 16 | main.Util.Search(list1_, i), bririlin.unity.surface.TouchOption.Create().Margin(TYPE_CANDIDACY_VOTE, 5, 20, 20).ExtendValues(21 << 16 | BitUtil.Join((sbyte) index, (sbyte) tanicsNum2)));
+		                , 3, 2 << 16 | main.Util.Search(list1_, i), bririlin.unity.surface.TouchOption.Create().Margin(50, 5, 20, 20).ExtendValues(21 << 16 | BitUtil.Join((sbyte) index, (sbyte) tanicsNum2)));
 		                leftOffsetX = centerPosX + 2 + loopCounter_ / 6 % 2 + 3;
 		                surface.GameView.AddTouch(g, 26, leftOffsetX, y + 6, apdat_.resCom_.seb[5]
-		                , 1, 2 << 16 | main.Util.Search(list1_, i), bririlin.unity.surface.TouchOption.Create().Margin(5, TYPE_CANDIDACY_VOTE, 20, 20).ExtendValues(21 << 16 | BitUtil.Join((sbyte) index, (sbyte) tanicsNum)));
+		                , 1, 2 << 16 | main.Util.Search(list1_, i), bririlin.unity.surface.TouchOption.Create().Margin(5, 50, 20, 20).ExtendValues(21 << 16 | BitUtil.Join((sbyte) index, (sbyte) tanicsNum)));
 	                }
 	                
 	                y += 19;
@@ -325,21 +325,21 @@ namespace form {
 	                
 	                int icon = data.HorseData.GetStatusIcon(j2);
 	                if (icon != -1) {
-                        apdat_.resCom_.DrawSeb(g, px[0], y - 1, TYPE_BUYHORSE_BLOOD, icon);
+                        apdat_.resCom_.DrawSeb(g, px[0], y - 1, 74, icon);
 	                }
-	                apdat_.DrawNumImage(g, TYPE_NEWGAME, horseData2.GetStatus(j2), px[1], y + 1, 0, 4);
+	                apdat_.DrawNumImage(g, 60, horseData2.GetStatus(j2), px[1], y + 1, 0, 4);
 	            }
 	            
 	            // 適性
 	            int trackType = 13 + entry_.GetTrackType();
 	            int icon2 = data.HorseData.GetStatusIcon(trackType);
 	            if (icon2 != -1) {
-                    apdat_.resCom_.DrawSeb(g, z[WNDRET_BOX_RIGHT] - 30, y - 1, TYPE_BUYHORSE_BLOOD, icon2);
+                    apdat_.resCom_.DrawSeb(g, z[WNDRET_BOX_RIGHT] - 30, y - 1, 74, icon2);
 	            }
                 apdat_.resCom_.DrawSebAnchor(g, z[WNDRET_BOX_RIGHT] + 3, y - 2, 43, horseData2.GetStatusCompati(trackType), 4);
 
                 y += 18;
-	            g.SetColor(TYPE_NEWGAME, 100, 200);
+	            g.SetColor(60, 100, 200);
 	            g.DrawString(data.HorseData.TACTICSEXPLAIN[horseData2.tactics_], 120, y, 2);
 			} else if (type_ == TYPE_NEWGAME) {
 				if (mode_ == 0) {
@@ -363,7 +363,7 @@ namespace form {
 		            } else if (select_ == ROW3) {
 		                label += LT("タッチでｽﾀｰﾄ");
 		            }
-		            g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+		            g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 		            g.DrawString(label, 120, y1, 2);
 		            
 		            y1 = box[WNDRET_BOX_TOP] + 10;
@@ -387,14 +387,14 @@ namespace form {
 
 		            for (int i = 0; i < 3; i++) {
 		                if (i == ROW0) {
-							g.SetColor(TYPE_NEWGAME, 100, 200);
+							g.SetColor(60, 100, 200);
 							g.DrawString("牧場名", box[WNDRET_BOX_LEFT] + 15, py);
 							g.SetColor(30, 30, 30);
 				            int[] px2 = DrawCommand(g, text_, box[WNDRET_BOX_RIGHT] - 15 - 86, py, 86, 2, select_ == ROW0, select_ == ROW0);
 				            surface.GameView.AddTouch(g, 2, px2[0], px2[1], px2[2], px2[3], 2 << 16 | i, bririlin.unity.surface.TouchOption.Create(256));
 				            py += 28;
 		                } else if (i == ROW1) {
-							g.SetColor(TYPE_NEWGAME, 100, 200);
+							g.SetColor(60, 100, 200);
 							g.DrawString("馬具色", optionPosX, py, 2);
 							py += 14;
 							g.SetColor(30, 30, 30);
@@ -404,21 +404,21 @@ namespace form {
 						    }
 				            int[] command = DrawCommand(g, data.HorseData.HARNESSCOLORNAMES[value1_], optionPosX - width / 2, py, width, 2, select_ == ROW1, false);
 				            surface.GameView.AddTouch(g, 25, optionPosX - 22 - frame_ % 20 / 5 - 4, py + 5, apdat_.resCom_.seb[5]
-				            , 3, 2 << 16 | i, bririlin.unity.surface.TouchOption.Create().Margin(TYPE_CANDIDACY_VOTE, 5, 20, 5).ExtendValues(18 << 16 | (value1_ - 1 + 9) % 9));
+				            , 3, 2 << 16 | i, bririlin.unity.surface.TouchOption.Create().Margin(50, 5, 20, 5).ExtendValues(18 << 16 | (value1_ - 1 + 9) % 9));
 				            surface.GameView.AddTouch(g, 26, optionPosX + 17 + frame_ % 20 / 5 + 5, py + 5, apdat_.resCom_.seb[5]
-				            , 1, 2 << 16 | i, bririlin.unity.surface.TouchOption.Create().Margin(5, TYPE_CANDIDACY_VOTE, 20, 5).ExtendValues(18 << 16 | (value1_ + 1 + 9) % 9));
+				            , 1, 2 << 16 | i, bririlin.unity.surface.TouchOption.Create().Margin(5, 50, 20, 5).ExtendValues(18 << 16 | (value1_ + 1 + 9) % 9));
 
 							py += 18;
 		                } else if (i == ROW2) {
-							g.SetColor(TYPE_NEWGAME, 100, 200);
+							g.SetColor(60, 100, 200);
 							g.DrawString("勝負服", optionPosX, py, 2);
 							py += 14;
 							g.SetColor(30, 30, 30);
 				            int[] data2 = DrawCommand(g, java.lang.JString.ValueOf(value2_ + 1), optionPosX - 13, py, 26, 2, select_ == ROW2, false);
 				            surface.GameView.AddTouch(g, 25, optionPosX - 22 - frame_ % 20 / 5 - 4, py + 5, apdat_.resCom_.seb[5]
-				            , 3, 2 << 16 | i, bririlin.unity.surface.TouchOption.Create().Margin(TYPE_CANDIDACY_VOTE, 5, 20, 5).ExtendValues(19 << 16 | (value2_ - 1 + 16) % 16));
+				            , 3, 2 << 16 | i, bririlin.unity.surface.TouchOption.Create().Margin(50, 5, 20, 5).ExtendValues(19 << 16 | (value2_ - 1 + 16) % 16));
 				            surface.GameView.AddTouch(g, 26, optionPosX + 17 + frame_ % 20 / 5 + 5, py + 5, apdat_.resCom_.seb[5]
-				            , 1, 2 << 16 | i, bririlin.unity.surface.TouchOption.Create().Margin(5, TYPE_CANDIDACY_VOTE, 20, 5).ExtendValues(19 << 16 | (value2_ + 1 + 16) % 16));
+				            , 1, 2 << 16 | i, bririlin.unity.surface.TouchOption.Create().Margin(5, 50, 20, 5).ExtendValues(19 << 16 | (value2_ + 1 + 16) % 16));
 							py += 18;
 		                }
 		            }
@@ -438,7 +438,7 @@ namespace form {
 		            int x1 = box[WNDRET_BOX_LEFT] + 10;
 		            int y1 = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 		            y1 = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
-		            g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+		            g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 		            g.DrawString2(LT("残り <0>個 持っていけます", (long) (takeItemTotal_[1] - takeItemTotal_[0])), 120, y1, 2);
 
 		            y1 = box[WNDRET_BOX_TOP] + 10;
@@ -467,7 +467,7 @@ namespace form {
 
 							// 選択チェック
 				            if (takeItemCheck_[index]) {
-					            apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 10 - 15, y1, TYPE_DECLINE);
+					            apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 10 - 15, y1, 76);
 				            }
 			            }
 			            y1 += 17;
@@ -490,10 +490,10 @@ namespace form {
 	            DrawScroll(g, box, list1_.Length, 5, 0, 2 << 16);
 
 	            y1 = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
-	            g.SetColor(TYPE_NEWGAME, 100, 200);
+	            g.SetColor(60, 100, 200);
 	            g.DrawString(LT("<0> と",chipModel_.name_), box[WNDRET_BOX_LEFT] + 5, y1, 17);
 	            g.DrawString("所有", box[WNDRET_BOX_RIGHT] - 10, y1, 4);
-	            g.DrawString("効果", box[WNDRET_BOX_RIGHT] - TYPE_MATE_START, y1, 4);
+	            g.DrawString("効果", box[WNDRET_BOX_RIGHT] - 55, y1, 4);
 
 	            // 所有数
 	            int x2 = box[WNDRET_BOX_RIGHT] - 10;
@@ -539,7 +539,7 @@ namespace form {
 						    }
 						    value = data.ChipModel.POWERUP_RANK_NAME[rank];
 	                    }
-	                    g.DrawString(LF("10,,+1"), value, box[WNDRET_BOX_RIGHT] - TYPE_MATE_START - 12, y1, 2);
+	                    g.DrawString(LF("10,,+1"), value, box[WNDRET_BOX_RIGHT] - 55 - 12, y1, 2);
    		            }
 
 		            // スクロール
@@ -563,7 +563,7 @@ namespace form {
 	            if (itemData2 != null) {
 			        TextLayout.Draw(LF("10,,+1"), g, itemData2.explain_, box[WNDRET_BOX_LEFT] + 10, y1, box[WNDRET_BOX_RIGHT] - box[WNDRET_BOX_LEFT] - 20, 12, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 			        // 使用回数
-		            g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+		            g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 		            g.DrawString("使用回数", box[WNDRET_BOX_RIGHT] - 10 - 42, y1 + 16, 4);
 		            int value2 = chipModel_.itemUseNum_[itemData2.id_];
 		            g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -571,7 +571,7 @@ namespace form {
 		        }
 		        y1 = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
 		        // 注意文
-                g.SetColor(TYPE_NEWGAME, 100, 200);
+                g.SetColor(60, 100, 200);
                 g.DrawString("タッチで使用します", 120, y1, 2);
 			} else if (type_ == TYPE_POWERUP_FACIEXEC) {
 				int h = 186;
@@ -595,7 +595,7 @@ namespace form {
 		            int w = chipModel_.GetWidthNum(frame);
 		            int h2 = chipModel_.GetHeightNum(frame);
 		            int px = apdat_.GetIsometricX(-(w - 1), 0);
-		            int rpx = apdat_.GetIsometricX(0, -(h2 - 1)) + TYPE_NEWGAME;
+		            int rpx = apdat_.GetIsometricX(0, -(h2 - 1)) + 60;
 		            int py = apdat_.GetIsometricY(-(w - 1), -(h2 - 1));
 		            int q3 = 29;
 		            if (w == h2) {
@@ -603,7 +603,7 @@ namespace form {
 		            } else {
 		                offsetY2 = -(rpx - px) / 2 + 30;
 		            }
-		            offsetX2 = (q3 - py - TYPE_CHARALIST) / 2 + chipModel_.viewOffset_;
+		            offsetX2 = (q3 - py - 45) / 2 + chipModel_.viewOffset_;
 		            if (offsetX2 < 0) {
 		                offsetX2 = 0;
 		            }
@@ -622,7 +622,7 @@ namespace form {
 	                int specBuf2 = chipModel_.GetBonusSpec(2);
 	                int specBuf1 = chipModel_.GetBonusSpec(1);
 	                int specBuf0 = chipModel_.GetBonusSpec(0);
-	                int BASE_FRAME = TYPE_FACILITY_SELECT;
+	                int BASE_FRAME = 49;
 					// 材料投入施設の一覧に表示するアイコンは施設のbonusSpec_
 	            	if (frame_ < BASE_FRAME) {
 						chipModel_.SetBonusSpec(2, list5_[0]);
@@ -642,7 +642,7 @@ namespace form {
 					if (0 <= frame_ && frame_ <= 39) {
 		                // 使用したアイテム
 		                if (!(29 <= frame_ && (frame_ - 29 + 2) % 4 == 0 && frame_ < 38)) {
-    		                apdat_.DrawIcon(g, 112 + itemOffsetX, y1 + Graph.Easing(-10, 40, 30, frame_, TYPE_CANDIDACY_VOTE) - 8 + itemOffsetY, itemData_.GetIcon());
+    		                apdat_.DrawIcon(g, 112 + itemOffsetX, y1 + Graph.Easing(-10, 40, 30, frame_, 50) - 8 + itemOffsetY, itemData_.GetIcon());
     		            }
 		            }
 
@@ -650,9 +650,9 @@ namespace form {
 		                // 向上アイコン
 		                int frame2 = frame_ - 42;
 		                if (canPowerup && !isMaterialOnly) {
-		                    apdat_.resFarm_.DrawSeb(g, 120 + itemOffsetX, y1 + 40 - 4 + 12 + itemOffsetY, TYPE_CANDIDACY_VOTE, AppData.ClampMax(frame2, apdat_.resFarm_.seb[TYPE_CANDIDACY_VOTE].GetMaxFrame() - 1));
+		                    apdat_.resFarm_.DrawSeb(g, 120 + itemOffsetX, y1 + 40 - 4 + 12 + itemOffsetY, 50, AppData.ClampMax(frame2, apdat_.resFarm_.seb[50].GetMaxFrame() - 1));
 		                } else {
-		                    apdat_.resFarm_.DrawSeb(g, 120 + itemOffsetX, y1 + 40 + itemOffsetY, TYPE_TRANSPORT_READY, AppData.ClampMax(frame2, apdat_.resFarm_.seb[TYPE_TRANSPORT_READY].GetMaxFrame() - 1));
+		                    apdat_.resFarm_.DrawSeb(g, 120 + itemOffsetX, y1 + 40 + itemOffsetY, 51, AppData.ClampMax(frame2, apdat_.resFarm_.seb[51].GetMaxFrame() - 1));
 		                }
 		            }
 		            
@@ -663,8 +663,8 @@ namespace form {
 		            y1 = box[WNDRET_BOX_BOTTOM] - 5 - 32;
 		            for (int j = 0; j < level5.Length; j++) {
 		                int[] px2 = apdat_.GetEvenlyDivisionArea(box[WNDRET_BOX_LEFT] + 10, box[WNDRET_BOX_RIGHT] - 10, 0, 0, 1);
-		                px2[0] = box[WNDRET_BOX_LEFT] + TYPE_CANDIDACY_VOTE;
-		                int rpx2 = box[WNDRET_BOX_RIGHT] - TYPE_CANDIDACY_VOTE;
+		                px2[0] = box[WNDRET_BOX_LEFT] + 50;
+		                int rpx2 = box[WNDRET_BOX_RIGHT] - 50;
 		                px2[1] = box[WNDRET_BOX_RIGHT] - 20;
 		                y5 = y1 + j * 18;
 		                if (j == 0 && !chipModel_.specEnables_[2]) {
@@ -673,7 +673,7 @@ namespace form {
 		                if (j == 1 && !chipModel_.specEnables_[2]) {
 		                    y5 -= 12;
 		                }
-		                g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+		                g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 		                g.DrawString(j != 0 ? "品質" : "価格", px2[0], y5, 17);
 
 		                String value = java.lang.JString.ValueOf(level5[j][0]);
@@ -727,7 +727,7 @@ namespace form {
 			                apdat_.resCom_.seb[4].Draw(g, box[WNDRET_BOX_RIGHT] - 5, box[WNDRET_BOTTOM] - 5, apdat_.resCom_.img);
 			            }
 		            } else {
-			            if (frame3 >= TYPE_MATE_MARE) {
+			            if (frame3 >= 54) {
 			                String value6 = "";
 			                for (int j = 0; j < level5.Length; j++) {
 			                    if (level5[j][0] != level5[j][1]) {
@@ -750,7 +750,7 @@ namespace form {
 			                }
 			                g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 			                g.DrawString(value6, 120, y1, 2);
-			                apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 5, box[WNDRET_BOTTOM] - 5, 4, frame3 - TYPE_MATE_MARE);
+			                apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 5, box[WNDRET_BOTTOM] - 5, 4, frame3 - 54);
 			            }
 		            }
 		            surface.GameView.AddTouch(2);
@@ -763,10 +763,10 @@ namespace form {
 	                    apdat_.DrawChipModel(g, chipModel_, 120 + offsetY2, py + offsetX2, false, building == null ? chipModel_.frame_ : building.frame_, true, null, (game.Human) null, mapchip_, 0);
 	                    g.ClearClip();
 
-	                    int px = TYPE_FARM_INFO;
+	                    int px = 84;
 	                    int px2 = 156;
 	                    py = box[WNDRET_BOX_BOTTOM] - 5 - 20;
-	                    g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+	                    g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 	                    g.DrawString("魅力", px, py, 17);
 	                    int diff = pt[1] - pt[0];
 	                    if (frame_ < 40 && frame_ % 14 >= 6) {
@@ -787,7 +787,7 @@ namespace form {
 	                }
 	                
 	                y1 = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
-	                if (frame_ >= TYPE_MATE_MARE && ary1_0[0] != 0) {
+	                if (frame_ >= 54 && ary1_0[0] != 0) {
 		                g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 		                int[] command = null;
 		                if (ary1_.Size() <= 4-2) {
@@ -803,26 +803,26 @@ namespace form {
 			} else if (type_ == TYPE_HORSE_ACCIDENT) {
                 if (apdat_.IsTopForm(this)) {
                     apdat_.DrawWindow(g, 200, 170, 0, "イベント");
-                    apdat_.DrawBox(g, 26, TYPE_MATE_MARE, 198 + 14, 170 + 21 + 8);
+                    apdat_.DrawBox(g, 26, 54, 198 + 14, 170 + 21 + 8);
 
                     int eventId = eventIds_[page_];
                     int px = 120 - (200 - 14) / 2;
-                    int py = TYPE_BIRTH_FOAL;
+                    int py = 56;
                     resEvents_[eventId].seb[0].DrawFrame(g, px + 2, py + 2, resEvents_[eventId].img, 0);
 
                     g.SetClip(px + 3, py + 2 + 1, 178, 79);
 
                     // 馬絵
                     int px2 = 120;
-                    int py2 = py + TYPE_HORSE_ABILITY_TRY;
+                    int py2 = py + 72;
                     apdat_.DrawHorse(g, px2, py2, horse_, 0, 2);
                     apdat_.DrawHorse(g, px2, py2, horse_, 6, 3);
                     apdat_.resCom_.DrawSeb(g, px2 + 12, py2 - 18, 87, 2);
 
                     frame_++;
                     int frameProgress = frame_ * 3;
-                    if (frameProgress >= TYPE_FACILITY_SELECT) {
-                        frameProgress = TYPE_FACILITY_SELECT;
+                    if (frameProgress >= 49) {
+                        frameProgress = 49;
                     }
                     g.SetClip(px + 1, py + 90, 182, frameProgress);
                     string text2 = "";
@@ -831,7 +831,7 @@ namespace form {
                     } else if (horse_.healthState_ == 2) {
                         text2 = LT("<co=60,100,200><0></co>が<co=255,0,0>骨折</co>…\n速度が低下します", horse_.name_);
                     }
-                    TextLayout.Draw(g, text2, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+                    TextLayout.Draw(g, text2, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
                     g.ClearClip();
                     if (17 <= frame_) {
                         apdat_.resCom_.seb[4].Draw(g, 120 + 200 / 2 - 17, py + 90 + 48, apdat_.resCom_.img);
@@ -844,23 +844,23 @@ namespace form {
 			} else if (type_ == TYPE_HORSE_DIE) {
                 if (apdat_.IsTopForm(this)) {
                     apdat_.DrawWindow(g, 200, 170, 0, "イベント");
-                    apdat_.DrawBox(g, 26, TYPE_MATE_MARE, 198 + 14, 170 + 21 + 8);
+                    apdat_.DrawBox(g, 26, 54, 198 + 14, 170 + 21 + 8);
 
                     int eventId = eventIds_[page_];
                     int px = 120 - (200 - 14) / 2;
-                    int py = TYPE_BIRTH_FOAL;
+                    int py = 56;
                     resEvents_[eventId].seb[0].DrawFrame(g, px + 2, py + 2, resEvents_[eventId].img, 0);
                     g.DrawImage(imgTmp_, px + 3, py + 2 + 1);
                     g.SetClip(px + 3, py + 2 + 1, 178, 79);
 
                     frame_++;
                     int frameProgress = frame_ * 3;
-                    if (frameProgress >= TYPE_FACILITY_SELECT) {
-                        frameProgress = TYPE_FACILITY_SELECT;
+                    if (frameProgress >= 49) {
+                        frameProgress = 49;
                     }
                     g.SetClip(px + 1, py + 90, 182, frameProgress);
                     string text2 = LT("<co=60,100,200><0></co>が<br>静かに息を引き取りました…<br>享年 <1>歳でした", horse_.name_ +"\t" +horse_.age_);
-                    TextLayout.Draw(g, text2, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+                    TextLayout.Draw(g, text2, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
                     g.ClearClip();
                     if (17 <= frame_) {
                         apdat_.resCom_.seb[4].Draw(g, 120 + 200 / 2 - 17, py + 90 + 48, apdat_.resCom_.img);
@@ -873,11 +873,11 @@ namespace form {
 			} else if (type_ == TYPE_HORSE_RECOVER) {
                 if (apdat_.IsTopForm(this)) {
                     apdat_.DrawWindow(g, 200, 170, 0, "イベント");
-                    apdat_.DrawBox(g, 26, TYPE_MATE_MARE, 198 + 14, 170 + 21 + 8);
+                    apdat_.DrawBox(g, 26, 54, 198 + 14, 170 + 21 + 8);
 
                     int eventId = eventIds_[page_];
                     int px = 120 - (200 - 14) / 2;
-                    int py = TYPE_BIRTH_FOAL;
+                    int py = 56;
                     resEvents_[eventId].seb[0].DrawFrame(g, px + 2, py + 2, resEvents_[eventId].img, 0);
                     g.SetClip(px + 3, py + 2 + 1, 178, 79);
 
@@ -912,7 +912,7 @@ namespace form {
 	                    int n8 = array[n];
 	                    if (array[n3] == 0) {
 	                        array[n] += array[n2];
-	                        if (array[n4] == 0 && n8 < TYPE_NEWGAME && TYPE_NEWGAME <= array[n]) {
+	                        if (array[n4] == 0 && n8 < 60 && 60 <= array[n]) {
 	                            array[n4] = 1;
 	                        }
 	                    }
@@ -937,19 +937,19 @@ namespace form {
 	                            n10 = 7;
 	                        }
 	                    }
-	                    apdat_.DrawHorse(g, px + 93 + array[n], py + TYPE_HORSE_ABILITY + n9, horse_, 0, apdat_.GetHorseFrame(0, n5, n10));
-	                    apdat_.DrawHorse(g, px + 93 + array[n], py + TYPE_HORSE_ABILITY + n9, horse_, n6, apdat_.GetHorseFrame(n6, n5, n10));
+	                    apdat_.DrawHorse(g, px + 93 + array[n], py + 70 + n9, horse_, 0, apdat_.GetHorseFrame(0, n5, n10));
+	                    apdat_.DrawHorse(g, px + 93 + array[n], py + 70 + n9, horse_, n6, apdat_.GetHorseFrame(n6, n5, n10));
                     } catch (Exception) {
                     }
                     
                     frame_++;
                     int frameProgress = frame_ * 3;
-                    if (frameProgress >= TYPE_FACILITY_SELECT) {
-                        frameProgress = TYPE_FACILITY_SELECT;
+                    if (frameProgress >= 49) {
+                        frameProgress = 49;
                     }
                     g.SetClip(px + 1, py + 90, 182, frameProgress);
                     string text2 = LT("<co=60,100,200><0></co>が<br>全快しました!!", horse_.name_);
-                    TextLayout.Draw(g, text2, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+                    TextLayout.Draw(g, text2, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
                     g.ClearClip();
                     if (17 <= frame_) {
                         apdat_.resCom_.seb[4].Draw(g, 120 + 200 / 2 - 17, py + 90 + 48, apdat_.resCom_.img);
