@@ -8,14 +8,14 @@ namespace form {
 	public partial class SubForm : MyFormBase {
 		void _draw5(Graphics g) {
 			if (type_ == TYPE_FOAL_GROWTH) {
-			    int[] q = DrawWindow(g, 218, 170, "仔馬の成長", 8, 8, 8, WNDFLAG_BOX);
+			    int[] box = DrawWindow(g, 218, 170, "仔馬の成長", 8, 8, 8, WNDFLAG_BOX);
     
 			    int eventId = eventIds_[0];
 			    int[] eventSprite = resEvents_[eventId].seb[0].GetSprite(2, 0);
 			    int eventSpriteWidth = eventSprite[4];
 			    int eventSpriteHeight = eventSprite[5];
-			    int eventSpriteX = q[WNDRET_BOX_LEFT] + (q[WNDRET_BOX_WIDTH] - eventSpriteWidth) / 2 - 1;
-			    int eventSpriteY = q[WNDRET_BOX_TOP] + 2;
+			    int eventSpriteX = box[WNDRET_BOX_LEFT] + (box[WNDRET_BOX_WIDTH] - eventSpriteWidth) / 2 - 1;
+			    int eventSpriteY = box[WNDRET_BOX_TOP] + 2;
 			    resEvents_[eventId].seb[0].DrawFrame(g, eventSpriteX, eventSpriteY, resEvents_[eventId].img, 2);
     
 			    // マスク開始
@@ -80,7 +80,7 @@ namespace form {
                         g.ClearClip();
                         // 次へアイコン
                         if (10 <= value) {
-                            apdat_.resCom_.DrawSeb(g, q[WNDRET_BOX_RIGHT] - 10, q[WNDRET_BOX_BOTTOM] - 8, 4, loopCounter_ % apdat_.resCom_.seb[4].GetMaxFrame());
+                            apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 10, box[WNDRET_BOX_BOTTOM] - 8, 4, loopCounter_ % apdat_.resCom_.seb[4].GetMaxFrame());
                             value2_ = 1;
                         }
                     }
@@ -95,13 +95,13 @@ namespace form {
 	                    int labelPosY = eventSpriteY + 20;
 		                // 背景
 		                int alpha = HIGHLIGHT_ALPHA;
-		                int alpha2 = alpha;
+		                int curAlpha = alpha;
 		                if (frame_ < 5) {
-		                    alpha2 = Graph.Easing(0, alpha, 5, frame_);
+		                    curAlpha = Graph.Easing(0, alpha, 5, frame_);
 		                } else if (frame_ > 25) {
-		                    alpha2 = Graph.Easing(alpha, 0, 5, frame_ - 25);
+		                    curAlpha = Graph.Easing(alpha, 0, 5, frame_ - 25);
 		                }
-		                g.SetRenderMode(1, alpha2, 255 - alpha2);
+		                g.SetRenderMode(1, curAlpha, 255 - curAlpha);
 		                g.SetColor(0, 0, 0);
 		                g.FillRect(65, labelPosY, 110, 16);
 		                g.SetRenderMode();
@@ -116,15 +116,15 @@ namespace form {
 		            int barnessRight = eventSpriteX + eventSpriteWidth - 3;
    		            if (value1_ >= 1) {
 		                int alpha = HIGHLIGHT_ALPHA;
-		                int alpha2 = alpha;
+		                int curAlpha = alpha;
 		                if (value1_ == 1) {
 			                if (frame_ < 5) {
-			                    alpha2 = Graph.Easing(0, alpha, 5, frame_);
+			                    curAlpha = Graph.Easing(0, alpha, 5, frame_);
 			                }
 		                } 
 		                
 		                int size = qlist1_[1][0] - qlist1_[0][0] + 1;
-		                g.SetRenderMode(1, alpha2, 255 - alpha2);
+		                g.SetRenderMode(1, curAlpha, 255 - curAlpha);
 			            for (int i = 0; i < qlist1_.Length; i++) {
 		                    g.SetColor(0, 0, 255);
 		                    int x = qlist1_[i][0] - size / 2;
@@ -175,8 +175,8 @@ namespace form {
 		            g.SetClip(eventSpriteX + 1, eventSpriteY, eventSpriteWidth - 1, eventSpriteHeight);
 		            
 		            if (value1_ >= 1) {
-			            data.HorseData parentData = horse_.GetParent(true);
-			            data.HorseData parentData2 = horse_.GetParent(false);
+			            data.HorseData father = horse_.GetParent(true);
+			            data.HorseData mother = horse_.GetParent(false);
 			            int parentPranceFrame = 2;
 			            if (value1_ == 1 && frame_ < 24) {
 				            parentPranceFrame = 3;
@@ -185,43 +185,43 @@ namespace form {
 			            if (value1_ == 1) {
 			                parentOffsetX += AppData.ClampMax(-24 + frame_, 0);
 			            }
-			            apdat_.DrawHorse(g, parentOffsetX, horsePosY, parentData, 0, apdat_.GetHorseFrame(0, 0, 1));
-                        apdat_.DrawHorse(g, parentOffsetX, horsePosY, parentData, parentPranceFrame, apdat_.GetHorseFrame(parentPranceFrame, loopCounter_, 1));
+			            apdat_.DrawHorse(g, parentOffsetX, horsePosY, father, 0, apdat_.GetHorseFrame(0, 0, 1));
+                        apdat_.DrawHorse(g, parentOffsetX, horsePosY, father, parentPranceFrame, apdat_.GetHorseFrame(parentPranceFrame, loopCounter_, 1));
 			            parentOffsetX = barnessRight;
 			            if (value1_ == 1) {
 			                parentOffsetX += AppData.ClampMin(24 - frame_, 0);
 			            }
-			            apdat_.DrawHorse(g, parentOffsetX, horsePosY, parentData2, 0, apdat_.GetHorseFrame(0, 0, 5));
-                        apdat_.DrawHorse(g, parentOffsetX, horsePosY, parentData2, parentPranceFrame, apdat_.GetHorseFrame(parentPranceFrame, loopCounter_, 5));
+			            apdat_.DrawHorse(g, parentOffsetX, horsePosY, mother, 0, apdat_.GetHorseFrame(0, 0, 5));
+                        apdat_.DrawHorse(g, parentOffsetX, horsePosY, mother, parentPranceFrame, apdat_.GetHorseFrame(parentPranceFrame, loopCounter_, 5));
 		            }
 		            
 		            g.ClearClip();
 
-		            for (int i2 = 0; i2 < qlist2_.Length; i2++) {
-			            int[] px2 = apdat_.GetEvenlyDivisionArea(q[WNDRET_BOX_LEFT] + 5, q[WNDRET_BOX_RIGHT] - 5, 5, i2 / 3, 2);
-			            int py2 = eventSpriteY + eventSpriteHeight + 5 + (i2 % 3) * 15;
+		            for (int i = 0; i < qlist2_.Length; i++) {
+			            int[] area = apdat_.GetEvenlyDivisionArea(box[WNDRET_BOX_LEFT] + 5, box[WNDRET_BOX_RIGHT] - 5, 5, i / 3, 2);
+			            int y = eventSpriteY + eventSpriteHeight + 5 + (i % 3) * 15;
 			            g.SetColor(200, 200, 200);
-			            g.DrawRect2(px2[0], py2, px2[1] - px2[0] + 1, 16);
+			            g.DrawRect2(area[0], y, area[1] - area[0] + 1, 16);
 			            // 因子アイコンの外枠
-			            g.DrawRect2(px2[0], py2, 16, 16);
+			            g.DrawRect2(area[0], y, 16, 16);
 			            
-			            if (qlist2_[i2][0] != -1) {
+			            if (qlist2_[i][0] != -1) {
 				            // 因子アイコンをマスク
-				            g.SetClip(px2[0] + 1, py2 + 1, 14, 14);
-				            apdat_.DrawFactor(g, px2[0] + 8, py2 + 8, qlist2_[i2][0], qlist2_[i2][1], 34);
+				            g.SetClip(area[0] + 1, y + 1, 14, 14);
+				            apdat_.DrawFactor(g, area[0] + 8, y + 8, qlist2_[i][0], qlist2_[i][1], 34);
 				            g.ClearClip();
 				            g.SetColor(60, 100, 200);
-				            g.DrawString2(LF("10,,+1"), data.BloodData.GetFactorFullExplain(qlist2_[i2][0], qlist2_[i2][1]), px2[0] + 16 + 4, py2 + 3);
+				            g.DrawString2(LF("10,,+1"), data.BloodData.GetFactorFullExplain(qlist2_[i][0], qlist2_[i][1]), area[0] + 16 + 4, y + 3);
 				        }
 				        
 		            }
 		            
 		            // 受け継ぎ終了
 		            if (value1_ == 99) {
-		                int[] px = apdat_.GetEvenlyDivisionArea(q[WNDRET_BOX_LEFT] + 5, q[WNDRET_BOX_RIGHT] - 5, 5, 1, 2);
+		                int[] px = apdat_.GetEvenlyDivisionArea(box[WNDRET_BOX_LEFT] + 5, box[WNDRET_BOX_RIGHT] - 5, 5, 1, 2);
 		                g.SetColor(60, 100, 200);
 		                g.DrawString("完了しました", px[2], eventSpriteY + eventSpriteHeight + 5 + 30 + 4, 2);
-		                apdat_.resCom_.DrawSeb(g, q[WNDRET_BOX_RIGHT] - 10, q[WNDRET_BOX_BOTTOM] - 8, 4, loopCounter_ % apdat_.resCom_.seb[4].GetMaxFrame());
+		                apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 10, box[WNDRET_BOX_BOTTOM] - 8, 4, loopCounter_ % apdat_.resCom_.seb[4].GetMaxFrame());
 		            }
 			    }
 			    surface.GameView.AddTouch(2);
@@ -235,27 +235,27 @@ namespace form {
 	            for (int i = 0; i < spaceNum; i++) {
 	                title = " " + title;
 	            }
-	            int[] z = DrawWindow(g, 228, 85 + qlist1_.Length * 19, title, 4, 24, 37, WNDFLAG_BOX);
+	            int[] box = DrawWindow(g, 228, 85 + qlist1_.Length * 19, title, 4, 24, 37, WNDFLAG_BOX);
 
-	            int u = z[WNDRET_BOX_LEFT] + 10;
-	            int y = GetBoxHeaderY(z[WNDRET_BOX_TOP]);
-	            int x = z[WNDRET_BOX_RIGHT] - 50;
+	            int left = box[WNDRET_BOX_LEFT] + 10;
+	            int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
+	            int x = box[WNDRET_BOX_RIGHT] - 50;
 	            g.SetColor(60, 100, 200);
-	            g.DrawString("人気", z[WNDRET_BOX_LEFT] + 110 - 2, y);
+	            g.DrawString("人気", box[WNDRET_BOX_LEFT] + 110 - 2, y);
 	            g.DrawString("脚質", x, y, 4);
-	            g.DrawString("戦法", z[WNDRET_BOX_RIGHT] - 12, y, 4);
-	            y = z[WNDRET_BOX_TOP] + 8;
+	            g.DrawString("戦法", box[WNDRET_BOX_RIGHT] - 12, y, 4);
+	            y = box[WNDRET_BOX_TOP] + 8;
 	            for (int i = 0; i < qlist1_.Length; i++) {
-	                int[] c2 = qlist1_[i];
-	                bool isHorse = c2[0] == 1;
-	                int index = c2[1];
+	                int[] row = qlist1_[i];
+	                bool isHorse = row[0] == 1;
+	                int index = row[1];
 	                data.HorseData horseData = (data.HorseData) apdat_.horseData_.ElementAt(index);
 	                bool isSelect = list1_[select_] == i;
 
-                    apdat_.resCom_.DrawSeb(g, u - 3, y - 2, 82, i);
+                    apdat_.resCom_.DrawSeb(g, left - 3, y - 2, 82, i);
 	                
-	                int textLayoutPosX = u - 3 + 20;
-	                int textLayoutWidth = z[WNDRET_BOX_LEFT] + 110 + 10 - 5 - textLayoutPosX;
+	                int textLayoutPosX = left - 3 + 20;
+	                int textLayoutWidth = box[WNDRET_BOX_LEFT] + 110 + 10 - 5 - textLayoutPosX;
 	                int color = Graphics.GetColorOfRGB(128, 128, 128);
 	                if (isHorse) {
 	                    color = AppData.COLOR_FONT_BLACK;
@@ -272,7 +272,7 @@ namespace form {
 	                    surface.GameView.AddTouch(g, 3, textLayoutPosX - 1, y - 1, textLayoutWidth + 2, 14, 2 << 16 | main.Util.Search(list1_, i));
 	                }
 	                
-	                g.DrawString(LF("10,,+1"), (long) (c2[6] + 1), z[WNDRET_BOX_LEFT] + 110 + 10, y);
+	                g.DrawString(LF("10,,+1"), (long) (row[6] + 1), box[WNDRET_BOX_LEFT] + 110 + 10, y);
 	                
 	                // 脚質
 	                int tacticsPosX = x - 7;
@@ -286,7 +286,7 @@ namespace form {
 	                }
 	                
 	                // 戦法
-	                int centerPosX = z[WNDRET_BOX_RIGHT] - 12;
+	                int centerPosX = box[WNDRET_BOX_RIGHT] - 12;
 	                int rightPosX = centerPosX - 24;
 	                if (isSelect) {
 	                	DrawSelect(LF("10,,+1"), g, LT(data.HorseData.TACTICSNAMES[horseData.tactics_]).Trim(), rightPosX + (centerPosX - rightPosX) / 2, y, 2, true, false);
@@ -295,63 +295,63 @@ namespace form {
 		                g.DrawString(LF("10,,+1"), LT(data.HorseData.TACTICSNAMES[horseData.tactics_]).Trim(), rightPosX + (centerPosX - rightPosX) / 2, y, 2);
 	                }
 	                if (isHorse) {
-	                	int tanicsNum = (horseData.tactics_ - 1 + 4) % 4;
-	                	int tanicsNum2 = (horseData.tactics_ + 1 + 4) % 4;
+	                	int prevTactics = (horseData.tactics_ - 1 + 4) % 4;
+	                	int nextTactics = (horseData.tactics_ + 1 + 4) % 4;
 	                	int leftOffsetX = rightPosX - 6 - loopCounter_ / 6 % 2 - 3;
 		                surface.GameView.AddTouch(g, 25, leftOffsetX, y + 6, apdat_.resCom_.seb[5]
-		                , 3, 2 << 16 | main.Util.Search(list1_, i), bririlin.unity.surface.TouchOption.Create().Margin(50, 5, 20, 20).ExtendValues(21 << 16 | BitUtil.Join((sbyte) index, (sbyte) tanicsNum2)));
+		                , 3, 2 << 16 | main.Util.Search(list1_, i), bririlin.unity.surface.TouchOption.Create().Margin(50, 5, 20, 20).ExtendValues(21 << 16 | BitUtil.Join((sbyte) index, (sbyte) nextTactics)));
 		                leftOffsetX = centerPosX + 2 + loopCounter_ / 6 % 2 + 3;
 		                surface.GameView.AddTouch(g, 26, leftOffsetX, y + 6, apdat_.resCom_.seb[5]
-		                , 1, 2 << 16 | main.Util.Search(list1_, i), bririlin.unity.surface.TouchOption.Create().Margin(5, 50, 20, 20).ExtendValues(21 << 16 | BitUtil.Join((sbyte) index, (sbyte) tanicsNum)));
+		                , 1, 2 << 16 | main.Util.Search(list1_, i), bririlin.unity.surface.TouchOption.Create().Margin(5, 50, 20, 20).ExtendValues(21 << 16 | BitUtil.Join((sbyte) index, (sbyte) prevTactics)));
 	                }
 	                
 	                y += 19;
 	            }
 
 	            // 選択している馬を大きく表示
-	            int[] data4 = qlist1_[list1_[select_]];
-	            int index2 = data4[1];
-	            int c4 = data4[2];
-	            data.HorseData horseData2 = (data.HorseData) apdat_.horseData_.ElementAt(index2);
-	            apdat_.DrawHorse(g, z[WNDRET_BOX_LEFT] + 15, z[WNDRET_BOX_TOP] - 5, horseData2, 0, apdat_.GetHorseFrame(0, loopCounter_, 1), c4);
-	            apdat_.DrawHorse(g, z[WNDRET_BOX_LEFT] + 15, z[WNDRET_BOX_TOP] - 5, horseData2, 2, apdat_.GetHorseFrame(2, loopCounter_, 1), c4);
+	            int[] selected = qlist1_[list1_[select_]];
+	            int selectedIndex = selected[1];
+	            int rider = selected[2];
+	            data.HorseData selectedHorse = (data.HorseData) apdat_.horseData_.ElementAt(selectedIndex);
+	            apdat_.DrawHorse(g, box[WNDRET_BOX_LEFT] + 15, box[WNDRET_BOX_TOP] - 5, selectedHorse, 0, apdat_.GetHorseFrame(0, loopCounter_, 1), rider);
+	            apdat_.DrawHorse(g, box[WNDRET_BOX_LEFT] + 15, box[WNDRET_BOX_TOP] - 5, selectedHorse, 2, apdat_.GetHorseFrame(2, loopCounter_, 1), rider);
 	            
-	            y = GetBoxFooterY(z[WNDRET_BOX_BOTTOM]);
-	            int a2 = z[WNDRET_BOX_RIGHT] - 38;
-	            int[] k = data.HorseData.MAIN_STATUS;
-	            for (int i = 0; i < k.Length; i++) {
-	                int[] px = apdat_.GetEvenlyDivisionArea(z[WNDRET_BOX_LEFT], a2, 7, i, k.Length);
-	                int j2 = k[i];
+	            y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
+	            int statusRight = box[WNDRET_BOX_RIGHT] - 38;
+	            int[] statusIds = data.HorseData.MAIN_STATUS;
+	            for (int i = 0; i < statusIds.Length; i++) {
+	                int[] px = apdat_.GetEvenlyDivisionArea(box[WNDRET_BOX_LEFT], statusRight, 7, i, statusIds.Length);
+	                int statusId = statusIds[i];
 	                
-	                int icon = data.HorseData.GetStatusIcon(j2);
+	                int icon = data.HorseData.GetStatusIcon(statusId);
 	                if (icon != -1) {
                         apdat_.resCom_.DrawSeb(g, px[0], y - 1, 74, icon);
 	                }
-	                apdat_.DrawNumImage(g, 60, horseData2.GetStatus(j2), px[1], y + 1, 0, 4);
+	                apdat_.DrawNumImage(g, 60, selectedHorse.GetStatus(statusId), px[1], y + 1, 0, 4);
 	            }
 	            
 	            // 適性
 	            int trackType = 13 + entry_.GetTrackType();
-	            int icon2 = data.HorseData.GetStatusIcon(trackType);
-	            if (icon2 != -1) {
-                    apdat_.resCom_.DrawSeb(g, z[WNDRET_BOX_RIGHT] - 30, y - 1, 74, icon2);
+	            int trackIcon = data.HorseData.GetStatusIcon(trackType);
+	            if (trackIcon != -1) {
+                    apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 30, y - 1, 74, trackIcon);
 	            }
-                apdat_.resCom_.DrawSebAnchor(g, z[WNDRET_BOX_RIGHT] + 3, y - 2, 43, horseData2.GetStatusCompati(trackType), 4);
+                apdat_.resCom_.DrawSebAnchor(g, box[WNDRET_BOX_RIGHT] + 3, y - 2, 43, selectedHorse.GetStatusCompati(trackType), 4);
 
                 y += 18;
 	            g.SetColor(60, 100, 200);
-	            g.DrawString(data.HorseData.TACTICSEXPLAIN[horseData2.tactics_], 120, y, 2);
+	            g.DrawString(data.HorseData.TACTICSEXPLAIN[selectedHorse.tactics_], 120, y, 2);
 			} else if (type_ == TYPE_NEWGAME) {
 				if (mode_ == 0) {
 		            int w = 198;
 		            int h = 176;
 		            int[] box = DrawWindow(g, w, h, "ニューゲーム", 8, 24, 21, WNDFLAG_BOX);
-		            int y1 = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
+		            int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 		            const int ROW0 = 0;
 		            const int ROW1 = 1;
 		            const int ROW2 = 2;
 		            const int ROW3 = 3;
-		            y1 = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
+		            y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 		            // ラベル
 		            string label = LT("↑↓で移動 ");
 		            if (select_ == ROW0) {
@@ -364,9 +364,9 @@ namespace form {
 		                label += LT("タッチでｽﾀｰﾄ");
 		            }
 		            g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-		            g.DrawString(label, 120, y1, 2);
+		            g.DrawString(label, 120, y, 2);
 		            
-		            y1 = box[WNDRET_BOX_TOP] + 10;
+		            y = box[WNDRET_BOX_TOP] + 10;
 		            // 色
 		            if (horse_.bridleColor_ != value1_) {
 			            horse_.bridleColor_ = value1_;
@@ -377,21 +377,21 @@ namespace form {
 		            }
 		            int rightLeft = box[WNDRET_BOX_LEFT] + box[WNDRET_BOX_WIDTH] / 2;
 		            int optionPosX = rightLeft + (box[WNDRET_BOX_RIGHT] - rightLeft) / 2;
-		            int py = y1 + 6;
+		            int py = y + 6;
 		            int px = box[WNDRET_BOX_LEFT] + (rightLeft - box[WNDRET_BOX_LEFT]) / 2; 
-		            int y2 = box[WNDRET_BOX_BOTTOM] - 11 - 34;
-					apdat_.DrawHorse(g, px, y2, horse_, 0, apdat_.GetHorseFrame(0, frame_, 1), chara_.id_);
-					apdat_.DrawHorse(g, px, y2, horse_, 3, apdat_.GetHorseFrame(3, frame_, 1), chara_.id_);
-		            y2 += 38;
-					apdat_.DrawHuman(g, px, y2, 2, apdat_.GetBodyFrame(2, frame_), chara_.id_);
+		            int horseY = box[WNDRET_BOX_BOTTOM] - 11 - 34;
+					apdat_.DrawHorse(g, px, horseY, horse_, 0, apdat_.GetHorseFrame(0, frame_, 1), chara_.id_);
+					apdat_.DrawHorse(g, px, horseY, horse_, 3, apdat_.GetHorseFrame(3, frame_, 1), chara_.id_);
+		            horseY += 38;
+					apdat_.DrawHuman(g, px, horseY, 2, apdat_.GetBodyFrame(2, frame_), chara_.id_);
 
 		            for (int i = 0; i < 3; i++) {
 		                if (i == ROW0) {
 							g.SetColor(60, 100, 200);
 							g.DrawString("牧場名", box[WNDRET_BOX_LEFT] + 15, py);
 							g.SetColor(30, 30, 30);
-				            int[] px2 = DrawCommand(g, text_, box[WNDRET_BOX_RIGHT] - 15 - 86, py, 86, 2, select_ == ROW0, select_ == ROW0);
-				            surface.GameView.AddTouch(g, 2, px2[0], px2[1], px2[2], px2[3], 2 << 16 | i, bririlin.unity.surface.TouchOption.Create(256));
+				            int[] command = DrawCommand(g, text_, box[WNDRET_BOX_RIGHT] - 15 - 86, py, 86, 2, select_ == ROW0, select_ == ROW0);
+				            surface.GameView.AddTouch(g, 2, command[0], command[1], command[2], command[3], 2 << 16 | i, bririlin.unity.surface.TouchOption.Create(256));
 				            py += 28;
 		                } else if (i == ROW1) {
 							g.SetColor(60, 100, 200);
@@ -414,7 +414,7 @@ namespace form {
 							g.DrawString("勝負服", optionPosX, py, 2);
 							py += 14;
 							g.SetColor(30, 30, 30);
-				            int[] data2 = DrawCommand(g, java.lang.JString.ValueOf(value2_ + 1), optionPosX - 13, py, 26, 2, select_ == ROW2, false);
+				            int[] command = DrawCommand(g, java.lang.JString.ValueOf(value2_ + 1), optionPosX - 13, py, 26, 2, select_ == ROW2, false);
 				            surface.GameView.AddTouch(g, 25, optionPosX - 22 - frame_ % 20 / 5 - 4, py + 5, apdat_.resCom_.seb[5]
 				            , 3, 2 << 16 | i, bririlin.unity.surface.TouchOption.Create().Margin(50, 5, 20, 5).ExtendValues(19 << 16 | (value2_ - 1 + 16) % 16));
 				            surface.GameView.AddTouch(g, 26, optionPosX + 17 + frame_ % 20 / 5 + 5, py + 5, apdat_.resCom_.seb[5]
@@ -422,26 +422,26 @@ namespace form {
 							py += 18;
 		                }
 		            }
-		            y1 = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
-		            int[] data3 = null;
+		            y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
+		            int[] startCommand = null;
 		            if (takeItemTable_.Length == 0)  {
-			            data3 = DrawCommand(g, "ｹﾞｰﾑをｽﾀｰﾄする", 120, y1, 2, select_ == ROW3, 1, select_ == ROW3);
+			            startCommand = DrawCommand(g, "ｹﾞｰﾑをｽﾀｰﾄする", 120, y, 2, select_ == ROW3, 1, select_ == ROW3);
 		            } else {
-			            data3 = DrawCommand(g, "次へ", 120, y1, 2, select_ == ROW3, 1, select_ == ROW3);
+			            startCommand = DrawCommand(g, "次へ", 120, y, 2, select_ == ROW3, 1, select_ == ROW3);
 		            }
-		            surface.GameView.AddTouch(g, 2, data3[0], data3[1], data3[2], data3[3], 2 << 16 | ROW3, bririlin.unity.surface.TouchOption.Create(2));
+		            surface.GameView.AddTouch(g, 2, startCommand[0], startCommand[1], startCommand[2], startCommand[3], 2 << 16 | ROW3, bririlin.unity.surface.TouchOption.Create(2));
 		        } else {
 			        // 持ってゆくアイテム選択
 			        int w = 198;
 					int h = 176;
 		            int[] box = DrawWindow(g, w, h, "アイテムの引き継ぎ", 8, 24, 21, WNDFLAG_BOX, page_, pagesNum_);
-		            int x1 = box[WNDRET_BOX_LEFT] + 10;
-		            int y1 = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
-		            y1 = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
+		            int left = box[WNDRET_BOX_LEFT] + 10;
+		            int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
+		            y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 		            g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-		            g.DrawString2(LT("残り <0>個 持っていけます", (long) (takeItemTotal_[1] - takeItemTotal_[0])), 120, y1, 2);
+		            g.DrawString2(LT("残り <0>個 持っていけます", (long) (takeItemTotal_[1] - takeItemTotal_[0])), 120, y, 2);
 
-		            y1 = box[WNDRET_BOX_TOP] + 10;
+		            y = box[WNDRET_BOX_TOP] + 10;
 		            
 		            int selectIconX = int.MaxValue;
 		            int selectIconY = 0;
@@ -451,66 +451,66 @@ namespace form {
 			            int color = Graphics.GetColorOfRGB(30, 30, 30);
 			            if (takeItemSelect_ == i) {
 				            g.SetColor(AppData.COLOR_SELECT_BG);
-	                        g.FillRectPoint(x1 + 20 - 1, y1 - 1, box[WNDRET_BOX_RIGHT] - 10, y1 + 12 + 1);
-	                        selectIconX = x1 - 12;
-	                        selectIconY = y1;
+	                        g.FillRectPoint(left + 20 - 1, y - 1, box[WNDRET_BOX_RIGHT] - 10, y + 12 + 1);
+	                        selectIconX = left - 12;
+	                        selectIconY = y;
 	                        color = AppData.COLOR_SELECT_TEXT;
 			            }
 
-						int px2 = x1 + 20;
-				        surface.GameView.AddTouch(g, 3, x1, y1 - 1, box[WNDRET_BOX_RIGHT] - 10 - x1 + 2, 14, 15 << 16 | i);
+						int textX = left + 20;
+				        surface.GameView.AddTouch(g, 3, left, y - 1, box[WNDRET_BOX_RIGHT] - 10 - left + 2, 14, 15 << 16 | i);
 			            if (index < takeItemTable_.Length) {
 				            data.ItemData itemData = apdat_.itemData_[takeItemTable_[index]];
-				            apdat_.resCom_.DrawSeb(g, x1, y1 - 2, 8, itemData.GetIcon());
+				            apdat_.resCom_.DrawSeb(g, left, y - 2, 8, itemData.GetIcon());
 				            g.SetColor(color);
-				            g.DrawString(LF("10,,+1"), itemData.name_, px2, y1);
+				            g.DrawString(LF("10,,+1"), itemData.name_, textX, y);
 
 							// 選択チェック
 				            if (takeItemCheck_[index]) {
-					            apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 10 - 15, y1, 76);
+					            apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 10 - 15, y, 76);
 				            }
 			            }
-			            y1 += 17;
+			            y += 17;
 		            }
 		            
 		            if (selectIconX != int.MaxValue) {
 			            apdat_.resCom_.seb[1].Draw(g, selectIconX, selectIconY, apdat_.resCom_.img);
 		            }
 		            
-		            y1 = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
+		            y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
 		            g.SetColor(30, 30, 30);
-		            int[] data4 = DrawCommand(g, "ｹﾞｰﾑをｽﾀｰﾄする", 120, y1, 2, takeItemSelect_ == 6, 1, takeItemSelect_ == 6);
-		            surface.GameView.AddTouch(g, 2, data4[0], data4[1], data4[2], data4[3], 15 << 16 | 6);
+		            int[] startCommand = DrawCommand(g, "ｹﾞｰﾑをｽﾀｰﾄする", 120, y, 2, takeItemSelect_ == 6, 1, takeItemSelect_ == 6);
+		            surface.GameView.AddTouch(g, 2, startCommand[0], startCommand[1], startCommand[2], startCommand[3], 15 << 16 | 6);
 				}
 			} else if (type_ == TYPE_POWERUP_FACIITEM) {
 				int h = 186;
 	            int[] box = DrawWindow(g, 218, h, "アイテムの一覧", 8, 24, 21, WNDFLAG_BOX, page_, pagesNum_);
-	            int x1 = box[WNDRET_BOX_LEFT] + 10;
-	            int y1 = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
+	            int left = box[WNDRET_BOX_LEFT] + 10;
+	            int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 	            DrawScroll(g, box, list1_.Length, 5, 0, 2 << 16);
 
-	            y1 = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
+	            y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 	            g.SetColor(60, 100, 200);
-	            g.DrawString(LT("<0> と",chipModel_.name_), box[WNDRET_BOX_LEFT] + 5, y1, 17);
-	            g.DrawString("所有", box[WNDRET_BOX_RIGHT] - 10, y1, 4);
-	            g.DrawString("効果", box[WNDRET_BOX_RIGHT] - 55, y1, 4);
+	            g.DrawString(LT("<0> と",chipModel_.name_), box[WNDRET_BOX_LEFT] + 5, y, 17);
+	            g.DrawString("所有", box[WNDRET_BOX_RIGHT] - 10, y, 4);
+	            g.DrawString("効果", box[WNDRET_BOX_RIGHT] - 55, y, 4);
 
 	            // 所有数
-	            int x2 = box[WNDRET_BOX_RIGHT] - 10;
-	            y1 = box[WNDRET_BOX_TOP] + 9;
+	            int right = box[WNDRET_BOX_RIGHT] - 10;
+	            y = box[WNDRET_BOX_TOP] + 9;
 	            for (int j = 0; j < 5; j++) {
 	                int index = scrollValue_ + j;
 	                if (select_ == index) {
-	                    int px = select_ >= list1_.Length ? x1 : x1 + 20;
+	                    int px = select_ >= list1_.Length ? left : left + 20;
 	                    g.SetColor(AppData.COLOR_SELECT_BG);
-	                    g.FillRect(px - 1, y1 - 1, x2 - px + 2, 14);
+	                    g.FillRect(px - 1, y - 1, right - px + 2, 14);
 	                }
 	                
 	                if (index < list1_.Length) {
-						int px2 = x1 + 20;
-				        surface.GameView.AddTouch(g, 11, px2 - 1, y1 - 1, box[WNDRET_BOX_RIGHT] - 10 - px2 + 2, 14, 2 << 16 | index, bririlin.unity.surface.TouchOption.Create(16));
+						int textX = left + 20;
+				        surface.GameView.AddTouch(g, 11, textX - 1, y - 1, box[WNDRET_BOX_RIGHT] - 10 - textX + 2, 14, 2 << 16 | index, bririlin.unity.surface.TouchOption.Create(16));
 	                	data.ItemData itemData = apdat_.itemData_[list1_[index]];
-			            apdat_.DrawIcon(g, x1, y1, itemData.GetIcon());
+			            apdat_.DrawIcon(g, left, y, itemData.GetIcon());
 
 	                    if (itemData.stock_ == 0) {
 	                        g.SetColor(128, 128, 128);
@@ -519,8 +519,8 @@ namespace form {
 	                    } else {
 	                        g.SetColor(AppData.COLOR_FONT_BLACK);
 	                    }
-	                    g.DrawString(LF("10,,+1"), itemData.name_, x1 + 20, y1, 17);
-	                    g.DrawString(LF("10,,+1"), LT("<0>個", (long) itemData.stock_), box[WNDRET_BOX_RIGHT] - 10, y1, 4);
+	                    g.DrawString(LF("10,,+1"), itemData.name_, left + 20, y, 17);
+	                    g.DrawString(LF("10,,+1"), LT("<0>個", (long) itemData.stock_), box[WNDRET_BOX_RIGHT] - 10, y, 4);
 
 	                    string value = "？";
 	                    int rank = -1;
@@ -539,40 +539,40 @@ namespace form {
 						    }
 						    value = data.ChipModel.POWERUP_RANK_NAME[rank];
 	                    }
-	                    g.DrawString(LF("10,,+1"), value, box[WNDRET_BOX_RIGHT] - 55 - 12, y1, 2);
+	                    g.DrawString(LF("10,,+1"), value, box[WNDRET_BOX_RIGHT] - 55 - 12, y, 2);
    		            }
 
 		            // スクロール
 	                if (select_ == index) {
-	                    apdat_.resCom_.seb[1].Draw(g, x1 - 10, y1 + 6, apdat_.resCom_.img);
+	                    apdat_.resCom_.seb[1].Draw(g, left - 10, y + 6, apdat_.resCom_.img);
 	                }
 
-	                y1 += 16;
+	                y += 16;
 	            }
 
 	            // 下は説明
-	            y1 = box[WNDRET_BOX_BOTTOM] - 21 - 16;
+	            y = box[WNDRET_BOX_BOTTOM] - 21 - 16;
 	            // 説明
 	            g.SetColor(AppData.COLOR_RULED_LINE);
-	            g.DrawLine(box[WNDRET_BOX_LEFT] + 2, y1, box[WNDRET_BOX_RIGHT] - 3, y1, 1);
-	            y1 += 4;
-	            data.ItemData itemData2 = null;
+	            g.DrawLine(box[WNDRET_BOX_LEFT] + 2, y, box[WNDRET_BOX_RIGHT] - 3, y, 1);
+	            y += 4;
+	            data.ItemData selectedItem = null;
 	            if (select_ < list1_.Length) {
-		            itemData2 = apdat_.itemData_[list1_[select_]];
+		            selectedItem = apdat_.itemData_[list1_[select_]];
 	            }
-	            if (itemData2 != null) {
-			        TextLayout.Draw(LF("10,,+1"), g, itemData2.explain_, box[WNDRET_BOX_LEFT] + 10, y1, box[WNDRET_BOX_RIGHT] - box[WNDRET_BOX_LEFT] - 20, 12, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+	            if (selectedItem != null) {
+			        TextLayout.Draw(LF("10,,+1"), g, selectedItem.explain_, box[WNDRET_BOX_LEFT] + 10, y, box[WNDRET_BOX_RIGHT] - box[WNDRET_BOX_LEFT] - 20, 12, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 			        // 使用回数
 		            g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-		            g.DrawString("使用回数", box[WNDRET_BOX_RIGHT] - 10 - 42, y1 + 16, 4);
-		            int value2 = chipModel_.itemUseNum_[itemData2.id_];
+		            g.DrawString("使用回数", box[WNDRET_BOX_RIGHT] - 10 - 42, y + 16, 4);
+		            int useNum = chipModel_.itemUseNum_[selectedItem.id_];
 		            g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-		            g.DrawString(LT("<0>", (long) value2), box[WNDRET_BOX_RIGHT] - 10, y1 + 16, 4);
+		            g.DrawString(LT("<0>", (long) useNum), box[WNDRET_BOX_RIGHT] - 10, y + 16, 4);
 		        }
-		        y1 = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
+		        y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
 		        // 注意文
                 g.SetColor(60, 100, 200);
-                g.DrawString("タッチで使用します", 120, y1, 2);
+                g.DrawString("タッチで使用します", 120, y, 2);
 			} else if (type_ == TYPE_POWERUP_FACIEXEC) {
 				int h = 186;
 	            int[] box = DrawWindow(g, 218, h, "施設の強化", 8, 24, 21, WNDFLAG_BOX);
@@ -583,40 +583,40 @@ namespace form {
 	            }
 
 	            // タイトル
-	            int y1 = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
+	            int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
                 g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-                g.DrawString(itemData_.name_, 120, y1, 2);
+                g.DrawString(itemData_.name_, 120, y, 2);
 
-	            y1 = box[WNDRET_BOX_TOP] + 17;
-	            int offsetY2 = 0;
-	            int offsetX2 = 0;
+	            y = box[WNDRET_BOX_TOP] + 17;
+	            int offsetX = 0;
+	            int offsetY = 0;
 	            if (chipModel_ != null) {
 		            int frame = building == null ? chipModel_.frame_ : building.frame_;
 		            int w = chipModel_.GetWidthNum(frame);
-		            int h2 = chipModel_.GetHeightNum(frame);
+		            int heightNum = chipModel_.GetHeightNum(frame);
 		            int px = apdat_.GetIsometricX(-(w - 1), 0);
-		            int rpx = apdat_.GetIsometricX(0, -(h2 - 1)) + 60;
-		            int py = apdat_.GetIsometricY(-(w - 1), -(h2 - 1));
+		            int rpx = apdat_.GetIsometricX(0, -(heightNum - 1)) + 60;
+		            int py = apdat_.GetIsometricY(-(w - 1), -(heightNum - 1));
 		            int q3 = 29;
-		            if (w == h2) {
-		                offsetY2 = -30 + (-w + h2) * 30 / 2;
+		            if (w == heightNum) {
+		                offsetX = -30 + (-w + heightNum) * 30 / 2;
 		            } else {
-		                offsetY2 = -(rpx - px) / 2 + 30;
+		                offsetX = -(rpx - px) / 2 + 30;
 		            }
-		            offsetX2 = (q3 - py - 45) / 2 + chipModel_.viewOffset_;
-		            if (offsetX2 < 0) {
-		                offsetX2 = 0;
+		            offsetY = (q3 - py - 45) / 2 + chipModel_.viewOffset_;
+		            if (offsetY < 0) {
+		                offsetY = 0;
 		            }
 	            }
 
 	            bool isMaterialOnly = ary1_.Size() / 2 > 1;
-	            int[] ary1_0 = (int[]) ary1_.ElementAt(0);
-	            if (ary1_0[0] == 0) {
-	                int[][] level5 = (int[][]) ary1_.ElementAt(1);
-	                bool canPowerup = ary1_0[1] == 0;
+	            int[] result = (int[]) ary1_.ElementAt(0);
+	            if (result[0] == 0) {
+	                int[][] levels = (int[][]) ary1_.ElementAt(1);
+	                bool canPowerup = result[1] == 0;
 	                int itemOffsetX = 0;
 	                int itemOffsetY = 0;
-	                int y5 = y1 + 30;
+	                int drawY = y + 30;
 
 
 	                int specBuf2 = chipModel_.GetBonusSpec(2);
@@ -632,7 +632,7 @@ namespace form {
 
 		            // 建設予定の施設
 	                g.SetClip(box[WNDRET_BOX_LEFT] + 2 + 1, box[WNDRET_BOX_TOP] + 2 + 1, box[WNDRET_BOX_WIDTH] - 7, box[WNDRET_BOX_BOTTOM] - 40 - (box[WNDRET_BOX_TOP] + 2 + 1));
-	                apdat_.DrawChipModel(g, chipModel_, 120 + offsetY2, y5 + offsetX2, false, building == null ? chipModel_.frame_ : building.frame_, true, null, (game.Human) null, mapchip_, 0);
+	                apdat_.DrawChipModel(g, chipModel_, 120 + offsetX, drawY + offsetY, false, building == null ? chipModel_.frame_ : building.frame_, true, null, (game.Human) null, mapchip_, 0);
 	                g.ClearClip();
 
 					chipModel_.SetBonusSpec(2, specBuf2);
@@ -642,129 +642,129 @@ namespace form {
 					if (0 <= frame_ && frame_ <= 39) {
 		                // 使用したアイテム
 		                if (!(29 <= frame_ && (frame_ - 29 + 2) % 4 == 0 && frame_ < 38)) {
-    		                apdat_.DrawIcon(g, 112 + itemOffsetX, y1 + Graph.Easing(-10, 40, 30, frame_, 50) - 8 + itemOffsetY, itemData_.GetIcon());
+    		                apdat_.DrawIcon(g, 112 + itemOffsetX, y + Graph.Easing(-10, 40, 30, frame_, 50) - 8 + itemOffsetY, itemData_.GetIcon());
     		            }
 		            }
 
 		            if (42 <= frame_) {
 		                // 向上アイコン
-		                int frame2 = frame_ - 42;
+		                int effectFrame = frame_ - 42;
 		                if (canPowerup && !isMaterialOnly) {
-		                    apdat_.resFarm_.DrawSeb(g, 120 + itemOffsetX, y1 + 40 - 4 + 12 + itemOffsetY, 50, AppData.ClampMax(frame2, apdat_.resFarm_.seb[50].GetMaxFrame() - 1));
+		                    apdat_.resFarm_.DrawSeb(g, 120 + itemOffsetX, y + 40 - 4 + 12 + itemOffsetY, 50, AppData.ClampMax(effectFrame, apdat_.resFarm_.seb[50].GetMaxFrame() - 1));
 		                } else {
-		                    apdat_.resFarm_.DrawSeb(g, 120 + itemOffsetX, y1 + 40 + itemOffsetY, 51, AppData.ClampMax(frame2, apdat_.resFarm_.seb[51].GetMaxFrame() - 1));
+		                    apdat_.resFarm_.DrawSeb(g, 120 + itemOffsetX, y + 40 + itemOffsetY, 51, AppData.ClampMax(effectFrame, apdat_.resFarm_.seb[51].GetMaxFrame() - 1));
 		                }
 		            }
 		            
 		            g.ClearClip();
 		            
-		            int frame3 = frame_ - 43;
+		            int resultFrame = frame_ - 43;
 		            // 内容
-		            y1 = box[WNDRET_BOX_BOTTOM] - 5 - 32;
-		            for (int j = 0; j < level5.Length; j++) {
-		                int[] px2 = apdat_.GetEvenlyDivisionArea(box[WNDRET_BOX_LEFT] + 10, box[WNDRET_BOX_RIGHT] - 10, 0, 0, 1);
-		                px2[0] = box[WNDRET_BOX_LEFT] + 50;
-		                int rpx2 = box[WNDRET_BOX_RIGHT] - 50;
-		                px2[1] = box[WNDRET_BOX_RIGHT] - 20;
-		                y5 = y1 + j * 18;
+		            y = box[WNDRET_BOX_BOTTOM] - 5 - 32;
+		            for (int j = 0; j < levels.Length; j++) {
+		                int[] area = apdat_.GetEvenlyDivisionArea(box[WNDRET_BOX_LEFT] + 10, box[WNDRET_BOX_RIGHT] - 10, 0, 0, 1);
+		                area[0] = box[WNDRET_BOX_LEFT] + 50;
+		                int valueRight = box[WNDRET_BOX_RIGHT] - 50;
+		                area[1] = box[WNDRET_BOX_RIGHT] - 20;
+		                drawY = y + j * 18;
 		                if (j == 0 && !chipModel_.specEnables_[2]) {
 		                    continue;
 		                }
 		                if (j == 1 && !chipModel_.specEnables_[2]) {
-		                    y5 -= 12;
+		                    drawY -= 12;
 		                }
 		                g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-		                g.DrawString(j != 0 ? "品質" : "価格", px2[0], y5, 17);
+		                g.DrawString(j != 0 ? "品質" : "価格", area[0], drawY, 17);
 
-		                String value = java.lang.JString.ValueOf(level5[j][0]);
-		                String value2 = java.lang.JString.ValueOf(level5[j][1]);
+		                String before = java.lang.JString.ValueOf(levels[j][0]);
+		                String after = java.lang.JString.ValueOf(levels[j][1]);
 		                if (type_ == TYPE_POWERUP_FACIEXEC) {
 		                    if (j == 0) {// 料金
-		                        value = YEN((long) level5[j][0]);
-		                        value2 = YEN((long) level5[j][1]);
+		                        before = YEN((long) levels[j][0]);
+		                        after = YEN((long) levels[j][1]);
 		                    } else if (apdat_.sysSave_.ints[17] == 0) {
-		                        value += "　";
-		                        value2 += "　";
+		                        before += "　";
+		                        after += "　";
 		                    }
 		                }
-		                if (0 <= frame3 && level5[j][0] != level5[j][1]) {
-		                    String value3 = java.lang.JString.ValueOf(level5[j][1] - level5[j][0]);
+		                if (0 <= resultFrame && levels[j][0] != levels[j][1]) {
+		                    String diff = java.lang.JString.ValueOf(levels[j][1] - levels[j][0]);
 		                    if (j == 0) {// 料金
-		                        value3 = YEN("", (long) (level5[j][1] - level5[j][0]));
+		                        diff = YEN("", (long) (levels[j][1] - levels[j][0]));
 		                    }
-		                    if (level5[j][1] >= level5[j][0]) {
-		                        value3 = "+" + value3;
+		                    if (levels[j][1] >= levels[j][0]) {
+		                        diff = "+" + diff;
 		                    }
-		                    if (frame3 < 40 && frame3 % 14 >= 6) {
-		                        g.SetColor(level5[j][1] >= level5[j][0] ? Graphics.GetColorOfRGB(0, 0, 255) : Graphics.GetColorOfRGB(255, 0, 0));
-		                        g.DrawString(value3, px2[1] - 18, y5, 17);
+		                    if (resultFrame < 40 && resultFrame % 14 >= 6) {
+		                        g.SetColor(levels[j][1] >= levels[j][0] ? Graphics.GetColorOfRGB(0, 0, 255) : Graphics.GetColorOfRGB(255, 0, 0));
+		                        g.DrawString(diff, area[1] - 18, drawY, 17);
 		                    }
-		                    if (frame3 < 40) {
+		                    if (resultFrame < 40) {
 		                        g.SetColor(30, 30, 30);
-		                        g.DrawString(value, rpx2, y5, 4);
+		                        g.DrawString(before, valueRight, drawY, 4);
 		                    } else {
-		                        int value4 = frame3 - 40;
-		                        g.SetClip(0, y5, 240, 12);
+		                        int scroll = resultFrame - 40;
+		                        g.SetClip(0, drawY, 240, 12);
 		                        g.SetColor(30, 30, 30);
-		                        g.DrawString(value, rpx2, y5 - value4, 4);
-		                        g.SetColor(level5[j][1] >= level5[j][0] ? Graphics.GetColorOfRGB(0, 0, 255) : Graphics.GetColorOfRGB(255, 0, 0));
-		                        g.DrawString(value3, px2[1] - 18, y5 - value4, 17);
+		                        g.DrawString(before, valueRight, drawY - scroll, 4);
+		                        g.SetColor(levels[j][1] >= levels[j][0] ? Graphics.GetColorOfRGB(0, 0, 255) : Graphics.GetColorOfRGB(255, 0, 0));
+		                        g.DrawString(diff, area[1] - 18, drawY - scroll, 17);
 		                        g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-		                        g.DrawString(value2, rpx2, y5 + AppData.ClampMin(14 - value4, 0), 4);
+		                        g.DrawString(after, valueRight, drawY + AppData.ClampMin(14 - scroll, 0), 4);
 		                        g.ClearClip();
 		                    }
 		                } else {
 		                    g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-		                    g.DrawString(value, rpx2, y5, 4);
+		                    g.DrawString(before, valueRight, drawY, 4);
 		                }
 		            }
-		            y1 = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
+		            y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
 		            if (canPowerup) {
-			            if (!isMaterialOnly && frame3 >= 7) {
+			            if (!isMaterialOnly && resultFrame >= 7) {
 			                g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-			                g.DrawString("効果がありませんでした…", 120, y1, 2);
+			                g.DrawString("効果がありませんでした…", 120, y, 2);
 			                apdat_.resCom_.seb[4].Frame();
 			                apdat_.resCom_.seb[4].Draw(g, box[WNDRET_BOX_RIGHT] - 5, box[WNDRET_BOTTOM] - 5, apdat_.resCom_.img);
 			            }
 		            } else {
-			            if (frame3 >= 54) {
-			                String value6 = "";
-			                for (int j = 0; j < level5.Length; j++) {
-			                    if (level5[j][0] != level5[j][1]) {
-			                        if (value6.Length > 0) {
-			                            value6 += "と";
+			            if (resultFrame >= 54) {
+			                String message = "";
+			                for (int j = 0; j < levels.Length; j++) {
+			                    if (levels[j][0] != levels[j][1]) {
+			                        if (message.Length > 0) {
+			                            message += "と";
 			                        }
-			                        value6 += j != 0 ? "品質" : "料金";
+			                        message += j != 0 ? "品質" : "料金";
 			                    }
 			                }
-			                value6 += "が";
-			                value6 = LT(value6);
-			                if (ary1_0[2] <= 0) {
-			                    value6 += LT("ダウン…");
-			                } else if (ary1_0[2] <= 4) {
-			                    value6 += LT("少しアップしました");
-			                } else if (ary1_0[2] <= 8) {
-			                    value6 += LT("アップしました!!");
+			                message += "が";
+			                message = LT(message);
+			                if (result[2] <= 0) {
+			                    message += LT("ダウン…");
+			                } else if (result[2] <= 4) {
+			                    message += LT("少しアップしました");
+			                } else if (result[2] <= 8) {
+			                    message += LT("アップしました!!");
 			                } else {
-			                    value6 += LT("大幅にアップしました!!");
+			                    message += LT("大幅にアップしました!!");
 			                }
 			                g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-			                g.DrawString(value6, 120, y1, 2);
-			                apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 5, box[WNDRET_BOTTOM] - 5, 4, frame3 - 54);
+			                g.DrawString(message, 120, y, 2);
+			                apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 5, box[WNDRET_BOTTOM] - 5, 4, resultFrame - 54);
 			            }
 		            }
 		            surface.GameView.AddTouch(2);
 	            } else {
-	                if (ary1_0[0] == 1) {
+	                if (result[0] == 1) {
 	                    // 魅力
 	                    int[] pt = (int[]) ary1_.ElementAt(1);
-	                    int py = y1 + 30;
+	                    int py = y + 30;
 	                    g.SetClip(box[WNDRET_BOX_LEFT] + 2 + 1, box[WNDRET_BOX_TOP] + 2 + 1, box[WNDRET_BOX_WIDTH] - 7, box[WNDRET_BOX_BOTTOM] - 40 - (box[WNDRET_BOX_TOP] + 2 + 1));
-	                    apdat_.DrawChipModel(g, chipModel_, 120 + offsetY2, py + offsetX2, false, building == null ? chipModel_.frame_ : building.frame_, true, null, (game.Human) null, mapchip_, 0);
+	                    apdat_.DrawChipModel(g, chipModel_, 120 + offsetX, py + offsetY, false, building == null ? chipModel_.frame_ : building.frame_, true, null, (game.Human) null, mapchip_, 0);
 	                    g.ClearClip();
 
 	                    int px = 84;
-	                    int px2 = 156;
+	                    int numX = 156;
 	                    py = box[WNDRET_BOX_BOTTOM] - 5 - 20;
 	                    g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 	                    g.DrawString("魅力", px, py, 17);
@@ -775,25 +775,25 @@ namespace form {
 		                        value = "+" + value;
 		                    }
 		                    g.SetColor(diff >= 0 ? Graphics.GetColorOfRGB(0, 0, 255) : Graphics.GetColorOfRGB(255, 0, 0));
-		                    g.DrawString(value, px2 + 10, py, 17);
+		                    g.DrawString(value, numX + 10, py, 17);
 	                    }
 	                    
-	                    int value2 = AppData.ClampMin(frame_ - 40, 0);
+	                    int scroll = AppData.ClampMin(frame_ - 40, 0);
 	                    g.SetClip(0, py, 240, 12);
-	                    apdat_.DrawNumImage(g, 88, pt[0], px2, py - AppData.ClampMax(value2, 14), 0, 4);
-	                    apdat_.DrawNumImage(g, 88, pt[1], px2, py + 14 - AppData.ClampMax(value2, 14), 0, 4);
+	                    apdat_.DrawNumImage(g, 88, pt[0], numX, py - AppData.ClampMax(scroll, 14), 0, 4);
+	                    apdat_.DrawNumImage(g, 88, pt[1], numX, py + 14 - AppData.ClampMax(scroll, 14), 0, 4);
 	                    g.ClearClip();
 
 	                }
 	                
-	                y1 = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
-	                if (frame_ >= 54 && ary1_0[0] != 0) {
+	                y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
+	                if (frame_ >= 54 && result[0] != 0) {
 		                g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 		                int[] command = null;
 		                if (ary1_.Size() <= 4-2) {
-		                	command = DrawCommand(g, "了解", 120, y1, 2, true, 10, true);
+		                	command = DrawCommand(g, "了解", 120, y, 2, true, 10, true);
 		                } else {
-		                	command = DrawCommand(g, "さらに!!", 120, y1, 2, true, 10, true);
+		                	command = DrawCommand(g, "さらに!!", 120, y, 2, true, 10, true);
 		                }
 		                surface.GameView.AddTouch(g, 2, command[0], command[1], command[2], command[3]);
 	                } else {
@@ -813,11 +813,11 @@ namespace form {
                     g.SetClip(px + 3, py + 2 + 1, 178, 79);
 
                     // 馬絵
-                    int px2 = 120;
-                    int py2 = py + 72;
-                    apdat_.DrawHorse(g, px2, py2, horse_, 0, 2);
-                    apdat_.DrawHorse(g, px2, py2, horse_, 6, 3);
-                    apdat_.resCom_.DrawSeb(g, px2 + 12, py2 - 18, 87, 2);
+                    int horseX = 120;
+                    int horseY = py + 72;
+                    apdat_.DrawHorse(g, horseX, horseY, horse_, 0, 2);
+                    apdat_.DrawHorse(g, horseX, horseY, horse_, 6, 3);
+                    apdat_.resCom_.DrawSeb(g, horseX + 12, horseY - 18, 87, 2);
 
                     frame_++;
                     int frameProgress = frame_ * 3;
@@ -825,13 +825,13 @@ namespace form {
                         frameProgress = 49;
                     }
                     g.SetClip(px + 1, py + 90, 182, frameProgress);
-                    string text2 = "";
+                    string text = "";
                     if (horse_.healthState_ == 1) {
-                        text2 = LT("<co=60,100,200><0></co>が<co=255,0,0>消耗</co>…<br>スタミナが低下します", horse_.name_);
+                        text = LT("<co=60,100,200><0></co>が<co=255,0,0>消耗</co>…<br>スタミナが低下します", horse_.name_);
                     } else if (horse_.healthState_ == 2) {
-                        text2 = LT("<co=60,100,200><0></co>が<co=255,0,0>骨折</co>…\n速度が低下します", horse_.name_);
+                        text = LT("<co=60,100,200><0></co>が<co=255,0,0>骨折</co>…\n速度が低下します", horse_.name_);
                     }
-                    TextLayout.Draw(g, text2, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
+                    TextLayout.Draw(g, text, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
                     g.ClearClip();
                     if (17 <= frame_) {
                         apdat_.resCom_.seb[4].Draw(g, 120 + 200 / 2 - 17, py + 90 + 48, apdat_.resCom_.img);
@@ -859,8 +859,8 @@ namespace form {
                         frameProgress = 49;
                     }
                     g.SetClip(px + 1, py + 90, 182, frameProgress);
-                    string text2 = LT("<co=60,100,200><0></co>が<br>静かに息を引き取りました…<br>享年 <1>歳でした", horse_.name_ +"\t" +horse_.age_);
-                    TextLayout.Draw(g, text2, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
+                    string text = LT("<co=60,100,200><0></co>が<br>静かに息を引き取りました…<br>享年 <1>歳でした", horse_.name_ +"\t" +horse_.age_);
+                    TextLayout.Draw(g, text, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
                     g.ClearClip();
                     if (17 <= frame_) {
                         apdat_.resCom_.seb[4].Draw(g, 120 + 200 / 2 - 17, py + 90 + 48, apdat_.resCom_.img);
@@ -883,62 +883,62 @@ namespace form {
 
                     try {
 	                    // 馬絵
-	                    int n = 0;
-	                    int n2 = 1;
-	                    int n3 = 2;
-	                    int n4 = 3;
-	                    int n5 = loopCounter_;
-	                    int n6 = 4;
-	                    int[] array = list5_;
-	                    int n7 = 1;
-	                    if (n6 == 4) {
-	                        n7 = 3;
+	                    int pos = 0;
+	                    int speed = 1;
+	                    int heading = 2;
+	                    int turn = 3;
+	                    int counter = loopCounter_;
+	                    int motion = 4;
+	                    int[] state = list5_;
+	                    int targetSpeed = 1;
+	                    if (motion == 4) {
+	                        targetSpeed = 3;
 	                    }
-	                    if (array[n4] != 0) {
-	                        n7 = 1;
+	                    if (state[turn] != 0) {
+	                        targetSpeed = 1;
 	                    }
-	                    if (array[n2] < n7) {
-	                        ++array[n2];
-	                    } else if (array[n2] > n7) {
-	                        --array[n2];
+	                    if (state[speed] < targetSpeed) {
+	                        ++state[speed];
+	                    } else if (state[speed] > targetSpeed) {
+	                        --state[speed];
 	                    }
-	                    if (array[n4] > 0) {
-	                        ++array[n4];
-	                        if (array[n4] > 5) {
-	                            array[n4] = 0;
-	                            array[n3] = (array[n3] + 1) % 2;
+	                    if (state[turn] > 0) {
+	                        ++state[turn];
+	                        if (state[turn] > 5) {
+	                            state[turn] = 0;
+	                            state[heading] = (state[heading] + 1) % 2;
 	                        }
 	                    }
-	                    int n8 = array[n];
-	                    if (array[n3] == 0) {
-	                        array[n] += array[n2];
-	                        if (array[n4] == 0 && n8 < 60 && 60 <= array[n]) {
-	                            array[n4] = 1;
+	                    int lastPos = state[pos];
+	                    if (state[heading] == 0) {
+	                        state[pos] += state[speed];
+	                        if (state[turn] == 0 && lastPos < 60 && 60 <= state[pos]) {
+	                            state[turn] = 1;
 	                        }
 	                    }
 	                    else {
-	                        array[n] -= array[n2];
-	                        if (array[n4] == 0 && array[n] <= -60 && -60 < n8) {
-	                            array[n4] = 1;
+	                        state[pos] -= state[speed];
+	                        if (state[turn] == 0 && state[pos] <= -60 && -60 < lastPos) {
+	                            state[turn] = 1;
 	                        }
 	                    }
-	                    int n9 = 0;
-	                    int n10 = 1;
-	                    if (array[n3] == 0) {
-	                        n10 = 1;
-	                        if (array[n4] >= 1) {
-	                            n10 = 3;
-	                            n9 -= 4;
+	                    int offsetY = 0;
+	                    int dir = 1;
+	                    if (state[heading] == 0) {
+	                        dir = 1;
+	                        if (state[turn] >= 1) {
+	                            dir = 3;
+	                            offsetY -= 4;
 	                        }
 	                    }
-	                    else if (array[n3] == 1) {
-	                        n10 = 5;
-	                        if (array[n4] >= 1) {
-	                            n10 = 7;
+	                    else if (state[heading] == 1) {
+	                        dir = 5;
+	                        if (state[turn] >= 1) {
+	                            dir = 7;
 	                        }
 	                    }
-	                    apdat_.DrawHorse(g, px + 93 + array[n], py + 70 + n9, horse_, 0, apdat_.GetHorseFrame(0, n5, n10));
-	                    apdat_.DrawHorse(g, px + 93 + array[n], py + 70 + n9, horse_, n6, apdat_.GetHorseFrame(n6, n5, n10));
+	                    apdat_.DrawHorse(g, px + 93 + state[pos], py + 70 + offsetY, horse_, 0, apdat_.GetHorseFrame(0, counter, dir));
+	                    apdat_.DrawHorse(g, px + 93 + state[pos], py + 70 + offsetY, horse_, motion, apdat_.GetHorseFrame(motion, counter, dir));
                     } catch (Exception) {
                     }
                     
@@ -948,8 +948,8 @@ namespace form {
                         frameProgress = 49;
                     }
                     g.SetClip(px + 1, py + 90, 182, frameProgress);
-                    string text2 = LT("<co=60,100,200><0></co>が<br>全快しました!!", horse_.name_);
-                    TextLayout.Draw(g, text2, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
+                    string text = LT("<co=60,100,200><0></co>が<br>全快しました!!", horse_.name_);
+                    TextLayout.Draw(g, text, px + 1, py + 90, 182, 44, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
                     g.ClearClip();
                     if (17 <= frame_) {
                         apdat_.resCom_.seb[4].Draw(g, 120 + 200 / 2 - 17, py + 90 + 48, apdat_.resCom_.img);
