@@ -272,7 +272,7 @@ namespace form {
 	                    surface.GameView.AddTouch(g, 3, textLayoutPosX - 1, y - 1, textLayoutWidth + 2, 14, 2 << 16 | main.Util.Search(list1_, i));
 	                }
 	                
-	                g.DrawString(LF("10,,+1"), (long) (row[6] + 1), box[WNDRET_BOX_LEFT] + 110 + 10, y);
+	                g.DrawString(LF("10,,+1"), row[6] + 1, box[WNDRET_BOX_LEFT] + 110 + 10, y);
 	                
 	                // 脚質
 	                int tacticsPosX = x - 7;
@@ -439,7 +439,7 @@ namespace form {
 		            int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 		            y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 		            g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-		            g.DrawString2(LT("残り <0>個 持っていけます", (long) (takeItemTotal_[1] - takeItemTotal_[0])), 120, y, 2);
+		            g.DrawString2(LT("残り <0>個 持っていけます", takeItemTotal_[1] - takeItemTotal_[0]), 120, y, 2);
 
 		            y = box[WNDRET_BOX_TOP] + 10;
 		            
@@ -520,7 +520,7 @@ namespace form {
 	                        g.SetColor(AppData.COLOR_FONT_BLACK);
 	                    }
 	                    g.DrawString(LF("10,,+1"), itemData.name_, left + 20, y, 17);
-	                    g.DrawString(LF("10,,+1"), LT("<0>個", (long) itemData.stock_), box[WNDRET_BOX_RIGHT] - 10, y, 4);
+	                    g.DrawString(LF("10,,+1"), LT("<0>個", itemData.stock_), box[WNDRET_BOX_RIGHT] - 10, y, 4);
 
 	                    string value = "？";
 	                    int rank = -1;
@@ -567,7 +567,7 @@ namespace form {
 		            g.DrawString("使用回数", box[WNDRET_BOX_RIGHT] - 10 - 42, y + 16, 4);
 		            int useNum = chipModel_.itemUseNum_[selectedItem.id_];
 		            g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-		            g.DrawString(LT("<0>", (long) useNum), box[WNDRET_BOX_RIGHT] - 10, y + 16, 4);
+		            g.DrawString(LT("<0>", useNum), box[WNDRET_BOX_RIGHT] - 10, y + 16, 4);
 		        }
 		        y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
 		        // 注意文
@@ -680,8 +680,8 @@ namespace form {
 		                String after = java.lang.JString.ValueOf(levels[j][1]);
 		                if (type_ == TYPE_POWERUP_FACIEXEC) {
 		                    if (j == 0) {// 料金
-		                        before = YEN((long) levels[j][0]);
-		                        after = YEN((long) levels[j][1]);
+		                        before = YEN(levels[j][0]);
+		                        after = YEN(levels[j][1]);
 		                    } else if (apdat_.sysSave_.ints[17] == 0) {
 		                        before += "　";
 		                        after += "　";
@@ -690,7 +690,7 @@ namespace form {
 		                if (0 <= resultFrame && levels[j][0] != levels[j][1]) {
 		                    String diff = java.lang.JString.ValueOf(levels[j][1] - levels[j][0]);
 		                    if (j == 0) {// 料金
-		                        diff = YEN("", (long) (levels[j][1] - levels[j][0]));
+		                        diff = YEN("", levels[j][1] - levels[j][0]);
 		                    }
 		                    if (levels[j][1] >= levels[j][0]) {
 		                        diff = "+" + diff;
