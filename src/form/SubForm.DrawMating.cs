@@ -111,9 +111,9 @@ namespace form {
                 apdat_.resFarm_.DrawSeb(g, cx, cy, 16, 0);
                 g.SetClip(cx+2, cy+2 , cw-4 , ch-4);
                 
-                int xt4= cx+2 -(list5_[0] % (cw-4)) ;
-                apdat_.resFarm_.DrawSeb(g, xt4, cy, 28, 1);
-                apdat_.resFarm_.DrawSeb(g, xt4 +120, cy, 28, 1);
+                int bgX= cx+2 -(list5_[0] % (cw-4)) ;
+                apdat_.resFarm_.DrawSeb(g, bgX, cy, 28, 1);
+                apdat_.resFarm_.DrawSeb(g, bgX +120, cy, 28, 1);
                 if (value3_ == 0) {
                     if ((horseWalkFrame_ % 2) == 1) { list5_[0]++; }
                     int w= AppData.HORSE_PARAMS[3][1];
@@ -249,9 +249,9 @@ namespace form {
                 if ( value3_ == 0 ) {
                     int curx= 0;
                     int cury= 0;
-                    int pn2 = page_*5;
+                    int pageTop = page_*5;
                     for (int l = 0; l < 5; l++) {
-                        int num2 = pn2 + l;
+                        int index = pageTop + l;
                         int cl= 
                                 l != select_? 
                             bririlin.unity.ui.Graphics.GetColorOfRGB(  30,  30,  30 ):
@@ -265,21 +265,21 @@ namespace form {
                             curx= posi[WNDRET_BOX_RIGHT]-20;
                             cury= basey2;
                         }
-                        if ( num2< list1_.Length ) {
+                        if ( index< list1_.Length ) {
                             if ( mode_==-1 ) {
-                                int sel2= list1_[num2];
-                                string s= SPTRAINNAMES[sel2];
-                                if (sel2 == 2) {
+                                int command= list1_[index];
+                                string s= SPTRAINNAMES[command];
+                                if (command == 2) {
                                     int cost= apdat_.GetHorseItemStock();
                                     if (apdat_.GetHorseItemStock() == 0) {
                                         cl = bririlin.unity.ui.Graphics.GetColorOfRGB(128, 128, 128);
                                     }
                                     s= LT(s)+LT("",cost);
                                 }
-                                else if (sel2 == 0) {
+                                else if (command == 0) {
                                     if (horse_.healthState_!=0) s= "診察を受ける";
                                 }
-                                else if (sel2 == 4) {
+                                else if (command == 4) {
                                     if (apdat_.save_.ints[19]!=-1) {
                                         s= "出馬投票";
                                     }
@@ -291,7 +291,7 @@ namespace form {
                                         s= LT(s)+("("+bid.Length+")");
                                     }
                                 }
-                                else if (sel2 == 1) {
+                                else if (command == 1) {
                                     int avl= 0;
                                     for (int i = 0; i < apdat_.abilityData_.Length; i++) {
                                         if (apdat_.abilityData_[i].state_ == 2) avl++;
@@ -307,7 +307,7 @@ namespace form {
                                                           -10-basex+2, 14, 0x20000|l); 
                             }
                             else if (mode_ == 0) {
-                                TrainingData t= apdat_.trainingData_[list1_[num2]];
+                                TrainingData t= apdat_.trainingData_[list1_[index]];
                                 if (horse_.GetStatus(0) - t.energy_ < 0) {
                                     cl = bririlin.unity.ui.Graphics.GetColorOfRGB(128, 128, 128);
                                 }
@@ -339,7 +339,7 @@ namespace form {
                                                           TouchOption.Create(0x10));
                             }
                             else if (mode_ == 2) {
-                                ItemData ite= apdat_.itemData_[list1_[num2]];
+                                ItemData ite= apdat_.itemData_[list1_[index]];
                                 if (ite.stock_ <= 0) {
                                     cl= bririlin.unity.ui.Graphics.GetColorOfRGB(128, 128, 128);
                                 }
@@ -435,27 +435,27 @@ namespace form {
                                 string tit= string.Empty;
                                 if (hdid == 12) { tit= HorseData.HEALTHNAMES[horse_.healthState_]; }
                                 else if (hdid != -1) { tit= HorseData.STATUSNAME[hdid]; }
-                                int a2= HorseData.GetStatusIcon(hdid);
-                                if (a2 != -1) {
-                                    apdat_.resCom_.DrawSeb(g, basex, miy-1, 14, a2);
+                                int icon= HorseData.GetStatusIcon(hdid);
+                                if (icon != -1) {
+                                    apdat_.resCom_.DrawSeb(g, basex, miy-1, 14, icon);
                                 }
                                 basex+= 20;
                                 g.SetColor(155, 100, 200);
-                                if (a2 != -1) {
+                                if (icon != -1) {
                                     g.DrawString(tit , basex, miy); 
                                 }
                                 else {
                                     g.DrawString(tit , basex+24, miy, 4); 
                                 }
                                 basex+= 24;
-                                int p6= basex;
-                                int p7= 1;
+                                int valueX= basex;
+                                int anchor= 1;
                                 int rbt= 26;
                                 int rby= miy + Graph.Easing(12, 0, 12, ftr-rbt, 0);
                                 if (hdid == 10) {
                                     basex+= 10;
-                                    p6= basex;
-                                    p7= 1;
+                                    valueX= basex;
+                                    anchor= 1;
                                     if (rbt < ftr) {
                                         g.ClipRect(0, miy, 240, 12, true);
                                         apdat_.DrawCondition(g, basex, rby , horse_);
@@ -465,12 +465,12 @@ namespace form {
                                     }
                                 }
                                 else if (hdid == 12) {
-                                    int w8= 40;
+                                    int gaugeWidth= 40;
                                     basex+= 5;
-                                    apdat_.DrawStatusGauge(g, basex, miy, w8, qlist1_[hdid][0], hdid, horse_);
-                                    basex+= w8+18+5;
-                                    p6= basex;
-                                    p7= 4;
+                                    apdat_.DrawStatusGauge(g, basex, miy, gaugeWidth, qlist1_[hdid][0], hdid, horse_);
+                                    basex+= gaugeWidth+18+5;
+                                    valueX= basex;
+                                    anchor= 4;
                                     if (rbt < ftr) {
                                         g.ClipRect(0, miy, 240, 12, true);
                                         g.SetColor(30, 30, 30);
@@ -480,8 +480,8 @@ namespace form {
                                 }
                                 else {
                                     basex+= 10;
-                                    p6= basex;
-                                    p7= 1;
+                                    valueX= basex;
+                                    anchor= 1;
                                     if (rbt < ftr) {
                                         g.ClipRect(0, miy, 240, 12, true);
                                         if (HorseData.STATUSPARAMS[hdid][3] == 1) {
@@ -509,7 +509,7 @@ namespace form {
                                         else {
                                             g.SetColor(0, 0, 255);
                                         }
-                                        g.DrawString(tit, p6, miy, p7);
+                                        g.DrawString(tit, valueX, miy, anchor);
                                     }
                                 }
                                 miy-= 18;
@@ -522,57 +522,57 @@ namespace form {
                 basey= GetBoxFooterY(posi[WNDRET_BOX_BOTTOM]);
                 int mbox= posi[WNDRET_BOX_RIGHT]-110;
                 for (int i= 0; i < HorseData.MAIN_STATUS.Length; i++) {
-                    int[] p1a = apdat_.GetEvenlyDivisionArea(posi[WNDRET_BOX_LEFT], mbox, 20, ( i%2 ), 2);
-                    int p2 = basey + (i/2 )*( 10+6);
-                    int p3 = HorseData.MAIN_STATUS[i];
-                    bool p4 = HorseData.STATUSPARAMS[p3][0] == 1;
+                    int[] area = apdat_.GetEvenlyDivisionArea(posi[WNDRET_BOX_LEFT], mbox, 20, ( i%2 ), 2);
+                    int rowY = basey + (i/2 )*( 10+6);
+                    int statusId = HorseData.MAIN_STATUS[i];
+                    bool lowerBetter = HorseData.STATUSPARAMS[statusId][0] == 1;
                     g.SetColor(155, 100, 200);
-                    g.DrawString(LF("10,,+1"), HorseData.STATUSNAME[p3], p1a[0], p2);
+                    g.DrawString(LF("10,,+1"), HorseData.STATUSNAME[statusId], area[0], rowY);
                     if (value3_ == 0) {
-                        apdat_.DrawNumImage(g, 0, horse_.GetStatus(p3), p1a[1], p2, 0, 4);
-                        if ( horse_.status_[p3] >= horse_.GetStatusMax(p3) ) {
-                            apdat_.resFarm_.DrawSebAnchor(g, p1a[1], p2+10, 18, 0, 4);
+                        apdat_.DrawNumImage(g, 0, horse_.GetStatus(statusId), area[1], rowY, 0, 4);
+                        if ( horse_.status_[statusId] >= horse_.GetStatusMax(statusId) ) {
+                            apdat_.resFarm_.DrawSebAnchor(g, area[1], rowY+10, 18, 0, 4);
                         }
                         if (d != null) {
-                            int[] p5= d.GetEffectSebFrameStatus(p3);
-                            if (p5 != null) {
-                                apdat_.resCom_.DrawSeb(g, p1a[1]+3, p2, p5[0], p5[1]);
+                            int[] effect= d.GetEffectSebFrameStatus(statusId);
+                            if (effect != null) {
+                                apdat_.resCom_.DrawSeb(g, area[1]+3, rowY, effect[0], effect[1]);
                             }
                         }
                     }
                     else if (value3_ == 2) {
-                        int diff = qlist1_[p3][1];
+                        int diff = qlist1_[statusId][1];
                         int ftr= frame_-13;
                         if (ftr >= 0) {
                             if (ftr < 10 || (20 < ftr && ftr < 40)) {
                                 if (diff < 0) {
-                                    if ( ! p4 ) { g.SetColor(255, 0, 0); }
+                                    if ( ! lowerBetter ) { g.SetColor(255, 0, 0); }
                                      else { g.SetColor(0, 0, 255); }
-                                    g.DrawString(JString.ValueOf(diff), p1a[1], p2, 4);
+                                    g.DrawString(JString.ValueOf(diff), area[1], rowY, 4);
                                 } else if (diff > 0) {
-                                    if ( ! p4 ) { g.SetColor(0, 0, 255); }
+                                    if ( ! lowerBetter ) { g.SetColor(0, 0, 255); }
                                      else { g.SetColor(255, 0, 0); }
-                                    g.DrawString("+"+diff, p1a[1], p2, 4);
+                                    g.DrawString("+"+diff, area[1], rowY, 4);
                                 }
                             }
                             if (diff == 0) {
                                 if (39 < ftr) {
-                                    apdat_.DrawNumImage(g, 0, qlist1_[p3][0], p1a[1], p2, 0, 4);
+                                    apdat_.DrawNumImage(g, 0, qlist1_[statusId][0], area[1], rowY, 0, 4);
                                 }
                             }
                             else {
                                 if (26 < (ftr)) {
-                                    g.ClipRect(0, p2, 240, 12, true);
+                                    g.ClipRect(0, rowY, 240, 12, true);
                                     g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-                                    int p8= 0;
-                                    if ((!p4 && diff > 0) || (p4 && diff < 0)) {
-                                        p8= 0;
-                                    } else if ((!p4 && diff < 0) || (p4 && diff > 0)) {
-                                        p8= 25;
+                                    int numSeb= 0;
+                                    if ((!lowerBetter && diff > 0) || (lowerBetter && diff < 0)) {
+                                        numSeb= 0;
+                                    } else if ((!lowerBetter && diff < 0) || (lowerBetter && diff > 0)) {
+                                        numSeb= 25;
                                     }
                                     apdat_.DrawNumImage(
-                                        g, p8, qlist1_[p3][2], 
-                                        p1a[1], p2 + Graph.Easing(12, 0, 12, ftr-26, 0),
+                                        g, numSeb, qlist1_[statusId][2], 
+                                        area[1], rowY + Graph.Easing(12, 0, 12, ftr-26, 0),
                                         0, 4);
                                     g.PopClip();
                                 }
@@ -581,32 +581,32 @@ namespace form {
                     }
                 }
                 basex= mbox+20;
-                int miy2= basey;
-                int statusId2= 1;
+                int fatigueY= basey;
+                int fatigueId= 1;
                 g.SetColor(155, 100, 200);
-                g.DrawString(LF("10,,+1"), HorseData.STATUSNAME[statusId2], basex, miy2);
-                int s2val= horse_.GetStatus(statusId2);
-                if (value3_ > 0) s2val= qlist1_[statusId2][0];
-                apdat_.DrawStatusGauge(g, basex, miy2+16, posi[WNDRET_BOX_RIGHT]-6-basex, s2val, statusId2, horse_);
+                g.DrawString(LF("10,,+1"), HorseData.STATUSNAME[fatigueId], basex, fatigueY);
+                int fatigue= horse_.GetStatus(fatigueId);
+                if (value3_ > 0) fatigue= qlist1_[fatigueId][0];
+                apdat_.DrawStatusGauge(g, basex, fatigueY+16, posi[WNDRET_BOX_RIGHT]-6-basex, fatigue, fatigueId, horse_);
                 if (value3_ == 0) {
                     if (d != null) {
-                        int[] p5= d.GetEffectSebFrameStatus(statusId2);
-                        if (p5 != null) {
-                            apdat_.resCom_.DrawSeb(g, posi[WNDRET_BOX_RIGHT]-17, miy2, p5[0], p5[1]);
+                        int[] effect= d.GetEffectSebFrameStatus(fatigueId);
+                        if (effect != null) {
+                            apdat_.resCom_.DrawSeb(g, posi[WNDRET_BOX_RIGHT]-17, fatigueY, effect[0], effect[1]);
                         }
                     }
                 }
                 else if (value3_ == 2) {
-                    int diff= qlist1_[statusId2][1];
+                    int diff= qlist1_[fatigueId][1];
                     int ftr= frame_-13;
                     if (ftr >= 0) {
                         if (ftr < 10 || (20 < ftr && ftr < 40)) {
                             if (diff < 0) {
                                 g.SetColor(0, 0, 255);
-                                g.DrawString(JString.ValueOf(diff), posi[WNDRET_BOX_RIGHT]-19, miy2);
+                                g.DrawString(JString.ValueOf(diff), posi[WNDRET_BOX_RIGHT]-19, fatigueY);
                             } else if (diff > 0) {
                                 g.SetColor(255, 0, 0);
-                                g.DrawString("+"+diff, posi[WNDRET_BOX_RIGHT]-19, miy2);
+                                g.DrawString("+"+diff, posi[WNDRET_BOX_RIGHT]-19, fatigueY);
                             }
                         }
                     }
@@ -629,9 +629,9 @@ namespace form {
                                            WNDFLAG_BOX, tab_, tabs_.Length);
                     int basex= posi[WNDRET_BOX_LEFT]+10;
                     int basey= GetBoxHeaderY(posi[WNDRET_BOX_TOP]);
-                    int tt= tabs_[tab_];
+                    int pageId= tabs_[tab_];
                     basey= GetBoxHeaderY(posi[WNDRET_BOX_TOP]);
-                    DrawHorseList(g, posi, tt, 5);
+                    DrawHorseList(g, posi, pageId, 5);
                     basey= posi[WNDRET_BOX_BOTTOM]-21;
                     g.SetColor(AppData.COLOR_RULED_LINE);
                     g.DrawLine(posi[WNDRET_BOX_LEFT]+2, basey, posi[WNDRET_BOX_RIGHT]-3, basey, 1);
@@ -641,11 +641,11 @@ namespace form {
                         s= (HorseData) apdat_.horseData_.ElementAt(list1_[select_]);
                     }
                     if (s != null) {
-                        for (int ji = 0; ji < s.factors_.Length; ji++) {
-                            int[] array = apdat_.GetEvenlyDivisionArea(posi[WNDRET_BOX_LEFT]+5, posi[WNDRET_BOX_RIGHT]-5, 10, ji, s.factors_.Length);
-                            apdat_.DrawFactor(g, array[0], basey, s.factors_[ji][0], s.factors_[ji][1], 1);
+                        for (int i = 0; i < s.factors_.Length; i++) {
+                            int[] area = apdat_.GetEvenlyDivisionArea(posi[WNDRET_BOX_LEFT]+5, posi[WNDRET_BOX_RIGHT]-5, 10, i, s.factors_.Length);
+                            apdat_.DrawFactor(g, area[0], basey, s.factors_[i][0], s.factors_[i][1], 1);
                             g.SetColor(155, 100, 200);
-                            g.DrawString2(LF("10,,+1"), BloodData.GetFactorFullExplain(s.factors_[ji][0], s.factors_[ji][1]), array[0] + 20, basey);
+                            g.DrawString2(LF("10,,+1"), BloodData.GetFactorFullExplain(s.factors_[i][0], s.factors_[i][1]), area[0] + 20, basey);
                         }
                     }
                     basey= GetBoxFooterY(posi[WNDRET_BOX_BOTTOM]);
@@ -655,22 +655,22 @@ namespace form {
                                     posi[WNDRET_BOX_RIGHT]-110-(posi[WNDRET_BOX_LEFT]+5)-5, 12, 
                                     g.GetColor(), 0, 32);
                     for (int k = 0; k < 5; k++) {
-                        int xc = posi[WNDRET_BOX_RIGHT]-(5-k-1) * 19;
-                        int xy = basey + 7;
+                        int cx = posi[WNDRET_BOX_RIGHT]-(5-k-1) * 19;
+                        int cy = basey + 7;
                         g.SetRenderMode(1, 128, 128);
                         g.SetColor(0, 0, 255);
-                        int xd = xc - 10;
-                        int xq = xy - 10;
-                        int xb = xc + 10;
-                        int x3 = xy + 10;
-                        if (k == 0) { g.DrawLine(xd, xq + 1, xd, x3 - 2, 1f); }
-                        g.DrawLine(xd, xq, xb - 2, xq, 1f);
-                        g.DrawLine(xd, x3 - 1, xb - 2, x3 - 1, 1f);
-                        if (k == 4) { g.DrawLine(xb - 1, xq, xb - 1, x3 - 1, 1f); }
-                        else { g.DrawLine(xb - 1, xq + 1, xb - 1, x3 - 2, 1f); }
+                        int left = cx - 10;
+                        int top = cy - 10;
+                        int right = cx + 10;
+                        int bottom = cy + 10;
+                        if (k == 0) { g.DrawLine(left, top + 1, left, bottom - 2, 1f); }
+                        g.DrawLine(left, top, right - 2, top, 1f);
+                        g.DrawLine(left, bottom - 1, right - 2, bottom - 1, 1f);
+                        if (k == 4) { g.DrawLine(right - 1, top, right - 1, bottom - 1, 1f); }
+                        else { g.DrawLine(right - 1, top + 1, right - 1, bottom - 2, 1f); }
                         g.SetRenderMode();
                         if (k < horse_.factors_.Length && horse_.factors_[k][0] != -1) {
-                            apdat_.DrawFactor(g, xc, xy, horse_.factors_[k][0], horse_.factors_[k][1], 34);
+                            apdat_.DrawFactor(g, cx, cy, horse_.factors_[k][0], horse_.factors_[k][1], 34);
                         }
                     }
                 }
@@ -730,15 +730,15 @@ namespace form {
                     else {
                         g.DrawString(b.name_, basex, basey);
                     }
-                    for (int qi = 0; qi < HorseData.TRACK_STATUS.Length; qi++) {
-                        int qv = HorseData.TRACK_STATUS[qi];
-                        int qo= posi[WNDRET_BOX_RIGHT]-5-17
-                            -(HorseData.TRACK_STATUS.Length-qi-1)*16;
-                        int qw = HorseData.GetStatusIcon(qv);
-                        if (qw != -1) {
-                            apdat_.resCom_.DrawSeb(g, qo, basey-1, 14, qw);
+                    for (int i = 0; i < HorseData.TRACK_STATUS.Length; i++) {
+                        int statusId = HorseData.TRACK_STATUS[i];
+                        int iconX= posi[WNDRET_BOX_RIGHT]-5-17
+                            -(HorseData.TRACK_STATUS.Length-i-1)*16;
+                        int icon = HorseData.GetStatusIcon(statusId);
+                        if (icon != -1) {
+                            apdat_.resCom_.DrawSeb(g, iconX, basey-1, 14, icon);
                         }
-                        apdat_.resCom_.DrawSeb(g, qo, basey-2, 43, 4 + m.GetStatusCompati(qv));
+                        apdat_.resCom_.DrawSeb(g, iconX, basey-2, 43, 4 + m.GetStatusCompati(statusId));
                     }
                     basey+= stepY;
                     g.SetColor(  155,  100,  200 );
@@ -746,43 +746,43 @@ namespace form {
                     int stepX= 20;
                     int lev= m.GetStatus(15); 
                     for (int i = 0; i < lev; i++) {
-                        int j= posi[WNDRET_BOX_RIGHT]-5-18-(lev-1-i)*stepX;
-                        apdat_.DrawAbilityIcon(g, j, basey+1, null, false);
+                        int iconX= posi[WNDRET_BOX_RIGHT]-5-18-(lev-1-i)*stepX;
+                        apdat_.DrawAbilityIcon(g, iconX, basey+1, null, false);
                     }
                     basey= boxy+boxh +7;
                     basex= posi[WNDRET_BOX_LEFT]+10;
-                    int p6= basex;
-                    int p7= basey;
+                    int x= basex;
+                    int y= basey;
                     for (int i = 0; i < HorseData.MAIN_STATUS.Length; i++) {
-                        int p8= HorseData.MAIN_STATUS[i];
-                        p7= basey+i*stepY;
-                        int p9= HorseData.GetStatusIcon(p8);
-                        apdat_.resCom_.DrawSeb(g, p6, p7-2, 14, p9);
-                        apdat_.resCom_.DrawSebAnchor(g, p6+35, p7, 98, HorseData.GetStatusRank(p8, m.GetStatusMax(p8)), 4);
+                        int statusId= HorseData.MAIN_STATUS[i];
+                        y= basey+i*stepY;
+                        int icon= HorseData.GetStatusIcon(statusId);
+                        apdat_.resCom_.DrawSeb(g, x, y-2, 14, icon);
+                        apdat_.resCom_.DrawSebAnchor(g, x+35, y, 98, HorseData.GetStatusRank(statusId, m.GetStatusMax(statusId)), 4);
                     }
-                    p6+= 55;
-                    p7= basey;
+                    x+= 55;
+                    y= basey;
                     for (int i = 0; i < HorseData.SUB_STATUS.Length; i++) {
-                        int pd = HorseData.SUB_STATUS[i];
-                        p7= basey+i*stepY;
-                        int pe = HorseData.GetStatusIcon(pd);
-                        apdat_.resCom_.DrawSeb(g, p6, p7-2, 14, pe);
-                        apdat_.resCom_.DrawSebAnchor(g, p6+35, p7, 98, m.GetStatusRank(pd), 4);
+                        int statusId = HorseData.SUB_STATUS[i];
+                        y= basey+i*stepY;
+                        int icon = HorseData.GetStatusIcon(statusId);
+                        apdat_.resCom_.DrawSeb(g, x, y-2, 14, icon);
+                        apdat_.resCom_.DrawSebAnchor(g, x+35, y, 98, m.GetStatusRank(statusId), 4);
                     }
-                    p6+= 55-12;
+                    x+= 55-12;
                     g.SetColor(217, 206, 190);
-                    g.DrawLine(p6, boxy+boxh+1, p6, boty, 1);
-                    p6+= 10;
-                    p7= basey;
+                    g.DrawLine(x, boxy+boxh+1, x, boty, 1);
+                    x+= 10;
+                    y= basey;
                     g.SetColor(155, 100, 200);
-                    for (int pi = 0; pi < m.factors_.Length; pi++) {
-                        apdat_.DrawFactor(g, p6, p7+8, m.factors_[pi][0], m.factors_[pi][1]);
+                    for (int i = 0; i < m.factors_.Length; i++) {
+                        apdat_.DrawFactor(g, x, y+8, m.factors_[i][0], m.factors_[i][1]);
                         g.SetColor(155, 100, 200);
-                        g.DrawString(BloodData.GetFactorName(m.factors_[pi][0], m.factors_[pi][1]), p6 + 20, p7 + 1);
-                        p7+= stepY;
+                        g.DrawString(BloodData.GetFactorName(m.factors_[i][0], m.factors_[i][1]), x + 20, y + 1);
+                        y+= stepY;
                         g.SetColor(  30,  30,  30 );
-                        g.DrawString2(BloodData.GetFactorExplain(m.factors_[pi][0], m.factors_[pi][1]), p6 + 20, p7 - 1);
-                        p7+= stepY;
+                        g.DrawString2(BloodData.GetFactorExplain(m.factors_[i][0], m.factors_[i][1]), x + 20, y - 1);
+                        y+= stepY;
                     }
                     if ( type_ == TYPE_RESEARCH_PETIGREE ) {
                         g.SetColor(155, 100, 200);
@@ -791,8 +791,8 @@ namespace form {
                     basex= posi[WNDRET_BOX_LEFT]+5;
                     basey= GetBoxFooterY(posi[WNDRET_BOX_BOTTOM]);
                     if ( type_ == TYPE_RESEARCH_PETIGREE ) {
-                        int[] xts= DrawCommand(g, "この血統を研究する", 120, basey, 2, true, 10, true);
-                        surface.GameView.AddTouch(g, 2, xts[0], xts[1], xts[2], xts[3]);
+                        int[] command= DrawCommand(g, "この血統を研究する", 120, basey, 2, true, 10, true);
+                        surface.GameView.AddTouch(g, 2, command[0], command[1], command[2], command[3]);
                     }
                     else {
                         g.SetColor(  155,  100,  200 );
@@ -803,8 +803,8 @@ namespace form {
                             g.SetColor(255,0,0);
                         }
                         g.DrawString(YEN(b.fee_), 130, basey, 4);
-                        int[] qcz= DrawCommand(g, "種付開始", posi[WNDRET_BOX_RIGHT]-20, basey, 4, true, 10, true);
-                        surface.GameView.AddTouch(g, 2, qcz[0], qcz[1], qcz[2], qcz[3]);
+                        int[] command= DrawCommand(g, "種付開始", posi[WNDRET_BOX_RIGHT]-20, basey, 4, true, 10, true);
+                        surface.GameView.AddTouch(g, 2, command[0], command[1], command[2], command[3]);
                     }
                 }
                 return;
@@ -814,43 +814,43 @@ namespace form {
                 apdat_.DrawWindow(g, 200, 170, 0, "種付け");
                 apdat_.DrawBox(g, 26, 186, 212, 199);
                 int selected = eventIds_[page_];
-                int z4= -8 +8;
-                resEvents_[selected].seb[0].DrawFrame(g, 29f, z4 +2, resEvents_[selected].img, 0, -1);
-                g.SetClip(30f, z4 +2 +1, 178f, 79f);
-                int p3= 50 + frame_*1;
-                int p4= 3;
-                int p5= 4 + frame_/3 % 4;
-                if (p3 >= 93) {
-                    p3= 93;
-                    p4= 2;
-                    p5= apdat_.GetHorseFrame(p4, frame_, 1);
+                int offsetY= -8 +8;
+                resEvents_[selected].seb[0].DrawFrame(g, 29f, offsetY +2, resEvents_[selected].img, 0, -1);
+                g.SetClip(30f, offsetY +2 +1, 178f, 79f);
+                int horseX= 50 + frame_*1;
+                int motion= 3;
+                int horseFrame= 4 + frame_/3 % 4;
+                if (horseX >= 93) {
+                    horseX= 93;
+                    motion= 2;
+                    horseFrame= apdat_.GetHorseFrame(motion, frame_, 1);
                 }
-                apdat_.DrawHorse(g, p3, z4 +50, horse_, 0, apdat_.GetHorseFrame(0, 0, 1));
-                apdat_.DrawHorse(g, 143, z4 +50,
+                apdat_.DrawHorse(g, horseX, offsetY +50, horse_, 0, apdat_.GetHorseFrame(0, 0, 1));
+                apdat_.DrawHorse(g, 143, offsetY +50,
                                  (HorseData) apdat_.horseData_.ElementAt(blood_.horse_),
                                  0, apdat_.GetHorseFrame(0, 0, 5));
-                apdat_.DrawHorse(g, p3, z4 +50, horse_, p4, p5);
-                apdat_.DrawHorse(g, 143, z4 +50, 
+                apdat_.DrawHorse(g, horseX, offsetY +50, horse_, motion, horseFrame);
+                apdat_.DrawHorse(g, 143, offsetY +50, 
                                  (HorseData) apdat_.horseData_.ElementAt(blood_.horse_), 
                                  2, apdat_.GetHorseFrame(2, frame_, 5));
                 if (frame_ > 17) {
-                    int z5= frame_-17;
-                    int z6= 118;
-                    if (z5 < 20) {
-                        z6+= Util.Around(FastMath.Sin(z5*360/20)*1);
+                    int elapsed= frame_-17;
+                    int iconX= 118;
+                    if (elapsed < 20) {
+                        iconX+= Util.Around(FastMath.Sin(elapsed*360/20)*1);
                     }
-                    int z7= Graph.Easing(z4 +98,  z4 +108,  20,  z5,  20);
-                    apdat_.resFarm_.DrawSeb(g, z6, z7, 13);
+                    int iconY= Graph.Easing(offsetY +98,  offsetY +108,  20,  elapsed,  20);
+                    apdat_.resFarm_.DrawSeb(g, iconX, iconY, 13);
                 }
                 frame_++;
-                int z8= frame_*3;
-                if (z8 >= 120) z8= 120;
-                g.SetClip(28f, z4 +90, 182f, z8);
-                string p2= LT("<co=60,100,200><0></co>が<br><co=200,60,100><1>牝馬</co>の<br>牧場へ到着しました", horse_.name_ +"\t"+ blood_.name_);
-                TextLayout.Draw(g, p2, 28f, z4 +90, 182f, 44, bririlin.unity.ui.Graphics.GetColorOfRGB(37, 35, 186), 4, 34);
+                int frameProgress= frame_*3;
+                if (frameProgress >= 120) frameProgress= 120;
+                g.SetClip(28f, offsetY +90, 182f, frameProgress);
+                string text= LT("<co=60,100,200><0></co>が<br><co=200,60,100><1>牝馬</co>の<br>牧場へ到着しました", horse_.name_ +"\t"+ blood_.name_);
+                TextLayout.Draw(g, text, 28f, offsetY +90, 182f, 44, bririlin.unity.ui.Graphics.GetColorOfRGB(37, 35, 186), 4, 34);
                 g.ClearClip();
                 if (frame_ >= 17) {
-                    apdat_.resCom_.seb[4].Draw(g, 203f, z4 +138, apdat_.resCom_.img, -1);
+                    apdat_.resCom_.seb[4].Draw(g, 203f, offsetY +138, apdat_.resCom_.img, -1);
                 }
                 surface.GameView.AddTouch(2);
                 return;
@@ -860,30 +860,30 @@ namespace form {
                 apdat_.DrawWindow(g, 200, 170, 0, "仔馬の誕生");
                 apdat_.DrawBox(g, 26, 186, 212, 199);
                 int selected = eventIds_[page_];
-                int z4= -8 +8;
-                resEvents_[selected].seb[0].DrawFrame(g, 29f, z4 +2, resEvents_[selected].img, 0, -1);
-                g.SetClip(30f, z4 +2 +1, 178f, 79f);
-                int p3= 130;
-                int p4= z4 +50 -2;
-                apdat_.DrawHorse(g, p3 +2, p4 -2, (HorseData) apdat_.horseData_.ElementAt(blood_.horse_),
+                int offsetY= -8 +8;
+                resEvents_[selected].seb[0].DrawFrame(g, 29f, offsetY +2, resEvents_[selected].img, 0, -1);
+                g.SetClip(30f, offsetY +2 +1, 178f, 79f);
+                int horseX= 130;
+                int horseY= offsetY +50 -2;
+                apdat_.DrawHorse(g, horseX +2, horseY -2, (HorseData) apdat_.horseData_.ElementAt(blood_.horse_),
                                  0, apdat_.GetHorseFrame(0, 0, 4));
-                apdat_.DrawHorse(g, p3 +4, p4 +7, horse_, 14, apdat_.GetHorseFrame(14, 0, 4));
-                apdat_.DrawHorse(g, p3 -35, p4 +7, horse_, 0, apdat_.GetHorseFrame(0, 0, 5));
-                apdat_.DrawHorse(g, p3 +2, p4 -2, 
+                apdat_.DrawHorse(g, horseX +4, horseY +7, horse_, 14, apdat_.GetHorseFrame(14, 0, 4));
+                apdat_.DrawHorse(g, horseX -35, horseY +7, horse_, 0, apdat_.GetHorseFrame(0, 0, 5));
+                apdat_.DrawHorse(g, horseX +2, horseY -2, 
                                  (HorseData) apdat_.horseData_.ElementAt(blood_.horse_), 
                                  6, 0);
-                apdat_.DrawHorse(g, p3 +4, p4 +7, horse_, 18, 0);
-                apdat_.DrawHorse(g, p3 -35, p4 +7, horse_, 6, 2);
+                apdat_.DrawHorse(g, horseX +4, horseY +7, horse_, 18, 0);
+                apdat_.DrawHorse(g, horseX -35, horseY +7, horse_, 6, 2);
                 frame_++;
-                int p5= frame_*3;
-                if (p5 >= 120) p5= 120;
-                g.SetClip(28f, z4 +90, 182f, p5);
-                string p2= LT("<co=60,100,200><0></co>と<br><co=200,60,100><1>牝馬</co>の<br>仔馬が誕生しました!!", 
+                int frameProgress= frame_*3;
+                if (frameProgress >= 120) frameProgress= 120;
+                g.SetClip(28f, offsetY +90, 182f, frameProgress);
+                string text= LT("<co=60,100,200><0></co>と<br><co=200,60,100><1>牝馬</co>の<br>仔馬が誕生しました!!", 
                               horse_.name_+"\t"+blood_.name_);
-                TextLayout.Draw(g, p2, 28f, z4+90, 182f, 44, bririlin.unity.ui.Graphics.GetColorOfRGB(37, 35, 186), 4, 34);
+                TextLayout.Draw(g, text, 28f, offsetY+90, 182f, 44, bririlin.unity.ui.Graphics.GetColorOfRGB(37, 35, 186), 4, 34);
                 g.ClearClip();
                 if (frame_ >= 17) {
-                    apdat_.resCom_.seb[4].Draw(g, 203f, z4 +138, apdat_.resCom_.img, -1);
+                    apdat_.resCom_.seb[4].Draw(g, 203f, offsetY +138, apdat_.resCom_.img, -1);
                 }
                 surface.GameView.AddTouch(2);
                 return;
