@@ -61,14 +61,14 @@ namespace form
 				{
 					return;
 				}
-				SubForm subForm2 = (SubForm)topForm;
-				if (!subForm2.IsMenu() && subForm2.type_ != type_)
+				SubForm topSubForm = (SubForm)topForm;
+				if (!topSubForm.IsMenu() && topSubForm.type_ != type_)
 				{
 					return;
 				}
-				for (int num = formMan_.GetFormsNum() - 2; 0 <= num; num--)
+				for (int formIndex = formMan_.GetFormsNum() - 2; 0 <= formIndex; formIndex--)
 				{
-					topForm = formMan_.GetForm(num);
+					topForm = formMan_.GetForm(formIndex);
 					if (topForm == this)
 					{
 						break;
@@ -87,34 +87,34 @@ namespace form
 				TextLayout.Draw(g, text_, 26f, 105f, 187f, 32f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 6, 34);
 				if (type_ != 11 || saveState_ == 2)
 				{
-					float num2 = 0f;
+					float buttonWidth = 0f;
 					for (int i = 0; i < selectButtons_.Length; i++)
 					{
-						float num3 = font.StringWidthF(selectButtons_[i]);
-						if (num2 < num3)
+						float width = font.StringWidthF(selectButtons_[i]);
+						if (buttonWidth < width)
 						{
-							num2 = num3;
+							buttonWidth = width;
 						}
 					}
-					num2 += 2f;
-					int num4 = TYPE_POWERUP_FACIITEM;
+					buttonWidth += 2f;
+					int spacing = TYPE_POWERUP_FACIITEM;
 					for (int j = 0; j < selectButtons_.Length; j++)
 					{
-						int num5 = 120 - (selectButtons_.Length - 1) * num4 / 2 + j * num4;
+						int buttonX = 120 - (selectButtons_.Length - 1) * spacing / 2 + j * spacing;
 						if (j == select_)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(255, 157, 187));
-							g.FillRect((float)num5 - num2 / 2f - 5f - 4f, 153f, num2 + 10f + 8f, 16f);
+							g.FillRect((float)buttonX - buttonWidth / 2f - 5f - 4f, 153f, buttonWidth + 10f + 8f, 16f);
 						}
 						g.SetColor(Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE));
-						g.DrawString(selectButtons_[j], (float)num5, 155f, 2);
+						g.DrawString(selectButtons_[j], (float)buttonX, 155f, 2);
 						if (selectButtons_.Length == 1)
 						{
 							GameView.AddTouch(2);
 						}
 						else
 						{
-							GameView.AddTouch(g, 2, (int)((float)num5 - num2 / 2f - 5f), 154, (int)(num2 + 10f), 14, 131072 | j);
+							GameView.AddTouch(g, 2, (int)((float)buttonX - buttonWidth / 2f - 5f), 154, (int)(buttonWidth + 10f), 14, 131072 | j);
 						}
 					}
 				}
@@ -123,38 +123,38 @@ namespace form
 			{
 				if (apdat_.IsTopForm(this))
 				{
-					int num7 = -1;
-					int num8 = -1;
-					int num9 = -1;
+					int entryRow = -1;
+					int horseRow = -1;
+					int actionRow = -1;
 					for (int k = 0; k < menus_.Length; k++)
 					{
 						if (menus_[k][0] == 13)
 						{
-							num7 = k;
+							entryRow = k;
 						}
 						if (menus_[k][0] == 24)
 						{
-							num8 = k;
+							horseRow = k;
 						}
 						if (menus_[k][0] == 39)
 						{
-							num9 = k;
+							actionRow = k;
 						}
 					}
-					int num11 = TYPE_UPKEEP;
+					int labelX = TYPE_UPKEEP;
 					if (view_.GetGameWidth() > 240)
 					{
-						num11 += 5;
+						labelX += 5;
 					}
-					int num12 = AppData.ClampMax(161, view_.GetGameWidth() - num11 - 8);
+					int labelWidth = AppData.ClampMax(161, view_.GetGameWidth() - labelX - 8);
 					int size = font.GetSize();
 					font.SetSize(10, true);
-					int num13 = menuHeight_ - 1;
-					if (num7 != -1 && apdat_.save_.ints[19] != -1)
+					int step = menuHeight_ - 1;
+					if (entryRow != -1 && apdat_.save_.ints[19] != -1)
 					{
-						int num14 = 8 + num13 * num7;
+						int y = 8 + step * entryRow;
 						EntryData entryData = apdat_.entryData_[apdat_.save_.ints[19]];
-						apdat_.DrawSebScale(g, num11, num14 - 4, apdat_.resFarm_.seb[33], 0, num12, -1);
+						apdat_.DrawSebScale(g, labelX, y - 4, apdat_.resFarm_.seb[33], 0, labelWidth, -1);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 						string text = string.Empty;
 						if (entryData.raceMonth_[0] == apdat_.save_.ints[1])
@@ -170,86 +170,86 @@ namespace form
 							text = LT("<0>月", (long)(entryData.raceMonth_[0] + 1));
 						}
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						TextLayout.Draw(LF("10"), g, entryData.name_ + " " + text, (float)(num11 + 4), (float)num14, (float)(num12 - 8), 12f, g.GetColor(), 0, 34);
+						TextLayout.Draw(LF("10"), g, entryData.name_ + " " + text, (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
 					}
-					if (num8 != -1 && apdat_.save_.ints[36] != -1)
+					if (horseRow != -1 && apdat_.save_.ints[36] != -1)
 					{
-						int num15 = 8 + num13 * num8;
+						int y = 8 + step * horseRow;
 						BloodData bloodData = apdat_.bloodData_[apdat_.save_.ints[36]];
-						apdat_.DrawSebScale(g, num11, num15 - 4, apdat_.resFarm_.seb[33], 0, num12, -1);
+						apdat_.DrawSebScale(g, labelX, y - 4, apdat_.resFarm_.seb[33], 0, labelWidth, -1);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						TextLayout.Draw(LF("10"), g, bloodData.name_ + " " + apdat_.save_.ints[37] * 100 / apdat_.save_.ints[38] + "%", (float)(num11 + 4), (float)num15, (float)(num12 - 8), 12f, g.GetColor(), 0, 34);
+						TextLayout.Draw(LF("10"), g, bloodData.name_ + " " + apdat_.save_.ints[37] * 100 / apdat_.save_.ints[38] + "%", (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
 					}
-					if (num9 != -1)
+					if (actionRow != -1)
 					{
-						int num16 = 8 + num13 * num9;
+						int y = 8 + step * actionRow;
 						int[] researchNowList = apdat_.GetResearchNowList();
-						int num17 = 0;
+						int lineCount = 0;
 						if (0 < researchNowList.Length)
 						{
-							num17++;
+							lineCount++;
 						}
 						if (apdat_.save_.ints[42] != -1)
 						{
-							num17++;
+							lineCount++;
 						}
-						if (1 < num17)
+						if (1 < lineCount)
 						{
-							num16 -= (num17 - 1) * 20;
+							y -= (lineCount - 1) * 20;
 						}
 						if (0 < researchNowList.Length)
 						{
-							int num18 = -1;
-							int num19 = int.MaxValue;
+							int soonestId = -1;
+							int minLeft = int.MaxValue;
 							for (int l = 0; l < researchNowList.Length; l++)
 							{
 								ItemData itemData = apdat_.itemData_[researchNowList[l]];
-								if (itemData.researchingTimeMax_ - itemData.researchingTime_ < num19)
+								if (itemData.researchingTimeMax_ - itemData.researchingTime_ < minLeft)
 								{
-									num19 = itemData.researchingTimeMax_ - itemData.researchingTime_;
-									num18 = itemData.id_;
+									minLeft = itemData.researchingTimeMax_ - itemData.researchingTime_;
+									soonestId = itemData.id_;
 								}
 							}
-							apdat_.DrawSebScale(g, num11, num16 - 4, apdat_.resFarm_.seb[33], 0, num12, -1);
+							apdat_.DrawSebScale(g, labelX, y - 4, apdat_.resFarm_.seb[33], 0, labelWidth, -1);
 							g.SetColor(255, 255, 255);
-							ItemData itemData2 = apdat_.itemData_[num18];
+							ItemData soonest = apdat_.itemData_[soonestId];
 							if (researchNowList.Length == 1)
 							{
-								TextLayout.Draw(LF("10"), g, itemData2.name_ + " " + itemData2.researchingTime_ * 100 / itemData2.researchingTimeMax_ + "%", (float)(num11 + 4), (float)num16, (float)(num12 - 8), 12f, g.GetColor(), 0, 34);
+								TextLayout.Draw(LF("10"), g, soonest.name_ + " " + soonest.researchingTime_ * 100 / soonest.researchingTimeMax_ + "%", (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
 							}
 							else
 							{
-								TextLayout.Draw(LF("10"), g, itemData2.name_ + " " + itemData2.researchingTime_ * 100 / itemData2.researchingTimeMax_ + "% " + LT("<0>件", (long)researchNowList.Length), (float)(num11 + 4), (float)num16, (float)(num12 - 8), 12f, g.GetColor(), 0, 34);
+								TextLayout.Draw(LF("10"), g, soonest.name_ + " " + soonest.researchingTime_ * 100 / soonest.researchingTimeMax_ + "% " + LT("<0>件", (long)researchNowList.Length), (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
 							}
-							num16 += 20;
+							y += 20;
 						}
 						if (apdat_.save_.ints[42] != -1)
 						{
 							AbilityData abilityData = apdat_.abilityData_[apdat_.save_.ints[42]];
-							apdat_.DrawSebScale(g, num11, num16 - 4, apdat_.resFarm_.seb[33], 0, num12, -1);
+							apdat_.DrawSebScale(g, labelX, y - 4, apdat_.resFarm_.seb[33], 0, labelWidth, -1);
 							g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-							TextLayout.Draw(LF("10"), g, abilityData.name_ + " " + apdat_.save_.ints[43] * 100 / apdat_.save_.ints[TYPE_HORSEBUYLIST] + "%", (float)(num11 + 4), (float)num16, (float)(num12 - 8), 12f, g.GetColor(), 0, 34);
-							num16 += 20;
+							TextLayout.Draw(LF("10"), g, abilityData.name_ + " " + apdat_.save_.ints[43] * 100 / apdat_.save_.ints[TYPE_HORSEBUYLIST] + "%", (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
+							y += 20;
 						}
 					}
 					font.SetSize(size, true);
 					int sideSoftWidth = view_.GetSideSoftWidth();
-					int num20 = AppData.ClampMin(view_.GetGameWidth(), 240 + sideSoftWidth * 2);
-					int num21 = sideSoftWidth;
-					int num22 = num21 + num20 - sideSoftWidth * 2;
-					int num23 = num22 - num21;
-					float num24 = (float)num23 / 240f;
+					int screenWidth = AppData.ClampMin(view_.GetGameWidth(), 240 + sideSoftWidth * 2);
+					int barLeft = sideSoftWidth;
+					int barRight = barLeft + screenWidth - sideSoftWidth * 2;
+					int barWidth = barRight - barLeft;
+					float barScale = (float)barWidth / 240f;
 					int originX = g.GetOriginX();
 					int originY = g.GetOriginY();
 					g.SetOrigin(0, 0);
-					int num25 = view_.GetGameHeight() - 22;
+					int barY = view_.GetGameHeight() - 22;
 					g = apdat_.BeginTempRender(g);
-					apdat_.DrawSebScale(g, num21, num25, apdat_.resFarm_.seb[12], 0, num23, -1);
-					int num26 = 0;
-					int num27 = 0;
-					int num28 = 0;
-					int num29 = 0;
-					int num30 = 0;
+					apdat_.DrawSebScale(g, barLeft, barY, apdat_.resFarm_.seb[12], 0, barWidth, -1);
+					int matingNum = 0;
+					int horseNum = 0;
+					int capacity = 0;
+					int customerNum = 0;
+					int foalNum = 0;
 					for (int m = 0; m < apdat_.horseData_.Size(); m++)
 					{
 						HorseData horseData = (HorseData)apdat_.horseData_.ElementAt(m);
@@ -257,23 +257,23 @@ namespace form
 						{
 							if (horseData.foal_)
 							{
-								num30++;
+								foalNum++;
 								continue;
 							}
-							num27++;
+							horseNum++;
 							if (horseData.CheckMating())
 							{
-								num26++;
+								matingNum++;
 							}
 						}
 					}
-					num28 = apdat_.stockFarm_.modelTable_[TYPE_HORSE_COMMAND].Size() * 2;
-					num29 = apdat_.GetInsideCustomers();
-					apdat_.DrawNumImage(g, 104, (long)num27, (float)num21 + 39f * num24, (float)num25 + 8, 0, 4);
-					apdat_.DrawNumImage(g, 104, (long)num28, (float)num21 + 63f * num24, (float)num25 + 8, 0, 4);
-					apdat_.DrawNumImage(g, 104, (long)num30, (float)num21 + 129f * num24, (float)num25 + 8, 0, 4);
-					apdat_.DrawNumImage(g, 104, (long)num29, (float)num21 + 181f * num24, (float)num25 + 8, 0, 4);
-					apdat_.DrawNumImage(g, 104, (long)num26, (float)num21 + 236f * num24, (float)num25 + 8, 0, 4);
+					capacity = apdat_.stockFarm_.modelTable_[TYPE_HORSE_COMMAND].Size() * 2;
+					customerNum = apdat_.GetInsideCustomers();
+					apdat_.DrawNumImage(g, 104, (long)horseNum, (float)barLeft + 39f * barScale, (float)barY + 8, 0, 4);
+					apdat_.DrawNumImage(g, 104, (long)capacity, (float)barLeft + 63f * barScale, (float)barY + 8, 0, 4);
+					apdat_.DrawNumImage(g, 104, (long)foalNum, (float)barLeft + 129f * barScale, (float)barY + 8, 0, 4);
+					apdat_.DrawNumImage(g, 104, (long)customerNum, (float)barLeft + 181f * barScale, (float)barY + 8, 0, 4);
+					apdat_.DrawNumImage(g, 104, (long)matingNum, (float)barLeft + 236f * barScale, (float)barY + 8, 0, 4);
 					g = apdat_.EndTempRender(g, 22);
 					g.SetOrigin(originX, originY);
 				}
