@@ -393,26 +393,26 @@ namespace form
 				apdat_.DrawWindow(g, 200, 170, 0, "イベント");
 				apdat_.DrawBox(g, 26, TYPE_MATE_MARE, 212, 199);
 				int eventIndex = eventIds_[page_];
-				int num31 = TYPE_BIRTH_FOAL;
-				resEvents_[eventIndex].seb[0].DrawFrame(g, 29f, num31 + 2, resEvents_[eventIndex].img, frame2_, -1);
-				resEvents_[eventIndex].seb[2].Draw(g, 29f, (float)(num31 + 2), resEvents_[eventIndex].img, -1);
+				int picY = TYPE_BIRTH_FOAL;
+				resEvents_[eventIndex].seb[0].DrawFrame(g, 29f, picY + 2, resEvents_[eventIndex].img, frame2_, -1);
+				resEvents_[eventIndex].seb[2].Draw(g, 29f, (float)(picY + 2), resEvents_[eventIndex].img, -1);
 				frame2_ = (frame2_ + 1) % resEvents_[eventIndex].seb[0].GetMaxFrame();
 				frame_++;
-				int num32 = frame_ * 3;
-				if (TYPE_FACILITY_SELECT <= num32)
+				int n = frame_ * 3;
+				if (TYPE_FACILITY_SELECT <= n)
 				{
-					num32 = TYPE_FACILITY_SELECT;
+					n = TYPE_FACILITY_SELECT;
 				}
-				g.SetClip(28f, num31 + 90, 182f, num32);
-				TextLayout.Draw(g, eventTexts_[page_], 28f, (float)(num31 + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
-				g.SetClip(30f, num31 + 2 + 1, 178f, 79f);
-				int num33 = TYPE_MATE_MARE;
+				g.SetClip(28f, picY + 90, 182f, n);
+				TextLayout.Draw(g, eventTexts_[page_], 28f, (float)(picY + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+				g.SetClip(30f, picY + 2 + 1, 178f, 79f);
+				int spacing = TYPE_MATE_MARE;
 				if (eventIndex == 0 || eventIndex == 1)
 				{
-					int[] array;
+					int[] offsets;
 					if (eventIndex == 0)
 					{
-						array = new int[25]
+						offsets = new int[25]
 						{
 							10,
 							9,
@@ -443,7 +443,7 @@ namespace form
 					}
 					else
 					{
-						array = new int[25]
+						offsets = new int[25]
 						{
 							0,
 							0,
@@ -472,22 +472,22 @@ namespace form
 							3
 						};
 					}
-					num32 = 0;
-					for (; num32 < eventAnim_.Length; num32++)
+					n = 0;
+					for (; n < eventAnim_.Length; n++)
 					{
-						int num34 = array[0];
-						if (0 <= eventAnim_[num32])
+						int dy = offsets[0];
+						if (0 <= eventAnim_[n])
 						{
-							num34 = ((array.Length <= eventAnim_[num32] / 2) ? array[array.Length - 1] : array[eventAnim_[num32] / 2]);
+							dy = ((offsets.Length <= eventAnim_[n] / 2) ? offsets[offsets.Length - 1] : offsets[eventAnim_[n] / 2]);
 						}
-						resEvents_[eventIndex].seb[1].DrawFrame(g, 120 - num33 + num32 * num33, num31 + TYPE_ENTRY_LIST + num34, resEvents_[eventIndex].img, num32, -1);
-						eventAnim_[num32]++;
+						resEvents_[eventIndex].seb[1].DrawFrame(g, 120 - spacing + n * spacing, picY + TYPE_ENTRY_LIST + dy, resEvents_[eventIndex].img, n, -1);
+						eventAnim_[n]++;
 					}
 				}
 				g.ClearClip();
 				if (17 <= frame_)
 				{
-					apdat_.resCom_.seb[4].Draw(g, 203f, (float)(num31 + 138), apdat_.resCom_.img, -1);
+					apdat_.resCom_.seb[4].Draw(g, 203f, (float)(picY + 138), apdat_.resCom_.img, -1);
 				}
 				GameView.AddTouch(2);
 			}
@@ -497,144 +497,144 @@ namespace form
 				{
 					return;
 				}
-				string empty = string.Empty;
+				string title = string.Empty;
 				if (list1_[0] == 0)
 				{
-					empty = "新しい馬";
+					title = "新しい馬";
 				}
 				else if (list1_[0] == 1)
 				{
-					empty = "新しい技能";
+					title = "新しい技能";
 				}
-				apdat_.DrawWindow(g, 200, 170, 0, empty);
+				apdat_.DrawWindow(g, 200, 170, 0, title);
 				apdat_.DrawBox(g, 26, TYPE_MATE_MARE, 212, 199);
-				int eventIndex2 = eventIds_[page_];
-				int num35 = TYPE_BIRTH_FOAL;
-				resEvents_[eventIndex2].seb[0].DrawFrame(g, 29f, num35 + 2, resEvents_[eventIndex2].img, 0, -1);
-				g.SetClip(30f, num35 + 2 + 1, 178f, 79f);
+				int eventIndex = eventIds_[page_];
+				int picY = TYPE_BIRTH_FOAL;
+				resEvents_[eventIndex].seb[0].DrawFrame(g, 29f, picY + 2, resEvents_[eventIndex].img, 0, -1);
+				g.SetClip(30f, picY + 2 + 1, 178f, 79f);
 				if (list1_[0] == 0)
 				{
 					horse_ = (HorseData)apdat_.horseData_.ElementAt(list1_[1]);
-					int num36 = 1;
-					int num37 = 2;
-					int num38 = 3;
-					int num39 = loopCounter_;
-					int num40 = 4;
-					int[] array2 = list5_;
-					int num41 = 1;
-					if (num40 == 4)
+					int speedIndex = 1;
+					int dirIndex = 2;
+					int turnIndex = 3;
+					int loopCounter = loopCounter_;
+					int motion = 4;
+					int[] anim = list5_;
+					int targetSpeed = 1;
+					if (motion == 4)
 					{
-						num41 = 3;
+						targetSpeed = 3;
 					}
-					if (array2[num38] != 0)
+					if (anim[turnIndex] != 0)
 					{
-						num41 = 1;
+						targetSpeed = 1;
 					}
-					if (array2[num36] < num41)
+					if (anim[speedIndex] < targetSpeed)
 					{
-						array2[num36]++;
+						anim[speedIndex]++;
 					}
-					else if (array2[num36] > num41)
+					else if (anim[speedIndex] > targetSpeed)
 					{
-						array2[num36]--;
+						anim[speedIndex]--;
 					}
-					if (array2[num38] > 0)
+					if (anim[turnIndex] > 0)
 					{
-						array2[num38]++;
-						if (array2[num38] > 5)
+						anim[turnIndex]++;
+						if (anim[turnIndex] > 5)
 						{
-							array2[num38] = 0;
-							array2[num37] = (array2[num37] + 1) % 2;
+							anim[turnIndex] = 0;
+							anim[dirIndex] = (anim[dirIndex] + 1) % 2;
 						}
 					}
-					int num42 = array2[0];
-					if (array2[num37] == 0)
+					int prevX = anim[0];
+					if (anim[dirIndex] == 0)
 					{
-						array2[0] += array2[num36];
-						if (array2[num38] == 0 && num42 < TYPE_NEWGAME && TYPE_NEWGAME <= array2[0])
+						anim[0] += anim[speedIndex];
+						if (anim[turnIndex] == 0 && prevX < TYPE_NEWGAME && TYPE_NEWGAME <= anim[0])
 						{
-							array2[num38] = 1;
+							anim[turnIndex] = 1;
 						}
 					}
 					else
 					{
-						array2[0] -= array2[num36];
-						if (array2[num38] == 0 && array2[0] <= -60 && -60 < num42)
+						anim[0] -= anim[speedIndex];
+						if (anim[turnIndex] == 0 && anim[0] <= -60 && -60 < prevX)
 						{
-							array2[num38] = 1;
+							anim[turnIndex] = 1;
 						}
 					}
-					int num43 = 0;
-					int num44 = 1;
-					if (array2[num37] == 0)
+					int dy = 0;
+					int dir = 1;
+					if (anim[dirIndex] == 0)
 					{
-						num44 = 1;
-						if (1 <= array2[num38])
+						dir = 1;
+						if (1 <= anim[turnIndex])
 						{
-							num44 = 3;
-							num43 -= 4;
+							dir = 3;
+							dy -= 4;
 						}
 					}
-					else if (array2[num37] == 1)
+					else if (anim[dirIndex] == 1)
 					{
-						num44 = 5;
-						if (1 <= array2[num38])
+						dir = 5;
+						if (1 <= anim[turnIndex])
 						{
-							num44 = 7;
+							dir = 7;
 						}
 					}
-					apdat_.DrawHorse(g, 120 + array2[0], num35 + TYPE_HORSE_ABILITY + num43, horse_, 0, apdat_.GetHorseFrame(0, num39, num44));
-					apdat_.DrawHorse(g, 120 + array2[0], num35 + TYPE_HORSE_ABILITY + num43, horse_, num40, apdat_.GetHorseFrame(num40, num39, num44));
+					apdat_.DrawHorse(g, 120 + anim[0], picY + TYPE_HORSE_ABILITY + dy, horse_, 0, apdat_.GetHorseFrame(0, loopCounter, dir));
+					apdat_.DrawHorse(g, 120 + anim[0], picY + TYPE_HORSE_ABILITY + dy, horse_, motion, apdat_.GetHorseFrame(motion, loopCounter, dir));
 				}
 				if (list1_[0] == 1)
 				{
-					resEvents_[eventIndex2].DrawSeb(g, 120f, (float)(num35 + 42), 3);
+					resEvents_[eventIndex].DrawSeb(g, 120f, (float)(picY + 42), 3);
 					HorseData horseData = (HorseData)apdat_.horseData_.ElementAt(0);
-					int num45 = 115;
-					int num46 = num35 + TYPE_HORSE_ABILITY;
-					int num47 = apdat_.GetHorseFrame(9, loopCounter_, 1);
-					int num48 = num45 + 2;
-					int num49 = num46 - 12;
-					apdat_.DrawHorse(g, num45, num46, horseData, 0, apdat_.GetHorseFrame(0, loopCounter_, 1), 0);
-					apdat_.DrawHorse(g, num45, num46, horseData, 9, num47, 0);
-					int num50 = 2;
-					int num51 = -7;
-					if (num47 % 2 == 1)
+					int horseX = 115;
+					int horseY = picY + TYPE_HORSE_ABILITY;
+					int horseFrame = apdat_.GetHorseFrame(9, loopCounter_, 1);
+					int baseX = horseX + 2;
+					int baseY = horseY - 12;
+					apdat_.DrawHorse(g, horseX, horseY, horseData, 0, apdat_.GetHorseFrame(0, loopCounter_, 1), 0);
+					apdat_.DrawHorse(g, horseX, horseY, horseData, 9, horseFrame, 0);
+					int dx = 2;
+					int dy = -7;
+					if (horseFrame % 2 == 1)
 					{
-						num51 -= 5;
+						dy -= 5;
 					}
-					int x = num48 + 1 + num50;
-					int num52 = num49 + 2 + num51;
-					apdat_.DrawAbilityIcon(g, x - 17, num52 - 19, apdat_.abilityData_[list1_[1]], false);
+					int x = baseX + 1 + dx;
+					int y = baseY + 2 + dy;
+					apdat_.DrawAbilityIcon(g, x - 17, y - 19, apdat_.abilityData_[list1_[1]], false);
 					g.ClearClip();
-					resEvents_[eventIndex2].DrawSeb(g, 60f, (float)(num35 + TYPE_RESEARCH_PETIGREE), 4, loopCounter_ % resEvents_[eventIndex2].seb[4].GetMaxFrame());
-					resEvents_[eventIndex2].DrawSeb(g, 180f, (float)(num35 + TYPE_RESEARCH_PETIGREE), 5, loopCounter_ % resEvents_[eventIndex2].seb[5].GetMaxFrame());
+					resEvents_[eventIndex].DrawSeb(g, 60f, (float)(picY + TYPE_RESEARCH_PETIGREE), 4, loopCounter_ % resEvents_[eventIndex].seb[4].GetMaxFrame());
+					resEvents_[eventIndex].DrawSeb(g, 180f, (float)(picY + TYPE_RESEARCH_PETIGREE), 5, loopCounter_ % resEvents_[eventIndex].seb[5].GetMaxFrame());
 				}
 				frame_++;
-				int num53 = frame_ * 3;
-				if (TYPE_FACILITY_SELECT <= num53)
+				int clipHeight = frame_ * 3;
+				if (TYPE_FACILITY_SELECT <= clipHeight)
 				{
-					num53 = TYPE_FACILITY_SELECT;
+					clipHeight = TYPE_FACILITY_SELECT;
 				}
 				if (list1_[0] == 0)
 				{
-					resEvents_[eventIndex2].seb[2].Draw(g, 29f, (float)(num35 + 2), resEvents_[eventIndex2].img, -1);
+					resEvents_[eventIndex].seb[2].Draw(g, 29f, (float)(picY + 2), resEvents_[eventIndex].img, -1);
 				}
-				g.SetClip(28f, num35 + 90, 182f, num53);
-				string text2 = null;
+				g.SetClip(28f, picY + 90, 182f, clipHeight);
+				string message = null;
 				if (list1_[0] == 0)
 				{
-					text2 = LT("新しい競走馬<br><co=3c64c8><0></co>を<br>獲得しました!!", ((HorseData)apdat_.horseData_.ElementAt(list1_[1])).name_);
+					message = LT("新しい競走馬<br><co=3c64c8><0></co>を<br>獲得しました!!", ((HorseData)apdat_.horseData_.ElementAt(list1_[1])).name_);
 				}
 				else if (list1_[0] == 1)
 				{
-					text2 = LT("新しい技能<br>『<co=3c64c8><0></co>』が<br>使用可能になりました!!", apdat_.abilityData_[list1_[1]].name_);
+					message = LT("新しい技能<br>『<co=3c64c8><0></co>』が<br>使用可能になりました!!", apdat_.abilityData_[list1_[1]].name_);
 				}
-				TextLayout.Draw(g, text2, 28f, (float)(num35 + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+				TextLayout.Draw(g, message, 28f, (float)(picY + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
 				g.ClearClip();
 				if (17 <= frame_)
 				{
-					apdat_.resCom_.seb[4].Draw(g, 203f, (float)(num35 + 138), apdat_.resCom_.img, -1);
+					apdat_.resCom_.seb[4].Draw(g, 203f, (float)(picY + 138), apdat_.resCom_.img, -1);
 				}
 				GameView.AddTouch(2);
 			}
