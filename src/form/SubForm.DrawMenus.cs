@@ -640,12 +640,12 @@ namespace form
 			}
 			else if (type_ == 9)
 			{
-				int[] array3 = DrawWindow(g, 210, 210, "設定", 4, 4, 39, WNDFLAG_BOX);
-				int num55 = array3[WNDRET_BOX_LEFT] + 10;
-				int num56 = array3[WNDRET_BOX_TOP] + 10;
-				int num57 = 24;
-				int valueLeft = num55 + TYPE_POWERUP_FACIITEM;
-				int valueRight = array3[WNDRET_BOX_RIGHT] - 15;
+				int[] wnd = DrawWindow(g, 210, 210, "設定", 4, 4, 39, WNDFLAG_BOX);
+				int left = wnd[WNDRET_BOX_LEFT] + 10;
+				int y = wnd[WNDRET_BOX_TOP] + 10;
+				int lineHeight = 24;
+				int valueLeft = left + TYPE_POWERUP_FACIITEM;
+				int valueRight = wnd[WNDRET_BOX_RIGHT] - 15;
 				for (int configIndex = 0; configIndex < CONFIG_NAMES.Length; configIndex++)
 				{
 					int nameWidth = 36;
@@ -666,17 +666,17 @@ namespace form
 						g.SetColor(159, 189, 255);
 						if (Jp())
 						{
-							g.FillRect(num55 - 1, num56 - 1, nameWidth + 2, 14f);
+							g.FillRect(left - 1, y - 1, nameWidth + 2, 14f);
 						}
 						else
 						{
-							g.FillRect(num55 - 1, num56 - 1, 56f, 14f);
+							g.FillRect(left - 1, y - 1, 56f, 14f);
 						}
 					}
-					int touchLeft = num55 + 30;
-					GameView.AddTouch(g, 6, -120, num56 - 6, 120 + touchLeft, num57, 131072 | configIndex);
+					int touchLeft = left + 30;
+					GameView.AddTouch(g, 6, -120, y - 6, 120 + touchLeft, lineHeight, 131072 | configIndex);
 					g.SetColor(30, 30, 30);
-					g.DrawString(CONFIG_NAMES[configIndex], (float)num55, (float)num56);
+					g.DrawString(CONFIG_NAMES[configIndex], (float)left, (float)y);
 					int configValue = GetTouchValue(CONFIG_VALUES[configIndex], 0);
 					if (CONFIG_VALUE_REVERSE[configIndex])
 					{
@@ -685,10 +685,10 @@ namespace form
 					if (configIndex == CONFIG_BGM || configIndex == CONFIG_SE)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString((long)configValue, (float)(valueLeft - 12), (float)num56, 4);
-						GameView.AddTouch(g, 21, touchLeft, num56 - 6, valueLeft + 20 - touchLeft, num57, 131072 | configIndex, bririlin.unity.surface.TouchOption.Create().ExtendValues(65552));
-						GameView.AddTouch(g, 20, valueRight - 20, num56 - 6, 240, num57, 131072 | configIndex, bririlin.unity.surface.TouchOption.Create().ExtendValues(65554));
-						GameView.AddTouch(g, 19, valueLeft + 25, num56 - 6, valueRight - valueLeft - TYPE_CANDIDACY_VOTE, num57, CONFIG_VALUES[configIndex], bririlin.unity.surface.TouchOption.Drag(g.GetOriginX() + valueLeft + 25, g.GetOriginY(), valueRight - valueLeft - TYPE_CANDIDACY_VOTE, 0, 6, 0).Flag(4).ExtendValues(131072 | configIndex));
+						g.DrawString((long)configValue, (float)(valueLeft - 12), (float)y, 4);
+						GameView.AddTouch(g, 21, touchLeft, y - 6, valueLeft + 20 - touchLeft, lineHeight, 131072 | configIndex, bririlin.unity.surface.TouchOption.Create().ExtendValues(65552));
+						GameView.AddTouch(g, 20, valueRight - 20, y - 6, 240, lineHeight, 131072 | configIndex, bririlin.unity.surface.TouchOption.Create().ExtendValues(65554));
+						GameView.AddTouch(g, 19, valueLeft + 25, y - 6, valueRight - valueLeft - TYPE_CANDIDACY_VOTE, lineHeight, CONFIG_VALUES[configIndex], bririlin.unity.surface.TouchOption.Drag(g.GetOriginX() + valueLeft + 25, g.GetOriginY(), valueRight - valueLeft - TYPE_CANDIDACY_VOTE, 0, 6, 0).Flag(4).ExtendValues(131072 | configIndex));
 					}
 					else
 					{
@@ -719,7 +719,7 @@ namespace form
 									markWidth = 24;
 								}
 								g.SetColor(159, 189, 255);
-								g.FillRect(area[0] + (area[1] - area[0]) / 2 - (markWidth + 4) / 2 - 1, num56 - 1, markWidth + 4 + 2, 14f);
+								g.FillRect(area[0] + (area[1] - area[0]) / 2 - (markWidth + 4) / 2 - 1, y - 1, markWidth + 4 + 2, 14f);
 							}
 							bool locked = configIndex == CONFIG_SPEED && valueIndex == 0 && apdat_.sysSave_.ints[11] == 0;
 							g.SetColor(30, 30, 30);
@@ -727,7 +727,7 @@ namespace form
 							{
 								g.SetColor(128, 128, 128);
 							}
-							g.DrawString(CONFIG_VALUE_NAMES[configIndex][valueIndex], (float)(area[0] + (area[1] - area[0]) / 2), (float)num56, 2);
+							g.DrawString(CONFIG_VALUE_NAMES[configIndex][valueIndex], (float)(area[0] + (area[1] - area[0]) / 2), (float)y, 2);
 							if (locked)
 							{
 								continue;
@@ -747,62 +747,62 @@ namespace form
 							}
 							if (valueIndex == 0)
 							{
-								GameView.AddTouch(g, 6, touchLeft, num56 - 6, area[1] + 2 - touchLeft, num57, Tv(CONFIG_VALUES[configIndex], touchValue), bririlin.unity.surface.TouchOption.Create().ExtendValues(131072 | configIndex));
+								GameView.AddTouch(g, 6, touchLeft, y - 6, area[1] + 2 - touchLeft, lineHeight, Tv(CONFIG_VALUES[configIndex], touchValue), bririlin.unity.surface.TouchOption.Create().ExtendValues(131072 | configIndex));
 							}
 							else if (valueIndex == CONFIG_VALUE_NAMES[configIndex].Length - 1)
 							{
-								GameView.AddTouch(g, 6, area[0] - 2, num56 - 6, 240, num57, Tv(CONFIG_VALUES[configIndex], touchValue), bririlin.unity.surface.TouchOption.Create().ExtendValues(131072 | configIndex));
+								GameView.AddTouch(g, 6, area[0] - 2, y - 6, 240, lineHeight, Tv(CONFIG_VALUES[configIndex], touchValue), bririlin.unity.surface.TouchOption.Create().ExtendValues(131072 | configIndex));
 							}
 							else
 							{
-								GameView.AddTouch(g, 6, area[0] - 2, num56 - 6, area[1] - area[0] + 4, num57, Tv(CONFIG_VALUES[configIndex], touchValue), bririlin.unity.surface.TouchOption.Create().ExtendValues(131072 | configIndex));
+								GameView.AddTouch(g, 6, area[0] - 2, y - 6, area[1] - area[0] + 4, lineHeight, Tv(CONFIG_VALUES[configIndex], touchValue), bririlin.unity.surface.TouchOption.Create().ExtendValues(131072 | configIndex));
 							}
 						}
-						apdat_.resCom_.DrawSeb(g, (float)(valueLeft - 7 - loopCounter_ % 20 / 5), (float)(num56 + 4), 5, 3);
-						apdat_.resCom_.DrawSeb(g, (float)(valueRight + loopCounter_ % 20 / 5), (float)(num56 + 4), 5, 1);
+						apdat_.resCom_.DrawSeb(g, (float)(valueLeft - 7 - loopCounter_ % 20 / 5), (float)(y + 4), 5, 3);
+						apdat_.resCom_.DrawSeb(g, (float)(valueRight + loopCounter_ % 20 / 5), (float)(y + 4), 5, 1);
 					}
-					num56 += num57;
+					y += lineHeight;
 				}
-				num56 = GetBoxFooterY(array3[WNDRET_BOX_BOTTOM]);
-				int footerX = array3[WNDRET_BOX_LEFT] + 15;
+				y = GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]);
+				int footerX = wnd[WNDRET_BOX_LEFT] + 15;
 				if (select_ == CONFIG_QUALITY)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("速度優先にすると一部の演出や", (float)footerX, (float)num56, 17);
-					g.DrawString("表示が削除されます", (float)footerX, (float)(num56 + 18), 17);
+					g.DrawString("速度優先にすると一部の演出や", (float)footerX, (float)y, 17);
+					g.DrawString("表示が削除されます", (float)footerX, (float)(y + 18), 17);
 				}
 				else if (select_ == CONFIG_FRAMESKIP)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("ゲーム動作が遅い場合は", (float)footerX, (float)num56, 17);
+					g.DrawString("ゲーム動作が遅い場合は", (float)footerX, (float)y, 17);
 					g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-					g.DrawString("有効にして下さい", (float)footerX, (float)(num56 + 18));
+					g.DrawString("有効にして下さい", (float)footerX, (float)(y + 18));
 				}
 				else if (select_ == CONFIG_SPEED)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("ゲームの動作速度を変更します", (float)footerX, (float)num56, 17);
+					g.DrawString("ゲームの動作速度を変更します", (float)footerX, (float)y, 17);
 					g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-					g.DrawString("ｹﾞｰﾑをｸﾘｱすると変更できます", (float)footerX, (float)(num56 + 18));
+					g.DrawString("ｹﾞｰﾑをｸﾘｱすると変更できます", (float)footerX, (float)(y + 18));
 				}
 				else if (select_ == CONFIG_BGM || select_ == CONFIG_SE)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("ゲーム中のボリュームを", (float)footerX, (float)num56, 17);
-					g.DrawString("設定します", (float)footerX, (float)(num56 + 18), 17);
+					g.DrawString("ゲーム中のボリュームを", (float)footerX, (float)y, 17);
+					g.DrawString("設定します", (float)footerX, (float)(y + 18), 17);
 				}
 			}
 			else if (type_ == 10)
 			{
-				int num58 = 0;
+				int extraWidth = 0;
 				if (!Jp())
 				{
-					num58 = 40;
+					extraWidth = 40;
 				}
-				apdat_.DrawWindow(g, 180 + num58, 180, 0, string.Concat((object)"遊び方 ", (object)((int)(page_ + 1)), "/", (object)apdat_.manualTexts_.Length));
-				GameView.AddTouch(g, 1, TYPE_HORSEBUYLIST - frame_ % 20 / 5 - num58 / 2, 37, apdat_.resCom_.seb[5], 3, 16);
-				GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5 + num58 / 2, 37, apdat_.resCom_.seb[5], 1, 18);
-				apdat_.DrawBox(g, 37 - num58 / 2, TYPE_MATE_START, 203 + num58 / 2, 202);
+				apdat_.DrawWindow(g, 180 + extraWidth, 180, 0, string.Concat((object)"遊び方 ", (object)((int)(page_ + 1)), "/", (object)apdat_.manualTexts_.Length));
+				GameView.AddTouch(g, 1, TYPE_HORSEBUYLIST - frame_ % 20 / 5 - extraWidth / 2, 37, apdat_.resCom_.seb[5], 3, 16);
+				GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5 + extraWidth / 2, 37, apdat_.resCom_.seb[5], 1, 18);
+				apdat_.DrawBox(g, 37 - extraWidth / 2, TYPE_MATE_START, 203 + extraWidth / 2, 202);
 				if (page_ == apdat_.manualTexts_.Length - 1)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -815,62 +815,62 @@ namespace form
 				}
 				else
 				{
-					textLay_.Draw(g, (float)(TYPE_TRAINER_SELECT - num58 / 2), 70f);
+					textLay_.Draw(g, (float)(TYPE_TRAINER_SELECT - extraWidth / 2), 70f);
 				}
 				GameView.AddTouch(2, bririlin.unity.surface.TouchOption.Create(2));
 			}
 			else if (type_ == 12)
 			{
-				int[] array4 = DrawWindow(g, 180, 180, "うまなり新聞", 8, 37, 8, WNDFLAG_BOX, page_, pagesNum_);
-				int num59 = GetBoxHeaderY(array4[WNDRET_BOX_TOP]);
+				int[] wnd = DrawWindow(g, 180, 180, "うまなり新聞", 8, 37, 8, WNDFLAG_BOX, page_, pagesNum_);
+				int y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				string text3 = LT("<0>月", (long)(apdat_.save_.ints[1] + 1));
-				g.DrawString(LF("10,+13,+5"), text3, 158f, (float)num59, 4);
-				apdat_.resCom_.seb[9].DrawFrame(g, 40f, num59 + 14, apdat_.resCom_.img, 0, -1);
-				apdat_.resCom_.seb[9].DrawFrame(g, 200f, num59 + 12, apdat_.resCom_.img, 1, -1);
-				textLay_.Draw(g, 47f, (float)(array4[WNDRET_BOX_TOP] + 9), page_ * 18 * 6);
+				string month = LT("<0>月", (long)(apdat_.save_.ints[1] + 1));
+				g.DrawString(LF("10,+13,+5"), month, 158f, (float)y, 4);
+				apdat_.resCom_.seb[9].DrawFrame(g, 40f, y + 14, apdat_.resCom_.img, 0, -1);
+				apdat_.resCom_.seb[9].DrawFrame(g, 200f, y + 12, apdat_.resCom_.img, 1, -1);
+				textLay_.Draw(g, 47f, (float)(wnd[WNDRET_BOX_TOP] + 9), page_ * 18 * 6);
 				GameView.AddTouch(2, bririlin.unity.surface.TouchOption.Create(2));
 			}
 			else if (type_ == 14)
 			{
-				int[] array5 = DrawWindow(g, 228, 156, "クリアポイント", 8, 24, 21, WNDFLAG_BOX);
-				int num61 = 0;
-				int num62 = array5[WNDRET_BOX_LEFT] + 10;
-				int num63 = array5[WNDRET_BOX_RIGHT] - 10;
-				num61 = GetBoxHeaderY(array5[WNDRET_BOX_TOP]);
+				int[] wnd = DrawWindow(g, 228, 156, "クリアポイント", 8, 24, 21, WNDFLAG_BOX);
+				int y = 0;
+				int left = wnd[WNDRET_BOX_LEFT] + 10;
+				int right = wnd[WNDRET_BOX_RIGHT] - 10;
+				y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算") + " " + (char)(TYPE_POWERUP_FACIITEM + page_), 120f, (float)num61, 2);
-				num61 = array5[WNDRET_BOX_TOP] + 10;
-				int num64 = 16;
-				int num65 = 0;
-				int num66 = 0;
+				g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算") + " " + (char)(TYPE_POWERUP_FACIITEM + page_), 120f, (float)y, 2);
+				y = wnd[WNDRET_BOX_TOP] + 10;
+				int lineHeight = 16;
+				int line = 0;
+				int item = 0;
 				if (0 < page_)
 				{
-					num66 = POINT_PAGE[page_ - 1];
+					item = POINT_PAGE[page_ - 1];
 				}
-				while (num66 <= select_ && num66 < POINT_PAGE[page_])
+				while (item <= select_ && item < POINT_PAGE[page_])
 				{
-					if (num66 == POINT_PAGE[page_] - 1)
+					if (item == POINT_PAGE[page_] - 1)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(edItems_[num66], 120f, (float)GetBoxFooterY(array5[WNDRET_BOX_BOTTOM]), 2);
+						g.DrawString(edItems_[item], 120f, (float)GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]), 2);
 						break;
 					}
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-					g.DrawString(edItems_[num66], (float)num62, (float)(num61 + num65 * num64));
-					if (POINT_LINES[num66] == 2)
+					g.DrawString(edItems_[item], (float)left, (float)(y + line * lineHeight));
+					if (POINT_LINES[item] == 2)
 					{
-						num65++;
+						line++;
 					}
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, TYPE_NEWGAME));
-					g.DrawString(LT("= + <0>P", AppData.CommaSeparate(edEffectPoints_[num66])), (float)num63, (float)(num61 + num65 * num64), 4);
-					num65++;
-					num66++;
+					g.DrawString(LT("= + <0>P", AppData.CommaSeparate(edEffectPoints_[item])), (float)right, (float)(y + line * lineHeight), 4);
+					line++;
+					item++;
 				}
-				num61 = GetBoxFooterY(array5[WNDRET_BOX_BOTTOM]);
+				y = GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]);
 				if (select_ == POINT_PAGE[page_])
 				{
-					DrawCommand(g, "次へ", array5[WNDRET_BOX_RIGHT] - 1, num61, 4, true, 1, false);
+					DrawCommand(g, "次へ", wnd[WNDRET_BOX_RIGHT] - 1, y, 4, true, 1, false);
 				}
 				GameView.AddTouch(2);
 			}
