@@ -876,193 +876,193 @@ namespace form
 			}
 			else if (type_ == 27)
 			{
-				int num67 = 164;
-				int num68 = 187;
-				int num69 = 3;
-				int num70 = 120 - num67 / 2 - TYPE_HORSE_COMMAND;
-				int num71 = 4;
+				int boxWidth = 164;
+				int boxHeight = 187;
+				int frameMax = 3;
+				int left = 120 - boxWidth / 2 - TYPE_HORSE_COMMAND;
+				int top = 4;
 				frame_++;
-				if (frame_ > num69)
+				if (frame_ > frameMax)
 				{
-					frame_ = num69;
+					frame_ = frameMax;
 				}
-				int num72 = num70 + TYPE_HORSE_COMMAND;
-				int num73 = num71 + 24;
+				int boxX = left + TYPE_HORSE_COMMAND;
+				int boxY = top + 24;
 				int val = frame_;
 				g.SetColor(0, 0, 0);
-				g.DrawRect(num72 - 1, num73 - 1, (num67 + 4) * val / num69, ((num68 - 1 + 2) * val) / num69);
+				g.DrawRect(boxX - 1, boxY - 1, (boxWidth + 4) * val / frameMax, ((boxHeight - 1 + 2) * val) / frameMax);
 				g.SetColor(203, 135, TYPE_FACILITY_SELECT);
-				g.DrawRect(num72, num73, (num67 + 2) * val / num69, ((num68 - 1) * val) / num69);
+				g.DrawRect(boxX, boxY, (boxWidth + 2) * val / frameMax, ((boxHeight - 1) * val) / frameMax);
 				g.SetColor(209, 164, 10);
-				g.DrawRect(num72, num73, (num67 + 2) * val / num69 - 1, ((num68 - 1) * val) / num69 - 1);
-				int num74 = TYPE_MATE_MARE_LIST;
-				string[] array6 = new string[3] { "環境", "調教", "お店" };
-				int[] array7 = new int[3] { 0, 1, 2 };
-				for (int m = 0; m < array6.Length; m++)
+				g.DrawRect(boxX, boxY, (boxWidth + 2) * val / frameMax - 1, ((boxHeight - 1) * val) / frameMax - 1);
+				int tabWidth = TYPE_MATE_MARE_LIST;
+				string[] tabNames = new string[3] { "環境", "調教", "お店" };
+				int[] tabCategories = new int[3] { 0, 1, 2 };
+				for (int m = 0; m < tabNames.Length; m++)
 				{
-					int num75 = 1000 * frame_ / num69;
-					int num76 = num70 + TYPE_POWERUP_FACIEXEC + num74 * m;
-					int[] array8 = apdat_.DrawSeb((Graphics)null, num76, num71 + 20 + 6, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, num75, num75);
+					int zoom = 1000 * frame_ / frameMax;
+					int tabX = left + TYPE_POWERUP_FACIEXEC + tabWidth * m;
+					int[] rect = apdat_.DrawSeb((Graphics)null, tabX, top + 20 + 6, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, zoom, zoom);
 					if (m == 2)
 					{
-						array8[2] += 5;
+						rect[2] += 5;
 					}
 					g.SetColor(231, 206, 87);
-					g.FillRect(array8[0] - 1, array8[1] - 1, array8[2] + 2, array8[3] + 2);
-					apdat_.DrawSeb(g, num76, num71 + 20 + 6, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, num75, num75);
+					g.FillRect(rect[0] - 1, rect[1] - 1, rect[2] + 2, rect[3] + 2);
+					apdat_.DrawSeb(g, tabX, top + 20 + 6, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, zoom, zoom);
 					if (m == buildCategory_)
 					{
 						g.SetColor(0, 0, 0);
-						g.DrawString(array6[m], (float)(num76 + num74 / 2), (float)(num71 + 31 - 2), 2);
+						g.DrawString(tabNames[m], (float)(tabX + tabWidth / 2), (float)(top + 31 - 2), 2);
 					}
 					else
 					{
 						g.SetColor(233, 233, 233);
-						g.DrawString(array6[m], (float)(num76 + num74 / 2), (float)(num71 + 31 - 2), 2);
+						g.DrawString(tabNames[m], (float)(tabX + tabWidth / 2), (float)(top + 31 - 2), 2);
 					}
-					bool flag = false;
+					bool hasNew = false;
 					for (int n = 0; n < apdat_.chipModels_.Length; n++)
 					{
-						if (apdat_.chipModels_[n] != null && apdat_.chipModels_[n].new_ && apdat_.chipModels_[n].category_ == array7[m])
+						if (apdat_.chipModels_[n] != null && apdat_.chipModels_[n].new_ && apdat_.chipModels_[n].category_ == tabCategories[m])
 						{
-							flag = true;
+							hasNew = true;
 							break;
 						}
 					}
-					if (flag)
+					if (hasNew)
 					{
-						int num77 = num71 + 29 + ((!Jp()) ? (-5) : 0);
+						int markY = top + 29 + ((!Jp()) ? (-5) : 0);
 						if (apdat_.isKC())
 						{
-							num77 -= 7;
+							markY -= 7;
 						}
-						apdat_.resCom_.DrawSeb(g, (float)(num76 + 3), (float)num77, 16);
+						apdat_.resCom_.DrawSeb(g, (float)(tabX + 3), (float)markY, 16);
 					}
 				}
-				int num78 = TYPE_CUSTOMER_INFO;
-				int num79 = TYPE_MATE_MARE;
-				for (int num80 = 0; num80 < 6; num80++)
+				int cellWidth = TYPE_CUSTOMER_INFO;
+				int cellHeight = TYPE_MATE_MARE;
+				for (int i = 0; i < 6; i++)
 				{
-					int num81 = num80 % 2;
-					int num82 = num80 / 2;
-					int num83 = 1000 * frame_ / num69;
-					int num84 = ((num82 != 2) ? 2 : 4);
-					int[] array9 = apdat_.DrawSeb((Graphics)null, num70 + TYPE_HORSE_RECOVER + num78 * num81 - 2, num71 + TYPE_FACILITY_SELECT + num79 * num82 - 3, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + num80) ? num84 : (num84 + 1), num83, num83);
-					if (num81 == 0)
+					int col = i % 2;
+					int row = i / 2;
+					int zoom = 1000 * frame_ / frameMax;
+					int sebFrame = ((row != 2) ? 2 : 4);
+					int[] rect = apdat_.DrawSeb((Graphics)null, left + TYPE_HORSE_RECOVER + cellWidth * col - 2, top + TYPE_FACILITY_SELECT + cellHeight * row - 3, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + i) ? sebFrame : (sebFrame + 1), zoom, zoom);
+					if (col == 0)
 					{
-						array9[0]--;
-						array9[2]++;
+						rect[0]--;
+						rect[2]++;
 					}
-					if (num81 == 1)
+					if (col == 1)
 					{
-						array9[2] += 7;
+						rect[2] += 7;
 					}
-					if (num82 == 2)
+					if (row == 2)
 					{
-						array9[3]++;
+						rect[3]++;
 					}
 					g.SetColor(231, 206, 87);
-					g.FillRect(array9[0] - 1, array9[1] - 1, array9[2] + 2, array9[3] + 2);
-					apdat_.DrawSeb(g, num70 + TYPE_HORSE_RECOVER + num78 * num81 - 2, num71 + TYPE_FACILITY_SELECT + num79 * num82 - 3, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + num80) ? num84 : (num84 + 1), num83, num83);
-					GameView.AddTouch(g, 11, num70 + TYPE_POWERUP_FACIEXEC + num78 * num81, num71 + TYPE_HORSE_SALE + num79 * num82, (num78 + 1) * val / num69, (num79 + 2) * val / num69, 131072 | (scrollValue_ * 2 + num80), bririlin.unity.surface.TouchOption.Create(16).Margin((num81 != 0) ? 0 : 10, 0, 0, 0));
-					int num85 = scrollValue_ * 2 + num80;
-					if (num85 < buildList_[buildCategory_].Length)
+					g.FillRect(rect[0] - 1, rect[1] - 1, rect[2] + 2, rect[3] + 2);
+					apdat_.DrawSeb(g, left + TYPE_HORSE_RECOVER + cellWidth * col - 2, top + TYPE_FACILITY_SELECT + cellHeight * row - 3, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + i) ? sebFrame : (sebFrame + 1), zoom, zoom);
+					GameView.AddTouch(g, 11, left + TYPE_POWERUP_FACIEXEC + cellWidth * col, top + TYPE_HORSE_SALE + cellHeight * row, (cellWidth + 1) * val / frameMax, (cellHeight + 2) * val / frameMax, 131072 | (scrollValue_ * 2 + i), bririlin.unity.surface.TouchOption.Create(16).Margin((col != 0) ? 0 : 10, 0, 0, 0));
+					int index = scrollValue_ * 2 + i;
+					if (index < buildList_[buildCategory_].Length)
 					{
-						g.SetClip(num70 + TYPE_HORSE_RECOVER + num78 * num81, num71 + TYPE_FACILITY_SELECT + num79 * (num80 / 2) - 1, ((num78 - 5) * val) / num69, ((num79 - 4) * val) / num69);
-						int num86 = num70 + TYPE_HORSE_RECOVER + num78 * num81 + (num78 - TYPE_NEWGAME) / 2 - 2;
-						int num87 = num71 + TYPE_FACILITY_SELECT + num79 * num82 + TYPE_HORSEBUYLIST - 2 - 25;
-						int[] array10 = buildList_[buildCategory_][num85];
-						if (array10[0] == -1)
+						g.SetClip(left + TYPE_HORSE_RECOVER + cellWidth * col, top + TYPE_FACILITY_SELECT + cellHeight * (i / 2) - 1, ((cellWidth - 5) * val) / frameMax, ((cellHeight - 4) * val) / frameMax);
+						int iconX = left + TYPE_HORSE_RECOVER + cellWidth * col + (cellWidth - TYPE_NEWGAME) / 2 - 2;
+						int iconY = top + TYPE_FACILITY_SELECT + cellHeight * row + TYPE_HORSEBUYLIST - 2 - 25;
+						int[] entry = buildList_[buildCategory_][index];
+						if (entry[0] == -1)
 						{
-							apdat_.resFarm_.seb[39].Draw(g, (float)num86, (float)num87, apdat_.resFarm_.img, -1);
+							apdat_.resFarm_.seb[39].Draw(g, (float)iconX, (float)iconY, apdat_.resFarm_.img, -1);
 						}
-						else if (array10[0] == -2)
+						else if (entry[0] == -2)
 						{
-							apdat_.resFarm_.seb[41].Draw(g, (float)(num86 - 6), (float)(num87 + 10), apdat_.resFarm_.img, -1);
+							apdat_.resFarm_.seb[41].Draw(g, (float)(iconX - 6), (float)(iconY + 10), apdat_.resFarm_.img, -1);
 						}
 						else
 						{
-							ChipModel chipModel = apdat_.chipModels_[array10[1]];
-							int num88 = chipModel.GetWidthNum(chipModel.frame_) - 1;
-							int num89 = chipModel.GetHeightNum(chipModel.frame_) - 1;
-							int cx = num86 - (-num88 + num89) * 30 / 2;
-							int cy = num87 - (-num88 - num89) * 15 / 4;
+							ChipModel chipModel = apdat_.chipModels_[entry[1]];
+							int widthNum = chipModel.GetWidthNum(chipModel.frame_) - 1;
+							int heightNum = chipModel.GetHeightNum(chipModel.frame_) - 1;
+							int cx = iconX - (-widthNum + heightNum) * 30 / 2;
+							int cy = iconY - (-widthNum - heightNum) * 15 / 4;
 							apdat_.DrawChipModel(g, chipModel, cx, cy + chipModel.viewOffset_, false, chipModel.frame_, true, (data.Character)null, (game.Human)null, loopCounter_);
 							if (apdat_.chipModels_[chipModel.id_].new_)
 							{
-								apdat_.resCom_.DrawSeb(g, (float)(num70 + TYPE_HORSE_RECOVER + num78 * num81 + 2), (float)(num71 + TYPE_FACILITY_SELECT + num79 * (num80 / 2) + 3), 16);
+								apdat_.resCom_.DrawSeb(g, (float)(left + TYPE_HORSE_RECOVER + cellWidth * col + 2), (float)(top + TYPE_FACILITY_SELECT + cellHeight * (i / 2) + 3), 16);
 							}
 							if (chipModel.Check(512))
 							{
-								num86 = num70 + TYPE_HORSE_RECOVER + num78 * num81 + (num78 - 5);
-								num87 = num71 + (TYPE_FACILITY_SELECT + num79 * (num80 / 2));
-								apdat_.DrawNumImage(g, 20, ":" + array10[0], (float)(num86 - 2), (float)(num87 + 3), 2, 4);
+								iconX = left + TYPE_HORSE_RECOVER + cellWidth * col + (cellWidth - 5);
+								iconY = top + (TYPE_FACILITY_SELECT + cellHeight * (i / 2));
+								apdat_.DrawNumImage(g, 20, ":" + entry[0], (float)(iconX - 2), (float)(iconY + 3), 2, 4);
 							}
 						}
 						g.ClearClip();
 					}
 				}
-				for (int num90 = 0; num90 < 3; num90++)
+				for (int i = 0; i < 3; i++)
 				{
-					int num91 = num70 + TYPE_POWERUP_FACIEXEC + num74 * num90;
-					GameView.AddTouch(g, 3, num91, num71 + 20 + 6, TYPE_MATE_MARE, 20, 327680 | num90, bririlin.unity.surface.TouchOption.Create().Margin(0, 0, 30, 0));
+					int tabX = left + TYPE_POWERUP_FACIEXEC + tabWidth * i;
+					GameView.AddTouch(g, 3, tabX, top + 20 + 6, TYPE_MATE_MARE, 20, 327680 | i, bririlin.unity.surface.TouchOption.Create().Margin(0, 0, 30, 0));
 				}
-				GameView.AddTouch(g, 14, num70 + TYPE_HORSE_COMMAND + num67 - 6 + 1, num71 + TYPE_HORSE_SALE + 1, 3, 163, 262144, bririlin.unity.surface.TouchOption.Create(new int[3]
+				GameView.AddTouch(g, 14, left + TYPE_HORSE_COMMAND + boxWidth - 6 + 1, top + TYPE_HORSE_SALE + 1, 3, 163, 262144, bririlin.unity.surface.TouchOption.Create(new int[3]
 				{
 					((buildList_[buildCategory_].Length + 1) / 2),
 					3,
 					131072
 				}));
-				GameView.AddTouch(g, 18, num70 + TYPE_HORSE_COMMAND + 10 - loopCounter_ % 20 / 5 - 5, num71 + 31 + 4, apdat_.resCom_.seb[5], 3, 16, bririlin.unity.surface.TouchOption.Create().Margin(TYPE_CANDIDACY_VOTE, 5, 20, 5));
-				GameView.AddTouch(g, 18, num70 + TYPE_HORSE_COMMAND + num67 - 10 + loopCounter_ % 20 / 5, num71 + 31 + 4, apdat_.resCom_.seb[5], 1, 18, bririlin.unity.surface.TouchOption.Create().Margin(5, TYPE_CANDIDACY_VOTE, 20, 5));
-				int sideSoftWidth2 = view_.GetSideSoftWidth();
-				int num92 = sideSoftWidth2 + view_.GetGameWidth() - view_.GetSideSoftWidth() * 2;
-				int num93 = num92 - sideSoftWidth2;
-				float num94 = (float)num93 / 240f;
-				int originX2 = g.GetOriginX();
-				int originY2 = g.GetOriginY();
+				GameView.AddTouch(g, 18, left + TYPE_HORSE_COMMAND + 10 - loopCounter_ % 20 / 5 - 5, top + 31 + 4, apdat_.resCom_.seb[5], 3, 16, bririlin.unity.surface.TouchOption.Create().Margin(TYPE_CANDIDACY_VOTE, 5, 20, 5));
+				GameView.AddTouch(g, 18, left + TYPE_HORSE_COMMAND + boxWidth - 10 + loopCounter_ % 20 / 5, top + 31 + 4, apdat_.resCom_.seb[5], 1, 18, bririlin.unity.surface.TouchOption.Create().Margin(5, TYPE_CANDIDACY_VOTE, 20, 5));
+				int sideSoftWidth = view_.GetSideSoftWidth();
+				int barRight = sideSoftWidth + view_.GetGameWidth() - view_.GetSideSoftWidth() * 2;
+				int barWidth = barRight - sideSoftWidth;
+				float barScale = (float)barWidth / 240f;
+				int originX = g.GetOriginX();
+				int originY = g.GetOriginY();
 				g.SetOrigin(0, 0);
 				g = apdat_.BeginTempRender(g);
-				int num95 = view_.GetGameHeight() - 22;
-				apdat_.DrawSebScale(g, sideSoftWidth2, num95, apdat_.resFarm_.seb[42], 0, num93, -1);
+				int barY = view_.GetGameHeight() - 22;
+				apdat_.DrawSebScale(g, sideSoftWidth, barY, apdat_.resFarm_.seb[42], 0, barWidth, -1);
 				if (select_ < buildList_[buildCategory_].Length)
 				{
-					int[] array11 = buildList_[buildCategory_][select_];
-					string text4 = string.Empty;
-					int num96 = -1;
-					ChipModel chipModel2 = null;
-					if (array11[0] == -1)
+					int[] entry = buildList_[buildCategory_][select_];
+					string name = string.Empty;
+					int price = -1;
+					ChipModel chipModel = null;
+					if (entry[0] == -1)
 					{
-						text4 = "撤去";
+						name = "撤去";
 					}
-					else if (array11[0] == -2)
+					else if (entry[0] == -2)
 					{
-						text4 = "配置替え";
-						num96 = 5000;
+						name = "配置替え";
+						price = 5000;
 					}
 					else
 					{
-						chipModel2 = apdat_.chipModels_[array11[1]];
-						text4 = chipModel2.name_;
-						num96 = chipModel2.price_;
+						chipModel = apdat_.chipModels_[entry[1]];
+						name = chipModel.name_;
+						price = chipModel.price_;
 					}
 					g.SetColor(255, 255, 255);
-					g.DrawString(text4, (float)sideSoftWidth2 + 8f * num94, (float)(num95 + 6));
-					if (num96 != -1)
+					g.DrawString(name, (float)sideSoftWidth + 8f * barScale, (float)(barY + 6));
+					if (price != -1)
 					{
 						g.SetColor(255, 255, 255);
-						if (!apdat_.CheckMoney(num96))
+						if (!apdat_.CheckMoney(price))
 						{
 							g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
 						}
-						g.DrawString(YEN((long)num96), (float)num92 - 8f * num94, (float)(num95 + 6), 4);
+						g.DrawString(YEN((long)price), (float)barRight - 8f * barScale, (float)(barY + 6), 4);
 					}
 				}
 				g = apdat_.EndTempRender(g, 22);
-				g.SetOrigin(originX2, originY2);
-				int num98 = (select_ - scrollValue_ * 2) % 2;
-				int num99 = (select_ - scrollValue_ * 2) / 2;
-				apdat_.resCom_.seb[0].Draw(g, (float)(num70 + 135 + num78 * num98), (float)(TYPE_RESEARCH_PETIGREE + num79 * num99 - 2), apdat_.resCom_.img, -1);
+				g.SetOrigin(originX, originY);
+				int selCol = (select_ - scrollValue_ * 2) % 2;
+				int selRow = (select_ - scrollValue_ * 2) / 2;
+				apdat_.resCom_.seb[0].Draw(g, (float)(left + 135 + cellWidth * selCol), (float)(TYPE_RESEARCH_PETIGREE + cellHeight * selRow - 2), apdat_.resCom_.img, -1);
 			}
 			else if (type_ == 28 || type_ == TYPE_FACILITY_SELECT)
 			{
