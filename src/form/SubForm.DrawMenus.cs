@@ -1066,432 +1066,432 @@ namespace form
 			}
 			else if (type_ == 28 || type_ == TYPE_FACILITY_SELECT)
 			{
-				int num100 = 218;
-				int num101 = 186;
-				string text5 = "施設情報";
+				int windowWidth = 218;
+				int windowHeight = 186;
+				string title = "施設情報";
 				if (type_ == TYPE_FACILITY_SELECT)
 				{
-					num100 = 218;
-					num101 = 186;
-					text5 = "利用する施設を選択";
+					windowWidth = 218;
+					windowHeight = 186;
+					title = "利用する施設を選択";
 				}
 				Building building = building_;
 				if (building == null && mapchip_ != null)
 				{
 					building = mapchip_.GetBuilding();
 				}
-				int num102 = 0;
+				int pagesNum = 0;
 				if (type_ == 28)
 				{
-					num102 = tabs_.Length;
+					pagesNum = tabs_.Length;
 					if (mapchips_ != null)
 					{
-						num102 = mapchips_.Length;
+						pagesNum = mapchips_.Length;
 					}
 				}
 				else if (type_ == TYPE_FACILITY_SELECT)
 				{
-					num102 = list1_.Length;
+					pagesNum = list1_.Length;
 				}
-				int[] array12 = DrawWindow(g, num100, num101, text5, 8, 24, 21, WNDFLAG_BOX, page_, num102);
-				int num103 = array12[WNDRET_BOX_LEFT] + 10;
-				int num104 = GetBoxHeaderY(array12[WNDRET_BOX_TOP]);
-				num104 = GetBoxHeaderY(array12[WNDRET_BOX_TOP]);
-				int num105 = array12[WNDRET_BOX_LEFT] + 10;
-				int num106 = num104 + 10;
-				int num107 = tabs_[0];
-				ChipModel chipModel3 = chipModel_;
+				int[] wnd = DrawWindow(g, windowWidth, windowHeight, title, 8, 24, 21, WNDFLAG_BOX, page_, pagesNum);
+				int left = wnd[WNDRET_BOX_LEFT] + 10;
+				int y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
+				y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
+				int x = wnd[WNDRET_BOX_LEFT] + 10;
+				int pos = y + 10;
+				int tab = tabs_[0];
+				ChipModel model = chipModel_;
 				if (type_ == 28 && mapchips_ != null)
 				{
-					num107 = tabs_[0];
+					tab = tabs_[0];
 				}
 				else if (type_ == TYPE_FACILITY_SELECT)
 				{
-					chipModel3 = apdat_.chipModels_[list1_[page_]];
+					model = apdat_.chipModels_[list1_[page_]];
 				}
 				else
 				{
-					num107 = tabs_[page_];
+					tab = tabs_[page_];
 				}
-				string text6 = chipModel3.name_;
-				if (chipModel3.upkeep_ != 0)
+				string name = model.name_;
+				if (model.upkeep_ != 0)
 				{
 					g.SetColor(30, 30, 30);
-					g.DrawString(text6, (float)(array12[WNDRET_BOX_LEFT] + (140 - array12[WNDRET_BOX_LEFT]) / 2), (float)num104, 2);
+					g.DrawString(name, (float)(wnd[WNDRET_BOX_LEFT] + (140 - wnd[WNDRET_BOX_LEFT]) / 2), (float)y, 2);
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-					g.DrawString(LF("10,,+1"), "維持費", 130f, (float)num104);
+					g.DrawString(LF("10,,+1"), "維持費", 130f, (float)y);
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString(LF("10,,+1"), (chipModel3.upkeep_ != 0) ? YEN((long)chipModel3.upkeep_) : "--", (float)array12[WNDRET_BOX_RIGHT], (float)num104, 4);
+					g.DrawString(LF("10,,+1"), (model.upkeep_ != 0) ? YEN((long)model.upkeep_) : "--", (float)wnd[WNDRET_BOX_RIGHT], (float)y, 4);
 				}
 				else
 				{
 					g.SetColor(30, 30, 30);
-					g.DrawString(text6, 120f, (float)num104, 2);
+					g.DrawString(name, 120f, (float)y, 2);
 				}
-				int[] array13 = new int[3];
-				int[] array14 = new int[3];
-				int[] array15 = new int[3];
-				for (int num108 = 0; num108 < 3; num108++)
+				int[] initial = new int[3];
+				int[] bonus = new int[3];
+				int[] total = new int[3];
+				for (int i = 0; i < 3; i++)
 				{
-					array13[num108] = chipModel3.GetInitialSpec(num108);
+					initial[i] = model.GetInitialSpec(i);
 					if (building == null)
 					{
-						array14[num108] = chipModel3.GetBonusSpec(num108);
-						array15[num108] = chipModel3.GetSpec(num108);
+						bonus[i] = model.GetBonusSpec(i);
+						total[i] = model.GetSpec(i);
 					}
 					else
 					{
-						array14[num108] = building.GetBonusSpec(num108);
-						array15[num108] = building.GetSpec(num108);
-						if (num108 == 0)
+						bonus[i] = building.GetBonusSpec(i);
+						total[i] = building.GetSpec(i);
+						if (i == 0)
 						{
-							array14[num108] = building.attractive_ - array13[num108];
-							array15[num108] = building.attractive_;
+							bonus[i] = building.attractive_ - initial[i];
+							total[i] = building.attractive_;
 						}
 					}
 				}
-				if (num107 == 0)
+				if (tab == 0)
 				{
-					bool flag2 = chipModel3.Check(524288);
-					bool flag3 = chipModel3.CheckUse() && chipModel3.CheckEnableSpec();
-					int num109 = num103 + TYPE_HORSE_ABILITY;
-					num104 = array12[WNDRET_BOX_TOP] + 10;
-					if (chipModel3.specTable_[1] == -1)
+					bool horseUse = model.Check(524288);
+					bool showSpec = model.CheckUse() && model.CheckEnableSpec();
+					int specX = left + TYPE_HORSE_ABILITY;
+					y = wnd[WNDRET_BOX_TOP] + 10;
+					if (model.specTable_[1] == -1)
 					{
-						num109 += TYPE_MATE_MALE;
+						specX += TYPE_MATE_MALE;
 					}
-					int num110 = array15[0];
-					if (flag3)
+					int attractive = total[0];
+					if (showSpec)
 					{
-						num104 += 8;
-						num106 = num109 + 34;
-						int num111 = array12[WNDRET_BOX_RIGHT] - 10 - (num109 - 2) + 5;
-						int num112 = TYPE_FACILITY_SELECT;
+						y += 8;
+						pos = specX + 34;
+						int tableWidth = wnd[WNDRET_BOX_RIGHT] - 10 - (specX - 2) + 5;
+						int tableHeight = TYPE_FACILITY_SELECT;
 						g.SetColor(Graphics.GetColorOfRGB(206, 187, 153));
-						g.DrawRect(num109 - 5, num104 + 13, (float)(num111 - 1 + 2), 16f);
-						g.DrawRect(num109 - 5, num104 + 13 + 16, (float)(num111 - 1 + 2), 16f);
-						g.DrawRect(num109 + 32, num104 - 3, 31f, (float)(num112 - 1));
-						g.DrawRect(num109 + 32 + 31, num104 - 3, (float)(num111 - TYPE_HORSE_ACCIDENT), (float)(num112 - 1));
-						int num113 = chipModel3.specTable_[0];
-						int num114 = chipModel3.specTable_[1];
+						g.DrawRect(specX - 5, y + 13, (float)(tableWidth - 1 + 2), 16f);
+						g.DrawRect(specX - 5, y + 13 + 16, (float)(tableWidth - 1 + 2), 16f);
+						g.DrawRect(specX + 32, y - 3, 31f, (float)(tableHeight - 1));
+						g.DrawRect(specX + 32 + 31, y - 3, (float)(tableWidth - TYPE_HORSE_ACCIDENT), (float)(tableHeight - 1));
+						int firstSpec = model.specTable_[0];
+						int secondSpec = model.specTable_[1];
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-						if (num113 != -1)
+						if (firstSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[num113], (float)(num106 + 14), (float)num104, 2);
+							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[firstSpec], (float)(pos + 14), (float)y, 2);
 						}
-						if (num114 != -1)
+						if (secondSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[num114], (float)(num106 + 28 + (array12[WNDRET_BOX_RIGHT] - 10 - (num106 + 28)) / 2 + 2), (float)num104, 2);
+							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[secondSpec], (float)(pos + 28 + (wnd[WNDRET_BOX_RIGHT] - 10 - (pos + 28)) / 2 + 2), (float)y, 2);
 						}
-						num104 += 16;
+						y += 16;
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-						g.DrawString(LF("10,,+1"), "基本", (float)num109, (float)num104, 17);
+						g.DrawString(LF("10,,+1"), "基本", (float)specX, (float)y, 17);
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-						if (num113 != -1)
+						if (firstSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), JString.ValueOf(array13[num113]), (float)(num106 + 28 - 2), (float)num104, 4);
+							g.DrawString(LF("10,,+1"), JString.ValueOf(initial[firstSpec]), (float)(pos + 28 - 2), (float)y, 4);
 						}
-						if (num114 != -1)
+						if (secondSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), YEN("\\", (long)array13[num114]), (float)(array12[WNDRET_BOX_RIGHT] - 10), (float)num104, 4);
+							g.DrawString(LF("10,,+1"), YEN("\\", (long)initial[secondSpec]), (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 						}
-						num104 += 16;
+						y += 16;
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-						g.DrawString(LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)num109, (float)num104, 17);
+						g.DrawString(LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)specX, (float)y, 17);
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-						if (num113 != -1)
+						if (firstSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), JString.ValueOf(array14[num113]), (float)(num106 + 28 - 2), (float)num104, 4);
+							g.DrawString(LF("10,,+1"), JString.ValueOf(bonus[firstSpec]), (float)(pos + 28 - 2), (float)y, 4);
 						}
-						if (num114 != -1)
+						if (secondSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), YEN("\\", (long)array14[num114]), (float)(array12[WNDRET_BOX_RIGHT] - 10), (float)num104, 4);
+							g.DrawString(LF("10,,+1"), YEN("\\", (long)bonus[secondSpec]), (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 						}
-						num104 += 20;
+						y += 20;
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-						g.DrawString(LF("10,,+1"), "合計", (float)num109, (float)num104, 17);
+						g.DrawString(LF("10,,+1"), "合計", (float)specX, (float)y, 17);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						if (num113 != -1)
+						if (firstSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), JString.ValueOf(array15[num113]), (float)(num106 + 28 - 2), (float)num104, 4);
+							g.DrawString(LF("10,,+1"), JString.ValueOf(total[firstSpec]), (float)(pos + 28 - 2), (float)y, 4);
 						}
-						if (num114 != -1)
+						if (secondSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), YEN("\\", (long)array15[num114]), (float)(array12[WNDRET_BOX_RIGHT] - 10), (float)num104, 4);
+							g.DrawString(LF("10,,+1"), YEN("\\", (long)total[secondSpec]), (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 						}
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], (float)(array12[WNDRET_BOX_LEFT] + 10), (float)num104, 17);
-						if (array13[0] == 0)
+						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)y, 17);
+						if (initial[0] == 0)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-							g.DrawString(LF("10,,+1"), "--", (float)(num109 - 13), (float)num104, 4);
+							g.DrawString(LF("10,,+1"), "--", (float)(specX - 13), (float)y, 4);
 						}
 						else
 						{
-							apdat_.DrawNumImage(g, 88, (long)num110, (float)(num109 - 13), (float)num104, 0, 4);
+							apdat_.DrawNumImage(g, 88, (long)attractive, (float)(specX - 13), (float)y, 0, 4);
 						}
-						num104 += 16;
+						y += 16;
 					}
-					int num115 = array12[WNDRET_BOX_LEFT] + 2;
-					int num116 = array12[WNDRET_BOX_TOP] + 2;
-					int num117 = num109 - 5 - 2 - num115;
-					int num118 = TYPE_NEWGAME;
-					if (!flag3)
+					int clipX = wnd[WNDRET_BOX_LEFT] + 2;
+					int clipY = wnd[WNDRET_BOX_TOP] + 2;
+					int clipWidth = specX - 5 - 2 - clipX;
+					int clipHeight = TYPE_NEWGAME;
+					if (!showSpec)
 					{
-						num115 = array12[WNDRET_BOX_LEFT];
-						num117 = array12[WNDRET_BOX_WIDTH];
-						num118 = TYPE_NEWGAME;
-						if (!chipModel3.specEnables_[0])
+						clipX = wnd[WNDRET_BOX_LEFT];
+						clipWidth = wnd[WNDRET_BOX_WIDTH];
+						clipHeight = TYPE_NEWGAME;
+						if (!model.specEnables_[0])
 						{
-							num118 += 16;
+							clipHeight += 16;
 						}
 					}
-					g.SetClip(num115, num116, num117, num118);
-					int num119 = chipModel3.GetWidthNum(buildFrame_) - 1;
-					int num120 = chipModel3.GetHeightNum(buildFrame_) - 1;
-					int cx2 = num115 + num117 / 2 - 30 + (num119 - num120) * 30 / 2;
-					int cy2 = num116 + num118 - 29 + chipModel3.viewOffset_;
-					if (flag2)
+					g.SetClip(clipX, clipY, clipWidth, clipHeight);
+					int widthNum = model.GetWidthNum(buildFrame_) - 1;
+					int heightNum = model.GetHeightNum(buildFrame_) - 1;
+					int cx = clipX + clipWidth / 2 - 30 + (widthNum - heightNum) * 30 / 2;
+					int cy = clipY + clipHeight - 29 + model.viewOffset_;
+					if (horseUse)
 					{
-						cy2 += 10;
+						cy += 10;
 					}
-					apdat_.DrawChipModel(g, chipModel3, cx2, cy2, true, buildFrame_, true, (data.Character)null, humans_, mapchip_, loopCounter_);
+					apdat_.DrawChipModel(g, model, cx, cy, true, buildFrame_, true, (data.Character)null, humans_, mapchip_, loopCounter_);
 					g.ClearClip();
-					if (chipModel3.specEnables_[0] && !flag3)
+					if (model.specEnables_[0] && !showSpec)
 					{
-						num106 = array12[WNDRET_BOX_BOTTOM] - TYPE_MATE_MARE;
+						pos = wnd[WNDRET_BOX_BOTTOM] - TYPE_MATE_MARE;
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, (float)num106, 4);
-						apdat_.DrawNumImage(g, 88, ":", (long)array15[0], string.Empty, 125f, (float)num106, 0);
+						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, (float)pos, 4);
+						apdat_.DrawNumImage(g, 88, ":", (long)total[0], string.Empty, 125f, (float)pos, 0);
 					}
-					int num121 = array12[WNDRET_BOX_BOTTOM] - 5 - 28 - 2;
-					int num122 = 28;
-					if (chipModel3.Check(1048576) || chipModel3.Check(524288))
+					int textY = wnd[WNDRET_BOX_BOTTOM] - 5 - 28 - 2;
+					int textHeight = 28;
+					if (model.Check(1048576) || model.Check(524288))
 					{
-						num122 = 12;
-						num121 -= 3;
+						textHeight = 12;
+						textY -= 3;
 					}
-					string text7 = chipModel3.explain_;
-					TextLayout.Draw(g, text7, (float)(array12[WNDRET_BOX_LEFT] + 8), (float)num121, (float)(array12[WNDRET_BOX_RIGHT] - array12[WNDRET_BOX_LEFT] - 16), (float)num122, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+					string explain = model.explain_;
+					TextLayout.Draw(g, explain, (float)(wnd[WNDRET_BOX_LEFT] + 8), (float)textY, (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16), (float)textHeight, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					if (link_)
 					{
-						if (chipModel3.Check(1048576))
+						if (model.Check(1048576))
 						{
 							g.SetColor(TYPE_NEWGAME, 100, 200);
-							if (chipModel3.getType_ == 0)
+							if (model.getType_ == 0)
 							{
-								g.DrawString(LF("10,,+1"), "見学者の評価もあがりやすい", 120f, (float)(num121 + 20), 2);
+								g.DrawString(LF("10,,+1"), "見学者の評価もあがりやすい", 120f, (float)(textY + 20), 2);
 							}
 							else
 							{
-								apdat_.resCom_.DrawSeb(g, (float)(array12[WNDRET_BOX_LEFT] + 10), (float)(num121 + 20 - 3), TYPE_CHARALIST, 0);
-								g.DrawString(LF("10,,+1"), LT("<0>も入手可能", "馬メダル"), 130f, (float)(num121 + 20), 2);
+								apdat_.resCom_.DrawSeb(g, (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)(textY + 20 - 3), TYPE_CHARALIST, 0);
+								g.DrawString(LF("10,,+1"), LT("<0>も入手可能", "馬メダル"), 130f, (float)(textY + 20), 2);
 							}
 						}
 					}
 					else
 					{
-						TextLayout.Draw(g, "入口から辿りつけません", (float)(array12[WNDRET_BOX_LEFT] + 8), (float)(num121 + 20), (float)(array12[WNDRET_BOX_RIGHT] - array12[WNDRET_BOX_LEFT] - 16), 12f, Graphics.GetColorOfRGB(255, 0, 0), 4, 34);
+						TextLayout.Draw(g, "入口から辿りつけません", (float)(wnd[WNDRET_BOX_LEFT] + 8), (float)(textY + 20), (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16), 12f, Graphics.GetColorOfRGB(255, 0, 0), 4, 34);
 					}
-					if (chipModel3.Check(524288))
+					if (model.Check(524288))
 					{
-						num104 = array12[WNDRET_BOX_BOTTOM] - 18;
+						y = wnd[WNDRET_BOX_BOTTOM] - 18;
 						g.SetColor(TYPE_NEWGAME, 100, 200);
-						g.DrawString(LF("10,,+1"), "影響", (float)(array12[WNDRET_BOX_LEFT] + 10), (float)num104);
-						int num123 = 2;
-						for (int num124 = 0; num124 < num123; num124++)
+						g.DrawString(LF("10,,+1"), "影響", (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)y);
+						int columns = 2;
+						for (int col = 0; col < columns; col++)
 						{
-							int[] array16 = apdat_.GetEvenlyDivisionArea(array12[WNDRET_BOX_LEFT] + 40, array12[WNDRET_BOX_RIGHT] - 6, 0, num124, num123);
-							int num125 = -1;
-							int num126 = 0;
-							if (num124 < chipModel3.useEffectList_.Length)
+							int[] area = apdat_.GetEvenlyDivisionArea(wnd[WNDRET_BOX_LEFT] + 40, wnd[WNDRET_BOX_RIGHT] - 6, 0, col, columns);
+							int status = -1;
+							int effect = 0;
+							if (col < model.useEffectList_.Length)
 							{
-								num125 = chipModel3.useEffectList_[num124][0];
-								num126 = chipModel3.useEffectList_[num124][1];
+								status = model.useEffectList_[col][0];
+								effect = model.useEffectList_[col][1];
 							}
 							g.SetColor(206, 187, 153);
-							g.DrawRectPoint(array16[0] - 1, num104 - 3, array16[1], num104 + 12 + 2 - 1);
-							if (num125 != -1)
+							g.DrawRectPoint(area[0] - 1, y - 3, area[1], y + 12 + 2 - 1);
+							if (status != -1)
 							{
-								int statusIcon = HorseData.GetStatusIcon(num125);
-								apdat_.resCom_.DrawSeb(g, (float)array16[0], (float)(num104 - 2), TYPE_BUYHORSE_BLOOD, statusIcon);
+								int statusIcon = HorseData.GetStatusIcon(status);
+								apdat_.resCom_.DrawSeb(g, (float)area[0], (float)(y - 2), TYPE_BUYHORSE_BLOOD, statusIcon);
 								g.SetColor(TYPE_NEWGAME, 100, 200);
-								g.DrawString(LF("10,,+1"), HorseData.STATUSNAME_OMIT[num125], (float)(array16[0] + 20), (float)num104);
-								num106 = array16[0] + 20 + 24;
-								int num127 = array16[1] - num106;
-								int num128 = JMath.Abs(num126);
-								int num129 = 10;
-								num106 = num106 + num127 / 2 - (num128 - 1) * num129 / 2;
-								for (int num130 = 0; num130 < num128; num130++)
+								g.DrawString(LF("10,,+1"), HorseData.STATUSNAME_OMIT[status], (float)(area[0] + 20), (float)y);
+								pos = area[0] + 20 + 24;
+								int width = area[1] - pos;
+								int count = JMath.Abs(effect);
+								int step = 10;
+								pos = pos + width / 2 - (count - 1) * step / 2;
+								for (int k = 0; k < count; k++)
 								{
 									int cw = 24;
-									int num131 = 11;
-									if (HorseData.STATUSPARAMS[num125][0] == 1)
+									int iconFrame = 11;
+									if (HorseData.STATUSPARAMS[status][0] == 1)
 									{
-										num131++;
+										iconFrame++;
 									}
-									apdat_.resCom_.DrawSebAnchor(g, (float)num106, (float)num104, cw, num131, 2);
-									num106 += num129;
+									apdat_.resCom_.DrawSebAnchor(g, (float)pos, (float)y, cw, iconFrame, 2);
+									pos += step;
 								}
 							}
 						}
 					}
-					num104 = GetBoxFooterY(array12[WNDRET_BOX_BOTTOM]);
+					y = GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]);
 					if (type_ == TYPE_FACILITY_SELECT)
 					{
-						int[] array17 = null;
+						int[] rect = null;
 						g.SetColor(0, 0, 0);
-						array17 = ((chipModel3 != chipModel_) ? DrawCommand(g, "設定する", 120, num104, 2, true, 10, true) : DrawCommand(g, "解除する", 120, num104, 2, true, 10, true));
-						GameView.AddTouch(g, 2, array17[0], array17[1], array17[2], array17[3]);
+						rect = ((model != chipModel_) ? DrawCommand(g, "設定する", 120, y, 2, true, 10, true) : DrawCommand(g, "解除する", 120, y, 2, true, 10, true));
+						GameView.AddTouch(g, 2, rect[0], rect[1], rect[2], rect[3]);
 					}
 					else if (chipModel_.Check(65536))
 					{
-						bool flag4 = false;
-						for (int num132 = 0; num132 < apdat_.itemData_.Length; num132++)
+						bool hasItem = false;
+						for (int i = 0; i < apdat_.itemData_.Length; i++)
 						{
-							ItemData itemData = apdat_.itemData_[num132];
+							ItemData itemData = apdat_.itemData_[i];
 							if (itemData.Check(TYPE_HORSE_COMMAND) && 0 < itemData.stock_)
 							{
-								flag4 = true;
+								hasItem = true;
 							}
 						}
-						g.SetColor((!flag4) ? 128 : 0, (!flag4) ? 128 : 0, (!flag4) ? 128 : 0);
-						int[] array18 = DrawCommand(g, "ﾀｯﾁでｱｲﾃﾑを使う", 120, num104, 2, true, 1, true);
-						GameView.AddTouch(g, 2, array18[0], array18[1], array18[2], array18[3]);
+						g.SetColor((!hasItem) ? 128 : 0, (!hasItem) ? 128 : 0, (!hasItem) ? 128 : 0);
+						int[] rect = DrawCommand(g, "ﾀｯﾁでｱｲﾃﾑを使う", 120, y, 2, true, 1, true);
+						GameView.AddTouch(g, 2, rect[0], rect[1], rect[2], rect[3]);
 					}
 				}
-				else if (num107 == 1)
+				else if (tab == 1)
 				{
-					int num133 = 100;
-					int num134 = array12[WNDRET_BOX_LEFT] + 5;
-					int num135 = array12[WNDRET_BOX_TOP] + 2;
-					int num136 = num133 - num134;
-					int num137 = 86;
-					g.SetClip(num134, num135, num136, num137 + 10);
-					int num138 = chipModel3.GetWidthNum(buildFrame_) - 1;
-					int num139 = chipModel3.GetHeightNum(buildFrame_) - 1;
-					int cx3 = num134 + num136 / 2 - 30 + (num138 - num139) * 30 / 2 - 2;
-					int cy3 = num135 + num137 - 29 + chipModel3.viewOffset_;
-					Vector vector = apdat_.DrawChipModel(g, chipModel3, cx3, cy3, true, buildFrame_, true, (data.Character)null, humans_, mapchip_, loopCounter_);
+					int splitX = 100;
+					int clipX = wnd[WNDRET_BOX_LEFT] + 5;
+					int clipY = wnd[WNDRET_BOX_TOP] + 2;
+					int clipWidth = splitX - clipX;
+					int clipHeight = 86;
+					g.SetClip(clipX, clipY, clipWidth, clipHeight + 10);
+					int widthNum = model.GetWidthNum(buildFrame_) - 1;
+					int heightNum = model.GetHeightNum(buildFrame_) - 1;
+					int cx = clipX + clipWidth / 2 - 30 + (widthNum - heightNum) * 30 / 2 - 2;
+					int cy = clipY + clipHeight - 29 + model.viewOffset_;
+					Vector vector = apdat_.DrawChipModel(g, model, cx, cy, true, buildFrame_, true, (data.Character)null, humans_, mapchip_, loopCounter_);
 					if ((object)vector != null)
 					{
-						for (int num140 = 0; num140 < vector.Size(); num140++)
+						for (int i = 0; i < vector.Size(); i++)
 						{
-							int[] array19 = (int[])vector.ElementAt(num140);
-							GameView.AddTouch(g, 27, array19[1] - 25, array19[2] - 40, 30, TYPE_RESEARCH_PETIGREE, array19[0]);
+							int[] hit = (int[])vector.ElementAt(i);
+							GameView.AddTouch(g, 27, hit[1] - 25, hit[2] - 40, 30, TYPE_RESEARCH_PETIGREE, hit[0]);
 						}
 					}
 					g.ClearClip();
-					int num141 = list2_[select_] / 2;
-					int num142 = (list2_[select_] % 2 != 0) ? 1 : 0;
-					int[] array20 = chipModel3.GetNode(num141, num142);
-					num105 = cx3 + array20[0] - 10;
-					num106 = cy3 + array20[1] - 10;
-					if (num142 == 1)
+					int slot = list2_[select_] / 2;
+					int part = (list2_[select_] % 2 != 0) ? 1 : 0;
+					int[] node = model.GetNode(slot, part);
+					x = cx + node[0] - 10;
+					pos = cy + node[1] - 10;
+					if (part == 1)
 					{
-						num105++;
-						num106++;
+						x++;
+						pos++;
 					}
-					apdat_.resCom_.DrawSeb(g, (float)num105, (float)(num106 + loopCounter_ / 8 % 2), TYPE_NEW_CUSTOMER);
-					num105 = num133 + 10;
-					num106 = array12[WNDRET_BOX_TOP] + 10;
+					apdat_.resCom_.DrawSeb(g, (float)x, (float)(pos + loopCounter_ / 8 % 2), TYPE_NEW_CUSTOMER);
+					x = splitX + 10;
+					pos = wnd[WNDRET_BOX_TOP] + 10;
 					g.SetColor(TYPE_NEWGAME, 100, 200);
-					g.DrawString(LF("10,,+1"), "管理中の馬", (float)num105, (float)num106);
+					g.DrawString(LF("10,,+1"), "管理中の馬", (float)x, (float)pos);
 					g.SetColor(153, 153, 153);
-					g.DrawLine(num105 - 5, num106 + 13, num105 + 96, num106 + 13, 1f);
-					num106 += 18;
-					for (int num143 = 0; num143 < humans_.Length; num143++)
+					g.DrawLine(x - 5, pos + 13, x + 96, pos + 13, 1f);
+					pos += 18;
+					for (int i = 0; i < humans_.Length; i++)
 					{
-						int num144 = num105 + 12 + 4;
-						int num145 = array12[WNDRET_BOX_RIGHT] - 10 - num144;
+						int nameX = x + 12 + 4;
+						int nameWidth = wnd[WNDRET_BOX_RIGHT] - 10 - nameX;
 						g.SetColor(TYPE_NEWGAME, 100, 200);
-						g.DrawString(LF("10,,+1"), (num143 + 1) + ".", (float)num105, (float)num106);
-						game.Human human = humans_[num143];
-						bool select = list2_[select_] == num143 * 2;
+						g.DrawString(LF("10,,+1"), (i + 1) + ".", (float)x, (float)pos);
+						game.Human human = humans_[i];
+						bool select = list2_[select_] == i * 2;
 						g.SetColor(30, 30, 30);
-						int[] array21 = DrawSelect(LF("10,,+1"), g, (human != null) ? human.horse_.name_ : "------------", num144, num106, num145, 2, select, select);
+						int[] rect = DrawSelect(LF("10,,+1"), g, (human != null) ? human.horse_.name_ : "------------", nameX, pos, nameWidth, 2, select, select);
 						bririlin.unity.surface.TouchOption touchOption = bririlin.unity.surface.TouchOption.Create(256);
 						if (human != null && human.horse_.GetFoal() == null)
 						{
 							touchOption.Margin(16, 16, 8, 17);
 						}
-						int num146 = Util.Search(list2_, num143 * 2);
-						if (num146 != -1)
+						int index = Util.Search(list2_, i * 2);
+						if (index != -1)
 						{
-							GameView.AddTouch(g, 3, array21[0], array21[1], array21[2], array21[3], 131072 | num146, touchOption);
+							GameView.AddTouch(g, 3, rect[0], rect[1], rect[2], rect[3], 131072 | index, touchOption);
 						}
-						num106 += 17;
-						HorseData horseData2 = null;
+						pos += 17;
+						HorseData foal = null;
 						if (human != null)
 						{
-							horseData2 = human.horse_.GetFoal();
+							foal = human.horse_.GetFoal();
 						}
-						if (horseData2 == null)
+						if (foal == null)
 						{
-							int[] array22 = new int[2] { 2, 3 };
-							for (int num147 = 0; num147 < array22.Length; num147++)
+							int[] statuses = new int[2] { 2, 3 };
+							for (int j = 0; j < statuses.Length; j++)
 							{
-								int[] array23 = apdat_.GetEvenlyDivisionArea(num105, array12[WNDRET_BOX_RIGHT] - 10, 12, num147, array22.Length);
-								int num148 = array22[num147];
-								int statusIcon2 = HorseData.GetStatusIcon(num148);
-								if (statusIcon2 != -1)
+								int[] area = apdat_.GetEvenlyDivisionArea(x, wnd[WNDRET_BOX_RIGHT] - 10, 12, j, statuses.Length);
+								int status = statuses[j];
+								int statusIcon = HorseData.GetStatusIcon(status);
+								if (statusIcon != -1)
 								{
-									apdat_.resCom_.DrawSeb(g, (float)array23[0], (float)(num106 - 1), TYPE_BUYHORSE_BLOOD, statusIcon2);
+									apdat_.resCom_.DrawSeb(g, (float)area[0], (float)(pos - 1), TYPE_BUYHORSE_BLOOD, statusIcon);
 								}
 								if (human != null)
 								{
 									if (human.horse_.foal_)
 									{
 										g.SetColor(30, 30, 30);
-										g.DrawString(LF("10,,+1"), "--", (float)array23[1], (float)(num106 + 1), 4);
+										g.DrawString(LF("10,,+1"), "--", (float)area[1], (float)(pos + 1), 4);
 									}
 									else
 									{
-										apdat_.DrawNumImage(g, TYPE_NEWGAME, (long)human.horse_.GetStatus(num148), (float)array23[1], (float)(num106 + 1), 0, 4);
+										apdat_.DrawNumImage(g, TYPE_NEWGAME, (long)human.horse_.GetStatus(status), (float)area[1], (float)(pos + 1), 0, 4);
 									}
 								}
 							}
 						}
 						else
 						{
-							select = (horseData2 != null && horseData2.id_ == list1_[list2_[select_]]);
+							select = (foal != null && foal.id_ == list1_[list2_[select_]]);
 							g.SetColor(30, 30, 30);
-							array21 = DrawSelect(LF("10,,+1"), g, horseData2.name_, num144, num106, num145, 2, select, select);
-							num146 = Util.Search(list1_, horseData2.id_);
-							if (num146 != -1)
+							rect = DrawSelect(LF("10,,+1"), g, foal.name_, nameX, pos, nameWidth, 2, select, select);
+							index = Util.Search(list1_, foal.id_);
+							if (index != -1)
 							{
-								num146 = Util.Search(list2_, num146);
+								index = Util.Search(list2_, index);
 							}
-							if (num146 != -1)
+							if (index != -1)
 							{
-								GameView.AddTouch(g, 3, array21[0], array21[1], array21[2], array21[3], 131072 | num146, bririlin.unity.surface.TouchOption.Create(256));
+								GameView.AddTouch(g, 3, rect[0], rect[1], rect[2], rect[3], 131072 | index, bririlin.unity.surface.TouchOption.Create(256));
 							}
 						}
-						num106 += 21;
+						pos += 21;
 					}
-					int num150 = array12[WNDRET_BOX_BOTTOM] - 5 - 12 - 2;
-					int num151 = 12;
-					string text8 = chipModel3.explain_;
-					if (text8 != null)
+					int textY = wnd[WNDRET_BOX_BOTTOM] - 5 - 12 - 2;
+					int textHeight = 12;
+					string explain = model.explain_;
+					if (explain != null)
 					{
-						TextLayout.Draw(g, text8, (float)(array12[WNDRET_BOX_LEFT] + 8), (float)num150, (float)(array12[WNDRET_BOX_RIGHT] - array12[WNDRET_BOX_LEFT] - 16), (float)num151, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+						TextLayout.Draw(g, explain, (float)(wnd[WNDRET_BOX_LEFT] + 8), (float)textY, (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16), (float)textHeight, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					}
-					num104 = GetBoxFooterY(array12[WNDRET_BOX_BOTTOM]);
+					y = GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]);
 					g.SetColor(TYPE_NEWGAME, 100, 200);
 					if (list1_[list2_[select_]] == -1)
 					{
-						g.DrawString("この厩舎は空いています", 120f, (float)num104, 2);
+						g.DrawString("この厩舎は空いています", 120f, (float)y, 2);
 					}
 					else
 					{
-						HorseData horseData3 = (HorseData)apdat_.horseData_.ElementAt(list1_[list2_[select_]]);
-						if (horseData3.foal_)
+						HorseData horse = (HorseData)apdat_.horseData_.ElementAt(list1_[list2_[select_]]);
+						if (horse.foal_)
 						{
-							g.DrawString(horseData3.GetGrowthTimeText(), 120f, (float)num104, 2);
+							g.DrawString(horse.GetGrowthTimeText(), 120f, (float)y, 2);
 						}
 						else
 						{
-							g.DrawString(LT("<0>歳 <1>クラス", horseData3.age_ + "\t" + EntryData.GRADENAMES[horseData3.grade_]), 120f, (float)num104, 2);
+							g.DrawString(LT("<0>歳 <1>クラス", horse.age_ + "\t" + EntryData.GRADENAMES[horse.grade_]), 120f, (float)y, 2);
 						}
 					}
 				}
