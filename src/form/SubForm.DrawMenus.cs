@@ -1498,104 +1498,104 @@ namespace form
 			}
 			else if (type_ == 29)
 			{
-				int num152 = 186;
-				int num153 = 21;
-				int[] array24 = DrawWindow(g, 218, num152, "パンプキン邸", 8, 24, num153, WNDFLAG_BOX);
-				int num154 = array24[WNDRET_BOX_LEFT] + 10;
-				int num155 = GetBoxHeaderY(array24[WNDRET_BOX_TOP]);
-				DrawScroll(g, array24, list1_.Length, 5, 0, 131072);
+				int height = 186;
+				int bottomSpace = 21;
+				int[] wnd = DrawWindow(g, 218, height, "パンプキン邸", 8, 24, bottomSpace, WNDFLAG_BOX);
+				int x = wnd[WNDRET_BOX_LEFT] + 10;
+				int y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
+				DrawScroll(g, wnd, list1_.Length, 5, 0, 131072);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-				g.DrawString("価格", (float)(array24[WNDRET_BOX_RIGHT] - 10), (float)num155, 4);
-				g.DrawString("在庫", (float)(array24[WNDRET_BOX_RIGHT] - TYPE_RESEARCH_PETIGREE + 9), (float)num155, 4);
-				g.DrawString("合計", (float)num154, (float)num155, 17);
+				g.DrawString("価格", (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+				g.DrawString("在庫", (float)(wnd[WNDRET_BOX_RIGHT] - TYPE_RESEARCH_PETIGREE + 9), (float)y, 4);
+				g.DrawString("合計", (float)x, (float)y, 17);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(LT("<0>種類", (long)list1_.Length), (float)(num154 + TYPE_POWERUP_FACIITEM), (float)num155, 4);
-				num155 = array24[WNDRET_BOX_TOP] + 7;
-				for (int num156 = scrollValue_; num156 < scrollValue_ + 5; num156++)
+				g.DrawString(LT("<0>種類", (long)list1_.Length), (float)(x + TYPE_POWERUP_FACIITEM), (float)y, 4);
+				y = wnd[WNDRET_BOX_TOP] + 7;
+				for (int i = scrollValue_; i < scrollValue_ + 5; i++)
 				{
-					if (num156 >= list1_.Length)
+					if (i >= list1_.Length)
 					{
 						break;
 					}
-					int num157 = list1_[num156];
-					int color = ((select_ != num156) ? Graphics.GetColorOfRGB(30, 30, 30) : AppData.COLOR_SELECT_TEXT);
-					if (select_ == num156)
+					int itemId = list1_[i];
+					int color = ((select_ != i) ? Graphics.GetColorOfRGB(30, 30, 30) : AppData.COLOR_SELECT_TEXT);
+					if (select_ == i)
 					{
-						int num158 = num154 + 20;
+						int bgX = x + 20;
 						g.SetColor(AppData.COLOR_SELECT_BG);
-						g.FillRect(num158 - 1, num155 - 1, array24[WNDRET_BOX_RIGHT] - 10 - num158 + 2, 14f);
+						g.FillRect(bgX - 1, y - 1, wnd[WNDRET_BOX_RIGHT] - 10 - bgX + 2, 14f);
 					}
-					int num159 = num154 + 20;
-					GameView.AddTouch(g, 11, num159 - 1, num155 - 1, array24[WNDRET_BOX_RIGHT] - 10 - num159 + 2, 14, 131072 | num156, bririlin.unity.surface.TouchOption.Create(16));
-					ItemData itemData2 = apdat_.itemData_[num157];
+					int touchX = x + 20;
+					GameView.AddTouch(g, 11, touchX - 1, y - 1, wnd[WNDRET_BOX_RIGHT] - 10 - touchX + 2, 14, 131072 | i, bririlin.unity.surface.TouchOption.Create(16));
+					ItemData item = apdat_.itemData_[itemId];
 					g.SetColor(color);
-					g.DrawString(LF("10,,+1"), itemData2.name_, (float)(num154 + 20), (float)num155, 17);
-					g.SetColor((!apdat_.CheckMoney(itemData2.price_)) ? Graphics.GetColorOfRGB(255, 0, 0) : color);
-					g.DrawString(LF("10,,+1"), YEN((long)itemData2.price_), (float)array24[WNDRET_BOX_RIGHT] - 10, (float)num155, 4);
-					apdat_.DrawIcon(g, num154, num155 - 3, itemData2.GetIcon());
-					if (itemData2.new_)
+					g.DrawString(LF("10,,+1"), item.name_, (float)(x + 20), (float)y, 17);
+					g.SetColor((!apdat_.CheckMoney(item.price_)) ? Graphics.GetColorOfRGB(255, 0, 0) : color);
+					g.DrawString(LF("10,,+1"), YEN((long)item.price_), (float)wnd[WNDRET_BOX_RIGHT] - 10, (float)y, 4);
+					apdat_.DrawIcon(g, x, y - 3, item.GetIcon());
+					if (item.new_)
 					{
-						apdat_.resCom_.DrawSeb(g, (float)(num154 - 6), (float)(num155 - 2), 16);
+						apdat_.resCom_.DrawSeb(g, (float)(x - 6), (float)(y - 2), 16);
 					}
-					if (itemData2.saleNum_ != -1 && !itemData2.Check(8) && type_ == 29)
+					if (item.saleNum_ != -1 && !item.Check(8) && type_ == 29)
 					{
-						int val = itemData2.saleNum_;
+						int val = item.saleNum_;
 						if (99 < val)
 						{
 							val = 99;
 						}
-						apdat_.DrawNumImage(g, 23, (long)val, (float)(array24[WNDRET_BOX_RIGHT] - TYPE_RESEARCH_PETIGREE), (float)(num155 + 2), 0, 4);
+						apdat_.DrawNumImage(g, 23, (long)val, (float)(wnd[WNDRET_BOX_RIGHT] - TYPE_RESEARCH_PETIGREE), (float)(y + 2), 0, 4);
 					}
-					if (select_ == num156)
+					if (select_ == i)
 					{
-						apdat_.resCom_.seb[1].Draw(g, (float)(num154 - 10), (float)(num155 + 6), apdat_.resCom_.img, -1);
+						apdat_.resCom_.seb[1].Draw(g, (float)(x - 10), (float)(y + 6), apdat_.resCom_.img, -1);
 					}
-					num155 += 16;
-					list2_[itemData2.id_]++;
+					y += 16;
+					list2_[item.id_]++;
 				}
 				if (list1_.Length == 0)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString(LF("10,,+1"), "在庫切れです", 120f, (float)num155, 2);
+					g.DrawString(LF("10,,+1"), "在庫切れです", 120f, (float)y, 2);
 				}
-				num155 = array24[WNDRET_BOX_BOTTOM] - 21 - 16;
+				y = wnd[WNDRET_BOX_BOTTOM] - 21 - 16;
 				g.SetColor(AppData.COLOR_RULED_LINE);
-				g.DrawLine(array24[WNDRET_BOX_LEFT] + 2, num155, array24[WNDRET_BOX_RIGHT] - 3, num155, 1f);
-				num155 += 4;
+				g.DrawLine(wnd[WNDRET_BOX_LEFT] + 2, y, wnd[WNDRET_BOX_RIGHT] - 3, y, 1f);
+				y += 4;
 				if (select_ < list1_.Length)
 				{
-					ItemData itemData3 = apdat_.itemData_[list1_[select_]];
-					bool flag5 = itemData3.Check(8) || itemData3.category_ == 6;
-					num152 = 12;
-					if (flag5)
+					ItemData item = apdat_.itemData_[list1_[select_]];
+					bool hideOwned = item.Check(8) || item.category_ == 6;
+					height = 12;
+					if (hideOwned)
 					{
-						num152 += 16;
+						height += 16;
 					}
-					if (itemData3.Check(TYPE_HORSE_COMMAND))
+					if (item.Check(TYPE_HORSE_COMMAND))
 					{
-						TextLayout.Draw(LF("10,,+1"), g, itemData3.explain_, (float)(array24[WNDRET_BOX_LEFT] + 10), (float)num155, (float)(array24[WNDRET_BOX_RIGHT] - array24[WNDRET_BOX_LEFT] - 20), (float)num152, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+						TextLayout.Draw(LF("10,,+1"), g, item.explain_, (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)y, (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 20), (float)height, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					}
 					else
 					{
-						TextLayout.Draw(LF("10,,+1"), g, itemData3.explain_, (float)(array24[WNDRET_BOX_LEFT] + 10), (float)num155, (float)(array24[WNDRET_BOX_RIGHT] - array24[WNDRET_BOX_LEFT] - 20), (float)num152, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+						TextLayout.Draw(LF("10,,+1"), g, item.explain_, (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)y, (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 20), (float)height, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					}
-					if (!flag5)
+					if (!hideOwned)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-						g.DrawString("所有数", 130f, (float)(num155 + 16), 17);
-						int haveNum = itemData3.stock_;
-						if (itemData3.category_ == 2)
+						g.DrawString("所有数", 130f, (float)(y + 16), 17);
+						int haveNum = item.stock_;
+						if (item.category_ == 2)
 						{
-							haveNum = apdat_.chipModels_[itemData3.purchaseScript_[0][1]].haveNum_;
+							haveNum = apdat_.chipModels_[item.purchaseScript_[0][1]].haveNum_;
 						}
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(LT("<0>個", (long)haveNum), (float)(array24[WNDRET_BOX_RIGHT] - 10), (float)(num155 + 16), 4);
+						g.DrawString(LT("<0>個", (long)haveNum), (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)(y + 16), 4);
 					}
 				}
-				num154 = array24[WNDRET_BOX_LEFT] + 5;
-				num155 = GetBoxFooterY(array24[WNDRET_BOX_BOTTOM]);
+				x = wnd[WNDRET_BOX_LEFT] + 5;
+				y = GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
-				g.DrawString("タッチで購入します", 120f, (float)num155, 2);
+				g.DrawString("タッチで購入します", 120f, (float)y, 2);
 			}
 			else if (type_ != 13 && type_ != 15)
 			{
