@@ -156,21 +156,21 @@ namespace form
 						EntryData entryData = apdat_.entryData_[apdat_.save_.ints[19]];
 						apdat_.DrawSebScale(g, labelX, y - 4, apdat_.resFarm_.seb[33], 0, labelWidth, -1);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						string text = string.Empty;
+						string month = string.Empty;
 						if (entryData.raceMonth_[0] == apdat_.save_.ints[1])
 						{
-							text = LT("今月");
+							month = LT("今月");
 						}
 						else if (entryData.raceMonth_[0] == (apdat_.save_.ints[1] + 1) % 12)
 						{
-							text = LT("来月");
+							month = LT("来月");
 						}
 						else
 						{
-							text = LT("<0>月", (long)(entryData.raceMonth_[0] + 1));
+							month = LT("<0>月", (long)(entryData.raceMonth_[0] + 1));
 						}
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						TextLayout.Draw(LF("10"), g, entryData.name_ + " " + text, (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
+						TextLayout.Draw(LF("10"), g, entryData.name_ + " " + month, (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
 					}
 					if (horseRow != -1 && apdat_.save_.ints[36] != -1)
 					{
@@ -345,20 +345,20 @@ namespace form
 				{
 					apdat_.resCom_.seb[4].Draw(g, 201f, 151f, apdat_.resCom_.img, -1);
 				}
-				string s = string.Empty;
+				string name = string.Empty;
 				if (talkType_ == 1)
 				{
 					if (horse_ != null)
 					{
-						s = horse_.name_;
+						name = horse_.name_;
 					}
 				}
 				else if (character != null)
 				{
-					s = character.name_;
+					name = character.name_;
 				}
 				g.SetColor(Graphics.GetColorOfRGB(7, 7, 7));
-				g.DrawString(s, 104f, 166f, 2);
+				g.DrawString(name, 104f, 166f, 2);
 				int rightDir = 2;
 				int loopCounter = loopCounter_;
 				if (talkType_ == 0)
@@ -888,13 +888,13 @@ namespace form
 				}
 				int boxX = left + TYPE_HORSE_COMMAND;
 				int boxY = top + 24;
-				int val = frame_;
+				int frame = frame_;
 				g.SetColor(0, 0, 0);
-				g.DrawRect(boxX - 1, boxY - 1, (boxWidth + 4) * val / frameMax, ((boxHeight - 1 + 2) * val) / frameMax);
+				g.DrawRect(boxX - 1, boxY - 1, (boxWidth + 4) * frame / frameMax, ((boxHeight - 1 + 2) * frame) / frameMax);
 				g.SetColor(203, 135, TYPE_FACILITY_SELECT);
-				g.DrawRect(boxX, boxY, (boxWidth + 2) * val / frameMax, ((boxHeight - 1) * val) / frameMax);
+				g.DrawRect(boxX, boxY, (boxWidth + 2) * frame / frameMax, ((boxHeight - 1) * frame) / frameMax);
 				g.SetColor(209, 164, 10);
-				g.DrawRect(boxX, boxY, (boxWidth + 2) * val / frameMax - 1, ((boxHeight - 1) * val) / frameMax - 1);
+				g.DrawRect(boxX, boxY, (boxWidth + 2) * frame / frameMax - 1, ((boxHeight - 1) * frame) / frameMax - 1);
 				int tabWidth = TYPE_MATE_MARE_LIST;
 				string[] tabNames = new string[3] { "環境", "調教", "お店" };
 				int[] tabCategories = new int[3] { 0, 1, 2 };
@@ -964,11 +964,11 @@ namespace form
 					g.SetColor(231, 206, 87);
 					g.FillRect(rect[0] - 1, rect[1] - 1, rect[2] + 2, rect[3] + 2);
 					apdat_.DrawSeb(g, left + TYPE_HORSE_RECOVER + cellWidth * col - 2, top + TYPE_FACILITY_SELECT + cellHeight * row - 3, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + i) ? sebFrame : (sebFrame + 1), zoom, zoom);
-					GameView.AddTouch(g, 11, left + TYPE_POWERUP_FACIEXEC + cellWidth * col, top + TYPE_HORSE_SALE + cellHeight * row, (cellWidth + 1) * val / frameMax, (cellHeight + 2) * val / frameMax, 131072 | (scrollValue_ * 2 + i), bririlin.unity.surface.TouchOption.Create(16).Margin((col != 0) ? 0 : 10, 0, 0, 0));
+					GameView.AddTouch(g, 11, left + TYPE_POWERUP_FACIEXEC + cellWidth * col, top + TYPE_HORSE_SALE + cellHeight * row, (cellWidth + 1) * frame / frameMax, (cellHeight + 2) * frame / frameMax, 131072 | (scrollValue_ * 2 + i), bririlin.unity.surface.TouchOption.Create(16).Margin((col != 0) ? 0 : 10, 0, 0, 0));
 					int index = scrollValue_ * 2 + i;
 					if (index < buildList_[buildCategory_].Length)
 					{
-						g.SetClip(left + TYPE_HORSE_RECOVER + cellWidth * col, top + TYPE_FACILITY_SELECT + cellHeight * (i / 2) - 1, ((cellWidth - 5) * val) / frameMax, ((cellHeight - 4) * val) / frameMax);
+						g.SetClip(left + TYPE_HORSE_RECOVER + cellWidth * col, top + TYPE_FACILITY_SELECT + cellHeight * (i / 2) - 1, ((cellWidth - 5) * frame) / frameMax, ((cellHeight - 4) * frame) / frameMax);
 						int iconX = left + TYPE_HORSE_RECOVER + cellWidth * col + (cellWidth - TYPE_NEWGAME) / 2 - 2;
 						int iconY = top + TYPE_FACILITY_SELECT + cellHeight * row + TYPE_HORSEBUYLIST - 2 - 25;
 						int[] entry = buildList_[buildCategory_][index];
@@ -1539,12 +1539,12 @@ namespace form
 					}
 					if (item.saleNum_ != -1 && !item.Check(8) && type_ == 29)
 					{
-						int val = item.saleNum_;
-						if (99 < val)
+						int saleNum = item.saleNum_;
+						if (99 < saleNum)
 						{
-							val = 99;
+							saleNum = 99;
 						}
-						apdat_.DrawNumImage(g, 23, (long)val, (float)(wnd[WNDRET_BOX_RIGHT] - TYPE_RESEARCH_PETIGREE), (float)(y + 2), 0, 4);
+						apdat_.DrawNumImage(g, 23, (long)saleNum, (float)(wnd[WNDRET_BOX_RIGHT] - TYPE_RESEARCH_PETIGREE), (float)(y + 2), 0, 4);
 					}
 					if (select_ == i)
 					{
