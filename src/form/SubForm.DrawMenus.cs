@@ -84,7 +84,7 @@ namespace form
 			{
 				apdat_.DrawWindow(g, 210, 110, 0, "メッセージ");
 				apdat_.DrawBox(g, 26, 90, 213, 148);
-				TextLayout.Draw(g, text_, 26f, 105f, 187f, 32f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 6, 34);
+				TextLayout.Draw(g, text_, 26f, 105f, 187f, 32f, Graphics.GetColorOfRGB(37, 35, 54), 6, 34);
 				if (type_ != 11 || saveState_ == 2)
 				{
 					float buttonWidth = 0f;
@@ -97,7 +97,7 @@ namespace form
 						}
 					}
 					buttonWidth += 2f;
-					int spacing = TYPE_POWERUP_FACIITEM;
+					int spacing = 65;
 					for (int j = 0; j < selectButtons_.Length; j++)
 					{
 						int buttonX = 120 - (selectButtons_.Length - 1) * spacing / 2 + j * spacing;
@@ -106,7 +106,7 @@ namespace form
 							g.SetColor(Graphics.GetColorOfRGB(255, 157, 187));
 							g.FillRect((float)buttonX - buttonWidth / 2f - 5f - 4f, 153f, buttonWidth + 10f + 8f, 16f);
 						}
-						g.SetColor(Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE));
+						g.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
 						g.DrawString(selectButtons_[j], (float)buttonX, 155f, 2);
 						if (selectButtons_.Length == 1)
 						{
@@ -141,7 +141,7 @@ namespace form
 							actionRow = k;
 						}
 					}
-					int labelX = TYPE_UPKEEP;
+					int labelX = 85;
 					if (view_.GetGameWidth() > 240)
 					{
 						labelX += 5;
@@ -228,7 +228,7 @@ namespace form
 							AbilityData abilityData = apdat_.abilityData_[apdat_.save_.ints[42]];
 							apdat_.DrawSebScale(g, labelX, y - 4, apdat_.resFarm_.seb[33], 0, labelWidth, -1);
 							g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-							TextLayout.Draw(LF("10"), g, abilityData.name_ + " " + apdat_.save_.ints[43] * 100 / apdat_.save_.ints[TYPE_HORSEBUYLIST] + "%", (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
+							TextLayout.Draw(LF("10"), g, abilityData.name_ + " " + apdat_.save_.ints[43] * 100 / apdat_.save_.ints[44] + "%", (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
 							y += 20;
 						}
 					}
@@ -267,7 +267,7 @@ namespace form
 							}
 						}
 					}
-					capacity = apdat_.stockFarm_.modelTable_[TYPE_HORSE_COMMAND].Size() * 2;
+					capacity = apdat_.stockFarm_.modelTable_[64].Size() * 2;
 					customerNum = apdat_.GetInsideCustomers();
 					apdat_.DrawNumImage(g, 104, (long)horseNum, (float)barLeft + 39f * barScale, (float)barY + 8, 0, 4);
 					apdat_.DrawNumImage(g, 104, (long)capacity, (float)barLeft + 63f * barScale, (float)barY + 8, 0, 4);
@@ -338,7 +338,7 @@ namespace form
 					character = apdat_.characters_[humanCharaIndex_];
 				}
 				apdat_.DrawWindow(g, 204, 132, 0, "会話ウィンドウ");
-				apdat_.DrawBox(g, 26, TYPE_NEW_BLOOD, 213, 158);
+				apdat_.DrawBox(g, 26, 81, 213, 158);
 				apdat_.resCom_.seb[3].Draw(g, 166f, 157f, apdat_.resCom_.img, -1);
 				textLay_.Draw(g, 36f, 90f);
 				if (textLay_.IsEnd())
@@ -391,22 +391,22 @@ namespace form
 					return;
 				}
 				apdat_.DrawWindow(g, 200, 170, 0, "イベント");
-				apdat_.DrawBox(g, 26, TYPE_MATE_MARE, 212, 199);
+				apdat_.DrawBox(g, 26, 54, 212, 199);
 				int eventIndex = eventIds_[page_];
-				int picY = TYPE_BIRTH_FOAL;
+				int picY = 56;
 				resEvents_[eventIndex].seb[0].DrawFrame(g, 29f, picY + 2, resEvents_[eventIndex].img, frame2_, -1);
 				resEvents_[eventIndex].seb[2].Draw(g, 29f, (float)(picY + 2), resEvents_[eventIndex].img, -1);
 				frame2_ = (frame2_ + 1) % resEvents_[eventIndex].seb[0].GetMaxFrame();
 				frame_++;
 				int n = frame_ * 3;
-				if (TYPE_FACILITY_SELECT <= n)
+				if (49 <= n)
 				{
-					n = TYPE_FACILITY_SELECT;
+					n = 49;
 				}
 				g.SetClip(28f, picY + 90, 182f, n);
-				TextLayout.Draw(g, eventTexts_[page_], 28f, (float)(picY + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+				TextLayout.Draw(g, eventTexts_[page_], 28f, (float)(picY + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
 				g.SetClip(30f, picY + 2 + 1, 178f, 79f);
-				int spacing = TYPE_MATE_MARE;
+				int spacing = 54;
 				if (eventIndex == 0 || eventIndex == 1)
 				{
 					int[] offsets;
@@ -480,7 +480,7 @@ namespace form
 						{
 							dy = ((offsets.Length <= eventAnim_[n] / 2) ? offsets[offsets.Length - 1] : offsets[eventAnim_[n] / 2]);
 						}
-						resEvents_[eventIndex].seb[1].DrawFrame(g, 120 - spacing + n * spacing, picY + TYPE_ENTRY_LIST + dy, resEvents_[eventIndex].img, n, -1);
+						resEvents_[eventIndex].seb[1].DrawFrame(g, 120 - spacing + n * spacing, picY + 82 + dy, resEvents_[eventIndex].img, n, -1);
 						eventAnim_[n]++;
 					}
 				}
@@ -507,9 +507,9 @@ namespace form
 					title = "新しい技能";
 				}
 				apdat_.DrawWindow(g, 200, 170, 0, title);
-				apdat_.DrawBox(g, 26, TYPE_MATE_MARE, 212, 199);
+				apdat_.DrawBox(g, 26, 54, 212, 199);
 				int eventIndex = eventIds_[page_];
-				int picY = TYPE_BIRTH_FOAL;
+				int picY = 56;
 				resEvents_[eventIndex].seb[0].DrawFrame(g, 29f, picY + 2, resEvents_[eventIndex].img, 0, -1);
 				g.SetClip(30f, picY + 2 + 1, 178f, 79f);
 				if (list1_[0] == 0)
@@ -551,7 +551,7 @@ namespace form
 					if (anim[dirIndex] == 0)
 					{
 						anim[0] += anim[speedIndex];
-						if (anim[turnIndex] == 0 && prevX < TYPE_NEWGAME && TYPE_NEWGAME <= anim[0])
+						if (anim[turnIndex] == 0 && prevX < 60 && 60 <= anim[0])
 						{
 							anim[turnIndex] = 1;
 						}
@@ -583,15 +583,15 @@ namespace form
 							dir = 7;
 						}
 					}
-					apdat_.DrawHorse(g, 120 + anim[0], picY + TYPE_HORSE_ABILITY + dy, horse_, 0, apdat_.GetHorseFrame(0, loopCounter, dir));
-					apdat_.DrawHorse(g, 120 + anim[0], picY + TYPE_HORSE_ABILITY + dy, horse_, motion, apdat_.GetHorseFrame(motion, loopCounter, dir));
+					apdat_.DrawHorse(g, 120 + anim[0], picY + 70 + dy, horse_, 0, apdat_.GetHorseFrame(0, loopCounter, dir));
+					apdat_.DrawHorse(g, 120 + anim[0], picY + 70 + dy, horse_, motion, apdat_.GetHorseFrame(motion, loopCounter, dir));
 				}
 				if (list1_[0] == 1)
 				{
 					resEvents_[eventIndex].DrawSeb(g, 120f, (float)(picY + 42), 3);
 					HorseData horseData = (HorseData)apdat_.horseData_.ElementAt(0);
 					int horseX = 115;
-					int horseY = picY + TYPE_HORSE_ABILITY;
+					int horseY = picY + 70;
 					int horseFrame = apdat_.GetHorseFrame(9, loopCounter_, 1);
 					int baseX = horseX + 2;
 					int baseY = horseY - 12;
@@ -607,14 +607,14 @@ namespace form
 					int y = baseY + 2 + dy;
 					apdat_.DrawAbilityIcon(g, x - 17, y - 19, apdat_.abilityData_[list1_[1]], false);
 					g.ClearClip();
-					resEvents_[eventIndex].DrawSeb(g, 60f, (float)(picY + TYPE_RESEARCH_PETIGREE), 4, loopCounter_ % resEvents_[eventIndex].seb[4].GetMaxFrame());
-					resEvents_[eventIndex].DrawSeb(g, 180f, (float)(picY + TYPE_RESEARCH_PETIGREE), 5, loopCounter_ % resEvents_[eventIndex].seb[5].GetMaxFrame());
+					resEvents_[eventIndex].DrawSeb(g, 60f, (float)(picY + 80), 4, loopCounter_ % resEvents_[eventIndex].seb[4].GetMaxFrame());
+					resEvents_[eventIndex].DrawSeb(g, 180f, (float)(picY + 80), 5, loopCounter_ % resEvents_[eventIndex].seb[5].GetMaxFrame());
 				}
 				frame_++;
 				int clipHeight = frame_ * 3;
-				if (TYPE_FACILITY_SELECT <= clipHeight)
+				if (49 <= clipHeight)
 				{
-					clipHeight = TYPE_FACILITY_SELECT;
+					clipHeight = 49;
 				}
 				if (list1_[0] == 0)
 				{
@@ -630,7 +630,7 @@ namespace form
 				{
 					message = LT("新しい技能<br>『<co=3c64c8><0></co>』が<br>使用可能になりました!!", apdat_.abilityData_[list1_[1]].name_);
 				}
-				TextLayout.Draw(g, message, 28f, (float)(picY + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, TYPE_MATE_MARE), 4, 34);
+				TextLayout.Draw(g, message, 28f, (float)(picY + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
 				g.ClearClip();
 				if (17 <= frame_)
 				{
@@ -644,22 +644,22 @@ namespace form
 				int left = wnd[WNDRET_BOX_LEFT] + 10;
 				int y = wnd[WNDRET_BOX_TOP] + 10;
 				int lineHeight = 24;
-				int valueLeft = left + TYPE_POWERUP_FACIITEM;
+				int valueLeft = left + 65;
 				int valueRight = wnd[WNDRET_BOX_RIGHT] - 15;
 				for (int configIndex = 0; configIndex < CONFIG_NAMES.Length; configIndex++)
 				{
 					int nameWidth = 36;
 					if (configIndex == CONFIG_BGM || configIndex == CONFIG_SE)
 					{
-						nameWidth = TYPE_MATE_MARE;
+						nameWidth = 54;
 					}
 					else if (configIndex == CONFIG_ORIENTATION)
 					{
-						nameWidth = TYPE_TRAINER_SELECT;
+						nameWidth = 48;
 					}
 					else if (configIndex == CONFIG_FRAMESKIP)
 					{
-						nameWidth = TYPE_MATE_MARE;
+						nameWidth = 54;
 					}
 					if (select_ == configIndex)
 					{
@@ -688,7 +688,7 @@ namespace form
 						g.DrawString((long)configValue, (float)(valueLeft - 12), (float)y, 4);
 						GameView.AddTouch(g, 21, touchLeft, y - 6, valueLeft + 20 - touchLeft, lineHeight, 131072 | configIndex, bririlin.unity.surface.TouchOption.Create().ExtendValues(65552));
 						GameView.AddTouch(g, 20, valueRight - 20, y - 6, 240, lineHeight, 131072 | configIndex, bririlin.unity.surface.TouchOption.Create().ExtendValues(65554));
-						GameView.AddTouch(g, 19, valueLeft + 25, y - 6, valueRight - valueLeft - TYPE_CANDIDACY_VOTE, lineHeight, CONFIG_VALUES[configIndex], bririlin.unity.surface.TouchOption.Drag(g.GetOriginX() + valueLeft + 25, g.GetOriginY(), valueRight - valueLeft - TYPE_CANDIDACY_VOTE, 0, 6, 0).Flag(4).ExtendValues(131072 | configIndex));
+						GameView.AddTouch(g, 19, valueLeft + 25, y - 6, valueRight - valueLeft - 50, lineHeight, CONFIG_VALUES[configIndex], bririlin.unity.surface.TouchOption.Drag(g.GetOriginX() + valueLeft + 25, g.GetOriginY(), valueRight - valueLeft - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | configIndex));
 					}
 					else
 					{
@@ -713,7 +713,7 @@ namespace form
 							}
 							if (selected)
 							{
-								int markWidth = TYPE_TRAINER_SELECT;
+								int markWidth = 48;
 								if (CONFIG_VALUE_NAMES[configIndex].Length == 3)
 								{
 									markWidth = 24;
@@ -800,9 +800,9 @@ namespace form
 					extraWidth = 40;
 				}
 				apdat_.DrawWindow(g, 180 + extraWidth, 180, 0, string.Concat((object)"遊び方 ", (object)((int)(page_ + 1)), "/", (object)apdat_.manualTexts_.Length));
-				GameView.AddTouch(g, 1, TYPE_HORSEBUYLIST - frame_ % 20 / 5 - extraWidth / 2, 37, apdat_.resCom_.seb[5], 3, 16);
+				GameView.AddTouch(g, 1, 44 - frame_ % 20 / 5 - extraWidth / 2, 37, apdat_.resCom_.seb[5], 3, 16);
 				GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5 + extraWidth / 2, 37, apdat_.resCom_.seb[5], 1, 18);
-				apdat_.DrawBox(g, 37 - extraWidth / 2, TYPE_MATE_START, 203 + extraWidth / 2, 202);
+				apdat_.DrawBox(g, 37 - extraWidth / 2, 55, 203 + extraWidth / 2, 202);
 				if (page_ == apdat_.manualTexts_.Length - 1)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -815,7 +815,7 @@ namespace form
 				}
 				else
 				{
-					textLay_.Draw(g, (float)(TYPE_TRAINER_SELECT - extraWidth / 2), 70f);
+					textLay_.Draw(g, (float)(48 - extraWidth / 2), 70f);
 				}
 				GameView.AddTouch(2, bririlin.unity.surface.TouchOption.Create(2));
 			}
@@ -839,7 +839,7 @@ namespace form
 				int right = wnd[WNDRET_BOX_RIGHT] - 10;
 				y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算") + " " + (char)(TYPE_POWERUP_FACIITEM + page_), 120f, (float)y, 2);
+				g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算") + " " + (char)(65 + page_), 120f, (float)y, 2);
 				y = wnd[WNDRET_BOX_TOP] + 10;
 				int lineHeight = 16;
 				int line = 0;
@@ -856,13 +856,13 @@ namespace form
 						g.DrawString(edItems_[item], 120f, (float)GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]), 2);
 						break;
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(edItems_[item], (float)left, (float)(y + line * lineHeight));
 					if (POINT_LINES[item] == 2)
 					{
 						line++;
 					}
-					g.SetColor(Graphics.GetColorOfRGB(0, 0, TYPE_NEWGAME));
+					g.SetColor(Graphics.GetColorOfRGB(0, 0, 60));
 					g.DrawString(LT("= + <0>P", AppData.CommaSeparate(edEffectPoints_[item])), (float)right, (float)(y + line * lineHeight), 4);
 					line++;
 					item++;
@@ -879,37 +879,37 @@ namespace form
 				int boxWidth = 164;
 				int boxHeight = 187;
 				int frameMax = 3;
-				int left = 120 - boxWidth / 2 - TYPE_HORSE_COMMAND;
+				int left = 120 - boxWidth / 2 - 64;
 				int top = 4;
 				frame_++;
 				if (frame_ > frameMax)
 				{
 					frame_ = frameMax;
 				}
-				int boxX = left + TYPE_HORSE_COMMAND;
+				int boxX = left + 64;
 				int boxY = top + 24;
 				int frame = frame_;
 				g.SetColor(0, 0, 0);
 				g.DrawRect(boxX - 1, boxY - 1, (boxWidth + 4) * frame / frameMax, ((boxHeight - 1 + 2) * frame) / frameMax);
-				g.SetColor(203, 135, TYPE_FACILITY_SELECT);
+				g.SetColor(203, 135, 49);
 				g.DrawRect(boxX, boxY, (boxWidth + 2) * frame / frameMax, ((boxHeight - 1) * frame) / frameMax);
 				g.SetColor(209, 164, 10);
 				g.DrawRect(boxX, boxY, (boxWidth + 2) * frame / frameMax - 1, ((boxHeight - 1) * frame) / frameMax - 1);
-				int tabWidth = TYPE_MATE_MARE_LIST;
+				int tabWidth = 53;
 				string[] tabNames = new string[3] { "環境", "調教", "お店" };
 				int[] tabCategories = new int[3] { 0, 1, 2 };
 				for (int m = 0; m < tabNames.Length; m++)
 				{
 					int zoom = 1000 * frame_ / frameMax;
-					int tabX = left + TYPE_POWERUP_FACIEXEC + tabWidth * m;
-					int[] rect = apdat_.DrawSeb((Graphics)null, tabX, top + 20 + 6, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, zoom, zoom);
+					int tabX = left + 66 + tabWidth * m;
+					int[] rect = apdat_.DrawSeb((Graphics)null, tabX, top + 20 + 6, apdat_.resCom_.seb[70], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, zoom, zoom);
 					if (m == 2)
 					{
 						rect[2] += 5;
 					}
 					g.SetColor(231, 206, 87);
 					g.FillRect(rect[0] - 1, rect[1] - 1, rect[2] + 2, rect[3] + 2);
-					apdat_.DrawSeb(g, tabX, top + 20 + 6, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, zoom, zoom);
+					apdat_.DrawSeb(g, tabX, top + 20 + 6, apdat_.resCom_.seb[70], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, zoom, zoom);
 					if (m == buildCategory_)
 					{
 						g.SetColor(0, 0, 0);
@@ -939,15 +939,15 @@ namespace form
 						apdat_.resCom_.DrawSeb(g, (float)(tabX + 3), (float)markY, 16);
 					}
 				}
-				int cellWidth = TYPE_CUSTOMER_INFO;
-				int cellHeight = TYPE_MATE_MARE;
+				int cellWidth = 78;
+				int cellHeight = 54;
 				for (int i = 0; i < 6; i++)
 				{
 					int col = i % 2;
 					int row = i / 2;
 					int zoom = 1000 * frame_ / frameMax;
 					int sebFrame = ((row != 2) ? 2 : 4);
-					int[] rect = apdat_.DrawSeb((Graphics)null, left + TYPE_HORSE_RECOVER + cellWidth * col - 2, top + TYPE_FACILITY_SELECT + cellHeight * row - 3, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + i) ? sebFrame : (sebFrame + 1), zoom, zoom);
+					int[] rect = apdat_.DrawSeb((Graphics)null, left + 69 + cellWidth * col - 2, top + 49 + cellHeight * row - 3, apdat_.resCom_.seb[70], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + i) ? sebFrame : (sebFrame + 1), zoom, zoom);
 					if (col == 0)
 					{
 						rect[0]--;
@@ -963,14 +963,14 @@ namespace form
 					}
 					g.SetColor(231, 206, 87);
 					g.FillRect(rect[0] - 1, rect[1] - 1, rect[2] + 2, rect[3] + 2);
-					apdat_.DrawSeb(g, left + TYPE_HORSE_RECOVER + cellWidth * col - 2, top + TYPE_FACILITY_SELECT + cellHeight * row - 3, apdat_.resCom_.seb[TYPE_HORSE_ABILITY], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + i) ? sebFrame : (sebFrame + 1), zoom, zoom);
-					GameView.AddTouch(g, 11, left + TYPE_POWERUP_FACIEXEC + cellWidth * col, top + TYPE_HORSE_SALE + cellHeight * row, (cellWidth + 1) * frame / frameMax, (cellHeight + 2) * frame / frameMax, 131072 | (scrollValue_ * 2 + i), bririlin.unity.surface.TouchOption.Create(16).Margin((col != 0) ? 0 : 10, 0, 0, 0));
+					apdat_.DrawSeb(g, left + 69 + cellWidth * col - 2, top + 49 + cellHeight * row - 3, apdat_.resCom_.seb[70], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + i) ? sebFrame : (sebFrame + 1), zoom, zoom);
+					GameView.AddTouch(g, 11, left + 66 + cellWidth * col, top + 46 + cellHeight * row, (cellWidth + 1) * frame / frameMax, (cellHeight + 2) * frame / frameMax, 131072 | (scrollValue_ * 2 + i), bririlin.unity.surface.TouchOption.Create(16).Margin((col != 0) ? 0 : 10, 0, 0, 0));
 					int index = scrollValue_ * 2 + i;
 					if (index < buildList_[buildCategory_].Length)
 					{
-						g.SetClip(left + TYPE_HORSE_RECOVER + cellWidth * col, top + TYPE_FACILITY_SELECT + cellHeight * (i / 2) - 1, ((cellWidth - 5) * frame) / frameMax, ((cellHeight - 4) * frame) / frameMax);
-						int iconX = left + TYPE_HORSE_RECOVER + cellWidth * col + (cellWidth - TYPE_NEWGAME) / 2 - 2;
-						int iconY = top + TYPE_FACILITY_SELECT + cellHeight * row + TYPE_HORSEBUYLIST - 2 - 25;
+						g.SetClip(left + 69 + cellWidth * col, top + 49 + cellHeight * (i / 2) - 1, ((cellWidth - 5) * frame) / frameMax, ((cellHeight - 4) * frame) / frameMax);
+						int iconX = left + 69 + cellWidth * col + (cellWidth - 60) / 2 - 2;
+						int iconY = top + 49 + cellHeight * row + 44 - 2 - 25;
 						int[] entry = buildList_[buildCategory_][index];
 						if (entry[0] == -1)
 						{
@@ -990,12 +990,12 @@ namespace form
 							apdat_.DrawChipModel(g, chipModel, cx, cy + chipModel.viewOffset_, false, chipModel.frame_, true, (data.Character)null, (game.Human)null, loopCounter_);
 							if (apdat_.chipModels_[chipModel.id_].new_)
 							{
-								apdat_.resCom_.DrawSeb(g, (float)(left + TYPE_HORSE_RECOVER + cellWidth * col + 2), (float)(top + TYPE_FACILITY_SELECT + cellHeight * (i / 2) + 3), 16);
+								apdat_.resCom_.DrawSeb(g, (float)(left + 69 + cellWidth * col + 2), (float)(top + 49 + cellHeight * (i / 2) + 3), 16);
 							}
 							if (chipModel.Check(512))
 							{
-								iconX = left + TYPE_HORSE_RECOVER + cellWidth * col + (cellWidth - 5);
-								iconY = top + (TYPE_FACILITY_SELECT + cellHeight * (i / 2));
+								iconX = left + 69 + cellWidth * col + (cellWidth - 5);
+								iconY = top + (49 + cellHeight * (i / 2));
 								apdat_.DrawNumImage(g, 20, ":" + entry[0], (float)(iconX - 2), (float)(iconY + 3), 2, 4);
 							}
 						}
@@ -1004,17 +1004,17 @@ namespace form
 				}
 				for (int i = 0; i < 3; i++)
 				{
-					int tabX = left + TYPE_POWERUP_FACIEXEC + tabWidth * i;
-					GameView.AddTouch(g, 3, tabX, top + 20 + 6, TYPE_MATE_MARE, 20, 327680 | i, bririlin.unity.surface.TouchOption.Create().Margin(0, 0, 30, 0));
+					int tabX = left + 66 + tabWidth * i;
+					GameView.AddTouch(g, 3, tabX, top + 20 + 6, 54, 20, 327680 | i, bririlin.unity.surface.TouchOption.Create().Margin(0, 0, 30, 0));
 				}
-				GameView.AddTouch(g, 14, left + TYPE_HORSE_COMMAND + boxWidth - 6 + 1, top + TYPE_HORSE_SALE + 1, 3, 163, 262144, bririlin.unity.surface.TouchOption.Create(new int[3]
+				GameView.AddTouch(g, 14, left + 64 + boxWidth - 6 + 1, top + 46 + 1, 3, 163, 262144, bririlin.unity.surface.TouchOption.Create(new int[3]
 				{
 					((buildList_[buildCategory_].Length + 1) / 2),
 					3,
 					131072
 				}));
-				GameView.AddTouch(g, 18, left + TYPE_HORSE_COMMAND + 10 - loopCounter_ % 20 / 5 - 5, top + 31 + 4, apdat_.resCom_.seb[5], 3, 16, bririlin.unity.surface.TouchOption.Create().Margin(TYPE_CANDIDACY_VOTE, 5, 20, 5));
-				GameView.AddTouch(g, 18, left + TYPE_HORSE_COMMAND + boxWidth - 10 + loopCounter_ % 20 / 5, top + 31 + 4, apdat_.resCom_.seb[5], 1, 18, bririlin.unity.surface.TouchOption.Create().Margin(5, TYPE_CANDIDACY_VOTE, 20, 5));
+				GameView.AddTouch(g, 18, left + 64 + 10 - loopCounter_ % 20 / 5 - 5, top + 31 + 4, apdat_.resCom_.seb[5], 3, 16, bririlin.unity.surface.TouchOption.Create().Margin(50, 5, 20, 5));
+				GameView.AddTouch(g, 18, left + 64 + boxWidth - 10 + loopCounter_ % 20 / 5, top + 31 + 4, apdat_.resCom_.seb[5], 1, 18, bririlin.unity.surface.TouchOption.Create().Margin(5, 50, 20, 5));
 				int sideSoftWidth = view_.GetSideSoftWidth();
 				int barRight = sideSoftWidth + view_.GetGameWidth() - view_.GetSideSoftWidth() * 2;
 				int barWidth = barRight - sideSoftWidth;
@@ -1062,7 +1062,7 @@ namespace form
 				g.SetOrigin(originX, originY);
 				int selCol = (select_ - scrollValue_ * 2) % 2;
 				int selRow = (select_ - scrollValue_ * 2) / 2;
-				apdat_.resCom_.seb[0].Draw(g, (float)(left + 135 + cellWidth * selCol), (float)(TYPE_RESEARCH_PETIGREE + cellHeight * selRow - 2), apdat_.resCom_.img, -1);
+				apdat_.resCom_.seb[0].Draw(g, (float)(left + 135 + cellWidth * selCol), (float)(80 + cellHeight * selRow - 2), apdat_.resCom_.img, -1);
 			}
 			else if (type_ == 28 || type_ == TYPE_FACILITY_SELECT)
 			{
@@ -1118,7 +1118,7 @@ namespace form
 				{
 					g.SetColor(30, 30, 30);
 					g.DrawString(name, (float)(wnd[WNDRET_BOX_LEFT] + (140 - wnd[WNDRET_BOX_LEFT]) / 2), (float)y, 2);
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(LF("10,,+1"), "維持費", 130f, (float)y);
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(LF("10,,+1"), (model.upkeep_ != 0) ? YEN((long)model.upkeep_) : "--", (float)wnd[WNDRET_BOX_RIGHT], (float)y, 4);
@@ -1154,11 +1154,11 @@ namespace form
 				{
 					bool horseUse = model.Check(524288);
 					bool showSpec = model.CheckUse() && model.CheckEnableSpec();
-					int specX = left + TYPE_HORSE_ABILITY;
+					int specX = left + 70;
 					y = wnd[WNDRET_BOX_TOP] + 10;
 					if (model.specTable_[1] == -1)
 					{
-						specX += TYPE_MATE_MALE;
+						specX += 52;
 					}
 					int attractive = total[0];
 					if (showSpec)
@@ -1166,15 +1166,15 @@ namespace form
 						y += 8;
 						pos = specX + 34;
 						int tableWidth = wnd[WNDRET_BOX_RIGHT] - 10 - (specX - 2) + 5;
-						int tableHeight = TYPE_FACILITY_SELECT;
+						int tableHeight = 49;
 						g.SetColor(Graphics.GetColorOfRGB(206, 187, 153));
 						g.DrawRect(specX - 5, y + 13, (float)(tableWidth - 1 + 2), 16f);
 						g.DrawRect(specX - 5, y + 13 + 16, (float)(tableWidth - 1 + 2), 16f);
 						g.DrawRect(specX + 32, y - 3, 31f, (float)(tableHeight - 1));
-						g.DrawRect(specX + 32 + 31, y - 3, (float)(tableWidth - TYPE_HORSE_ACCIDENT), (float)(tableHeight - 1));
+						g.DrawRect(specX + 32 + 31, y - 3, (float)(tableWidth - 67), (float)(tableHeight - 1));
 						int firstSpec = model.specTable_[0];
 						int secondSpec = model.specTable_[1];
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						if (firstSpec != -1)
 						{
 							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[firstSpec], (float)(pos + 14), (float)y, 2);
@@ -1184,9 +1184,9 @@ namespace form
 							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[secondSpec], (float)(pos + 28 + (wnd[WNDRET_BOX_RIGHT] - 10 - (pos + 28)) / 2 + 2), (float)y, 2);
 						}
 						y += 16;
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(LF("10,,+1"), "基本", (float)specX, (float)y, 17);
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						if (firstSpec != -1)
 						{
 							g.DrawString(LF("10,,+1"), JString.ValueOf(initial[firstSpec]), (float)(pos + 28 - 2), (float)y, 4);
@@ -1196,9 +1196,9 @@ namespace form
 							g.DrawString(LF("10,,+1"), YEN("\\", (long)initial[secondSpec]), (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 						}
 						y += 16;
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)specX, (float)y, 17);
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						if (firstSpec != -1)
 						{
 							g.DrawString(LF("10,,+1"), JString.ValueOf(bonus[firstSpec]), (float)(pos + 28 - 2), (float)y, 4);
@@ -1208,7 +1208,7 @@ namespace form
 							g.DrawString(LF("10,,+1"), YEN("\\", (long)bonus[secondSpec]), (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 						}
 						y += 20;
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(LF("10,,+1"), "合計", (float)specX, (float)y, 17);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						if (firstSpec != -1)
@@ -1219,7 +1219,7 @@ namespace form
 						{
 							g.DrawString(LF("10,,+1"), YEN("\\", (long)total[secondSpec]), (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 						}
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)y, 17);
 						if (initial[0] == 0)
 						{
@@ -1235,12 +1235,12 @@ namespace form
 					int clipX = wnd[WNDRET_BOX_LEFT] + 2;
 					int clipY = wnd[WNDRET_BOX_TOP] + 2;
 					int clipWidth = specX - 5 - 2 - clipX;
-					int clipHeight = TYPE_NEWGAME;
+					int clipHeight = 60;
 					if (!showSpec)
 					{
 						clipX = wnd[WNDRET_BOX_LEFT];
 						clipWidth = wnd[WNDRET_BOX_WIDTH];
-						clipHeight = TYPE_NEWGAME;
+						clipHeight = 60;
 						if (!model.specEnables_[0])
 						{
 							clipHeight += 16;
@@ -1259,8 +1259,8 @@ namespace form
 					g.ClearClip();
 					if (model.specEnables_[0] && !showSpec)
 					{
-						pos = wnd[WNDRET_BOX_BOTTOM] - TYPE_MATE_MARE;
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						pos = wnd[WNDRET_BOX_BOTTOM] - 54;
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, (float)pos, 4);
 						apdat_.DrawNumImage(g, 88, ":", (long)total[0], string.Empty, 125f, (float)pos, 0);
 					}
@@ -1277,14 +1277,14 @@ namespace form
 					{
 						if (model.Check(1048576))
 						{
-							g.SetColor(TYPE_NEWGAME, 100, 200);
+							g.SetColor(60, 100, 200);
 							if (model.getType_ == 0)
 							{
 								g.DrawString(LF("10,,+1"), "見学者の評価もあがりやすい", 120f, (float)(textY + 20), 2);
 							}
 							else
 							{
-								apdat_.resCom_.DrawSeb(g, (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)(textY + 20 - 3), TYPE_CHARALIST, 0);
+								apdat_.resCom_.DrawSeb(g, (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)(textY + 20 - 3), 45, 0);
 								g.DrawString(LF("10,,+1"), LT("<0>も入手可能", "馬メダル"), 130f, (float)(textY + 20), 2);
 							}
 						}
@@ -1296,7 +1296,7 @@ namespace form
 					if (model.Check(524288))
 					{
 						y = wnd[WNDRET_BOX_BOTTOM] - 18;
-						g.SetColor(TYPE_NEWGAME, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(LF("10,,+1"), "影響", (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)y);
 						int columns = 2;
 						for (int col = 0; col < columns; col++)
@@ -1314,8 +1314,8 @@ namespace form
 							if (status != -1)
 							{
 								int statusIcon = HorseData.GetStatusIcon(status);
-								apdat_.resCom_.DrawSeb(g, (float)area[0], (float)(y - 2), TYPE_BUYHORSE_BLOOD, statusIcon);
-								g.SetColor(TYPE_NEWGAME, 100, 200);
+								apdat_.resCom_.DrawSeb(g, (float)area[0], (float)(y - 2), 74, statusIcon);
+								g.SetColor(60, 100, 200);
 								g.DrawString(LF("10,,+1"), HorseData.STATUSNAME_OMIT[status], (float)(area[0] + 20), (float)y);
 								pos = area[0] + 20 + 24;
 								int width = area[1] - pos;
@@ -1350,7 +1350,7 @@ namespace form
 						for (int i = 0; i < apdat_.itemData_.Length; i++)
 						{
 							ItemData itemData = apdat_.itemData_[i];
-							if (itemData.Check(TYPE_HORSE_COMMAND) && 0 < itemData.stock_)
+							if (itemData.Check(ItemData.FLAG_USE) && 0 < itemData.stock_)
 							{
 								hasItem = true;
 							}
@@ -1378,7 +1378,7 @@ namespace form
 						for (int i = 0; i < vector.Size(); i++)
 						{
 							int[] hit = (int[])vector.ElementAt(i);
-							GameView.AddTouch(g, 27, hit[1] - 25, hit[2] - 40, 30, TYPE_RESEARCH_PETIGREE, hit[0]);
+							GameView.AddTouch(g, 27, hit[1] - 25, hit[2] - 40, 30, 80, hit[0]);
 						}
 					}
 					g.ClearClip();
@@ -1392,10 +1392,10 @@ namespace form
 						x++;
 						pos++;
 					}
-					apdat_.resCom_.DrawSeb(g, (float)x, (float)(pos + loopCounter_ / 8 % 2), TYPE_NEW_CUSTOMER);
+					apdat_.resCom_.DrawSeb(g, (float)x, (float)(pos + loopCounter_ / 8 % 2), 75);
 					x = splitX + 10;
 					pos = wnd[WNDRET_BOX_TOP] + 10;
-					g.SetColor(TYPE_NEWGAME, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,,+1"), "管理中の馬", (float)x, (float)pos);
 					g.SetColor(153, 153, 153);
 					g.DrawLine(x - 5, pos + 13, x + 96, pos + 13, 1f);
@@ -1404,7 +1404,7 @@ namespace form
 					{
 						int nameX = x + 12 + 4;
 						int nameWidth = wnd[WNDRET_BOX_RIGHT] - 10 - nameX;
-						g.SetColor(TYPE_NEWGAME, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(LF("10,,+1"), (i + 1) + ".", (float)x, (float)pos);
 						game.Human human = humans_[i];
 						bool select = list2_[select_] == i * 2;
@@ -1436,7 +1436,7 @@ namespace form
 								int statusIcon = HorseData.GetStatusIcon(status);
 								if (statusIcon != -1)
 								{
-									apdat_.resCom_.DrawSeb(g, (float)area[0], (float)(pos - 1), TYPE_BUYHORSE_BLOOD, statusIcon);
+									apdat_.resCom_.DrawSeb(g, (float)area[0], (float)(pos - 1), 74, statusIcon);
 								}
 								if (human != null)
 								{
@@ -1447,7 +1447,7 @@ namespace form
 									}
 									else
 									{
-										apdat_.DrawNumImage(g, TYPE_NEWGAME, (long)human.horse_.GetStatus(status), (float)area[1], (float)(pos + 1), 0, 4);
+										apdat_.DrawNumImage(g, 60, (long)human.horse_.GetStatus(status), (float)area[1], (float)(pos + 1), 0, 4);
 									}
 								}
 							}
@@ -1477,7 +1477,7 @@ namespace form
 						TextLayout.Draw(g, explain, (float)(wnd[WNDRET_BOX_LEFT] + 8), (float)textY, (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16), (float)textHeight, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					}
 					y = GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]);
-					g.SetColor(TYPE_NEWGAME, 100, 200);
+					g.SetColor(60, 100, 200);
 					if (list1_[list2_[select_]] == -1)
 					{
 						g.DrawString("この厩舎は空いています", 120f, (float)y, 2);
@@ -1504,12 +1504,12 @@ namespace form
 				int x = wnd[WNDRET_BOX_LEFT] + 10;
 				int y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
 				DrawScroll(g, wnd, list1_.Length, 5, 0, 131072);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("価格", (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
-				g.DrawString("在庫", (float)(wnd[WNDRET_BOX_RIGHT] - TYPE_RESEARCH_PETIGREE + 9), (float)y, 4);
+				g.DrawString("在庫", (float)(wnd[WNDRET_BOX_RIGHT] - 80 + 9), (float)y, 4);
 				g.DrawString("合計", (float)x, (float)y, 17);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(LT("<0>種類", (long)list1_.Length), (float)(x + TYPE_POWERUP_FACIITEM), (float)y, 4);
+				g.DrawString(LT("<0>種類", (long)list1_.Length), (float)(x + 65), (float)y, 4);
 				y = wnd[WNDRET_BOX_TOP] + 7;
 				for (int i = scrollValue_; i < scrollValue_ + 5; i++)
 				{
@@ -1544,7 +1544,7 @@ namespace form
 						{
 							saleNum = 99;
 						}
-						apdat_.DrawNumImage(g, 23, (long)saleNum, (float)(wnd[WNDRET_BOX_RIGHT] - TYPE_RESEARCH_PETIGREE), (float)(y + 2), 0, 4);
+						apdat_.DrawNumImage(g, 23, (long)saleNum, (float)(wnd[WNDRET_BOX_RIGHT] - 80), (float)(y + 2), 0, 4);
 					}
 					if (select_ == i)
 					{
@@ -1571,7 +1571,7 @@ namespace form
 					{
 						height += 16;
 					}
-					if (item.Check(TYPE_HORSE_COMMAND))
+					if (item.Check(ItemData.FLAG_USE))
 					{
 						TextLayout.Draw(LF("10,,+1"), g, item.explain_, (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)y, (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 20), (float)height, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					}
@@ -1581,7 +1581,7 @@ namespace form
 					}
 					if (!hideOwned)
 					{
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString("所有数", 130f, (float)(y + 16), 17);
 						int haveNum = item.stock_;
 						if (item.category_ == 2)
@@ -1594,7 +1594,7 @@ namespace form
 				}
 				x = wnd[WNDRET_BOX_LEFT] + 5;
 				y = GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_NEWGAME, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("タッチで購入します", 120f, (float)y, 2);
 			}
 			else if (type_ != 13 && type_ != 15)
