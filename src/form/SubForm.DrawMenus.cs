@@ -23,7 +23,7 @@ namespace form
 					{
 						FormBase form = formMan_.GetForm(formIndex - 1);
 						SubForm subForm = null;
-						if (form.GetId() == 5)
+						if (form.GetId() == FORMID_SUBFORM)
 						{
 							subForm = (SubForm)form;
 						}
@@ -47,7 +47,7 @@ namespace form
 			{
 				return;
 			}
-			if (IsMenu() && type_ != 2)
+			if (IsMenu() && type_ != TYPE_MAIN_MENU)
 			{
 				if (!Active())
 				{
@@ -57,7 +57,7 @@ namespace form
 			else if (waitArg_ == 0 && !IsMenu() && !apdat_.IsTopForm(this))
 			{
 				FormBase topForm = formMan_.GetTopForm();
-				if (topForm.GetId() != 5)
+				if (topForm.GetId() != FORMID_SUBFORM)
 				{
 					return;
 				}
@@ -73,19 +73,19 @@ namespace form
 					{
 						break;
 					}
-					if (topForm.GetId() != 5 || !((SubForm)topForm).IsMenu())
+					if (topForm.GetId() != FORMID_SUBFORM || !((SubForm)topForm).IsMenu())
 					{
 						return;
 					}
 				}
 			}
 			Font font = g.GetFont(null);
-			if (type_ == 1 || type_ == 11 || type_ == 16)
+			if (type_ == TYPE_DIALOG || type_ == TYPE_SAVE || type_ == TYPE_NO_MYMENU)
 			{
 				apdat_.DrawWindow(g, 210, 110, 0, "メッセージ");
 				apdat_.DrawBox(g, 26, 90, 213, 148);
 				TextLayout.Draw(g, text_, 26f, 105f, 187f, 32f, Graphics.GetColorOfRGB(37, 35, 54), 6, 34);
-				if (type_ != 11 || saveState_ == 2)
+				if (type_ != TYPE_SAVE || saveState_ == 2)
 				{
 					float buttonWidth = 0f;
 					for (int i = 0; i < selectButtons_.Length; i++)
@@ -119,7 +119,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 2)
+			else if (type_ == TYPE_MAIN_MENU)
 			{
 				if (apdat_.IsTopForm(this))
 				{
@@ -280,47 +280,47 @@ namespace form
 				DrawMenu(g, 0, mode_ == 0);
 				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 5)
+			else if (type_ == TYPE_RACE_MENU)
 			{
 				DrawMenu(g, 1);
 				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 6)
+			else if (type_ == TYPE_FARM_MENU)
 			{
 				DrawMenu(g, 1);
 				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 3)
+			else if (type_ == TYPE_INFO_MENU)
 			{
 				DrawMenu(g, 1);
 				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 4)
+			else if (type_ == TYPE_SYSTEM_MENU)
 			{
 				DrawMenu(g, 1);
 				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 23)
+			else if (type_ == TYPE_TALENT_MENU)
 			{
 				DrawMenu(g, 1);
 				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 25)
+			else if (type_ == TYPE_ENTRY_MENU)
 			{
 				DrawMenu(g, 1);
 				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 7)
+			else if (type_ == TYPE_ACTION_MENU)
 			{
 				DrawMenu(g, 1);
 				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 41)
+			else if (type_ == TYPE_HORSE_MENU)
 			{
 				DrawMenu(g, 1);
 				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 17)
+			else if (type_ == TYPE_SAVE_MENU)
 			{
 				DrawMenu(g, 1);
 				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
@@ -330,7 +330,7 @@ namespace form
 				DrawMenu(g, 2);
 				GameView.AddTouch(4, 22, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 0)
+			else if (type_ == TYPE_TALK)
 			{
 				data.Character character = null;
 				if (humanCharaIndex_ != -1)
@@ -384,7 +384,7 @@ namespace form
 				}
 				GameView.AddTouch(2);
 			}
-			else if (type_ == 8)
+			else if (type_ == TYPE_EVENT)
 			{
 				if (!apdat_.IsTopForm(this))
 				{
@@ -491,7 +491,7 @@ namespace form
 				}
 				GameView.AddTouch(2);
 			}
-			else if (type_ == 24)
+			else if (type_ == TYPE_GETITEM)
 			{
 				if (!apdat_.IsTopForm(this))
 				{
@@ -638,7 +638,7 @@ namespace form
 				}
 				GameView.AddTouch(2);
 			}
-			else if (type_ == 9)
+			else if (type_ == TYPE_CONFIG)
 			{
 				int[] wnd = DrawWindow(g, 210, 210, "設定", 4, 4, 39, WNDFLAG_BOX);
 				int left = wnd[WNDRET_BOX_LEFT] + 10;
@@ -792,7 +792,7 @@ namespace form
 					g.DrawString("設定します", (float)footerX, (float)(y + 18), 17);
 				}
 			}
-			else if (type_ == 10)
+			else if (type_ == TYPE_MANUAL)
 			{
 				int extraWidth = 0;
 				if (!Jp())
@@ -819,7 +819,7 @@ namespace form
 				}
 				GameView.AddTouch(2, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 12)
+			else if (type_ == TYPE_NEWS)
 			{
 				int[] wnd = DrawWindow(g, 180, 180, "うまなり新聞", 8, 37, 8, WNDFLAG_BOX, page_, pagesNum_);
 				int y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
@@ -831,7 +831,7 @@ namespace form
 				textLay_.Draw(g, 47f, (float)(wnd[WNDRET_BOX_TOP] + 9), page_ * 18 * 6);
 				GameView.AddTouch(2, bririlin.unity.surface.TouchOption.Create(2));
 			}
-			else if (type_ == 14)
+			else if (type_ == TYPE_CLEARPOINT)
 			{
 				int[] wnd = DrawWindow(g, 228, 156, "クリアポイント", 8, 24, 21, WNDFLAG_BOX);
 				int y = 0;
@@ -874,7 +874,7 @@ namespace form
 				}
 				GameView.AddTouch(2);
 			}
-			else if (type_ == 27)
+			else if (type_ == TYPE_BUILD)
 			{
 				int boxWidth = 164;
 				int boxHeight = 187;
@@ -1064,7 +1064,7 @@ namespace form
 				int selRow = (select_ - scrollValue_ * 2) / 2;
 				apdat_.resCom_.seb[0].Draw(g, (float)(left + 135 + cellWidth * selCol), (float)(80 + cellHeight * selRow - 2), apdat_.resCom_.img, -1);
 			}
-			else if (type_ == 28 || type_ == TYPE_FACILITY_SELECT)
+			else if (type_ == TYPE_BUILD_INFO || type_ == TYPE_FACILITY_SELECT)
 			{
 				int windowWidth = 218;
 				int windowHeight = 186;
@@ -1081,7 +1081,7 @@ namespace form
 					building = mapchip_.GetBuilding();
 				}
 				int pagesNum = 0;
-				if (type_ == 28)
+				if (type_ == TYPE_BUILD_INFO)
 				{
 					pagesNum = tabs_.Length;
 					if (mapchips_ != null)
@@ -1101,7 +1101,7 @@ namespace form
 				int pos = y + 10;
 				int tab = tabs_[0];
 				ChipModel model = chipModel_;
-				if (type_ == 28 && mapchips_ != null)
+				if (type_ == TYPE_BUILD_INFO && mapchips_ != null)
 				{
 					tab = tabs_[0];
 				}
@@ -1496,7 +1496,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 29)
+			else if (type_ == TYPE_SHOP)
 			{
 				int height = 186;
 				int bottomSpace = 21;
@@ -1537,7 +1537,7 @@ namespace form
 					{
 						apdat_.resCom_.DrawSeb(g, (float)(x - 6), (float)(y - 2), 16);
 					}
-					if (item.saleNum_ != -1 && !item.Check(8) && type_ == 29)
+					if (item.saleNum_ != -1 && !item.Check(8) && type_ == TYPE_SHOP)
 					{
 						int saleNum = item.saleNum_;
 						if (99 < saleNum)
@@ -1597,7 +1597,7 @@ namespace form
 				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("タッチで購入します", 120f, (float)y, 2);
 			}
-			else if (type_ != 13 && type_ != 15)
+			else if (type_ != TYPE_WAIT && type_ != TYPE_ENDING)
 			{
 				_draw2(g);
 			}
