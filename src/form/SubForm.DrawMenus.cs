@@ -992,7 +992,7 @@ namespace form
 							{
 								apdat_.resCom_.DrawSeb(g, (float)(left + 69 + cellWidth * col + 2), (float)(top + 49 + cellHeight * (i / 2) + 3), 16);
 							}
-							if (chipModel.Check(512))
+							if (chipModel.Check(ChipModel.FLAG_UNIQUE))
 							{
 								iconX = left + 69 + cellWidth * col + (cellWidth - 5);
 								iconY = top + (49 + cellHeight * (i / 2));
@@ -1152,7 +1152,7 @@ namespace form
 				}
 				if (tab == 0)
 				{
-					bool horseUse = model.Check(524288);
+					bool horseUse = model.Check(ChipModel.FLAG_HORSE_USE);
 					bool showSpec = model.CheckUse() && model.CheckEnableSpec();
 					int specX = left + 70;
 					y = wnd[WNDRET_BOX_TOP] + 10;
@@ -1266,7 +1266,7 @@ namespace form
 					}
 					int textY = wnd[WNDRET_BOX_BOTTOM] - 5 - 28 - 2;
 					int textHeight = 28;
-					if (model.Check(1048576) || model.Check(524288))
+					if (model.Check(ChipModel.FLAG_CUSTOMER_USE) || model.Check(ChipModel.FLAG_HORSE_USE))
 					{
 						textHeight = 12;
 						textY -= 3;
@@ -1275,7 +1275,7 @@ namespace form
 					TextLayout.Draw(g, explain, (float)(wnd[WNDRET_BOX_LEFT] + 8), (float)textY, (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16), (float)textHeight, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					if (link_)
 					{
-						if (model.Check(1048576))
+						if (model.Check(ChipModel.FLAG_CUSTOMER_USE))
 						{
 							g.SetColor(60, 100, 200);
 							if (model.getType_ == 0)
@@ -1293,7 +1293,7 @@ namespace form
 					{
 						TextLayout.Draw(g, "入口から辿りつけません", (float)(wnd[WNDRET_BOX_LEFT] + 8), (float)(textY + 20), (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16), 12f, Graphics.GetColorOfRGB(255, 0, 0), 4, 34);
 					}
-					if (model.Check(524288))
+					if (model.Check(ChipModel.FLAG_HORSE_USE))
 					{
 						y = wnd[WNDRET_BOX_BOTTOM] - 18;
 						g.SetColor(60, 100, 200);
@@ -1344,7 +1344,7 @@ namespace form
 						rect = ((model != chipModel_) ? DrawCommand(g, "設定する", 120, y, 2, true, 10, true) : DrawCommand(g, "解除する", 120, y, 2, true, 10, true));
 						GameView.AddTouch(g, 2, rect[0], rect[1], rect[2], rect[3]);
 					}
-					else if (chipModel_.Check(65536))
+					else if (chipModel_.Check(ChipModel.FLAG_ENABLE_ITEM))
 					{
 						bool hasItem = false;
 						for (int i = 0; i < apdat_.itemData_.Length; i++)
@@ -1537,7 +1537,7 @@ namespace form
 					{
 						apdat_.resCom_.DrawSeb(g, (float)(x - 6), (float)(y - 2), 16);
 					}
-					if (item.saleNum_ != -1 && !item.Check(8) && type_ == TYPE_SHOP)
+					if (item.saleNum_ != -1 && !item.Check(ItemData.FLAG_UNIQUE) && type_ == TYPE_SHOP)
 					{
 						int saleNum = item.saleNum_;
 						if (99 < saleNum)
@@ -1565,7 +1565,7 @@ namespace form
 				if (select_ < list1_.Length)
 				{
 					ItemData item = apdat_.itemData_[list1_[select_]];
-					bool hideOwned = item.Check(8) || item.category_ == 6;
+					bool hideOwned = item.Check(ItemData.FLAG_UNIQUE) || item.category_ == ItemData.CATEGORY_ETC;
 					height = 12;
 					if (hideOwned)
 					{
@@ -1584,7 +1584,7 @@ namespace form
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString("所有数", 130f, (float)(y + 16), 17);
 						int haveNum = item.stock_;
-						if (item.category_ == 2)
+						if (item.category_ == ItemData.CATEGORY_BUILD)
 						{
 							haveNum = apdat_.chipModels_[item.purchaseScript_[0][1]].haveNum_;
 						}
