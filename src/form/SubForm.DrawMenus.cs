@@ -107,7 +107,7 @@ namespace form
 							g.FillRect((float)buttonX - buttonWidth / 2f - 5f - 4f, 153f, buttonWidth + 10f + 8f, 16f);
 						}
 						g.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
-						g.DrawString(selectButtons_[j], (float)buttonX, 155f, 2);
+						g.DrawString(selectButtons_[j], buttonX, 155f, 2);
 						if (selectButtons_.Length == 1)
 						{
 							GameView.AddTouch(2);
@@ -170,7 +170,7 @@ namespace form
 							month = LT("<0>月", (long)(entryData.raceMonth_[0] + 1));
 						}
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						TextLayout.Draw(LF("10"), g, entryData.name_ + " " + month, (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
+						TextLayout.Draw(LF("10"), g, entryData.name_ + " " + month, labelX + 4, y, labelWidth - 8, 12f, g.GetColor(), 0, 34);
 					}
 					if (horseRow != -1 && apdat_.save_.ints[36] != -1)
 					{
@@ -178,7 +178,7 @@ namespace form
 						BloodData bloodData = apdat_.bloodData_[apdat_.save_.ints[36]];
 						apdat_.DrawSebScale(g, labelX, y - 4, apdat_.resFarm_.seb[33], 0, labelWidth, -1);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						TextLayout.Draw(LF("10"), g, bloodData.name_ + " " + apdat_.save_.ints[37] * 100 / apdat_.save_.ints[38] + "%", (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
+						TextLayout.Draw(LF("10"), g, bloodData.name_ + " " + apdat_.save_.ints[37] * 100 / apdat_.save_.ints[38] + "%", labelX + 4, y, labelWidth - 8, 12f, g.GetColor(), 0, 34);
 					}
 					if (actionRow != -1)
 					{
@@ -215,11 +215,11 @@ namespace form
 							ItemData soonest = apdat_.itemData_[soonestId];
 							if (researchNowList.Length == 1)
 							{
-								TextLayout.Draw(LF("10"), g, soonest.name_ + " " + soonest.researchingTime_ * 100 / soonest.researchingTimeMax_ + "%", (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
+								TextLayout.Draw(LF("10"), g, soonest.name_ + " " + soonest.researchingTime_ * 100 / soonest.researchingTimeMax_ + "%", labelX + 4, y, labelWidth - 8, 12f, g.GetColor(), 0, 34);
 							}
 							else
 							{
-								TextLayout.Draw(LF("10"), g, soonest.name_ + " " + soonest.researchingTime_ * 100 / soonest.researchingTimeMax_ + "% " + LT("<0>件", (long)researchNowList.Length), (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
+								TextLayout.Draw(LF("10"), g, soonest.name_ + " " + soonest.researchingTime_ * 100 / soonest.researchingTimeMax_ + "% " + LT("<0>件", (long)researchNowList.Length), labelX + 4, y, labelWidth - 8, 12f, g.GetColor(), 0, 34);
 							}
 							y += 20;
 						}
@@ -228,7 +228,7 @@ namespace form
 							AbilityData abilityData = apdat_.abilityData_[apdat_.save_.ints[42]];
 							apdat_.DrawSebScale(g, labelX, y - 4, apdat_.resFarm_.seb[33], 0, labelWidth, -1);
 							g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-							TextLayout.Draw(LF("10"), g, abilityData.name_ + " " + apdat_.save_.ints[43] * 100 / apdat_.save_.ints[44] + "%", (float)(labelX + 4), (float)y, (float)(labelWidth - 8), 12f, g.GetColor(), 0, 34);
+							TextLayout.Draw(LF("10"), g, abilityData.name_ + " " + apdat_.save_.ints[43] * 100 / apdat_.save_.ints[44] + "%", labelX + 4, y, labelWidth - 8, 12f, g.GetColor(), 0, 34);
 							y += 20;
 						}
 					}
@@ -395,7 +395,7 @@ namespace form
 				int eventIndex = eventIds_[page_];
 				int picY = 56;
 				resEvents_[eventIndex].seb[0].DrawFrame(g, 29f, picY + 2, resEvents_[eventIndex].img, frame2_, -1);
-				resEvents_[eventIndex].seb[2].Draw(g, 29f, (float)(picY + 2), resEvents_[eventIndex].img, -1);
+				resEvents_[eventIndex].seb[2].Draw(g, 29f, picY + 2, resEvents_[eventIndex].img, -1);
 				frame2_ = (frame2_ + 1) % resEvents_[eventIndex].seb[0].GetMaxFrame();
 				frame_++;
 				int n = frame_ * 3;
@@ -404,7 +404,7 @@ namespace form
 					n = 49;
 				}
 				g.SetClip(28f, picY + 90, 182f, n);
-				TextLayout.Draw(g, eventTexts_[page_], 28f, (float)(picY + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
+				TextLayout.Draw(g, eventTexts_[page_], 28f, picY + 90, 182f, 44f, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
 				g.SetClip(30f, picY + 2 + 1, 178f, 79f);
 				int spacing = 54;
 				if (eventIndex == 0 || eventIndex == 1)
@@ -487,7 +487,7 @@ namespace form
 				g.ClearClip();
 				if (17 <= frame_)
 				{
-					apdat_.resCom_.seb[4].Draw(g, 203f, (float)(picY + 138), apdat_.resCom_.img, -1);
+					apdat_.resCom_.seb[4].Draw(g, 203f, picY + 138, apdat_.resCom_.img, -1);
 				}
 				GameView.AddTouch(2);
 			}
@@ -588,7 +588,7 @@ namespace form
 				}
 				if (list1_[0] == 1)
 				{
-					resEvents_[eventIndex].DrawSeb(g, 120f, (float)(picY + 42), 3);
+					resEvents_[eventIndex].DrawSeb(g, 120f, picY + 42, 3);
 					HorseData horseData = (HorseData)apdat_.horseData_.ElementAt(0);
 					int horseX = 115;
 					int horseY = picY + 70;
@@ -607,8 +607,8 @@ namespace form
 					int y = baseY + 2 + dy;
 					apdat_.DrawAbilityIcon(g, x - 17, y - 19, apdat_.abilityData_[list1_[1]], false);
 					g.ClearClip();
-					resEvents_[eventIndex].DrawSeb(g, 60f, (float)(picY + 80), 4, loopCounter_ % resEvents_[eventIndex].seb[4].GetMaxFrame());
-					resEvents_[eventIndex].DrawSeb(g, 180f, (float)(picY + 80), 5, loopCounter_ % resEvents_[eventIndex].seb[5].GetMaxFrame());
+					resEvents_[eventIndex].DrawSeb(g, 60f, picY + 80, 4, loopCounter_ % resEvents_[eventIndex].seb[4].GetMaxFrame());
+					resEvents_[eventIndex].DrawSeb(g, 180f, picY + 80, 5, loopCounter_ % resEvents_[eventIndex].seb[5].GetMaxFrame());
 				}
 				frame_++;
 				int clipHeight = frame_ * 3;
@@ -618,7 +618,7 @@ namespace form
 				}
 				if (list1_[0] == 0)
 				{
-					resEvents_[eventIndex].seb[2].Draw(g, 29f, (float)(picY + 2), resEvents_[eventIndex].img, -1);
+					resEvents_[eventIndex].seb[2].Draw(g, 29f, picY + 2, resEvents_[eventIndex].img, -1);
 				}
 				g.SetClip(28f, picY + 90, 182f, clipHeight);
 				string message = null;
@@ -630,11 +630,11 @@ namespace form
 				{
 					message = LT("新しい技能<br>『<co=3c64c8><0></co>』が<br>使用可能になりました!!", apdat_.abilityData_[list1_[1]].name_);
 				}
-				TextLayout.Draw(g, message, 28f, (float)(picY + 90), 182f, 44f, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
+				TextLayout.Draw(g, message, 28f, picY + 90, 182f, 44f, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
 				g.ClearClip();
 				if (17 <= frame_)
 				{
-					apdat_.resCom_.seb[4].Draw(g, 203f, (float)(picY + 138), apdat_.resCom_.img, -1);
+					apdat_.resCom_.seb[4].Draw(g, 203f, picY + 138, apdat_.resCom_.img, -1);
 				}
 				GameView.AddTouch(2);
 			}
@@ -676,7 +676,7 @@ namespace form
 					int touchLeft = left + 30;
 					GameView.AddTouch(g, 6, -120, y - 6, 120 + touchLeft, lineHeight, 131072 | configIndex);
 					g.SetColor(30, 30, 30);
-					g.DrawString(CONFIG_NAMES[configIndex], (float)left, (float)y);
+					g.DrawString(CONFIG_NAMES[configIndex], left, y);
 					int configValue = GetTouchValue(CONFIG_VALUES[configIndex], 0);
 					if (CONFIG_VALUE_REVERSE[configIndex])
 					{
@@ -685,7 +685,7 @@ namespace form
 					if (configIndex == CONFIG_BGM || configIndex == CONFIG_SE)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString((long)configValue, (float)(valueLeft - 12), (float)y, 4);
+						g.DrawString(configValue, valueLeft - 12, y, 4);
 						GameView.AddTouch(g, 21, touchLeft, y - 6, valueLeft + 20 - touchLeft, lineHeight, 131072 | configIndex, bririlin.unity.surface.TouchOption.Create().ExtendValues(65552));
 						GameView.AddTouch(g, 20, valueRight - 20, y - 6, 240, lineHeight, 131072 | configIndex, bririlin.unity.surface.TouchOption.Create().ExtendValues(65554));
 						GameView.AddTouch(g, 19, valueLeft + 25, y - 6, valueRight - valueLeft - 50, lineHeight, CONFIG_VALUES[configIndex], bririlin.unity.surface.TouchOption.Drag(g.GetOriginX() + valueLeft + 25, g.GetOriginY(), valueRight - valueLeft - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | configIndex));
@@ -727,7 +727,7 @@ namespace form
 							{
 								g.SetColor(128, 128, 128);
 							}
-							g.DrawString(CONFIG_VALUE_NAMES[configIndex][valueIndex], (float)(area[0] + (area[1] - area[0]) / 2), (float)y, 2);
+							g.DrawString(CONFIG_VALUE_NAMES[configIndex][valueIndex], area[0] + (area[1] - area[0]) / 2, y, 2);
 							if (locked)
 							{
 								continue;
@@ -758,8 +758,8 @@ namespace form
 								GameView.AddTouch(g, 6, area[0] - 2, y - 6, area[1] - area[0] + 4, lineHeight, Tv(CONFIG_VALUES[configIndex], touchValue), bririlin.unity.surface.TouchOption.Create().ExtendValues(131072 | configIndex));
 							}
 						}
-						apdat_.resCom_.DrawSeb(g, (float)(valueLeft - 7 - loopCounter_ % 20 / 5), (float)(y + 4), 5, 3);
-						apdat_.resCom_.DrawSeb(g, (float)(valueRight + loopCounter_ % 20 / 5), (float)(y + 4), 5, 1);
+						apdat_.resCom_.DrawSeb(g, valueLeft - 7 - loopCounter_ % 20 / 5, y + 4, 5, 3);
+						apdat_.resCom_.DrawSeb(g, valueRight + loopCounter_ % 20 / 5, y + 4, 5, 1);
 					}
 					y += lineHeight;
 				}
@@ -768,28 +768,28 @@ namespace form
 				if (select_ == CONFIG_QUALITY)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("速度優先にすると一部の演出や", (float)footerX, (float)y, 17);
-					g.DrawString("表示が削除されます", (float)footerX, (float)(y + 18), 17);
+					g.DrawString("速度優先にすると一部の演出や", footerX, y, 17);
+					g.DrawString("表示が削除されます", footerX, y + 18, 17);
 				}
 				else if (select_ == CONFIG_FRAMESKIP)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("ゲーム動作が遅い場合は", (float)footerX, (float)y, 17);
+					g.DrawString("ゲーム動作が遅い場合は", footerX, y, 17);
 					g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-					g.DrawString("有効にして下さい", (float)footerX, (float)(y + 18));
+					g.DrawString("有効にして下さい", footerX, y + 18);
 				}
 				else if (select_ == CONFIG_SPEED)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("ゲームの動作速度を変更します", (float)footerX, (float)y, 17);
+					g.DrawString("ゲームの動作速度を変更します", footerX, y, 17);
 					g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-					g.DrawString("ｹﾞｰﾑをｸﾘｱすると変更できます", (float)footerX, (float)(y + 18));
+					g.DrawString("ｹﾞｰﾑをｸﾘｱすると変更できます", footerX, y + 18);
 				}
 				else if (select_ == CONFIG_BGM || select_ == CONFIG_SE)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("ゲーム中のボリュームを", (float)footerX, (float)y, 17);
-					g.DrawString("設定します", (float)footerX, (float)(y + 18), 17);
+					g.DrawString("ゲーム中のボリュームを", footerX, y, 17);
+					g.DrawString("設定します", footerX, y + 18, 17);
 				}
 			}
 			else if (type_ == TYPE_MANUAL)
@@ -799,23 +799,23 @@ namespace form
 				{
 					extraWidth = 40;
 				}
-				apdat_.DrawWindow(g, 180 + extraWidth, 180, 0, string.Concat((object)"遊び方 ", (object)((int)(page_ + 1)), "/", (object)apdat_.manualTexts_.Length));
+				apdat_.DrawWindow(g, 180 + extraWidth, 180, 0, string.Concat((object)"遊び方 ", (object)(page_ + 1), "/", (object)apdat_.manualTexts_.Length));
 				GameView.AddTouch(g, 1, 44 - frame_ % 20 / 5 - extraWidth / 2, 37, apdat_.resCom_.seb[5], 3, 16);
 				GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5 + extraWidth / 2, 37, apdat_.resCom_.seb[5], 1, 18);
 				apdat_.DrawBox(g, 37 - extraWidth / 2, 55, 203 + extraWidth / 2, 202);
 				if (page_ == apdat_.manualTexts_.Length - 1)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("このゲームについて", 120f, (float)70, 2);
+					g.DrawString("このゲームについて", 120f, 70, 2);
 					HorseData horseData = (HorseData)apdat_.horseData_.ElementAt(1);
 					apdat_.DrawHorse(g, 120, 145, horseData, 0, apdat_.GetHorseFrame(0, loopCounter_, 5), 0);
 					apdat_.DrawHorse(g, 120, 145, horseData, 3, apdat_.GetHorseFrame(3, loopCounter_, 5), 0);
-					g.DrawString(LT("G1牧場ｽﾃｰｸｽ") + (bririlin.common.cfg.Config.TRIAL_VERSION ? (" " + LT("Lite")) : string.Empty), 120f, (float)162, 2);
-					g.DrawString("(C)ミナトゲームス", 120f, (float)178, 2);
+					g.DrawString(LT("G1牧場ｽﾃｰｸｽ") + (bririlin.common.cfg.Config.TRIAL_VERSION ? (" " + LT("Lite")) : string.Empty), 120f, 162, 2);
+					g.DrawString("(C)ミナトゲームス", 120f, 178, 2);
 				}
 				else
 				{
-					textLay_.Draw(g, (float)(48 - extraWidth / 2), 70f);
+					textLay_.Draw(g, 48 - extraWidth / 2, 70f);
 				}
 				GameView.AddTouch(2, bririlin.unity.surface.TouchOption.Create(2));
 			}
@@ -825,10 +825,10 @@ namespace form
 				int y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				string month = LT("<0>月", (long)(apdat_.save_.ints[1] + 1));
-				g.DrawString(LF("10,+13,+5"), month, 158f, (float)y, 4);
+				g.DrawString(LF("10,+13,+5"), month, 158f, y, 4);
 				apdat_.resCom_.seb[9].DrawFrame(g, 40f, y + 14, apdat_.resCom_.img, 0, -1);
 				apdat_.resCom_.seb[9].DrawFrame(g, 200f, y + 12, apdat_.resCom_.img, 1, -1);
-				textLay_.Draw(g, 47f, (float)(wnd[WNDRET_BOX_TOP] + 9), page_ * 18 * 6);
+				textLay_.Draw(g, 47f, wnd[WNDRET_BOX_TOP] + 9, page_ * 18 * 6);
 				GameView.AddTouch(2, bririlin.unity.surface.TouchOption.Create(2));
 			}
 			else if (type_ == TYPE_CLEARPOINT)
@@ -839,7 +839,7 @@ namespace form
 				int right = wnd[WNDRET_BOX_RIGHT] - 10;
 				y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算") + " " + (char)(65 + page_), 120f, (float)y, 2);
+				g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算") + " " + (char)(65 + page_), 120f, y, 2);
 				y = wnd[WNDRET_BOX_TOP] + 10;
 				int lineHeight = 16;
 				int line = 0;
@@ -853,17 +853,17 @@ namespace form
 					if (item == POINT_PAGE[page_] - 1)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(edItems_[item], 120f, (float)GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]), 2);
+						g.DrawString(edItems_[item], 120f, GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]), 2);
 						break;
 					}
 					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-					g.DrawString(edItems_[item], (float)left, (float)(y + line * lineHeight));
+					g.DrawString(edItems_[item], left, y + line * lineHeight);
 					if (POINT_LINES[item] == 2)
 					{
 						line++;
 					}
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, 60));
-					g.DrawString(LT("= + <0>P", AppData.CommaSeparate(edEffectPoints_[item])), (float)right, (float)(y + line * lineHeight), 4);
+					g.DrawString(LT("= + <0>P", AppData.CommaSeparate(edEffectPoints_[item])), right, y + line * lineHeight, 4);
 					line++;
 					item++;
 				}
@@ -902,7 +902,7 @@ namespace form
 				{
 					int zoom = 1000 * frame_ / frameMax;
 					int tabX = left + 66 + tabWidth * m;
-					int[] rect = apdat_.DrawSeb((Graphics)null, tabX, top + 20 + 6, apdat_.resCom_.seb[70], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, zoom, zoom);
+					int[] rect = apdat_.DrawSeb(null, tabX, top + 20 + 6, apdat_.resCom_.seb[70], apdat_.resCom_.img, (m != buildCategory_) ? 0 : 1, zoom, zoom);
 					if (m == 2)
 					{
 						rect[2] += 5;
@@ -913,12 +913,12 @@ namespace form
 					if (m == buildCategory_)
 					{
 						g.SetColor(0, 0, 0);
-						g.DrawString(tabNames[m], (float)(tabX + tabWidth / 2), (float)(top + 31 - 2), 2);
+						g.DrawString(tabNames[m], tabX + tabWidth / 2, top + 31 - 2, 2);
 					}
 					else
 					{
 						g.SetColor(233, 233, 233);
-						g.DrawString(tabNames[m], (float)(tabX + tabWidth / 2), (float)(top + 31 - 2), 2);
+						g.DrawString(tabNames[m], tabX + tabWidth / 2, top + 31 - 2, 2);
 					}
 					bool hasNew = false;
 					for (int n = 0; n < apdat_.chipModels_.Length; n++)
@@ -936,7 +936,7 @@ namespace form
 						{
 							markY -= 7;
 						}
-						apdat_.resCom_.DrawSeb(g, (float)(tabX + 3), (float)markY, 16);
+						apdat_.resCom_.DrawSeb(g, tabX + 3, markY, 16);
 					}
 				}
 				int cellWidth = 78;
@@ -947,7 +947,7 @@ namespace form
 					int row = i / 2;
 					int zoom = 1000 * frame_ / frameMax;
 					int sebFrame = ((row != 2) ? 2 : 4);
-					int[] rect = apdat_.DrawSeb((Graphics)null, left + 69 + cellWidth * col - 2, top + 49 + cellHeight * row - 3, apdat_.resCom_.seb[70], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + i) ? sebFrame : (sebFrame + 1), zoom, zoom);
+					int[] rect = apdat_.DrawSeb(null, left + 69 + cellWidth * col - 2, top + 49 + cellHeight * row - 3, apdat_.resCom_.seb[70], apdat_.resCom_.img, (select_ != scrollValue_ * 2 + i) ? sebFrame : (sebFrame + 1), zoom, zoom);
 					if (col == 0)
 					{
 						rect[0]--;
@@ -974,11 +974,11 @@ namespace form
 						int[] entry = buildList_[buildCategory_][index];
 						if (entry[0] == -1)
 						{
-							apdat_.resFarm_.seb[39].Draw(g, (float)iconX, (float)iconY, apdat_.resFarm_.img, -1);
+							apdat_.resFarm_.seb[39].Draw(g, iconX, iconY, apdat_.resFarm_.img, -1);
 						}
 						else if (entry[0] == -2)
 						{
-							apdat_.resFarm_.seb[41].Draw(g, (float)(iconX - 6), (float)(iconY + 10), apdat_.resFarm_.img, -1);
+							apdat_.resFarm_.seb[41].Draw(g, iconX - 6, iconY + 10, apdat_.resFarm_.img, -1);
 						}
 						else
 						{
@@ -987,16 +987,16 @@ namespace form
 							int heightNum = chipModel.GetHeightNum(chipModel.frame_) - 1;
 							int cx = iconX - (-widthNum + heightNum) * 30 / 2;
 							int cy = iconY - (-widthNum - heightNum) * 15 / 4;
-							apdat_.DrawChipModel(g, chipModel, cx, cy + chipModel.viewOffset_, false, chipModel.frame_, true, (data.Character)null, (game.Human)null, loopCounter_);
+							apdat_.DrawChipModel(g, chipModel, cx, cy + chipModel.viewOffset_, false, chipModel.frame_, true, null, null, loopCounter_);
 							if (apdat_.chipModels_[chipModel.id_].new_)
 							{
-								apdat_.resCom_.DrawSeb(g, (float)(left + 69 + cellWidth * col + 2), (float)(top + 49 + cellHeight * (i / 2) + 3), 16);
+								apdat_.resCom_.DrawSeb(g, left + 69 + cellWidth * col + 2, top + 49 + cellHeight * (i / 2) + 3, 16);
 							}
 							if (chipModel.Check(ChipModel.FLAG_UNIQUE))
 							{
 								iconX = left + 69 + cellWidth * col + (cellWidth - 5);
 								iconY = top + (49 + cellHeight * (i / 2));
-								apdat_.DrawNumImage(g, 20, ":" + entry[0], (float)(iconX - 2), (float)(iconY + 3), 2, 4);
+								apdat_.DrawNumImage(g, 20, ":" + entry[0], iconX - 2, iconY + 3, 2, 4);
 							}
 						}
 						g.ClearClip();
@@ -1047,7 +1047,7 @@ namespace form
 						price = chipModel.price_;
 					}
 					g.SetColor(255, 255, 255);
-					g.DrawString(name, (float)sideSoftWidth + 8f * barScale, (float)(barY + 6));
+					g.DrawString(name, (float)sideSoftWidth + 8f * barScale, barY + 6);
 					if (price != -1)
 					{
 						g.SetColor(255, 255, 255);
@@ -1055,14 +1055,14 @@ namespace form
 						{
 							g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
 						}
-						g.DrawString(YEN((long)price), (float)barRight - 8f * barScale, (float)(barY + 6), 4);
+						g.DrawString(YEN(price), (float)barRight - 8f * barScale, barY + 6, 4);
 					}
 				}
 				g = apdat_.EndTempRender(g, 22);
 				g.SetOrigin(originX, originY);
 				int selCol = (select_ - scrollValue_ * 2) % 2;
 				int selRow = (select_ - scrollValue_ * 2) / 2;
-				apdat_.resCom_.seb[0].Draw(g, (float)(left + 135 + cellWidth * selCol), (float)(80 + cellHeight * selRow - 2), apdat_.resCom_.img, -1);
+				apdat_.resCom_.seb[0].Draw(g, left + 135 + cellWidth * selCol, 80 + cellHeight * selRow - 2, apdat_.resCom_.img, -1);
 			}
 			else if (type_ == TYPE_BUILD_INFO || type_ == TYPE_FACILITY_SELECT)
 			{
@@ -1117,16 +1117,16 @@ namespace form
 				if (model.upkeep_ != 0)
 				{
 					g.SetColor(30, 30, 30);
-					g.DrawString(name, (float)(wnd[WNDRET_BOX_LEFT] + (140 - wnd[WNDRET_BOX_LEFT]) / 2), (float)y, 2);
+					g.DrawString(name, wnd[WNDRET_BOX_LEFT] + (140 - wnd[WNDRET_BOX_LEFT]) / 2, y, 2);
 					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-					g.DrawString(LF("10,,+1"), "維持費", 130f, (float)y);
+					g.DrawString(LF("10,,+1"), "維持費", 130f, y);
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString(LF("10,,+1"), (model.upkeep_ != 0) ? YEN((long)model.upkeep_) : "--", (float)wnd[WNDRET_BOX_RIGHT], (float)y, 4);
+					g.DrawString(LF("10,,+1"), (model.upkeep_ != 0) ? YEN(model.upkeep_) : "--", wnd[WNDRET_BOX_RIGHT], y, 4);
 				}
 				else
 				{
 					g.SetColor(30, 30, 30);
-					g.DrawString(name, 120f, (float)y, 2);
+					g.DrawString(name, 120f, y, 2);
 				}
 				int[] initial = new int[3];
 				int[] bonus = new int[3];
@@ -1168,67 +1168,67 @@ namespace form
 						int tableWidth = wnd[WNDRET_BOX_RIGHT] - 10 - (specX - 2) + 5;
 						int tableHeight = 49;
 						g.SetColor(Graphics.GetColorOfRGB(206, 187, 153));
-						g.DrawRect(specX - 5, y + 13, (float)(tableWidth - 1 + 2), 16f);
-						g.DrawRect(specX - 5, y + 13 + 16, (float)(tableWidth - 1 + 2), 16f);
-						g.DrawRect(specX + 32, y - 3, 31f, (float)(tableHeight - 1));
-						g.DrawRect(specX + 32 + 31, y - 3, (float)(tableWidth - 67), (float)(tableHeight - 1));
+						g.DrawRect(specX - 5, y + 13, tableWidth - 1 + 2, 16f);
+						g.DrawRect(specX - 5, y + 13 + 16, tableWidth - 1 + 2, 16f);
+						g.DrawRect(specX + 32, y - 3, 31f, tableHeight - 1);
+						g.DrawRect(specX + 32 + 31, y - 3, tableWidth - 67, tableHeight - 1);
 						int firstSpec = model.specTable_[0];
 						int secondSpec = model.specTable_[1];
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						if (firstSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[firstSpec], (float)(pos + 14), (float)y, 2);
+							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[firstSpec], pos + 14, y, 2);
 						}
 						if (secondSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[secondSpec], (float)(pos + 28 + (wnd[WNDRET_BOX_RIGHT] - 10 - (pos + 28)) / 2 + 2), (float)y, 2);
+							g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[secondSpec], pos + 28 + (wnd[WNDRET_BOX_RIGHT] - 10 - (pos + 28)) / 2 + 2, y, 2);
 						}
 						y += 16;
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,,+1"), "基本", (float)specX, (float)y, 17);
+						g.DrawString(LF("10,,+1"), "基本", specX, y, 17);
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						if (firstSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), JString.ValueOf(initial[firstSpec]), (float)(pos + 28 - 2), (float)y, 4);
+							g.DrawString(LF("10,,+1"), JString.ValueOf(initial[firstSpec]), pos + 28 - 2, y, 4);
 						}
 						if (secondSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), YEN("\\", (long)initial[secondSpec]), (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+							g.DrawString(LF("10,,+1"), YEN("\\", initial[secondSpec]), wnd[WNDRET_BOX_RIGHT] - 10, y, 4);
 						}
 						y += 16;
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)specX, (float)y, 17);
+						g.DrawString(LF("10,,+1"), "ﾎﾞｰﾅｽ", specX, y, 17);
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						if (firstSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), JString.ValueOf(bonus[firstSpec]), (float)(pos + 28 - 2), (float)y, 4);
+							g.DrawString(LF("10,,+1"), JString.ValueOf(bonus[firstSpec]), pos + 28 - 2, y, 4);
 						}
 						if (secondSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), YEN("\\", (long)bonus[secondSpec]), (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+							g.DrawString(LF("10,,+1"), YEN("\\", bonus[secondSpec]), wnd[WNDRET_BOX_RIGHT] - 10, y, 4);
 						}
 						y += 20;
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,,+1"), "合計", (float)specX, (float)y, 17);
+						g.DrawString(LF("10,,+1"), "合計", specX, y, 17);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						if (firstSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), JString.ValueOf(total[firstSpec]), (float)(pos + 28 - 2), (float)y, 4);
+							g.DrawString(LF("10,,+1"), JString.ValueOf(total[firstSpec]), pos + 28 - 2, y, 4);
 						}
 						if (secondSpec != -1)
 						{
-							g.DrawString(LF("10,,+1"), YEN("\\", (long)total[secondSpec]), (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+							g.DrawString(LF("10,,+1"), YEN("\\", total[secondSpec]), wnd[WNDRET_BOX_RIGHT] - 10, y, 4);
 						}
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)y, 17);
+						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], wnd[WNDRET_BOX_LEFT] + 10, y, 17);
 						if (initial[0] == 0)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-							g.DrawString(LF("10,,+1"), "--", (float)(specX - 13), (float)y, 4);
+							g.DrawString(LF("10,,+1"), "--", specX - 13, y, 4);
 						}
 						else
 						{
-							apdat_.DrawNumImage(g, 88, (long)attractive, (float)(specX - 13), (float)y, 0, 4);
+							apdat_.DrawNumImage(g, 88, (long)attractive, specX - 13, y, 0, 4);
 						}
 						y += 16;
 					}
@@ -1255,14 +1255,14 @@ namespace form
 					{
 						cy += 10;
 					}
-					apdat_.DrawChipModel(g, model, cx, cy, true, buildFrame_, true, (data.Character)null, humans_, mapchip_, loopCounter_);
+					apdat_.DrawChipModel(g, model, cx, cy, true, buildFrame_, true, null, humans_, mapchip_, loopCounter_);
 					g.ClearClip();
 					if (model.specEnables_[0] && !showSpec)
 					{
 						pos = wnd[WNDRET_BOX_BOTTOM] - 54;
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, (float)pos, 4);
-						apdat_.DrawNumImage(g, 88, ":", (long)total[0], string.Empty, 125f, (float)pos, 0);
+						g.DrawString(LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, pos, 4);
+						apdat_.DrawNumImage(g, 88, ":", total[0], string.Empty, 125f, pos, 0);
 					}
 					int textY = wnd[WNDRET_BOX_BOTTOM] - 5 - 28 - 2;
 					int textHeight = 28;
@@ -1272,7 +1272,7 @@ namespace form
 						textY -= 3;
 					}
 					string explain = model.explain_;
-					TextLayout.Draw(g, explain, (float)(wnd[WNDRET_BOX_LEFT] + 8), (float)textY, (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16), (float)textHeight, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+					TextLayout.Draw(g, explain, wnd[WNDRET_BOX_LEFT] + 8, textY, wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16, textHeight, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					if (link_)
 					{
 						if (model.Check(ChipModel.FLAG_CUSTOMER_USE))
@@ -1280,24 +1280,24 @@ namespace form
 							g.SetColor(60, 100, 200);
 							if (model.getType_ == 0)
 							{
-								g.DrawString(LF("10,,+1"), "見学者の評価もあがりやすい", 120f, (float)(textY + 20), 2);
+								g.DrawString(LF("10,,+1"), "見学者の評価もあがりやすい", 120f, textY + 20, 2);
 							}
 							else
 							{
-								apdat_.resCom_.DrawSeb(g, (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)(textY + 20 - 3), 45, 0);
-								g.DrawString(LF("10,,+1"), LT("<0>も入手可能", "馬メダル"), 130f, (float)(textY + 20), 2);
+								apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] + 10, textY + 20 - 3, 45, 0);
+								g.DrawString(LF("10,,+1"), LT("<0>も入手可能", "馬メダル"), 130f, textY + 20, 2);
 							}
 						}
 					}
 					else
 					{
-						TextLayout.Draw(g, "入口から辿りつけません", (float)(wnd[WNDRET_BOX_LEFT] + 8), (float)(textY + 20), (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16), 12f, Graphics.GetColorOfRGB(255, 0, 0), 4, 34);
+						TextLayout.Draw(g, "入口から辿りつけません", wnd[WNDRET_BOX_LEFT] + 8, textY + 20, wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16, 12f, Graphics.GetColorOfRGB(255, 0, 0), 4, 34);
 					}
 					if (model.Check(ChipModel.FLAG_HORSE_USE))
 					{
 						y = wnd[WNDRET_BOX_BOTTOM] - 18;
 						g.SetColor(60, 100, 200);
-						g.DrawString(LF("10,,+1"), "影響", (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)y);
+						g.DrawString(LF("10,,+1"), "影響", wnd[WNDRET_BOX_LEFT] + 10, y);
 						int columns = 2;
 						for (int col = 0; col < columns; col++)
 						{
@@ -1314,9 +1314,9 @@ namespace form
 							if (status != -1)
 							{
 								int statusIcon = HorseData.GetStatusIcon(status);
-								apdat_.resCom_.DrawSeb(g, (float)area[0], (float)(y - 2), 74, statusIcon);
+								apdat_.resCom_.DrawSeb(g, area[0], y - 2, 74, statusIcon);
 								g.SetColor(60, 100, 200);
-								g.DrawString(LF("10,,+1"), HorseData.STATUSNAME_OMIT[status], (float)(area[0] + 20), (float)y);
+								g.DrawString(LF("10,,+1"), HorseData.STATUSNAME_OMIT[status], area[0] + 20, y);
 								pos = area[0] + 20 + 24;
 								int width = area[1] - pos;
 								int count = JMath.Abs(effect);
@@ -1330,7 +1330,7 @@ namespace form
 									{
 										iconFrame++;
 									}
-									apdat_.resCom_.DrawSebAnchor(g, (float)pos, (float)y, cw, iconFrame, 2);
+									apdat_.resCom_.DrawSebAnchor(g, pos, y, cw, iconFrame, 2);
 									pos += step;
 								}
 							}
@@ -1372,7 +1372,7 @@ namespace form
 					int heightNum = model.GetHeightNum(buildFrame_) - 1;
 					int cx = clipX + clipWidth / 2 - 30 + (widthNum - heightNum) * 30 / 2 - 2;
 					int cy = clipY + clipHeight - 29 + model.viewOffset_;
-					Vector vector = apdat_.DrawChipModel(g, model, cx, cy, true, buildFrame_, true, (data.Character)null, humans_, mapchip_, loopCounter_);
+					Vector vector = apdat_.DrawChipModel(g, model, cx, cy, true, buildFrame_, true, null, humans_, mapchip_, loopCounter_);
 					if ((object)vector != null)
 					{
 						for (int i = 0; i < vector.Size(); i++)
@@ -1392,11 +1392,11 @@ namespace form
 						x++;
 						pos++;
 					}
-					apdat_.resCom_.DrawSeb(g, (float)x, (float)(pos + loopCounter_ / 8 % 2), 75);
+					apdat_.resCom_.DrawSeb(g, x, pos + loopCounter_ / 8 % 2, 75);
 					x = splitX + 10;
 					pos = wnd[WNDRET_BOX_TOP] + 10;
 					g.SetColor(60, 100, 200);
-					g.DrawString(LF("10,,+1"), "管理中の馬", (float)x, (float)pos);
+					g.DrawString(LF("10,,+1"), "管理中の馬", x, pos);
 					g.SetColor(153, 153, 153);
 					g.DrawLine(x - 5, pos + 13, x + 96, pos + 13, 1f);
 					pos += 18;
@@ -1405,7 +1405,7 @@ namespace form
 						int nameX = x + 12 + 4;
 						int nameWidth = wnd[WNDRET_BOX_RIGHT] - 10 - nameX;
 						g.SetColor(60, 100, 200);
-						g.DrawString(LF("10,,+1"), (i + 1) + ".", (float)x, (float)pos);
+						g.DrawString(LF("10,,+1"), (i + 1) + ".", x, pos);
 						game.Human human = humans_[i];
 						bool select = list2_[select_] == i * 2;
 						g.SetColor(30, 30, 30);
@@ -1436,18 +1436,18 @@ namespace form
 								int statusIcon = HorseData.GetStatusIcon(status);
 								if (statusIcon != -1)
 								{
-									apdat_.resCom_.DrawSeb(g, (float)area[0], (float)(pos - 1), 74, statusIcon);
+									apdat_.resCom_.DrawSeb(g, area[0], pos - 1, 74, statusIcon);
 								}
 								if (human != null)
 								{
 									if (human.horse_.foal_)
 									{
 										g.SetColor(30, 30, 30);
-										g.DrawString(LF("10,,+1"), "--", (float)area[1], (float)(pos + 1), 4);
+										g.DrawString(LF("10,,+1"), "--", area[1], pos + 1, 4);
 									}
 									else
 									{
-										apdat_.DrawNumImage(g, 60, (long)human.horse_.GetStatus(status), (float)area[1], (float)(pos + 1), 0, 4);
+										apdat_.DrawNumImage(g, 60, (long)human.horse_.GetStatus(status), area[1], pos + 1, 0, 4);
 									}
 								}
 							}
@@ -1474,24 +1474,24 @@ namespace form
 					string explain = model.explain_;
 					if (explain != null)
 					{
-						TextLayout.Draw(g, explain, (float)(wnd[WNDRET_BOX_LEFT] + 8), (float)textY, (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16), (float)textHeight, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+						TextLayout.Draw(g, explain, wnd[WNDRET_BOX_LEFT] + 8, textY, wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 16, textHeight, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					}
 					y = GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]);
 					g.SetColor(60, 100, 200);
 					if (list1_[list2_[select_]] == -1)
 					{
-						g.DrawString("この厩舎は空いています", 120f, (float)y, 2);
+						g.DrawString("この厩舎は空いています", 120f, y, 2);
 					}
 					else
 					{
 						HorseData horse = (HorseData)apdat_.horseData_.ElementAt(list1_[list2_[select_]]);
 						if (horse.foal_)
 						{
-							g.DrawString(horse.GetGrowthTimeText(), 120f, (float)y, 2);
+							g.DrawString(horse.GetGrowthTimeText(), 120f, y, 2);
 						}
 						else
 						{
-							g.DrawString(LT("<0>歳 <1>クラス", horse.age_ + "\t" + EntryData.GRADENAMES[horse.grade_]), 120f, (float)y, 2);
+							g.DrawString(LT("<0>歳 <1>クラス", horse.age_ + "\t" + EntryData.GRADENAMES[horse.grade_]), 120f, y, 2);
 						}
 					}
 				}
@@ -1505,11 +1505,11 @@ namespace form
 				int y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
 				DrawScroll(g, wnd, list1_.Length, 5, 0, 131072);
 				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-				g.DrawString("価格", (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
-				g.DrawString("在庫", (float)(wnd[WNDRET_BOX_RIGHT] - 80 + 9), (float)y, 4);
-				g.DrawString("合計", (float)x, (float)y, 17);
+				g.DrawString("価格", wnd[WNDRET_BOX_RIGHT] - 10, y, 4);
+				g.DrawString("在庫", wnd[WNDRET_BOX_RIGHT] - 80 + 9, y, 4);
+				g.DrawString("合計", x, y, 17);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(LT("<0>種類", (long)list1_.Length), (float)(x + 65), (float)y, 4);
+				g.DrawString(LT("<0>種類", (long)list1_.Length), x + 65, y, 4);
 				y = wnd[WNDRET_BOX_TOP] + 7;
 				for (int i = scrollValue_; i < scrollValue_ + 5; i++)
 				{
@@ -1529,13 +1529,13 @@ namespace form
 					GameView.AddTouch(g, 11, touchX - 1, y - 1, wnd[WNDRET_BOX_RIGHT] - 10 - touchX + 2, 14, 131072 | i, bririlin.unity.surface.TouchOption.Create(16));
 					ItemData item = apdat_.itemData_[itemId];
 					g.SetColor(color);
-					g.DrawString(LF("10,,+1"), item.name_, (float)(x + 20), (float)y, 17);
+					g.DrawString(LF("10,,+1"), item.name_, x + 20, y, 17);
 					g.SetColor((!apdat_.CheckMoney(item.price_)) ? Graphics.GetColorOfRGB(255, 0, 0) : color);
-					g.DrawString(LF("10,,+1"), YEN((long)item.price_), (float)wnd[WNDRET_BOX_RIGHT] - 10, (float)y, 4);
+					g.DrawString(LF("10,,+1"), YEN(item.price_), (float)wnd[WNDRET_BOX_RIGHT] - 10, y, 4);
 					apdat_.DrawIcon(g, x, y - 3, item.GetIcon());
 					if (item.new_)
 					{
-						apdat_.resCom_.DrawSeb(g, (float)(x - 6), (float)(y - 2), 16);
+						apdat_.resCom_.DrawSeb(g, x - 6, y - 2, 16);
 					}
 					if (item.saleNum_ != -1 && !item.Check(ItemData.FLAG_UNIQUE) && type_ == TYPE_SHOP)
 					{
@@ -1544,11 +1544,11 @@ namespace form
 						{
 							saleNum = 99;
 						}
-						apdat_.DrawNumImage(g, 23, (long)saleNum, (float)(wnd[WNDRET_BOX_RIGHT] - 80), (float)(y + 2), 0, 4);
+						apdat_.DrawNumImage(g, 23, (long)saleNum, wnd[WNDRET_BOX_RIGHT] - 80, y + 2, 0, 4);
 					}
 					if (select_ == i)
 					{
-						apdat_.resCom_.seb[1].Draw(g, (float)(x - 10), (float)(y + 6), apdat_.resCom_.img, -1);
+						apdat_.resCom_.seb[1].Draw(g, x - 10, y + 6, apdat_.resCom_.img, -1);
 					}
 					y += 16;
 					list2_[item.id_]++;
@@ -1556,7 +1556,7 @@ namespace form
 				if (list1_.Length == 0)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString(LF("10,,+1"), "在庫切れです", 120f, (float)y, 2);
+					g.DrawString(LF("10,,+1"), "在庫切れです", 120f, y, 2);
 				}
 				y = wnd[WNDRET_BOX_BOTTOM] - 21 - 16;
 				g.SetColor(AppData.COLOR_RULED_LINE);
@@ -1573,29 +1573,29 @@ namespace form
 					}
 					if (item.Check(ItemData.FLAG_USE))
 					{
-						TextLayout.Draw(LF("10,,+1"), g, item.explain_, (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)y, (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 20), (float)height, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+						TextLayout.Draw(LF("10,,+1"), g, item.explain_, wnd[WNDRET_BOX_LEFT] + 10, y, wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 20, height, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					}
 					else
 					{
-						TextLayout.Draw(LF("10,,+1"), g, item.explain_, (float)(wnd[WNDRET_BOX_LEFT] + 10), (float)y, (float)(wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 20), (float)height, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+						TextLayout.Draw(LF("10,,+1"), g, item.explain_, wnd[WNDRET_BOX_LEFT] + 10, y, wnd[WNDRET_BOX_RIGHT] - wnd[WNDRET_BOX_LEFT] - 20, height, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					}
 					if (!hideOwned)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString("所有数", 130f, (float)(y + 16), 17);
+						g.DrawString("所有数", 130f, y + 16, 17);
 						int haveNum = item.stock_;
 						if (item.category_ == ItemData.CATEGORY_BUILD)
 						{
 							haveNum = apdat_.chipModels_[item.purchaseScript_[0][1]].haveNum_;
 						}
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(LT("<0>個", (long)haveNum), (float)(wnd[WNDRET_BOX_RIGHT] - 10), (float)(y + 16), 4);
+						g.DrawString(LT("<0>個", (long)haveNum), wnd[WNDRET_BOX_RIGHT] - 10, y + 16, 4);
 					}
 				}
 				x = wnd[WNDRET_BOX_LEFT] + 5;
 				y = GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]);
 				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-				g.DrawString("タッチで購入します", 120f, (float)y, 2);
+				g.DrawString("タッチで購入します", 120f, y, 2);
 			}
 			else if (type_ != TYPE_WAIT && type_ != TYPE_ENDING)
 			{
