@@ -168,7 +168,7 @@ namespace form
                     Vector list = apdat_.MakeBuyHorseList(bloodData);
 
                     apdat_.ExecEvent(134, bloodData.name_ + "\t" + list.Size());
-                    SubForm srf = new SubForm(44);
+                    SubForm srf = new SubForm(SubForm.TYPE_HORSEBUYLIST);
                     srf.ary1_ = list;
                     Push(srf);
                     apdat_.save_.ints[36] = -1;
@@ -338,7 +338,7 @@ namespace form
                     }
 
                     apdat_.ExecEvent(243);
-                    SubForm sfORehabilitation = new SubForm(77);
+                    SubForm sfORehabilitation = new SubForm(SubForm.TYPE_TRIPLE_CROWN);
                     Push(sfORehabilitation);
                 }
             }
@@ -778,7 +778,7 @@ namespace form
                 if (horseData.foalTime_ >= horseData.foalTimeMax_ && apdat_.save_.ints[33] <= 0)
                 {
                     apdat_.ExecEvent(223, horseData.name_, null);
-                    SubForm sf = new SubForm(57);
+                    SubForm sf = new SubForm(SubForm.TYPE_FOAL_GROWTH);
                     sf.horse_ = horseData;
                     Push(sf);
                     apdat_.save_.ints[68] = horseData.id_;
@@ -828,7 +828,7 @@ namespace form
                     {
                         apdat_.save_.ints[31] = 60;
                         mateTask[4] = 1;
-                        SubForm sf = new SubForm(56);
+                        SubForm sf = new SubForm(SubForm.TYPE_BIRTH_FOAL);
                         sf.horse_ = (HorseData)apdat_.horseData_.ElementAt(mateTask[0]);
                         sf.blood_ = apdat_.bloodData_[mateTask[1]];
                         Push(sf);
@@ -1410,7 +1410,7 @@ namespace form
                         if (apdat_.candidacyVotes_.Length > 0)
                         {
                             apdat_.ExecEvent(108, entryData.name_, null);
-                            SubForm sf = new SubForm(51);
+                            SubForm sf = new SubForm(SubForm.TYPE_TRANSPORT_READY);
                             sf.entry_ = entryData;
                             Push(sf);
                         }
