@@ -70,7 +70,7 @@ namespace form
                             to = -20;
                         }
                         to = to * Util.Easing2(25, 100, 7, horse.condCount_, 80) / 100;
-                        horse.status_[TRIPLECROWN_FRAMELENGTH] = AppData.Clamp(horse.status_[TRIPLECROWN_FRAMELENGTH] + to, 0, 100);
+                        horse.status_[HorseData.STATUS_CONDITION] = AppData.Clamp(horse.status_[HorseData.STATUS_CONDITION] + to, 0, 100);
                         horse.condCount_++;
                         if (horse.condCount_ >= 8)
                         {
@@ -237,7 +237,7 @@ namespace form
                             {
                                 apdat_.ExecEvent(227, horse.name_);
                             }
-                            if (horse.age_ == TRIPLECROWN_FRAMELENGTH &&
+                            if (horse.age_ == 10 &&
                                 apdat_.CheckAlreadyEvent(228) == false)
                             {
                                 apdat_.ExecEvent(228, horse.name_);
@@ -342,7 +342,7 @@ namespace form
                     Push(sfORehabilitation);
                 }
             }
-            if (oldHour < TRIPLECROWN_FRAMELENGTH && TRIPLECROWN_FRAMELENGTH <= apdat_.GetHour() &&
+            if (oldHour < 10 && 10 <= apdat_.GetHour() &&
                 apdat_.save_.ints[1] == 2 &&
                 apdat_.tripleCrownData_[0].state_ == 1)
             {
@@ -929,7 +929,7 @@ namespace form
                                 }
                                 else if (rarity == 2)
                                 {
-                                    digitfai = TRIPLECROWN_FRAMELENGTH;
+                                    digitfai = 10;
                                 }
                                 if (Util.Random(100) < digitfai)
                                 {
@@ -1087,7 +1087,7 @@ namespace form
                                 }
                                 else if (rarity == 2)
                                 {
-                                    rarityRate = TRIPLECROWN_FRAMELENGTH;
+                                    rarityRate = 10;
                                 }
                                 if (item.arrivalData_[6] > 0 &&
                                     item.stock_ >= item.arrivalData_[6])
