@@ -410,9 +410,9 @@ namespace form
 				apdat_.checkScriptIndex_[1] = 0;
 				if (apdat_.checkScriptWait_ <= 0)
 				{
-					bool flag = false;
+					bool found = false;
 					int[] indexes = apdat_.checkScriptIndex_;
-					for (int s = 1; s < apdat_.checkScriptData_.Length && !flag; s++)
+					for (int s = 1; s < apdat_.checkScriptData_.Length && !found; s++)
 					{
 						BaseData[] scripts = apdat_.checkScriptData_[s];
 						while (indexes[s] < scripts.Length)
@@ -421,7 +421,7 @@ namespace form
 							if (baseData.CheckNotFind() && baseData.CheckTerm())
 							{
 								apdat_.checkScriptWait_ = 40 + Util.Random(40);
-								flag = true;
+								found = true;
 								break;
 							}
 							indexes[s]++;
@@ -610,15 +610,15 @@ namespace form
 						}
 					}
 				}
-				catch (System.Exception ex2)
+				catch (System.Exception ex)
 				{
 					if (Config.PRINT)
 					{
-						Log.Info(ex2);
+						Log.Info(ex);
 						Log.Info("human.update[" + index + "]でｴﾗｰが発生");
 						Log.Info(string.Empty + current.characterIndex_ + ":" + ((current.GetCharacter() != null) ? current.GetCharacter().name_ : "null") + "," + ((current.horse_ != null) ? current.horse_.name_ : "null"));
 					}
-					throw ex2;
+					throw ex;
 				}
 				errLine_ = 135;
 				if (finished != null)
@@ -687,11 +687,11 @@ namespace form
 					}
 				}
 			}
-			catch (System.Exception ex5)
+			catch (System.Exception ex)
 			{
 				if (Config.PRINT)
 				{
-					Log.Info(ex5);
+					Log.Info(ex);
 				}
 			}
 			if (apdat_.stockFarm_.invalidBuildings_.Size() > 0)
