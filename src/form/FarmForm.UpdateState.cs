@@ -456,7 +456,7 @@ namespace form
 						itemData.ChangeState(1);
 						BloodData bloodData = apdat_.bloodData_[apdat_.save_.ints[60]];
 						bloodData.Find();
-						SubForm subForm = new SubForm(81);
+						SubForm subForm = new SubForm(SubForm.TYPE_NEW_BLOOD);
 						subForm.blood_ = bloodData;
 						subForm.horse_ = (HorseData)apdat_.horseData_.ElementAt(bloodData.horse_);
 						Push(subForm);
@@ -544,7 +544,7 @@ namespace form
                     apdat_.sysSave_.ints[11] = 1;
                     apdat_.SaveSystem();
                     apdat_.ExecEvent(101, apdat_.save_.strs[0] + "\t" + 16);
-                    return Push(new SubForm(14));
+                    return Push(new SubForm(SubForm.TYPE_CLEARPOINT));
                 }
                 if (wasActive && !apdat_.CheckActivityTime())
 				{
