@@ -71,7 +71,7 @@ namespace form
 					focus_ = null;
 				}
 			}
-			if (state_ == 5 || isBuildTrack_)
+			if (state_ == STATE_CATCH || isBuildTrack_)
 			{
 				int x;
 				int y;
@@ -91,9 +91,9 @@ namespace form
 				cursorHideWait_ = 40;
 				if (++catchFrame_ >= 6)
 				{
-					if (state_ == 5)
+					if (state_ == STATE_CATCH)
 					{
-						ChangeState(0);
+						ChangeState(STATE_MAIN);
 					}
 					else
 					{
@@ -105,7 +105,7 @@ namespace form
 			{
 				return true;
 			}
-			if (state_ == 8)
+			if (state_ == STATE_PURCHASE_LOT)
 			{
 				StockFarm farm = apdat_.stockFarm_;
 				FarmMapChip farmMapChip = null;
@@ -174,18 +174,18 @@ namespace form
 				{
 					farm.PurchaseLot();
 					SetCursor(camX_ + VIEW_W / 2, camY_ + VIEW_H / 2);
-					ChangeState(0);
+					ChangeState(STATE_MAIN);
 					apdat_.ExecEvent(162);
 					formMan_.MoveToDown(this);
 				}
 				catchFrame_++;
 			}
-			if (state_ == 0 || state_ == 1 || state_ == 2 || state_ == 3 || state_ == 4 || state_ == 8 || state_ == 8)
+			if (state_ == STATE_MAIN || state_ == STATE_BUILD || state_ == STATE_BUILD_ROAD || state_ == STATE_DESTRUCT || state_ == STATE_REPLACE || state_ == STATE_PURCHASE_LOT || state_ == STATE_PURCHASE_LOT)
 			{
 				apdat_.UpdateEffect();
 				apdat_.UpdateEffect3D();
 			}
-			if (state_ == 0)
+			if (state_ == STATE_MAIN)
 			{
 				if (TRIPLECROWN_UPDATE)
 				{
@@ -664,7 +664,7 @@ namespace form
 				}
 				apdat_.UpdatePopupMessage();
 			}
-			else if (state_ == 1 && buildEffectWait_ > 0)
+			else if (state_ == STATE_BUILD && buildEffectWait_ > 0)
 			{
 				buildEffectWait_--;
 			}
