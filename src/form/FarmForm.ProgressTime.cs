@@ -1237,7 +1237,7 @@ namespace form
                     for (int j = 0; j < customerTask.charas_.Size(); j++)
                     {
                         Character character = apdat_.characters_[((JInteger)customerTask.charas_.ElementAt(j)).IntValue()];
-                        Human human = apdat_.CreateHuman(3, character.id_); 
+                        Human human = apdat_.CreateHuman(Human.TYPE_CUSTOMER, character.id_); 
                         FarmMapChip fmc2 = null;
                         if (entryType == 3)
                         {
@@ -1284,7 +1284,7 @@ namespace form
                     int index2 = apdat_.stockFarm_.busPoints_[1];
                     FarmMapChip fmc1 = apdat_.stockFarm_.mapchips_[index2][index1];
 
-                    Human bus = apdat_.CreateHuman(4, -1);
+                    Human bus = apdat_.CreateHuman(Human.TYPE_BUS, -1);
                     int[] position = fmc1.GetRoadPosition(true);
                     bus.SetPosition(position[0], position[1], 1);
                     bus.passengers_ = new Vector();
