@@ -208,7 +208,7 @@ namespace form
 					{
 						continue;
 					}
-					Human human = apdat_.CreateHuman(1, 1000 + horseData.id_);
+					Human human = apdat_.CreateHuman(Human.TYPE_HORSE, 1000 + horseData.id_);
 					human.SetHorse(horseData);
 					FarmMapChip[] nearEntryPoint = apdat_.stockFarm_.GetNearEntryPoint();
 					int[] roadPosition = nearEntryPoint[0].GetRoadPosition();
@@ -261,7 +261,7 @@ namespace form
 					{
 						continue;
 					}
-					Human staffHuman = apdat_.CreateHuman(0, character.id_);
+					Human staffHuman = apdat_.CreateHuman(Human.TYPE_STABLER, character.id_);
 					FarmMapChip[] staffEntryPoint = apdat_.stockFarm_.GetNearEntryPoint();
 					int[] staffRoadPosition = staffEntryPoint[0].GetRoadPosition();
 					staffHuman.SetPosition(staffRoadPosition[0], staffRoadPosition[1], 3);
@@ -504,7 +504,7 @@ namespace form
 						h++)
 					{
 						Human worker = (Human)apdat_.allHumans_.ElementAt(h);
-						if ((worker.type_ == 1 || worker.type_ == 0) && worker.state_ != 4 && worker.state_ != 7 && worker.state_ != 10)
+						if ((worker.type_ == Human.TYPE_HORSE || worker.type_ == Human.TYPE_STABLER) && worker.state_ != 4 && worker.state_ != 7 && worker.state_ != 10)
 						{
 							idle = false;
 						}
@@ -553,7 +553,7 @@ namespace form
 						h++)
 					{
 						Human worker = (Human)apdat_.allHumans_.ElementAt(h);
-						if ((worker.type_ == 1 || worker.type_ == 0) && (worker.state_ == 0 || worker.state_ == 5))
+						if ((worker.type_ == Human.TYPE_HORSE || worker.type_ == Human.TYPE_STABLER) && (worker.state_ == 0 || worker.state_ == 5))
 						{
 							worker.ClearToward();
 							worker.ClearScript();
