@@ -17,9 +17,9 @@ namespace form
 			{
 				modeFrame_++;
 				errLine_ = 1101;
-				int num = camTable_[1][0] - apdat_.save_.ints[4];
-				int num2 = camTable_[1][1] - apdat_.save_.ints[5];
-				if (num == 0 && num2 == 0)
+				int dx = camTable_[1][0] - apdat_.save_.ints[4];
+				int dy = camTable_[1][1] - apdat_.save_.ints[5];
+				if (dx == 0 && dy == 0)
 				{
 					errLine_ = 1102;
 					if (++modeFrame_ >= 5)
@@ -31,25 +31,25 @@ namespace form
 				else
 				{
 					errLine_ = 1104;
-					int num3 = 0;
-					int num4 = 0;
-					if (num < 0)
+					int stepX = 0;
+					int stepY = 0;
+					if (dx < 0)
 					{
-						num3 = main.AppData.ClampMin(-2, num);
+						stepX = main.AppData.ClampMin(-2, dx);
 					}
-					else if (num > 0)
+					else if (dx > 0)
 					{
-						num3 = main.AppData.ClampMax(2, num);
+						stepX = main.AppData.ClampMax(2, dx);
 					}
-					if (num2 < 0)
+					if (dy < 0)
 					{
-						num4 = main.AppData.ClampMin(-2, num2);
+						stepY = main.AppData.ClampMin(-2, dy);
 					}
-					else if (num2 > 0)
+					else if (dy > 0)
 					{
-						num4 = main.AppData.ClampMax(2, num2);
+						stepY = main.AppData.ClampMax(2, dy);
 					}
-					SetCursor(apdat_.save_.ints[4] + num3, apdat_.save_.ints[5] + num4);
+					SetCursor(apdat_.save_.ints[4] + stepX, apdat_.save_.ints[5] + stepY);
 					errLine_ = 1105;
 				}
 				errLine_ = 1106;
@@ -62,56 +62,56 @@ namespace form
 			{
 				modeFrame_++;
 				errLine_ = 1107;
-				int num5 = camTable_[1][0] - apdat_.save_.ints[4];
-				int num6 = camTable_[1][1] - apdat_.save_.ints[5];
-				if (num5 != 0 || num6 != 0)
+				int dx = camTable_[1][0] - apdat_.save_.ints[4];
+				int dy = camTable_[1][1] - apdat_.save_.ints[5];
+				if (dx != 0 || dy != 0)
 				{
-					int num7 = 0;
-					int num8 = 0;
-					if (num5 < 0)
+					int stepX = 0;
+					int stepY = 0;
+					if (dx < 0)
 					{
-						num7 = main.AppData.ClampMin(-2, num5);
+						stepX = main.AppData.ClampMin(-2, dx);
 					}
-					else if (num5 > 0)
+					else if (dx > 0)
 					{
-						num7 = main.AppData.ClampMax(2, num5);
+						stepX = main.AppData.ClampMax(2, dx);
 					}
-					if (num6 < 0)
+					if (dy < 0)
 					{
-						num8 = main.AppData.ClampMin(-2, num6);
+						stepY = main.AppData.ClampMin(-2, dy);
 					}
-					else if (num6 > 0)
+					else if (dy > 0)
 					{
-						num8 = main.AppData.ClampMax(2, num6);
+						stepY = main.AppData.ClampMax(2, dy);
 					}
-					if (num7 != 0 && num8 != 0 && num8 / 2 != 0)
+					if (stepX != 0 && stepY != 0 && stepY / 2 != 0)
 					{
-						num8 /= 2;
+						stepY /= 2;
 					}
-					SetCursor(apdat_.save_.ints[4] + num7, apdat_.save_.ints[5] + num8);
+					SetCursor(apdat_.save_.ints[4] + stepX, apdat_.save_.ints[5] + stepY);
 				}
 				errLine_ = 1108;
-				int num9 = 5;
-				int num10 = 7;
-				int num11 = 3;
-				int num12 = num9 + num11 * 6;
-				if (modeFrame_ < num9)
+				int delay = 5;
+				int hold = 7;
+				int interval = 3;
+				int animEnd = delay + interval * 6;
+				if (modeFrame_ < delay)
 				{
 					starterFrame_ = 0;
 				}
-				else if (modeFrame_ < num12)
+				else if (modeFrame_ < animEnd)
 				{
-					starterFrame_ = (modeFrame_ - num9) / num11;
+					starterFrame_ = (modeFrame_ - delay) / interval;
 				}
-				else if (modeFrame_ < num12 + num10)
+				else if (modeFrame_ < animEnd + hold)
 				{
 					starterFrame_ = 6;
 				}
-				else if (modeFrame_ < num12 + num10 + 15)
+				else if (modeFrame_ < animEnd + hold + 15)
 				{
 					starterFrame_ = 7;
 				}
-				else if (modeFrame_ < num12 + num10 + 18)
+				else if (modeFrame_ < animEnd + hold + 18)
 				{
 					starterFrame_ = 8;
 				}
@@ -119,18 +119,18 @@ namespace form
 				{
 					starterFrame_ = 9;
 				}
-				int num13 = num12 + num10 + 18 - 2;
+				int modeEnd = animEnd + hold + 18 - 2;
 				if (apdat_.save_.ints[10] == 0)
 				{
-					num13 += num11 * 2;
+					modeEnd += interval * 2;
 				}
 				errLine_ = 1109;
-				if (modeFrame_ >= num13)
+				if (modeFrame_ >= modeEnd)
 				{
 					NextMode();
 				}
 				errLine_ = 1110;
-				if (modeFrame_ >= num12 + num10 + 18 + 15)
+				if (modeFrame_ >= animEnd + hold + 18 + 15)
 				{
 					starterFrame_ = 6;
 				}
@@ -179,55 +179,55 @@ namespace form
 			{
 				errLine_ = 1116;
 				modeFrame_++;
-				bool flag = true;
-				float num14 = 0f - gateInCamOfsX_;
-				float num15 = 0f - gateInCamOfsY_;
-				if (num14 != 0f || num15 != 0f)
+				bool done = true;
+				float dx = 0f - gateInCamOfsX_;
+				float dy = 0f - gateInCamOfsY_;
+				if (dx != 0f || dy != 0f)
 				{
 					errLine_ = 1117;
-					float num16 = 0f;
-					float num17 = 0f;
-					if (num14 > 0f)
+					float stepX = 0f;
+					float stepY = 0f;
+					if (dx > 0f)
 					{
-						num16 = 2f;
+						stepX = 2f;
 					}
-					else if (num14 < 0f)
+					else if (dx < 0f)
 					{
-						num16 = -2f;
+						stepX = -2f;
 					}
-					if (num15 > 0f)
+					if (dy > 0f)
 					{
-						num17 = 1f;
+						stepY = 1f;
 					}
-					else if (num15 < 0f)
+					else if (dy < 0f)
 					{
-						num17 = -1f;
+						stepY = -1f;
 					}
-					if (num14 * num14 + num15 * num15 < 100f)
+					if (dx * dx + dy * dy < 100f)
 					{
-						num16 /= 2f;
-						num17 /= 2f;
+						stepX /= 2f;
+						stepY /= 2f;
 					}
-					if (num16 > 0f)
+					if (stepX > 0f)
 					{
-						gateInCamOfsX_ = main.AppData.ClampMax(gateInCamOfsX_ + num16, 0f);
+						gateInCamOfsX_ = main.AppData.ClampMax(gateInCamOfsX_ + stepX, 0f);
 					}
-					else if (num16 < 0f)
+					else if (stepX < 0f)
 					{
-						gateInCamOfsX_ = main.AppData.ClampMin(gateInCamOfsX_ + num16, 0f);
+						gateInCamOfsX_ = main.AppData.ClampMin(gateInCamOfsX_ + stepX, 0f);
 					}
-					if (num17 > 0f)
+					if (stepY > 0f)
 					{
-						gateInCamOfsY_ = main.AppData.ClampMax(gateInCamOfsY_ + num17, 0f);
+						gateInCamOfsY_ = main.AppData.ClampMax(gateInCamOfsY_ + stepY, 0f);
 					}
-					else if (num17 < 0f)
+					else if (stepY < 0f)
 					{
-						gateInCamOfsY_ = main.AppData.ClampMin(gateInCamOfsY_ + num17, 0f);
+						gateInCamOfsY_ = main.AppData.ClampMin(gateInCamOfsY_ + stepY, 0f);
 					}
 					errLine_ = 1118;
 					errLine_ = 1119;
 					SetCursor(gateCamBase_[0] + main.Util.Around(gateInCamOfsX_), gateCamBase_[1] + main.Util.Around(gateInCamOfsY_));
-					flag = false;
+					done = false;
 				}
 				errLine_ = 1120;
 				for (int i = 0; i < apdat_.humans_[1].Size(); i++)
@@ -238,11 +238,11 @@ namespace form
 						human.Update(i);
 						human.Move(1f);
 						human.RecordPosition();
-						flag = false;
+						done = false;
 					}
 				}
 				errLine_ = 1121;
-				if (flag)
+				if (done)
 				{
 					NextMode();
 				}
@@ -309,17 +309,17 @@ namespace form
 			#region MODE_SHUTTER_CLOSE
 			if (mode_ == 3)
 			{
-				bool flag2 = canvas_.CheckKeyPulse(1048576);
+				bool skip = canvas_.CheckKeyPulse(1048576);
 				do
 				{
 					modeFrame_++;
 					if (modeFrame_ >= 25 + windowSize_ * 2)
 					{
-						flag2 = false;
+						skip = false;
 						NextMode();
 					}
 				}
-				while (flag2);
+				while (skip);
 				return;
 			}
 			#endregion
@@ -339,18 +339,18 @@ namespace form
 			#region MODE_BEFORE_PRELIMINARY
 			if (mode_ == 4)
 			{
-				bool flag3 = canvas_.CheckKeyPulse(1048576);
+				bool skip = canvas_.CheckKeyPulse(1048576);
 				do
 				{
 					modeFrame_++;
 					if (modeFrame_ == 1)
 					{
-						int[] array = horseInfo_[prelimRacers_.Size()];
-						prelimRacers_.AddElement(array);
+						int[] hi = horseInfo_[prelimRacers_.Size()];
+						prelimRacers_.AddElement(hi);
 					}
 					if (modeFrame_ == 10 && prelimRacers_.Size() == horseInfo_.Length)
 					{
-						flag3 = false;
+						skip = false;
 						NextMode();
 					}
 					if (modeFrame_ == 20 && prelimRacers_.Size() < horseInfo_.Length)
@@ -358,7 +358,7 @@ namespace form
 						modeFrame_ = 0;
 					}
 				}
-				while (flag3);
+				while (skip);
 				return;
 			}
 			#endregion
@@ -378,19 +378,19 @@ namespace form
 			#region MODE_RESULT_NOTABILITY
 			if (mode_ == 9)
 			{
-				bool flag4 = true;
+				bool done = true;
 				for (int i = 0; i < notabilityList_.Size(); i++)
 				{
-					int[] array3 = (int[])notabilityList_.ElementAt(i);
-					if (array3[1] > 0)
+					int[] notabilityInfo = (int[])notabilityList_.ElementAt(i);
+					if (notabilityInfo[1] > 0)
 					{
-						flag4 = false;
+						done = false;
 					}
 				}
-				bool flag5 = false;
-				if (!flag4)
+				bool skip = false;
+				if (!done)
 				{
-					flag5 = canvas_.CheckKeyPulse(1048576);
+					skip = canvas_.CheckKeyPulse(1048576);
 				}
 				do
 				{
@@ -399,26 +399,26 @@ namespace form
 					{
 						for (int i = 0; i < notabilityList_.Size(); i++)
 						{
-							int[] array4 = (int[])notabilityList_.ElementAt(i);
-							int num19 = 1;
-							if (array4[1] > 20)
+							int[] notabilityInfo = (int[])notabilityList_.ElementAt(i);
+							int add = 1;
+							if (notabilityInfo[1] > 20)
 							{
-								num19 = 2;
+								add = 2;
 							}
-							if (array4[1] > 30)
+							if (notabilityInfo[1] > 30)
 							{
-								num19 = 3;
+								add = 3;
 							}
-							data.Character character = apdat_.characters_[array4[0]];
+							data.Character character = apdat_.characters_[notabilityInfo[0]];
 							if (character.notability_ >= character.GetNotabilityMax())
 							{
-								num19 = 5;
+								add = 5;
 							}
-							num19 = main.AppData.ClampMax(num19, array4[1]);
-							array4[1] -= num19;
-							int num20 = character.notability_;
-							character.notability_ = main.AppData.ClampMax(character.notability_ + num19, character.GetNotabilityMax());
-							if (character.notability_ != num20 && character.notability_ >= character.GetNotabilityMax() && !character.Check(64))
+							add = main.AppData.ClampMax(add, notabilityInfo[1]);
+							notabilityInfo[1] -= add;
+							int before = character.notability_;
+							character.notability_ = main.AppData.ClampMax(character.notability_ + add, character.GetNotabilityMax());
+							if (character.notability_ != before && character.notability_ >= character.GetNotabilityMax() && !character.Check(64))
 							{
 								character.ChangeState(1);
 								apdat_.AddDelayScript(new int[][]
@@ -433,25 +433,25 @@ namespace form
 							}
 						}
 					}
-					flag4 = true;
+					done = true;
 					for (int i = 0; i < notabilityList_.Size(); i++)
 					{
-						int[] array5 = (int[])notabilityList_.ElementAt(i);
-						if (array5[1] > 0)
+						int[] notabilityInfo = (int[])notabilityList_.ElementAt(i);
+						if (notabilityInfo[1] > 0)
 						{
-							flag4 = false;
+							done = false;
 						}
 					}
-					if (flag4)
+					if (done)
 					{
-						flag5 = false;
+						skip = false;
 					}
-					if (flag4 && canvas_.CheckKeyPulse(1048576))
+					if (done && canvas_.CheckKeyPulse(1048576))
 					{
 						NextMode();
 					}
 				}
-				while (flag5);
+				while (skip);
 				return;
 			}
 			#endregion
@@ -459,60 +459,60 @@ namespace form
 			#region MODE_RESULT_GRADE
 			if (mode_ == 10)
 			{
-				int num21 = 60;
-				bool flag6 = true;
+				int endFrame = 60;
+				bool done = true;
 				for (int i = 0; i < classList_.Size(); i++)
 				{
-					int[] array6 = (int[])classList_.ElementAt(i);
-					if (array6[1] < num21)
+					int[] classInfo = (int[])classList_.ElementAt(i);
+					if (classInfo[1] < endFrame)
 					{
-						flag6 = false;
+						done = false;
 					}
 				}
-				bool flag7 = false;
-				if (!flag6)
+				bool skip = false;
+				if (!done)
 				{
-					flag7 = canvas_.CheckKeyPulse(1048576);
+					skip = canvas_.CheckKeyPulse(1048576);
 				}
 				do
 				{
 					modeFrame_++;
 					for (int i = 0; i < classList_.Size(); i++)
 					{
-						int[] array7 = (int[])classList_.ElementAt(i);
-						array7[1]++;
+						int[] classInfo = (int[])classList_.ElementAt(i);
+						classInfo[1]++;
 					}
-					flag6 = true;
+					done = true;
 					for (int i = 0; i < classList_.Size(); i++)
 					{
-						int[] array8 = (int[])classList_.ElementAt(i);
-						if (array8[1] < num21)
+						int[] classInfo = (int[])classList_.ElementAt(i);
+						if (classInfo[1] < endFrame)
 						{
-							flag6 = false;
+							done = false;
 						}
 					}
-					if (flag6)
+					if (done)
 					{
-						flag7 = false;
+						skip = false;
 					}
-					if (flag6 && canvas_.CheckKeyPulse(1048576))
+					if (done && canvas_.CheckKeyPulse(1048576))
 					{
 						for (int i = 0; i < classList_.Size(); i++)
 						{
-							int[] array9 = (int[])classList_.ElementAt(i);
-							data.HorseData horseData = (data.HorseData)apdat_.horseData_.ElementAt(array9[0]);
-							int num22 = main.AppData.ClampMin(horseData.grade_ + 1, 2);
-							for (int j = num22; j <= array9[2]; j++)
+							int[] classInfo = (int[])classList_.ElementAt(i);
+							data.HorseData horseData = (data.HorseData)apdat_.horseData_.ElementAt(classInfo[0]);
+							int fromGrade = main.AppData.ClampMin(horseData.grade_ + 1, 2);
+							for (int j = fromGrade; j <= classInfo[2]; j++)
 							{
-								int num23 = 53 + (j - 2);
-								apdat_.save_.ints[num23]++;
+								int saveIndex = 53 + (j - 2);
+								apdat_.save_.ints[saveIndex]++;
 							}
-							horseData.grade_ = array9[2];
+							horseData.grade_ = classInfo[2];
 						}
 						NextMode();
 					}
 				}
-				while (flag7);
+				while (skip);
 				return;
 			}
 			#endregion
@@ -520,19 +520,19 @@ namespace form
 			#region MODE_RESULT_FATIGUE
 			if (mode_ == MODE_RESULT_FATIGUE)
 			{
-				bool flag8 = true;
+				bool done = true;
 				for (int j = 0; j < fatigueList_.Size(); j++)
 				{
-					int[] array10 = (int[])fatigueList_.ElementAt(j);
-					if (array10[1] > 0)
+					int[] fatigueInfo = (int[])fatigueList_.ElementAt(j);
+					if (fatigueInfo[1] > 0)
 					{
-						flag8 = false;
+						done = false;
 					}
 				}
-				bool flag9 = false;
-				if (!flag8)
+				bool skip = false;
+				if (!done)
 				{
-					flag9 = canvas_.CheckKeyPulse(1048576);
+					skip = canvas_.CheckKeyPulse(1048576);
 				}
 				do
 				{
@@ -541,34 +541,34 @@ namespace form
 					{
 						for (int j = 0; j < fatigueList_.Size(); j++)
 						{
-							int[] array11 = (int[])fatigueList_.ElementAt(j);
+							int[] fatigueInfo = (int[])fatigueList_.ElementAt(j);
 							if (horseHealthFrame_[j] != -1)
 							{
 								horseHealthFrame_[j]++;
 							}
-							int num24 = 1;
-							if (array11[1] > 20)
+							int add = 1;
+							if (fatigueInfo[1] > 20)
 							{
-								num24 = 2;
+								add = 2;
 							}
-							if (array11[1] > 40)
+							if (fatigueInfo[1] > 40)
 							{
-								num24 = 3;
+								add = 3;
 							}
-							data.HorseData horseData2 = (data.HorseData)apdat_.horseData_.ElementAt(array11[0]);
-							int statusMax = horseData2.GetStatusMax(1);
-							if (horseData2.status_[1] >= statusMax)
+							data.HorseData horseData = (data.HorseData)apdat_.horseData_.ElementAt(fatigueInfo[0]);
+							int statusMax = horseData.GetStatusMax(1);
+							if (horseData.status_[1] >= statusMax)
 							{
-								num24 = 10;
+								add = 10;
 							}
-							num24 = main.AppData.ClampMax(num24, array11[1]);
-							array11[1] -= num24;
-							num24 = main.AppData.ClampMax(num24, statusMax - horseData2.status_[1]);
-							int num25 = horseData2.status_[1];
-							horseData2.status_[1] = main.AppData.Clamp(horseData2.status_[1] + num24, 0, statusMax);
-							if (num25 < horseData2.status_[1] && horseData2.status_[1] >= statusMax)
+							add = main.AppData.ClampMax(add, fatigueInfo[1]);
+							fatigueInfo[1] -= add;
+							add = main.AppData.ClampMax(add, statusMax - horseData.status_[1]);
+							int before = horseData.status_[1];
+							horseData.status_[1] = main.AppData.Clamp(horseData.status_[1] + add, 0, statusMax);
+							if (before < horseData.status_[1] && horseData.status_[1] >= statusMax)
 							{
-								int accident = horseData2.GetAccident();
+								int accident = horseData.GetAccident();
 								if (accident != -1)
 								{
 									horseHealth_[j] = accident;
@@ -577,34 +577,34 @@ namespace form
 							}
 						}
 					}
-					flag8 = true;
+					done = true;
 					for (int j = 0; j < fatigueList_.Size(); j++)
 					{
-						int[] array12 = (int[])fatigueList_.ElementAt(j);
-						if (array12[1] > 0)
+						int[] fatigueInfo = (int[])fatigueList_.ElementAt(j);
+						if (fatigueInfo[1] > 0)
 						{
-							flag8 = false;
+							done = false;
 						}
 					}
-					if (flag8)
+					if (done)
 					{
-						flag9 = false;
+						skip = false;
 					}
-					if (flag8 && canvas_.CheckKeyPulse(1048576))
+					if (done && canvas_.CheckKeyPulse(1048576))
 					{
 						for (int j = 0; j < fatigueList_.Size(); j++)
 						{
 							if (horseHealth_[j] != -1)
 							{
-								int[] array13 = (int[])fatigueList_.ElementAt(j);
-								data.HorseData horseData3 = (data.HorseData)apdat_.horseData_.ElementAt(array13[0]);
-								horseData3.healthStateReserve_ = horseHealth_[j];
+								int[] fatigueInfo = (int[])fatigueList_.ElementAt(j);
+								data.HorseData horseData = (data.HorseData)apdat_.horseData_.ElementAt(fatigueInfo[0]);
+								horseData.healthStateReserve_ = horseHealth_[j];
 							}
 						}
 						NextMode();
 					}
 				}
-				while (flag9);
+				while (skip);
 				return;
 			}
 			#endregion
@@ -632,18 +632,18 @@ namespace form
 			#region MODE_RESULT_JOCKEY
 			if (mode_ == 6)
 			{
-				bool flag10 = false;
+				bool skip = false;
 				if (modeFrame_ < 10)
 				{
-					flag10 = canvas_.CheckKeyPulse(1048576);
+					skip = canvas_.CheckKeyPulse(1048576);
 				}
 				do
 				{
 					modeFrame_++;
 					if (modeFrame_ == 1)
 					{
-						int[] array14 = horseInfo_[resultRacers_.Size()];
-						resultRacers_.AddElement(array14);
+						int[] hi = horseInfo_[resultRacers_.Size()];
+						resultRacers_.AddElement(hi);
 					}
 					if (modeFrame_ == 10 && resultRacers_.Size() < horseInfo_.Length)
 					{
@@ -651,14 +651,14 @@ namespace form
 					}
 					if (modeFrame_ > 10)
 					{
-						flag10 = false;
+						skip = false;
 						if (canvas_.CheckKeyPulse(1048576))
 						{
 							NextMode();
 						}
 					}
 				}
-				while (flag10);
+				while (skip);
 			}
 			#endregion
 		}
