@@ -257,12 +257,12 @@ namespace form
 				modeFrame_++;
 				if (modeFrame_ == 10)
 				{
-					starterFrame_ = MODE_RESULT_FATIGUE;
+					starterFrame_ = 11;
 				}
 				if (modeFrame_ >= 40)
 				{
 					starterStart_ = 0;
-					starterFrame_ = MODE_GATEREADY;
+					starterFrame_ = 12;
 					if (formMan_.GetFps() < 18)
 					{
 						frameSkip_ = true;
