@@ -376,7 +376,7 @@ namespace form
 			#endregion
 
 			#region MODE_RESULT_NOTABILITY
-			if (mode_ == 9)
+			if (mode_ == MODE_RESULT_NOTABILITY)
 			{
 				bool done = true;
 				for (int i = 0; i < notabilityList_.Size(); i++)
@@ -457,7 +457,7 @@ namespace form
 			#endregion
 
 			#region MODE_RESULT_GRADE
-			if (mode_ == 10)
+			if (mode_ == MODE_RESULT_CLASS)
 			{
 				int endFrame = 60;
 				bool done = true;
@@ -610,7 +610,7 @@ namespace form
 			#endregion
 
 			#region MODE_RESULT_BREEDER
-			if (mode_ == 7)
+			if (mode_ == MODE_RESULT_PRIZE)
 			{
 				if (canvas_.CheckKeyPulse(1048576))
 				{
@@ -630,7 +630,7 @@ namespace form
 			#endregion
 
 			#region MODE_RESULT_JOCKEY
-			if (mode_ == 6)
+			if (mode_ == MODE_RESULT_TIME)
 			{
 				bool skip = false;
 				if (modeFrame_ < 10)
