@@ -37,16 +37,16 @@ namespace form {
 				_drawGame(g, true);
 			} else {
 				_drawGame(g, false);
-				int alpha = bririlin.unity.graph.Graph.Easing(255, 0, MODE_GATEIN, flipBuffer_[0], 0);
+				int alpha = bririlin.unity.graph.Graph.Easing(255, 0, 20, flipBuffer_[0], 0);
 				g.SetRenderMode(bririlin.unity.ui.Graphics.BLEND, alpha, 255 - alpha);
 				g.DrawScaledImage(offCrossFade_.Image, VIEW_X, VIEW_Y, VIEW_W, VIEW_H, VIEW_X, VIEW_Y, GetGameWidth(), GetGameHeight());
 				g.SetRenderMode();
 			}
 
-			if(view_.CheckFirstTouch(MODE_WAIT)) {
-				surface.GameView.AddTouch(g, MODE_WAIT, -1000, -1000, 2000, 2000, 0, bririlin.unity.surface.TouchOption.Drag(1, 1).Flag(40));
+			if(view_.CheckFirstTouch(17)) {
+				surface.GameView.AddTouch(g, 17, -1000, -1000, 2000, 2000, 0, bririlin.unity.surface.TouchOption.Drag(1, 1).Flag(40));
 			} else {
-				surface.GameView.AddTouch(g, MODE_WAIT, VIEW_X, VIEW_Y, VIEW_W, VIEW_H, 0, bririlin.unity.surface.TouchOption.Drag(1, 1));
+				surface.GameView.AddTouch(g, 17, VIEW_X, VIEW_Y, VIEW_W, VIEW_H, 0, bririlin.unity.surface.TouchOption.Drag(1, 1));
 			}
 
 			if(focusChange_ != -1) {
@@ -94,9 +94,9 @@ namespace form {
 							int modeTouch = 0;
 							if(focusIndex_ != index) {
 								if(i == 0) {
-									modeTouch = MODE_STARTER;
+									modeTouch = 18;
 								} else {
-									modeTouch = MODE_SCENE_CHANGE;
+									modeTouch = 16;
 								}
 							}
 							surface.GameView.AddTouch(g, 24, x, y, barSize, BOTTOM_INFO_BAR, modeTouch);
@@ -164,8 +164,8 @@ namespace form {
 				int racerSize = 22;
 				int candidacyTableLeft = view_.GetGameWidth() / 2 - width / 2;
 				int candidacyTableRight = candidacyTableLeft + width - 77;
-				int alpha = bririlin.unity.graph.Graph.Easing(0, 255, MODE_GATEIN, candidacyTableFrame_, 0);
-				int alpha2_ = bririlin.unity.graph.Graph.Easing(0, 128, MODE_GATEIN, candidacyTableFrame_, 0);
+				int alpha = bririlin.unity.graph.Graph.Easing(0, 255, 20, candidacyTableFrame_, 0);
+				int alpha2_ = bririlin.unity.graph.Graph.Easing(0, 128, 20, candidacyTableFrame_, 0);
 				int candidacyTableTop = (view_.GetGameHeight() / 2 - (24 + racerSize * 8) / 2);
 				g.SetRenderMode(bririlin.unity.ui.Graphics.BLEND, alpha, 255 - alpha);
 				apdat_.resRace_.DrawSeb(g, view_.GetGameWidth() / 2, candidacyTableTop, 13);
@@ -214,7 +214,7 @@ namespace form {
 					window_height = main.AppData.ClampMax(window_height_calc, window_height);
 					int x2 = x1 + 8 + 10;
 					int y2 = y1 + 40;
-					int x2Add = width - MODE_SCENE_CHANGE - 10;
+					int x2Add = width - 16 - 10;
 
 					int height_calc2 = y1 + 24 + calc * 10 - y2 - 8;
 					g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(108, 108, 108));
@@ -237,7 +237,7 @@ namespace form {
 					apdat_.resRace_.DrawSeb(g, view_.GetGameWidth() / 2, y1 + 4, 13);
 					if(mode_ == MODE_RESULT_NOTABILITY) {
 						g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0));
-						g.DrawString("知名度の向上", view_.GetGameWidth() / 2, y1 + 24 - MODE_FIN, bririlin.unity.ui.TextLayout.CENTER);
+						g.DrawString("知名度の向上", view_.GetGameWidth() / 2, y1 + 24 - 15, bririlin.unity.ui.TextLayout.CENTER);
 						if(done) {
 							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(255, 255, 255));
 							g.DrawStringBold("名前", x2 + 20, y2 - 9, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 51, 51));
@@ -245,7 +245,7 @@ namespace form {
 						}
 					} else if(mode_ == MODE_RESULT_CLASS) {
 						g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0));
-						g.DrawString("クラスの変更", view_.GetGameWidth() / 2, y1 + 24 - MODE_FIN, bririlin.unity.ui.TextLayout.CENTER);
+						g.DrawString("クラスの変更", view_.GetGameWidth() / 2, y1 + 24 - 15, bririlin.unity.ui.TextLayout.CENTER);
 						if(done) {
 							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(255, 255, 255));
 							g.DrawStringBold("名前", x2 + 20, y2 - 9, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 51, 51));
@@ -253,7 +253,7 @@ namespace form {
 						}
 					} else if(mode_ == MODE_RESULT_FATIGUE) {
 						g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0));
-						g.DrawString("疲労の蓄積", view_.GetGameWidth() / 2, y1 + 24 - MODE_FIN, bririlin.unity.ui.TextLayout.CENTER);
+						g.DrawString("疲労の蓄積", view_.GetGameWidth() / 2, y1 + 24 - 15, bririlin.unity.ui.TextLayout.CENTER);
 						if(done) {
 							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(255, 255, 255));
 							g.DrawStringBold("名前", x2 + 20, y2 - 9, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 51, 51));
@@ -272,7 +272,7 @@ namespace form {
 							str += LT("<0> 出馬表", entry_.name_);
 						}
 						g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0));
-						g.DrawString(str, view_.GetGameWidth() / 2 + 7, y1 + 24 - MODE_FIN, bririlin.unity.ui.TextLayout.CENTER);
+						g.DrawString(str, view_.GetGameWidth() / 2 + 7, y1 + 24 - 15, bririlin.unity.ui.TextLayout.CENTER);
 						if(done) {
 							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(255, 255, 255));
 							g.DrawStringBold("名前", x2 + 20, y2 - 9, bririlin.unity.ui.Graphics.GetColorOfRGB(0, 51, 51));
@@ -306,7 +306,7 @@ namespace form {
 
 					for (int j = 0; j < max; j++) {
 						int y = y2 + 7 + j * 21;
-						int y2_calc = y2 + height_calc2 - (y - 2 + MODE_SCENE_CHANGE);
+						int y2_calc = y2 + height_calc2 - (y - 2 + 16);
 						if(y2_calc >= 0) {
 							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(255, 255, 255));
 							g.SetRenderMode(bririlin.unity.ui.Graphics.BLEND, 128, 128);
@@ -334,9 +334,9 @@ namespace form {
 								apdat_.resRace_.DrawSeb(g, cx + 29, y, 11, j % 2);
 								y += 2;
 								if(cal.talk_ != -1) {
-									apdat_.DrawResident(g, x2 + 28, y + MODE_SCENE_CHANGE, 1, 0, cal.talk_);
+									apdat_.DrawResident(g, x2 + 28, y + 16, 1, 0, cal.talk_);
 								} else {
-									apdat_.DrawHuman(g, x2 + 28, y + MODE_SCENE_CHANGE, 0, 0, cal.id_, 0);
+									apdat_.DrawHuman(g, x2 + 28, y + 16, 0, 0, cal.id_, 0);
 								}
 								y += 2;
 								g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0));
@@ -365,17 +365,17 @@ namespace form {
 								data.HorseData ehd = (data.HorseData)apdat_.horseData_.ElementAt(classInfo[0]);
 								apdat_.resRace_.DrawSeb(g, cx + 29, y, 11, j % 2);
 								y += 2;
-								apdat_.DrawHorse(g, x2 + 28, y + MODE_SCENE_CHANGE, ehd, 1, 0);
+								apdat_.DrawHorse(g, x2 + 28, y + 16, ehd, 1, 0);
 								y += 2;
 								g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0));
 								bririlin.unity.ui.TextLayout.Draw(LF("10,,+1"), g, ehd.name_, x2 + 40, y, 72, 12, g.GetColor(), 0, 32);
 								g.SetClip(0, y - 2, view_.GetGameWidth(), 16);
 								int calc1 = 0;
 								if(classInfo[1] > 44) {
-									calc1 = main.AppData.ClampMax(classInfo[1] - 44, MODE_STARTER);
+									calc1 = main.AppData.ClampMax(classInfo[1] - 44, 18);
 								}
-								apdat_.resCom_.DrawSebAnchor(g, right - 70, y + MODE_GATEREADY - calc1, 94, ehd.grade_, 64);
-								apdat_.resCom_.DrawSebAnchor(g, right - 70, y + MODE_GATEREADY + MODE_STARTER - calc1, 94, classInfo[2], 64);
+								apdat_.resCom_.DrawSebAnchor(g, right - 70, y + 12 - calc1, 94, ehd.grade_, 64);
+								apdat_.resCom_.DrawSebAnchor(g, right - 70, y + 12 + 18 - calc1, 94, classInfo[2], 64);
 								g.ClearClip();
 								int s1 = classInfo[1] + 6;
 								if(s1 < 40 && (s1 % 20) >= 10) {
@@ -387,15 +387,15 @@ namespace form {
 								data.HorseData fhd = (data.HorseData)apdat_.horseData_.ElementAt(fatigueInfo[0]);
 								string name = fhd.name_;
 								fatigue = fhd.status_[1];
-								apdat_.resRace_.DrawSeb(g, cx + 29, y, MODE_RESULT_FATIGUE, (j % 2));
+								apdat_.resRace_.DrawSeb(g, cx + 29, y, 11, (j % 2));
 								y += 2;
-								apdat_.DrawHorse(g, x2 + 28, y + MODE_SCENE_CHANGE, fhd, 1, 0);
+								apdat_.DrawHorse(g, x2 + 28, y + 16, fhd, 1, 0);
 								y += 2;
 								g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0));
 								bririlin.unity.ui.TextLayout.Draw(LF("10,,+1"), g, name, x2 + 40, y, 72, 12, g.GetColor(), 0, 32);
 								apdat_.DrawStatusGauge(g, right - 82, y, 56, fatigue, 1, fhd);
 								if(horseHealth_[j] != -1) {
-									apdat_.resCom_.DrawSeb(g, right - 82 - 3, y + MODE_RESULT_FATIGUE + bririlin.unity.graph.Graph.Easing(3, 0, 2, horseHealthFrame_[j], 80), 53);
+									apdat_.resCom_.DrawSeb(g, right - 82 - 3, y + 11 + bririlin.unity.graph.Graph.Easing(3, 0, 2, horseHealthFrame_[j], 80), 53);
 								}
 								if(fatigueInfo[1] > 0) {
 									g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 255));
@@ -512,7 +512,7 @@ namespace form {
 					}
 					if(end) {
 						if((frame_ / 8) % 2 == 0) {
-							apdat_.resRace_.DrawSeb(g, x1 + width - MODE_FIN, y1 + window_height - 5, MODE_WCHAMPCELEMONY, 2);
+							apdat_.resRace_.DrawSeb(g, x1 + width - 15, y1 + window_height - 5, 14, 2);
 						}
 					}
 				}
@@ -547,7 +547,7 @@ namespace form {
 
 		public override bool Finish() {
 			base.Finish();
-			apdat_.resSound_.sound[MODE_STARTER].Stop();
+			apdat_.resSound_.sound[18].Stop();
 			if(apdat_.mapImage_ != null) {
 				apdat_.mapImage_.Dispose();
 			}
