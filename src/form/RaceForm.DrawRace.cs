@@ -126,11 +126,11 @@ namespace form {
 						apdat_.DrawSeb(g, x + 84 + 3, y + 19, apdat_.resRace_.seb[44], apdat_.resRace_.img, 0, main.AppData.Clamp(human.stamina_ * 1000 / human.status_[2], 0, 1000), 1000);
 
 						if(human.spiritMode_ != 0) {
-							int index1 = 0;
+							int iconFrame = 0;
 							if(human.spiritMode_ == 4) {
-								index1 = 1;
+								iconFrame = 1;
 							}
-							apdat_.resRace_.DrawSeb(g, x + 49, y + 16 - (human.spiritFrame_ / 2) % 2, 46, index1);
+							apdat_.resRace_.DrawSeb(g, x + 49, y + 16 - (human.spiritFrame_ / 2) % 2, 46, iconFrame);
 						} else {
 							apdat_.resRace_.DrawSeb(g, x + 49, y + 17, 43, human.horse_.tactics_);
 						}
@@ -377,8 +377,8 @@ namespace form {
 								apdat_.resCom_.DrawSebAnchor(g, right - 70, y + 12 - calc1, 94, ehd.grade_, 64);
 								apdat_.resCom_.DrawSebAnchor(g, right - 70, y + 12 + 18 - calc1, 94, classInfo[2], 64);
 								g.ClearClip();
-								int s1 = classInfo[1] + 6;
-								if(s1 < 40 && (s1 % 20) >= 10) {
+								int blink = classInfo[1] + 6;
+								if(blink < 40 && (blink % 20) >= 10) {
 									apdat_.resCom_.DrawSeb(g, right - 30, y + 2, 97, ehd.grade_);
 								}
 							} else if(mode_ == MODE_RESULT_FATIGUE) {
@@ -416,12 +416,12 @@ namespace form {
 							} else {
 								int[] raceInfo = (int[])temp.ElementAt(j);
 								game.Human racerData = (game.Human)apdat_.allHumans_.ElementAt(raceInfo[3]);
-								data.HorseData horseData1 = racerData.horse_;
-								int this0 = (j % 2);
+								data.HorseData horseData = racerData.horse_;
+								int rowFrame = (j % 2);
 								if(raceInfo[0] == 1) {
-									this0 = 2;
+									rowFrame = 2;
 								}
-								apdat_.resRace_.DrawSeb(g, cx + 29, y, 11, this0);
+								apdat_.resRace_.DrawSeb(g, cx + 29, y, 11, rowFrame);
 								apdat_.resRace_.DrawSeb(g, cx + 8, y + 1, 1, j);
 								y += 2;
 								apdat_.resCom_.DrawSeb(g, x2 + 10, y - 1, 82, j);
@@ -430,7 +430,7 @@ namespace form {
 									g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 255));
 								}
 								y += 2;
-								bririlin.unity.ui.TextLayout.Draw(LF("10,,+1"), g, horseData1.name_, x2 + 33, y, 72, 12, g.GetColor(), 0, 32);
+								bririlin.unity.ui.TextLayout.Draw(LF("10,,+1"), g, horseData.name_, x2 + 33, y, 72, 12, g.GetColor(), 0, 32);
 								if(mode_ == MODE_RESULT_TIME) {
 									g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0));
 									g.DrawString(LF("10,,+1"), apdat_.GetTimeString(raceInfo[7]), right, y, bririlin.unity.ui.TextLayout.RIGHT);
