@@ -66,9 +66,9 @@ namespace form {
 				int testSize = barSize - 1 + barSize - width;
 				if(focusChange_ != -1) {
 					// フォーカス移動中。
-					int x1_ = x - ((focusIndex_ + 1) % 2) * testSize;
-					int x2_ = x - focusIndex_ * testSize;
-					x = bririlin.unity.graph.Graph.Easing(x1_, x2_, 4, focusChange_, 0);
+					int fromX = x - ((focusIndex_ + 1) % 2) * testSize;
+					int toX = x - focusIndex_ * testSize;
+					x = bririlin.unity.graph.Graph.Easing(fromX, toX, 4, focusChange_, 0);
 				} else {
 					x -= focusIndex_ * testSize;
 				}
@@ -165,7 +165,7 @@ namespace form {
 				int candidacyTableLeft = view_.GetGameWidth() / 2 - width / 2;
 				int candidacyTableRight = candidacyTableLeft + width - 77;
 				int alpha = bririlin.unity.graph.Graph.Easing(0, 255, 20, candidacyTableFrame_, 0);
-				int alpha2_ = bririlin.unity.graph.Graph.Easing(0, 128, 20, candidacyTableFrame_, 0);
+				int rowAlpha = bririlin.unity.graph.Graph.Easing(0, 128, 20, candidacyTableFrame_, 0);
 				int candidacyTableTop = (view_.GetGameHeight() / 2 - (24 + racerSize * 8) / 2);
 				g.SetRenderMode(bririlin.unity.ui.Graphics.BLEND, alpha, 255 - alpha);
 				apdat_.resRace_.DrawSeb(g, view_.GetGameWidth() / 2, candidacyTableTop, 13);
@@ -176,7 +176,7 @@ namespace form {
 					int[] info = horseInfo_[i];
 					data.HorseData horseData = (data.HorseData)apdat_.horseData_.ElementAt(info[1]);
 					data.Character jockey = apdat_.characters_[info[2]];
-					g.SetRenderMode(bririlin.unity.ui.Graphics.BLEND, alpha2_, 255 - alpha2_);
+					g.SetRenderMode(bririlin.unity.ui.Graphics.BLEND, rowAlpha, 255 - rowAlpha);
 					apdat_.resRace_.DrawSeb(g, candidacyTableLeft, candidacyTableTop, 36, 2);
 					g.SetRenderMode(bririlin.unity.ui.Graphics.BLEND, alpha, 255 - alpha);
 					g.SetColor(255, 255, 255);
@@ -343,12 +343,12 @@ namespace form {
 								g.DrawString(LF("10,,+1"), s, x2 + 40, y);
 								apdat_.resCom_.DrawSeb(g, right - 82, y + 1, 99, 0);
 								int persent = notability * 1000 / maxNotability;
-								int mode1 = 1;
+								int gaugeFrame = 1;
 								if(!cal.Check(64)) {
 									// 未出走キャラ
-									mode1 = 2;
+									gaugeFrame = 2;
 								}
-								apdat_.DrawSeb(g, right - 82, y + 1, apdat_.resCom_.seb[99], apdat_.resCom_.img, mode1, persent, 1000);
+								apdat_.DrawSeb(g, right - 82, y + 1, apdat_.resCom_.seb[99], apdat_.resCom_.img, gaugeFrame, persent, 1000);
 								if(notability < maxNotability) {
 									g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 0));
 									g.DrawString(LF("10,,+1"), java.lang.JString.ValueOf(notability), right - 26, y, bririlin.unity.ui.TextLayout.RIGHT);
