@@ -376,8 +376,8 @@ namespace game
 				// 入口の手前で速さを落とし始める
 				node.flag_ |= RaceRouteNode.FLAG_SPEED;
 				node.speed_ = CalcSpeed(info.circle_[2], GetSteering());
-				node.pos_[0] = info.enter_[0] - node.vec_[0] * HORSE_HEIGHT;
-				node.pos_[1] = info.enter_[1] - node.vec_[1] * HORSE_HEIGHT;
+				node.pos_[0] = info.enter_[0] - node.vec_[0] * 30;
+				node.pos_[1] = info.enter_[1] - node.vec_[1] * 30;
 			}
 			route_.AddElement(node);
 		}
