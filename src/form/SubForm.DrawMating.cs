@@ -390,7 +390,7 @@ namespace form {
                         int scx= basex+(posi[WNDRET_BOX_RIGHT]-10-basex)/2;
                         if ( training_.cost_ < 0 ) {
                             g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(  30,  30,  30 ));
-                            g.DrawString("報酬 "+YEN(value3_), scx, bry, 2);
+                            g.DrawString("報酬 "+YEN(-training_.cost_), scx, bry, 2);
                         }
                         else {
                             if (trainingBigBonus_) {
@@ -478,7 +478,7 @@ namespace form {
                                         g.PopClip();
                                     }
                                 }
-                                else {
+                                else if (hdid != -1) {
                                     basex+= 10;
                                     valueX= basex;
                                     anchor= 1;

@@ -30,8 +30,8 @@ namespace form
 						if (subForm != null)
 						{
 							subForm.waitArg_ = 1;
+							subForm.untilActiveHide_ = false;
 						}
-						subForm.untilActiveHide_ = false;
 						form.Draw(g);
 						if (subForm != null)
 						{

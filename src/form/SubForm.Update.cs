@@ -4082,7 +4082,7 @@ namespace form
 											{
 												continue;
 											}
-											if (data.HorseData.STATUSPARAMS[nEffidStatus][1] == 1)
+											if (nEffidStatus != -1 && data.HorseData.STATUSPARAMS[nEffidStatus][1] == 1)
 											{
 												continue;
 											}

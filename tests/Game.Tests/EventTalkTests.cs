@@ -48,5 +48,21 @@ namespace Game.Tests
 				Assert.Equal(carrots + 1, app.itemData_[0].stock_);
 			}
 		}
+
+		[Fact]
+		public void AVisitorWhoEnjoysLittleMoreThanThirtyTimesComplains() {
+			using (GameRun run = new GameRun()) {
+				FarmTests.StartNewGame(run);
+				AppData app = AppData.GetInstance();
+				Human visitor = new Human(Human.TYPE_CUSTOMER, 3);
+				for (int i = 0; i < 30; i++) {
+					visitor.AddEstimation(1, false);
+				}
+				Assert.False(app.CheckAlreadyEvent(234));
+				visitor.AddEstimation(1, false);
+				Assert.True(app.CheckAlreadyEvent(234));
+				Assert.Contains(") あまり楽しめなかったなあ…", run.ReadTalk());
+			}
+		}
 	}
 }

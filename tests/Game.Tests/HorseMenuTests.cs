@@ -103,9 +103,10 @@ namespace Game.Tests
 				run.Choose("行動", "種付け");
 				run.Keys("key select");
 				run.ReadTalks();
-				run.Keys("key select", "key select", "key select");
+				// the second bloodline's mare (ハヤテ系), not the sire's own line
+				run.Keys("key down", "key select", "key select", "key select");
 				Assert.True(run.TopIs(SubForm.TYPE_MATE_START));
-				Assert.Equal(money - app.bloodData_[0].fee_, app.save_.lngs[0]);
+				Assert.Equal(money - app.bloodData_[1].fee_, app.save_.lngs[0]);
 				Assert.True(sire.mating_);
 				Assert.Null(app.SearchHorse(sire));
 				run.Player.Frames(30);
@@ -125,11 +126,21 @@ namespace Game.Tests
 				Assert.Contains(") " + foal.name_, run.Player.Screen());
 				run.Keys("soft 2", "soft 2", "soft 2");
 
+				// after two fillies in a row the foal grows into its sire's line
+				app.sysSave_.ints[12] = -2;
 				run.RunUntilType(SubForm.TYPE_FOAL_GROWTH, 9000);
 				for (int i = 0; i < 40 && !run.TopIs(SubForm.TYPE_FOAL_GROWTH_STATUS); i++) {
 					run.Player.Frames(20);
 					run.Keys("key select");
 				}
+				// the foal's spirit is the mare's (130, not the 150 of its sire's line) with its factors'
+				int spirit = ((HorseData) app.horseData_.ElementAt(app.bloodData_[1].horse_)).status_[HorseData.STATUS_SPIRIT];
+				foreach (int[] factor in foal.factors_) {
+					if (BloodData.FACTORPARAMS[factor[0]][0] == HorseData.STATUS_SPIRIT) {
+						spirit += BloodData.GetFactorValue(factor[0], factor[1]);
+					}
+				}
+				Assert.Equal(spirit, foal.status_[HorseData.STATUS_SPIRIT]);
 				for (int i = 0; i < 200 && !run.Player.Screen().Contains(") 完了"); i++) {
 					run.Player.Frames(1);
 				}

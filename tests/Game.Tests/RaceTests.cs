@@ -274,5 +274,21 @@ namespace Game.Tests
 				Assert.InRange(runner.goalTime_, runner.time_ + 1, runner.time_ + 50);
 			}
 		}
+
+		[Fact]
+		public void ALineChangeEndsWhenTheRunnerReachesTheLineInsideOrOutside() {
+			using (GameRun run = new GameRun()) {
+				RaceForm race = StartRace(run);
+				StartRunning(run, race);
+				run.Player.Frames(20);
+				Human runner = Own();
+				runner.changeLine_ = runner.movingLine_ - 2;
+				runner.UpdateMovingPosition();
+				Assert.True(float.IsNaN(runner.changeLine_));
+				runner.changeLine_ = runner.movingLine_ + 2;
+				runner.UpdateMovingPosition();
+				Assert.True(float.IsNaN(runner.changeLine_));
+			}
+		}
 	}
 }
