@@ -133,7 +133,7 @@ namespace Game.Tests
 					run.Player.Frames(20);
 					run.Keys("key select");
 				}
-				// the foal's spirit is the mare's (130, not the 150 of its sire's line) with its factors'
+				// the foal's spirit is the mare's (130; its sire's line has 150) plus what its factors add
 				int spirit = ((HorseData) app.horseData_.ElementAt(app.bloodData_[1].horse_)).status_[HorseData.STATUS_SPIRIT];
 				foreach (int[] factor in foal.factors_) {
 					if (BloodData.FACTORPARAMS[factor[0]][0] == HorseData.STATUS_SPIRIT) {
